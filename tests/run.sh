@@ -1,0 +1,16 @@
+#!/bin/bash
+# Builds everything and runs all tests with the xunit console runner under Mono and Xvfb.
+# The last line is "N passed, N failed"; the exit code is non-zero when the build or a test fails.
+cd "$(dirname "$0")/.."
+export MONO_IOMAP=all
+dotnet build CYNEZA.sln -v:q -nologo || { echo "0 passed, 1 failed"; exit 1; }
+dotnet build tests/Tests.csproj -v:q -nologo || { echo "0 passed, 1 failed"; exit 1; }
+runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
+xvfb-run -a mono "$runner" bin/tests/tests.dll -xml bin/tests/results.xml -noshadow -parallel none
+code=$?
+python3 - <<'PY' || { echo "0 passed, 1 failed"; exit 1; }
+import xml.etree.ElementTree as ET
+a = ET.parse('bin/tests/results.xml').getroot().find('assembly')
+print('%s passed, %d failed' % (a.get('passed'), int(a.get('failed')) + int(a.get('errors', '0'))))
+PY
+exit $code
