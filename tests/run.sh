@@ -5,7 +5,8 @@ cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
 dotnet build CYNEZA.sln -v:q -nologo || { echo "0 passed, 1 failed"; exit 1; }
 dotnet build tests/Tests.csproj -v:q -nologo || { echo "0 passed, 1 failed"; exit 1; }
-runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
+packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
+runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 xvfb-run -a mono "$runner" bin/tests/tests.dll -xml bin/tests/results.xml -noshadow -parallel none
 code=$?
 python3 - <<'PY' || { echo "0 passed, 1 failed"; exit 1; }
