@@ -1,0 +1,351 @@
+// Stand-in for DevComponents DotNetBar (commercial, not served): the ribbon. RibbonControl shows a
+// quick access toolbar and a row of tabs; choosing a tab shows its RibbonPanel, whose RibbonBars show
+// their items on a ToolStrip with the bar's title and dialog launcher below.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DevComponents.DotNetBar.Rendering;
+
+namespace DevComponents.DotNetBar
+{
+    public class Office2007RibbonForm : Form
+    {
+    }
+
+    public class RibbonPanel : Panel
+    {
+        public eDotNetBarStyle ColorSchemeStyle { get; set; }
+    }
+
+    /// <summary>A tab of the ribbon; choosing it shows its Panel.</summary>
+    public class RibbonTabItem : BaseItem
+    {
+        private RibbonPanel m_panel;
+        private RibbonTabItemGroup m_group;
+
+        protected override ToolStripItem CreateToolStripItem()
+        {
+            return new ToolStripButton();
+        }
+
+        protected override void OnClick(EventArgs e)
+        {
+            Select();
+            base.OnClick(e);
+        }
+
+        private RibbonControl Ribbon
+        {
+            get { return ParentCollection != null ? ParentCollection.Owner as RibbonControl : null; }
+        }
+
+        public RibbonPanel Panel
+        {
+            get { return m_panel; }
+            set
+            {
+                m_panel = value;
+                if (Ribbon != null)
+                {
+                    Ribbon.ShowPanels();
+                }
+            }
+        }
+
+        public RibbonTabItemGroup Group
+        {
+            get { return m_group; }
+            set
+            {
+                m_group = value;
+                ToolStripItem.ToolTipText = value != null ? value.GroupTitle : null;
+                if (value != null && !value.Style.BackColor.IsEmpty)
+                {
+                    ToolStripItem.BackColor = value.Style.BackColor;
+                }
+            }
+        }
+
+        public bool Checked
+        {
+            get { return ((ToolStripButton)ToolStripItem).Checked; }
+            set
+            {
+                ((ToolStripButton)ToolStripItem).Checked = value;
+                if (value && Ribbon != null)
+                {
+                    Ribbon.SelectedRibbonTabItem = this;
+                }
+            }
+        }
+
+        public void Select()
+        {
+            Checked = true;
+        }
+    }
+
+    /// <summary>A named group of tabs (contextual tabs); its title is shown on its tabs.</summary>
+    public class RibbonTabItemGroup : Component
+    {
+        private ElementStyle m_style = new ElementStyle();
+
+        public string Name { get; set; }
+        public string GroupTitle { get; set; }
+        public eRibbonTabGroupColor Color { get; set; }
+        public bool Visible { get; set; }
+
+        public ElementStyle Style
+        {
+            get { return m_style; }
+        }
+    }
+
+    public class RibbonControl : Control
+    {
+        private ToolStrip m_qat = new ToolStrip();
+        private ToolStrip m_tabs = new ToolStrip();
+        private SubItemsCollection m_items;
+        private SubItemsCollection m_quickToolbarItems;
+        private List<RibbonTabItemGroup> m_tabGroups = new List<RibbonTabItemGroup>();
+        private RibbonTabItem m_selected;
+        private eOffice2007ColorScheme m_colorTable;
+
+        public event EventHandler SelectedRibbonTabChanged;
+
+        public RibbonControl()
+        {
+            foreach (ToolStrip strip in new ToolStrip[] { m_tabs, m_qat })
+            {
+                strip.GripStyle = ToolStripGripStyle.Hidden;
+                strip.Dock = DockStyle.Top;
+                Controls.Add(strip);
+            }
+            m_items = new SubItemsCollection(this, m_tabs.Items);
+            m_items.Changed += delegate(object sender, EventArgs e) { SelectCheckedTab(); };
+            m_quickToolbarItems = new SubItemsCollection(this, m_qat.Items);
+        }
+
+        public SubItemsCollection Items
+        {
+            get { return m_items; }
+        }
+
+        public SubItemsCollection QuickToolbarItems
+        {
+            get { return m_quickToolbarItems; }
+        }
+
+        public List<RibbonTabItemGroup> TabGroups
+        {
+            get { return m_tabGroups; }
+        }
+
+        /// <summary>The chosen tab: its panel is shown and the panels of the others are hidden.</summary>
+        public RibbonTabItem SelectedRibbonTabItem
+        {
+            get { return m_selected; }
+            set
+            {
+                if (value == m_selected)
+                {
+                    return;
+                }
+                m_selected = value;
+                ShowPanels();
+                if (SelectedRibbonTabChanged != null)
+                {
+                    SelectedRibbonTabChanged(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        internal void ShowPanels()
+        {
+            foreach (BaseItem item in m_items)
+            {
+                RibbonTabItem tab = item as RibbonTabItem;
+                if (tab != null)
+                {
+                    ((ToolStripButton)tab.ToolStripItem).Checked = tab == m_selected;
+                    if (tab.Panel != null)
+                    {
+                        tab.Panel.Visible = tab == m_selected;
+                    }
+                }
+            }
+            if (m_selected != null && m_selected.Panel != null)
+            {
+                m_selected.Panel.BringToFront();
+            }
+        }
+
+        private void SelectCheckedTab()
+        {
+            foreach (BaseItem item in m_items)
+            {
+                RibbonTabItem tab = item as RibbonTabItem;
+                if (tab != null && tab.Checked)
+                {
+                    SelectedRibbonTabItem = tab;
+                }
+            }
+        }
+
+        /// <summary>Panels fill the space below the toolbar and the tabs; only the chosen tab's panel shows.</summary>
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            if (e.Control is RibbonPanel)
+            {
+                e.Control.BringToFront();
+                e.Control.Visible = m_selected != null && m_selected.Panel == e.Control;
+            }
+        }
+
+        /// <summary>The names of the quick access items that are shown, comma separated.</summary>
+        public string QatLayout
+        {
+            get
+            {
+                List<string> names = new List<string>();
+                foreach (BaseItem item in m_quickToolbarItems)
+                {
+                    if (item.Visible)
+                    {
+                        names.Add(item.Name);
+                    }
+                }
+                return string.Join(",", names.ToArray());
+            }
+            set
+            {
+                List<string> names = new List<string>((value ?? "").Split(','));
+                foreach (BaseItem item in m_quickToolbarItems)
+                {
+                    if (!(item is Office2007StartButton) && !(item is QatCustomizeItem))
+                    {
+                        item.Visible = names.Contains(item.Name);
+                    }
+                }
+            }
+        }
+
+        /// <summary>Tints the tabs and toolbar after the colour scheme.</summary>
+        public eOffice2007ColorScheme Office2007ColorTable
+        {
+            get { return m_colorTable; }
+            set
+            {
+                m_colorTable = value;
+                Color color = value == eOffice2007ColorScheme.Black ? Color.FromArgb(83, 83, 83) : (value == eOffice2007ColorScheme.Silver ? Color.FromArgb(208, 212, 221) : Color.FromArgb(191, 219, 255));
+                BackColor = color;
+                m_tabs.BackColor = color;
+                m_qat.BackColor = color;
+                m_tabs.ForeColor = value == eOffice2007ColorScheme.Black ? Color.White : SystemColors.ControlText;
+            }
+        }
+
+        // Look-only settings: kept, not drawn.
+        public bool CaptionVisible { get; set; }
+        public Font KeyTipsFont { get; set; }
+        public eDotNetBarStyle Style { get; set; }
+        public int TabGroupHeight { get; set; }
+        public bool TabGroupsVisible { get; set; }
+    }
+
+    /// <summary>A group of items on a ribbon panel, with its title and dialog launcher below.</summary>
+    public class RibbonBar : Control
+    {
+        private ToolStrip m_strip = new ToolStrip();
+        private Panel m_titlePanel = new Panel();
+        private Label m_title = new Label();
+        private Button m_launcher = new Button();
+        private SubItemsCollection m_items;
+
+        public event EventHandler LaunchDialog;
+
+        public RibbonBar()
+        {
+            m_strip.GripStyle = ToolStripGripStyle.Hidden;
+            m_strip.Dock = DockStyle.Fill;
+            m_strip.CanOverflow = true;
+            m_title.Dock = DockStyle.Fill;
+            m_title.TextAlign = ContentAlignment.MiddleCenter;
+            m_launcher.Dock = DockStyle.Right;
+            m_launcher.Width = 16;
+            m_launcher.Text = "\u2198";
+            m_launcher.FlatStyle = FlatStyle.Flat;
+            m_launcher.FlatAppearance.BorderSize = 0;
+            m_launcher.Visible = false;
+            m_launcher.Click += delegate(object sender, EventArgs e) { if (LaunchDialog != null) LaunchDialog(this, EventArgs.Empty); };
+            m_titlePanel.Dock = DockStyle.Bottom;
+            m_titlePanel.Height = 16;
+            m_titlePanel.Controls.Add(m_title);
+            m_titlePanel.Controls.Add(m_launcher);
+            Controls.Add(m_strip);
+            Controls.Add(m_titlePanel);
+            m_items = new SubItemsCollection(this, m_strip.Items);
+        }
+
+        public SubItemsCollection Items
+        {
+            get { return m_items; }
+        }
+
+        public override string Text
+        {
+            get { return base.Text; }
+            set { base.Text = value; m_title.Text = value; }
+        }
+
+        public bool TitleVisible
+        {
+            get { return m_titlePanel.Visible; }
+            set { m_titlePanel.Visible = value; }
+        }
+
+        public bool DialogLauncherVisible
+        {
+            get { return m_launcher.Visible; }
+            set { m_launcher.Visible = value; }
+        }
+
+        public eOrientation LayoutOrientation
+        {
+            get { return m_strip.LayoutStyle == ToolStripLayoutStyle.VerticalStackWithOverflow ? eOrientation.Vertical : eOrientation.Horizontal; }
+            set { m_strip.LayoutStyle = value == eOrientation.Vertical ? ToolStripLayoutStyle.VerticalStackWithOverflow : ToolStripLayoutStyle.HorizontalStackWithOverflow; }
+        }
+
+        public void RecalcLayout()
+        {
+            m_strip.PerformLayout();
+            PerformLayout();
+            Invalidate(true);
+        }
+
+        // A control added by the caller (for example one hosted by a ControlContainerItem) comes before the strip.
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            if (e.Control != m_strip && e.Control != m_titlePanel)
+            {
+                e.Control.BringToFront();
+            }
+        }
+
+        // Look-only settings: kept, not drawn.
+        public bool AutoOverflowEnabled { get; set; }
+        public int ItemSpacing { get; set; }
+        public eDotNetBarStyle Style { get; set; }
+        public eVerticalItemsAlignment VerticalItemAlignment { get; set; }
+        public string LicenseKey { get; set; }
+    }
+}
+
+namespace DevComponents.DotNetBar.Rendering
+{
+    public enum eOffice2007ColorScheme { Blue, Black, Silver }
+}
