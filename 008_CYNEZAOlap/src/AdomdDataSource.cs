@@ -829,7 +829,7 @@ namespace CYNEZA.Olap
 			}
 			catch (Exception ex)
 			{
-				Logger.LogError(ex, CYNEZALogLevel.Warn);
+				Logger.LogError(ex, CYNEZALogLevel.Warning);
 			}
 
 			return listOfProperties;
@@ -1368,7 +1368,7 @@ namespace CYNEZA.Olap
 					}
 					else
 					{
-						Logger.LogError(ex, CYNEZALogLevel.Warn);
+						Logger.LogError(ex, CYNEZALogLevel.Warning);
 					}
 				}
 				else

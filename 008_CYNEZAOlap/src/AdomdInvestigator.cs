@@ -596,7 +596,7 @@ namespace CYNEZA.Olap
             {
                try 
                {
-                  fld.FieldType = DocModel.DocTable.DataField.DataFieldType.Data;
+                  fld.FieldType = DocModel.DocTable.DataField.DataFieldType.DataCell;
                   // Errors reading a data cell are stored on the field as "#Error" with the
                   // message attached, so one bad cell does not stop the grid from rendering.
                   fld.Data = m_cellset[col - rowLabelCnt, rw-colLabelCnt].Value;
@@ -622,7 +622,7 @@ namespace CYNEZA.Olap
                // rows overlap.
                if (rw < colLabelCnt)  
                {
-                  fld.FieldType = DocModel.DocTable.DataField.DataFieldType.Empty;
+                  fld.FieldType = DocModel.DocTable.DataField.DataFieldType.DeadCell;
                   fld.Data = "";
                }
                else  // row label
@@ -1415,7 +1415,7 @@ namespace CYNEZA.Olap
                      if (memDef.ChildCount > 0) return DocModel.DocTable.ProtectionLevel.Protected;
                   }
                }               
-               return DocModel.DocTable.ProtectionLevel.Normal;
+               return DocModel.DocTable.ProtectionLevel.Unprotected;
             }
          }
          return DocModel.DocTable.ProtectionLevel.Unknown;

@@ -120,7 +120,7 @@ namespace CYNEZA.Olap
 			get 
 			{ 
 				RowColumnAttributes atts		= new RowColumnAttributes();
-				atts.AutoSize					= RowColumnSize.AutoLabel;
+				atts.AutoSize					= RowColumnSize.LargestAny;
 				atts.Label						= true;
 				return atts;
 			} 
@@ -133,7 +133,7 @@ namespace CYNEZA.Olap
 			get 
 			{ 
 				RowColumnAttributes atts		= new RowColumnAttributes();
-				atts.AutoSize					= RowColumnSize.AutoData;
+				atts.AutoSize					= RowColumnSize.MinWidthString;
 				
 				return atts;
 			} 
@@ -1934,7 +1934,7 @@ namespace CYNEZA.Olap
 			}
 			DataField field = this.GetData(columnOrdinal, rowOrdinal);
 			// Column-type and empty fields never support an action.
-			if (field.FieldType == DataField.DataFieldType.column || field.FieldType == DataField.DataFieldType.empty)
+			if (field.FieldType == DataField.DataFieldType.ColumnLabel || field.FieldType == DataField.DataFieldType.DeadCell)
 			{
 				return false;
 			}
@@ -1973,7 +1973,7 @@ namespace CYNEZA.Olap
 		public bool ActionEnabled(DataSetAction action, int columnOrdinal, int rowOrdinal)
 		{
 			DataField field = this.GetData(columnOrdinal, rowOrdinal);
-			if (field.FieldType == DataField.DataFieldType.column || field.FieldType == DataField.DataFieldType.empty)
+			if (field.FieldType == DataField.DataFieldType.ColumnLabel || field.FieldType == DataField.DataFieldType.DeadCell)
 			{
 				return false;
 			}
@@ -2573,7 +2573,7 @@ namespace CYNEZA.Olap
 
 			// The snapshot is the full query as saved XML, and the undo manager replays it later
 			// through SetState("execute").
-			UndoRedoManager.GetInstance().SetUndo(new UndoInfo(this, "execute", state));
+			CYNEZA.Common.Utils.UndoRedoManager.GetInstance().SetUndo(new UndoInfo(this, "execute", state));
 
 			m_suppressSetUndo = false;
 		}

@@ -180,7 +180,7 @@ namespace CYNEZA.Olap
                                     catch (Exception ex)
                                     {
                                         //The data source connection has not been changed so don't worry
-                                        Logger.LogError(ex, CYNEZALogLevel.Info);
+                                        Logger.LogError(ex, CYNEZALogLevel.Inform);
                                         m_connection = null;
                                     }
                                 }

@@ -303,30 +303,30 @@ namespace CYNEZA.Olap
                     {
                         ADOMD.Member m = m_cellset.Axes[0].Positions[column - this.RowLabelCount].Members[i];
                         if (m.ChildCount > 0)
-                            return ProtectionLevel.SelectivelyUnlocked;
+                            return ProtectionLevel.Spread;
                     }
 
                     for (int i = 0; i < this.RowLabelCount; i++)
                     {
                         ADOMD.Member m = m_cellset.Axes[1].Positions[row - this.ColumnLabelCount].Members[i];
                         if (m.ChildCount > 0)
-                            return ProtectionLevel.SelectivelyUnlocked;
+                            return ProtectionLevel.Spread;
                     }
                     for (int i = 0; i < m_cellset.FilterAxis.DimensionCount; i++)
                     {
                         ADOMD.Member m = m_cellset.FilterAxis.Positions[0].Members[i];
                         if (m.ChildCount > 0)
-                            return ProtectionLevel.SelectivelyUnlocked;
+                            return ProtectionLevel.Spread;
                     }
-                    return ProtectionLevel.FullyUnlocked;
+                    return ProtectionLevel.Unprotected;
                 }
                 else
                 {
-                    return ProtectionLevel.Locked;
+                    return ProtectionLevel.Protected;
                 }
             }
             else
-                return ProtectionLevel.Locked;
+                return ProtectionLevel.Protected;
         }
 
         public override IDataSource DataSource

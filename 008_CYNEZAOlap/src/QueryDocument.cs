@@ -37,7 +37,7 @@ namespace CYNEZA.Olap
             
             //General doc properties
             Name = "Query 1";
-            DocumentType = DocumentType.QueryDoc;
+            DocumentType = DocumentType.Query;
 
             //Section
             Section section = new Section(this);
@@ -71,7 +71,7 @@ namespace CYNEZA.Olap
 		{
 			//General doc properties
 			Name = "Query 1";
-            DocumentType = DocumentType.QueryDoc;
+            DocumentType = DocumentType.Query;
 
 			//Section
 			Section section = new Section(this);
@@ -97,7 +97,7 @@ namespace CYNEZA.Olap
 
         public QueryDocument(Investigator investigator)
         {
-            this.DocumentType = DocumentType.QueryDoc;
+            this.DocumentType = DocumentType.Query;
             this.Name = "Query 1";
 
             // The investigator's data source is added only if no source with that name is present
@@ -125,7 +125,7 @@ namespace CYNEZA.Olap
 
 		public QueryDocument(CYNEZA.DocModel.DocTable.DocTable table)
 		{
-			this.DocumentType = DocumentType.QueryDoc;
+			this.DocumentType = DocumentType.Query;
 			this.Name = "Query 1";
 
 			// The table's DataSet must be an Investigator, or these casts throw.
@@ -191,7 +191,7 @@ namespace CYNEZA.Olap
 
 				if (investigator != null)
 				{
-					this.DocumentType = DocumentType.QueryDoc;
+					this.DocumentType = DocumentType.Query;
 					this.Name = fileName;
 					this.DataSources.Add(investigator.DataSource.Name, investigator.DataSource);
 					Section section = new Section(this);

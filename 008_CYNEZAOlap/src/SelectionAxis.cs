@@ -1497,7 +1497,7 @@ namespace CYNEZA.Olap
 
 								m_investigator.ErrorCollection.Add(err);
 
-								CYNEZA.Common.Utils.Logger.LogError(new Exception(err), CYNEZALogLevel.ERROR);
+								CYNEZA.Common.Utils.Logger.LogError(new Exception(err), CYNEZALogLevel.Error);
 
 							}
 						}

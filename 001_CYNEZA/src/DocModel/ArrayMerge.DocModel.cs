@@ -146,7 +146,8 @@ namespace CYNEZA.DocModel {
 		Left,
 		Center,
 		Right,
-		Justify
+		Justify,
+		NotSet
 	}
 
 	/// <summary>
@@ -178,7 +179,7 @@ namespace CYNEZA.DocModel {
 
 	public enum UnitOfMeasure { Inch, Millimeter, Percent, None }
 
-	public enum VerticalAlign { Top, Bottom, Middle }
+	public enum VerticalAlign { Top, Bottom, Middle, NotSet }
 
 	#endregion
 
@@ -190,8 +191,8 @@ namespace CYNEZA.DocModel {
 		string			Name								{ get; set; }
 		void			Close();
 		System.Windows.Forms.DialogResult ShowDialog();
-		string			GetInfo(string request, object[] parms);
-		bool			SetInfo(string request, object[] parms);
+		string			GetInfo(string request, params object[] parms);
+		bool			SetInfo(string request, params object[] parms);
 		DataSourceType	SourceType							{ get; }
 		bool			IsServerDataSource					{ get; }
 	}

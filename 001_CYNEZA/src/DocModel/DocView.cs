@@ -9,9 +9,7 @@ using CYNEZA.DocModel.Text;
 
 using CYNEZA.Common;
 using CYNEZA.Common.Utils;
-using CYNEZA.Common.InfoSheet;
 
-using DevComponents.DotNetBar;
 
 namespace CYNEZA.DocModel
 {
@@ -90,7 +88,7 @@ namespace CYNEZA.DocModel
 			this.SetStyle( ControlStyles.AllPaintingInWmPaint, true );
 			this.SetStyle( ControlStyles.DoubleBuffer, true );
 			this.BackColor = Color.FromName("AppWorkspace");
-			this.BorderStyle = BorderStyle.FixedSingle;
+			this.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			// The navigation menu items are built once and reused. BuildContextMenu adds them to a
 			// new strip on each right click and changes the hide and properties captions there.
 			m_select = new ToolStripMenuItem(NLS.GetString(1) + "...");
@@ -1477,11 +1475,11 @@ namespace CYNEZA.DocModel
 					DocTable.DocField cell = table.SelectedCell;
 					if (cell != null)
 					{
-						if (cell.FieldType == DocTable.DocFieldType.Column || cell.FieldType == DocTable.DocFieldType.RowLabel || cell.FieldType == DocTable.DocFieldType.CollapsedLabel || cell.FieldType == DocTable.DocFieldType.DeadCell)
+						if (cell.FieldType == DocTable.DocFieldType.ColumnLabel || cell.FieldType == DocTable.DocFieldType.RowLabel || cell.FieldType == DocTable.DocFieldType.CollapsedLabel || cell.FieldType == DocTable.DocFieldType.DeadCell)
 						{
 							if (table.SupportsAction(DocTable.DataSetAction.AddDimensionRow, cell.ColumnOrdinal, cell.RowOrdinal))
 							{
-								if (cell.FieldType == DocTable.DocFieldType.Column || cell.FieldType == DocTable.DocFieldType.RowLabel || cell.FieldType == DocTable.DocFieldType.CollapsedLabel)
+								if (cell.FieldType == DocTable.DocFieldType.ColumnLabel || cell.FieldType == DocTable.DocFieldType.RowLabel || cell.FieldType == DocTable.DocFieldType.CollapsedLabel)
 								{
 									// First pass: names are grouped by the text before "(". A
 									// count is stored per run of consecutive equal group names,
@@ -1673,13 +1671,13 @@ namespace CYNEZA.DocModel
 								menu.Items.Add(m_hide);
 								// The hide and properties captions switch between the column and
 								// row texts on each build, because the items are shared.
-								if (cell.FieldType == DocTable.DocFieldType.Column)
+								if (cell.FieldType == DocTable.DocFieldType.ColumnLabel)
 									m_hide.Text = NLS.GetString(13);
 								else
 									m_hide.Text = NLS.GetString(14);
 
 								menu.Items.Add(m_rcProperties);
-								if (cell.FieldType == DocTable.DocFieldType.Column || cell.FieldType == DocTable.DocFieldType.DeadCell)
+								if (cell.FieldType == DocTable.DocFieldType.ColumnLabel || cell.FieldType == DocTable.DocFieldType.DeadCell)
 									m_rcProperties.Text = NLS.GetString(15) + "...";
 								else
 									m_rcProperties.Text = NLS.GetString(16) + "...";
@@ -1712,7 +1710,7 @@ namespace CYNEZA.DocModel
 				DocTable.DocField docField = docTable.SelectedCell;
 				if (docField != null)
 				{
-					if (docField.FieldType == DocTable.DocFieldType.Column)
+					if (docField.FieldType == DocTable.DocFieldType.ColumnLabel)
 					{
 						docTable.DataSet.DoAction(DocTable.DataSetAction.AddDimensionColumn, docField.ColumnOrdinal, docField.RowOrdinal, param);
 					}
@@ -1740,7 +1738,7 @@ namespace CYNEZA.DocModel
 				DocTable.DocField docField = docTable.SelectedCell;
 				if (docField != null)
 				{
-					if (docField.FieldType == DocTable.DocFieldType.Column)
+					if (docField.FieldType == DocTable.DocFieldType.ColumnLabel)
 					{
 						docTable.DataSet.DoAction(DocTable.DataSetAction.RemoveDimensionColumn, docField.ColumnOrdinal, docField.RowOrdinal, param);
 					}
@@ -1801,7 +1799,7 @@ namespace CYNEZA.DocModel
 			{
 				SetUndo();
 				DocTable.DocTable docTable = (DocTable.DocTable)SelectedElement;
-				if (docTable.SelectedCell.FieldType == DocTable.DocFieldType.Column)
+				if (docTable.SelectedCell.FieldType == DocTable.DocFieldType.ColumnLabel)
 				{
 					docTable.ColumnAttributes[docTable.SelectedCell.ColumnOrdinal].AutoSize = DocTable.RowColumnSize.Hidden;
 					
@@ -1853,7 +1851,7 @@ namespace CYNEZA.DocModel
 				SetUndo();
 				DocTable.DocTable docTable = (DocTable.DocTable)SelectedElement;
 
-				if (docTable.SelectedCell.FieldType == DocTable.DocFieldType.Column || docTable.SelectedCell.FieldType == DocTable.DocFieldType.DeadCell)
+				if (docTable.SelectedCell.FieldType == DocTable.DocFieldType.ColumnLabel || docTable.SelectedCell.FieldType == DocTable.DocFieldType.DeadCell)
 				{
 					docTable.ShowColumnProperties();
 					docTable.RefreshData();

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using CYNEZA.Common.UI;
 
 namespace CYNEZA.DocModel
 {

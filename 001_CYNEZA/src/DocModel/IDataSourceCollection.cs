@@ -3,9 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Web.UI;
 using CYNEZA.Common.Utils;
-using CYNEZA.Common.Collections;
-using CYNEZA.Common.Proxies.GlobalClientProxy;
-using CYNEZA.PortalModel;
 
 namespace CYNEZA.DocModel
 {

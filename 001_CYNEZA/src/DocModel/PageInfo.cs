@@ -1,6 +1,4 @@
-using CYNEZA.Common.Collections;
 using System.Web.UI;
-using CYNEZA.WebFormControls.HtmlTable;
 using System.Drawing;
 
 namespace CYNEZA.DocModel

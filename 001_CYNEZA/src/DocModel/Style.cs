@@ -7,7 +7,6 @@ namespace CYNEZA.DocModel
 	using System.Data.Common;
 	using System.ComponentModel;
 	using System.Data.SqlClient;
-	using System.Web.UI.WebControls;
 	using System.Xml;
 	using System.Drawing.Drawing2D;
 

@@ -10,8 +10,90 @@ namespace CYNEZA.License
 	/// </summary>
 	public class Key
 	{
+		/// <summary>
+		/// The products a key is made for; the value is the product index of ValidateKey.
+		/// </summary>
+		public enum ProductCode
+		{
+			garderixAll,
+			garderixWord,
+			i4xlExcel,
+			iDesktopClient,
+			iOlapControls = 5,
+			iQuery = 9
+		}
+
 		public Key()
 		{
+		}
+
+		/// <summary>
+		/// Checks the licence stored for the product (HKLM\SOFTWARE\seldaTix Limited\product,
+		/// values CustomerName and LicenseKey). The Word and Excel add-ins are also licensed by the
+		/// combined "Elralia for Office 2007" key, which then becomes the product. A temporary
+		/// licence holds until the date in its customer name. Without a valid key, and when
+		/// allowEvaluation is set, the 30-day evaluation from the stored start date (value ID)
+		/// counts. Fails when nothing valid is stored.
+		/// </summary>
+		public static bool CheckLicense(ref string productCode, bool allowEvaluation)
+		{
+			if (productCode == "Elralia for Word 2007" || productCode == "Elralia for Excel 2007")
+			{
+				if (StoredKeyValid("Elralia for Office 2007", ProductCode.garderixAll))
+				{
+					productCode = "Elralia for Office 2007";
+					return true;
+				}
+			}
+
+			ProductCode code;
+			switch (productCode)
+			{
+				case "Elralia for Word 2007": code = ProductCode.garderixWord; break;
+				case "Elralia for Excel 2007": code = ProductCode.i4xlExcel; break;
+				case "Elralia for Office 2007": code = ProductCode.garderixAll; break;
+				case "Elralia Olap Controls": code = ProductCode.iOlapControls; break;
+				case "Elralia Desktop Client": code = ProductCode.iDesktopClient; break;
+				case "Elralia Query": code = ProductCode.iQuery; break;
+				default: return false;
+			}
+			if (StoredKeyValid(productCode, code))
+				return true;
+
+			if (allowEvaluation)
+			{
+				Microsoft.Win32.RegistryKey key = OpenProductKey(productCode);
+				if (key != null && key.GetValue("ID") != null)
+				{
+					DateTime evaluationStart = DecodeDate((string)key.GetValue("ID"));
+					return evaluationStart + new TimeSpan(30, 0, 0, 0) > DateTime.Now;
+				}
+			}
+			return false;
+		}
+
+		private static Microsoft.Win32.RegistryKey OpenProductKey(string product)
+		{
+			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\seldaTix Limited\\" + product);
+			if (key == null)
+				key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Wow6432Node\\seldaTix Limited\\" + product);
+			return key;
+		}
+
+		private static bool StoredKeyValid(string product, ProductCode code)
+		{
+			Microsoft.Win32.RegistryKey key = OpenProductKey(product);
+			if (key == null)
+				return false;
+			string customerName = (string)key.GetValue("CustomerName");
+			string licenseKey = (string)key.GetValue("LicenseKey");
+			if (customerName == null || customerName.Length == 0 || licenseKey == null)
+				return false;
+			if (!ValidateKey(customerName, licenseKey, (int)code))
+				return false;
+			if (isTempLicence(customerName))
+				return getLicenceExpiryDate(customerName) >= DateTime.Today;
+			return true;
 		}
 
 		/// <summary>

@@ -41,7 +41,7 @@ namespace CYNEZA.Olap.Mdx2{
 					LoadFunctionSpecifications(xmlDoc);
 				}
 			} catch (Exception ex) {
-				CYNEZA.Common.Utils.Logger.LogError(ex, CYNEZA.Common.Utils.CYNEZALogLevel.Errors);
+				CYNEZA.Common.Utils.Logger.LogError(ex, CYNEZA.Common.Utils.CYNEZALogLevel.Error);
 				MessageBox.Show("The Parser was unable to load the file:\n\n" + functionSpecificationsPath, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
@@ -227,7 +227,7 @@ namespace CYNEZA.Olap.Mdx2{
 					Validate(validateInfo, (MdxToken)validateInfo.m_comments[i]);
 				}
 			} catch (Exception ex) {
-				CYNEZA.Common.Utils.Logger.LogError(ex, CYNEZA.Common.Utils.CYNEZALogLevel.Errors, "Parser");
+				CYNEZA.Common.Utils.Logger.LogError(ex, CYNEZA.Common.Utils.CYNEZALogLevel.Error, "Parser");
 			}
 			if (validateInfo.m_invokeValidateComplete) {
 				InvokeValidateComplete();

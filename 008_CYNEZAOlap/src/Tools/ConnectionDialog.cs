@@ -421,7 +421,7 @@ namespace CYNEZA.Olap.Tools
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError (ex, CYNEZALogLevel.Warn);
+                    Logger.LogError (ex, CYNEZALogLevel.Warning);
                 }
             }
             else if (this.m_comboProvider.SelectedItem.ToString() == "SQL Server 2008 Analysis Services")
@@ -438,7 +438,7 @@ namespace CYNEZA.Olap.Tools
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError (ex, CYNEZALogLevel.Warn);
+                    Logger.LogError (ex, CYNEZALogLevel.Warning);
                 }
             }
             else if (this.m_comboProvider.SelectedItem.ToString() == "Connection String")

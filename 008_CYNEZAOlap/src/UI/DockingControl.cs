@@ -1101,7 +1101,7 @@ namespace CYNEZA.Olap.UI
       // members and margins as numbers.
       string[] sa = sp.Split('|');
       // default to letter
-      PaperSizes paperSize = PaperSizes.Letter;
+      PaperSizes paperSize = PaperSizes.USLetter;
       PaperOrientation orientation = PaperOrientation.Portrait;
       // Defaults used when PaperInfo is short or unparsable.
       float topMargin   = 25.4F;
@@ -1129,7 +1129,7 @@ namespace CYNEZA.Olap.UI
         // Fields parsed before the failure keep their values. For example, with only three fields,
         // sa[3] throws: orientation and the top margin stay as parsed, the other three margins
         // stay 25.4, and paper size goes back to Letter even if it parsed.
-        paperSize = PaperSizes.Letter;
+        paperSize = PaperSizes.USLetter;
       }
       // landscape / portrait
       if(orientation == PaperOrientation.Landscape)

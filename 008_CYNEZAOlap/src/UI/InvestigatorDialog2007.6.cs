@@ -758,8 +758,8 @@ namespace CYNEZA.Olap.UI
 			// Otherwise both stay off.
 			if (m_features.UndoRedoEnabled)
 			{
-				m_buttonUndo.Enabled = UndoRedoManager.GetInstance().CanUndo;
-				m_buttonRedo.Enabled = UndoRedoManager.GetInstance().CanRedo;
+				m_buttonUndo.Enabled = CYNEZA.Common.Utils.UndoRedoManager.GetInstance().CanUndo;
+				m_buttonRedo.Enabled = CYNEZA.Common.Utils.UndoRedoManager.GetInstance().CanRedo;
 			}
 			else
 			{

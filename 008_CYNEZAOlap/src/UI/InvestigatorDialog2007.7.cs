@@ -575,7 +575,7 @@ namespace CYNEZA.Olap.UI
 
 		private void m_paperSizeLetter_Click(object sender, System.EventArgs e)
 		{
-			m_dockingControl.QueryDocument.Section.Paper.PaperSize = CYNEZA.DocModel.PaperSizes.Letter;
+			m_dockingControl.QueryDocument.Section.Paper.PaperSize = CYNEZA.DocModel.PaperSizes.USLetter;
 			m_dockingControl.QueryDocument.IsModified = true;
 			m_dockingControl.QueryDocument.Section.NeedMeasure = true;
 			// Every preset except A4 clears PaperResize.
@@ -585,7 +585,7 @@ namespace CYNEZA.Olap.UI
 
 		private void m_paperSizeLegal_Click(object sender, System.EventArgs e)
 		{
-			m_dockingControl.QueryDocument.Section.Paper.PaperSize = CYNEZA.DocModel.PaperSizes.Legal;
+			m_dockingControl.QueryDocument.Section.Paper.PaperSize = CYNEZA.DocModel.PaperSizes.USLegal;
 			m_dockingControl.QueryDocument.IsModified = true;
 			m_dockingControl.QueryDocument.Section.NeedMeasure = true;
 			m_dockingControl.QueryDocument.PaperResize = false;
@@ -594,7 +594,7 @@ namespace CYNEZA.Olap.UI
 
 		private void m_paperSizeExecutive_Click(object sender, System.EventArgs e)
 		{
-			m_dockingControl.QueryDocument.Section.Paper.PaperSize = CYNEZA.DocModel.PaperSizes.Executive;
+			m_dockingControl.QueryDocument.Section.Paper.PaperSize = CYNEZA.DocModel.PaperSizes.USExecutive;
 			m_dockingControl.QueryDocument.IsModified = true;
 			m_dockingControl.QueryDocument.Section.NeedMeasure = true;
 			m_dockingControl.QueryDocument.PaperResize = false;

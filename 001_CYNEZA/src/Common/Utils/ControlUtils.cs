@@ -12,7 +12,15 @@ namespace CYNEZA.Common.Utils
 		DisplayOnly = 0,
 		DisplayAndLog = 1,
 		LogSilent = 2,
-		LogOnly = 3
+		LogOnly = 3,
+		Fatal,
+		Critical,
+		Error,
+		Warning,
+		Inform,
+		Debug,
+		Trace,
+		Low
 	}
 
 	public enum SupportLogging

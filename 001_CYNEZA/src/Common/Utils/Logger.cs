@@ -47,6 +47,11 @@ namespace CYNEZA.Common.Utils
             get { return m_product; }
         }
 
+        public static void LogError(Exception ex)
+        {
+            LogError(ex, CYNEZALogLevel.DisplayAndLog, null);
+        }
+
         public static void LogError(Exception ex, CYNEZALogLevel logLevel)
         {
             LogError(ex, logLevel, null);

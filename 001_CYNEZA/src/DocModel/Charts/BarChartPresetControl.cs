@@ -6,8 +6,6 @@ namespace CYNEZA.DocModel.Charts
     using System.Windows.Forms;
     using CYNEZA.DocModel;
     using CYNEZA.DocModel.Text;
-    using CYNEZA.DocModel.Fields;
-    using CYNEZA.DocModel.Decorations;
     using Microsoft.Win32; 
     /// <summary>
     /// Preset selector for bar charts.
@@ -64,11 +62,11 @@ namespace CYNEZA.DocModel.Charts
                 m_selected = value;
                 if (m_selected)
                 {
-                    m_image.BorderStyle = BorderStyle.Fixed3D;
+                    m_image.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
                 }
                 else
                 {
-                    m_image.BorderStyle = BorderStyle.FixedSingle;
+                    m_image.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 }
             }
         }

@@ -40,9 +40,9 @@ namespace CYNEZA.DocModel.Charts
                 m_selected = value;
 
                 if (m_selected)
-                    m_image.BorderStyle = BorderStyle.Fixed3D;
+                    m_image.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
                 else
-                    m_image.BorderStyle = BorderStyle.FixedSingle;
+                    m_image.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             }
         }
 

@@ -1,11 +1,7 @@
-using DevComponents.DotNetBar.SuperGrid;
 using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using CYNEZA.DocModel.DocText;
-using CYNEZA.DocModel.DocRender;
-using CYNEZA.DocModel.DocParts;
 using System.Web;
 using System.Text;
 

@@ -121,7 +121,7 @@ namespace CYNEZA.DocModel.DocTable
 				if (m_edSvc != null)
 				{
 					ListBox	currencyListBox					= new ListBox();
-					currencyListBox.BorderStyle				= BorderStyle.None;
+					currencyListBox.BorderStyle				= System.Windows.Forms.BorderStyle.None;
 					// Picking an item closes the drop-down, which ends the DropDownControl call
 					// below.
 					currencyListBox.SelectedIndexChanged	+=new EventHandler(ValueChanged);

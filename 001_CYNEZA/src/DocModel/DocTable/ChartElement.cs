@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Runtime;
 using System.Web.UI;
 using System.Configuration;
-using CYNEZA.DocModel.Drawing;
 using CYNEZA.DocModel;
 
 namespace CYNEZA.DocModel.DocTable
@@ -799,7 +798,7 @@ namespace CYNEZA.DocModel.DocTable
 
 			DrawLegendMarkerInternal(e, drawRect);
 
-			writer.WriteLine(Utilities.WebUtils.SaveGifToSession(document, 
+			writer.WriteLine(WebUtils.SaveGifToSession(document, 
 				ConfigurationManager.AppSettings["DocumentViewerPage"].ToString(), 
 				bitmap, "", 0, 0));
 		}

@@ -68,7 +68,18 @@ namespace CYNEZA.DocModel.DocTable
 		AddDimensionColumn, 
 		RemoveDimensionColumn, 
 		SubstituteText, 
-		Isolate 
+		Isolate,
+		AdvancedSelection,
+		Calculated,
+		Collapse,
+		Collapse2,
+		Drill,
+		Expand,
+		Substitute,
+		Swap,
+		SwapOnColumns,
+		SwapOnRows,
+		SwapOnSlicer
 	}
 
 	public enum DocFieldType	{	ColumnLabel, RowLabel, DataCell, DeadCell, CollapsedLabel }
@@ -85,6 +96,7 @@ namespace CYNEZA.DocModel.DocTable
 		/// </summary>
 		DisplayNoDataTable,
 		DisplayMessage,
+		DisplayNothing
 	}
 
 	public enum PieLegendStyle						{ None, RadialLines }
@@ -147,7 +159,8 @@ namespace CYNEZA.DocModel.DocTable
 		/// <summary>
 		/// Unprotected cells will accept user input
 		/// </summary>
-		Unprotected
+		Unprotected,
+		Unknown
 		}
 
 	/// <summary>
@@ -270,7 +283,7 @@ namespace CYNEZA.DocModel.DocTable
 		bool				ActionEnabled(DataSetAction action, int ColumnOrdinal, int RowOrdinal);
 		
 		void				Execute();
-		object[]			GetInfo(string request, object[] parms);
+		object[]			GetInfo(string request, params object[] parms);
 		void				Fill();
 	
 	}
@@ -286,7 +299,14 @@ namespace CYNEZA.DocModel.DocTable
 		/// and debugging purposes, typically in a database query situtation. The user is not necessarily a database developer.
 		/// </summary>
         Investigate,
-        StandAlone
+        StandAlone,
+        ADOMD,
+        CellsQuery,
+        Query,
+        QueryExisting,
+        ShowDialogLeaveOpen,
+        View,
+        CONFIGURE
         }
 		
 	#endregion

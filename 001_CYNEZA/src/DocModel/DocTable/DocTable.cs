@@ -67,7 +67,7 @@ namespace CYNEZA.DocModel.DocTable
 		private bool m_reSelect=true;
 		private bool m_tableLayoutFixed=false;
 		private DocField m_selectedCell=null;
-		private LevelIndent m_levelIndent=LevelIndent.FirstChild;
+		private LevelIndent m_levelIndent=LevelIndent.Space;
 		private DocTableDisplayStyle m_displayStyle=DocTableDisplayStyle.Table;
 		private ChartStyle m_chartStyle=null;
 		private bool m_reconciling=false;
@@ -80,7 +80,7 @@ namespace CYNEZA.DocModel.DocTable
 		private bool m_allowAddDimension=true;
 		private NavigationStyle m_navigateOnRows=NavigationStyle.All;
 		private NavigationStyle m_navigateOnColumns=NavigationStyle.All;
-		private CommentStyle m_showCommentsRows=CommentStyle.None;
+		private CommentStyle m_showCommentsRows=CommentStyle.Never;
 		private float m_commentSpace=0.0f;
 		private string m_url="CYNEZA_URL";
 		private string m_cellurl="CYNEZA_URL";
@@ -1545,7 +1545,7 @@ namespace CYNEZA.DocModel.DocTable
 				this.CollapseLabels();
 			if (m_displayStyle!=DocTableDisplayStyle.Table && m_dataset.Valid!=false)
 				this.InsertCharts();
-			if (m_showCommentsRows!=CommentStyle.None)
+			if (m_showCommentsRows!=CommentStyle.Never)
 				this.InsertComments();
 			// Column headers are only inserted in plain table mode. In chart modes InsertCharts
 			// adds its own header rows per chart.
@@ -2366,7 +2366,7 @@ namespace CYNEZA.DocModel.DocTable
 			if (this.m_blockBorders!=true)
 				xmlElement.SetAttribute("blockBorders",this.m_blockBorders.ToString());
 
-			if (this.m_levelIndent!=LevelIndent.FirstChild)
+			if (this.m_levelIndent!=LevelIndent.Space)
 				xmlElement.SetAttribute("levelIndent",this.m_levelIndent.ToString());
 
 			if (this.m_mergeColumnCells!=true)
@@ -2399,7 +2399,7 @@ namespace CYNEZA.DocModel.DocTable
 			if (this.m_commentTitle!="Comment:")
 				xmlElement.SetAttribute("commentTitle",this.m_commentTitle);
 
-			if (this.m_showCommentsRows!=CommentStyle.None)
+			if (this.m_showCommentsRows!=CommentStyle.Never)
 				xmlElement.SetAttribute("showCommentsRows",this.m_showCommentsRows.ToString());
 			
 			if (this.m_commentSpace!=0)
@@ -4184,14 +4184,14 @@ namespace CYNEZA.DocModel.DocTable
 									{
 										m_cells[i,j].AnchorElement=prevCell;
 										prevCell.Width=prevCell.Width+m_cells[i,j].Width;
-										prevCell.XlColspan=prevCell.XlColspan+1;
+										prevCell.XlColspan=(short)(prevCell.XlColspan+1);
 										if (m_cells[i,j].Style.Name!="Comment Cell" || m_commentSpace!=0f)
 										{
 											prevCell.Width=prevCell.Width+m_columnAttributes[i].SpaceBefore;
 											// A column gap is drawn as its own HTML cell, so
 											// crossing it adds one more to the colspan.
 											if (m_columnAttributes[i].SpaceBefore>0)
-												prevCell.XlColspan=prevCell.XlColspan+1;
+												prevCell.XlColspan=(short)(prevCell.XlColspan+1);
 										}
 									}
 									else
@@ -4206,10 +4206,10 @@ namespace CYNEZA.DocModel.DocTable
 									// we are on the first row so merge everything
 									m_cells[i,j].AnchorElement=prevCell;
 									prevCell.Width=prevCell.Width+m_cells[i,j].Width;
-									prevCell.XlColspan=prevCell.XlColspan+1;
+									prevCell.XlColspan=(short)(prevCell.XlColspan+1);
 									prevCell.Width=prevCell.Width+m_columnAttributes[i].SpaceBefore;
 									if (m_columnAttributes[i].SpaceBefore>0)
-										prevCell.XlColspan=prevCell.XlColspan+1;
+										prevCell.XlColspan=(short)(prevCell.XlColspan+1);
 								}
 							}
 							else
@@ -4252,7 +4252,7 @@ namespace CYNEZA.DocModel.DocTable
 							{
 								m_cells[i,j].AnchorElement=prevCell;
 								prevCell.Height=prevCell.Height+m_cells[i,j].Height;
-								prevCell.XlRowspan=prevCell.XlRowspan+1;
+								prevCell.XlRowspan=(short)(prevCell.XlRowspan+1);
 							}
 							else
 							{
@@ -4265,7 +4265,7 @@ namespace CYNEZA.DocModel.DocTable
 						{
 							m_cells[i,j].AnchorElement=prevCell;
 							prevCell.Height=prevCell.Height+m_cells[i,j].Height;
-							prevCell.XlRowspan=prevCell.XlRowspan+1;
+							prevCell.XlRowspan=(short)(prevCell.XlRowspan+1);
 						}
 					}
 					else
@@ -4917,7 +4917,7 @@ namespace CYNEZA.DocModel.DocTable
 			if (this.ScaleToFit>1)
 				this.ScaleToFit=1;
 			writer.WriteLine("<div align='"+this.Style.Align.ToString()+"'>");
-			if (this.Section.Document.HTMLTableLayoutStyle==HtmlTableLayoutStyle.FixedWidth ||m_tableLayoutFixed)
+			if (this.Section.Document.HTMLTableLayoutStyle==HTMLTableLayout.Fixed ||m_tableLayoutFixed)
 				writer.WriteLine("<table style='border-collapse:collapse; table-layout:fixed; width:"+Math.Round((double)(scaleToFit*Width/10.0),3).ToString()+"cm' cellpadding='0' cellspacing='0'>");
 			else
 				writer.WriteLine("<table style='border-collapse:collapse; table-layout:auto; width:"+Math.Round((double)(scaleToFit*Width/10.0),3).ToString()+"cm' cellpadding='0' cellspacing='0'>");
@@ -4999,7 +4999,7 @@ namespace CYNEZA.DocModel.DocTable
 								if (m_cells[columnOrdinal,rowOrdinal].FieldType==DocFieldType.RowLabel || m_cells[columnOrdinal,rowOrdinal].FieldType==DocFieldType.DataCell)
 								{
 									int i=0;
-									for (IDocElement ide=this.Section.Body;ide!=null;ide=ide.Successor)
+									for (DocElement ide=this.Section.Body;ide!=null;ide=ide.Successor)
 									{
 										if (ide.Equals(this))
 										{
@@ -5090,7 +5090,7 @@ namespace CYNEZA.DocModel.DocTable
 				{
 					writer.WriteLine("</tbody>");
 					writer.WriteLine("</table>");
-					if (this.Section.Document.HTMLTableLayoutStyle==HtmlTableLayoutStyle.FixedWidth ||m_tableLayoutFixed)
+					if (this.Section.Document.HTMLTableLayoutStyle==HTMLTableLayout.Fixed ||m_tableLayoutFixed)
 						writer.WriteLine("<p>[page-break]</p><table style='border-collapse:collapse; table-layout:fixed;' cellpadding='0' cellspacing='0'>");
 					else
 						writer.WriteLine("<p>[page-break]</p><table style='border-collapse:collapse; table-layout:auto;' cellpadding='0' cellspacing='0'>");

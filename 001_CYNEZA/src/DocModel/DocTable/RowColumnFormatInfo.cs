@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using System.Web.UI;
 using CYNEZA.Common;
-using CYNEZA.Common.WebUtils;
 using CYNEZA.Common.Utils;
 
 namespace CYNEZA.DocModel.DocTable

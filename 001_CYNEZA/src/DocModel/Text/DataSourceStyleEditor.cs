@@ -50,7 +50,7 @@ namespace CYNEZA.DocModel.Text
 					else
 					{
 						listBox = new ListBox();
-						listBox.BorderStyle = BorderStyle.None;
+						listBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
 						listBox.SelectedIndexChanged += new EventHandler(ValueChanged);
 						for (i = 0; i < element.Section.Document.DataSources.Count; i ++)
 						{

@@ -2416,13 +2416,13 @@ namespace CYNEZA.DocModel.Text
 						// The stored caret is in view coordinates and MoveCursorUp and
 						// MoveCursorDown use it. The other branches here store the top of the
 						// caret word.
-						m_caretLocation = new Point(e.XOff + (int)w.Dimensions.Left, e.YOff + (int)(w.Dimensions.Y + l.LineSpacing));
+						m_caretLocation = new Point((int)e.XOff + (int)w.Dimensions.Left, (int)e.YOff + (int)(w.Dimensions.Y + l.LineSpacing));
 						m_caretHeight = (int)m_cursorPos.Word.Dimensions.Height;
 					}
 					else
 					{
 						e.DrawLine(new Pen(c), m_cursorPos.Word.Dimensions.Right, m_cursorPos.Word.Dimensions.Y-offset, m_cursorPos.Word.Dimensions.Right, m_cursorPos.Word.Dimensions.Bottom-offset);
-						m_caretLocation = new Point(e.XOff + (int)m_cursorPos.Word.Dimensions.Right, e.YOff + (int)m_cursorPos.Word.Dimensions.Y);
+						m_caretLocation = new Point((int)e.XOff + (int)m_cursorPos.Word.Dimensions.Right, (int)e.YOff + (int)m_cursorPos.Word.Dimensions.Y);
 						m_caretHeight = (int)m_cursorPos.Word.Dimensions.Height;
 					}
 				}
@@ -2439,7 +2439,7 @@ namespace CYNEZA.DocModel.Text
 						rgn = e.Graphics.MeasureCharacterRanges(s, m_cursorPos.Word.Style.FontDescriptor.Font, r, sf);
 						RectangleF bounds = rgn[0].GetBounds(e.Graphics);
 						e.DrawLine(new Pen(c), bounds.Right, m_cursorPos.Word.Dimensions.Y-offset, bounds.Right, m_cursorPos.Word.Dimensions.Bottom-offset);
-						m_caretLocation = new Point(e.XOff + (int)bounds.Right, e.YOff + (int)m_cursorPos.Word.Dimensions.Y);
+						m_caretLocation = new Point((int)e.XOff + (int)bounds.Right, (int)e.YOff + (int)m_cursorPos.Word.Dimensions.Y);
 						m_caretHeight = (int)m_cursorPos.Word.Dimensions.Height;
 					}					
 					sf.Dispose();

@@ -2,7 +2,6 @@ namespace CYNEZA.DocModel.Text
 {
 	using CYNEZA.Common.Utils;
 	using CYNEZA.DocModel;
-	using CYNEZA.DocModel.Formulas;
 	using CYNEZA.DocModel.DocTable;
 
 	#region Enumerated Types

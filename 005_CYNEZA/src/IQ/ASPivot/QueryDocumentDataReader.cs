@@ -257,7 +257,7 @@ namespace CYNEZA.IQ.ASPivot
 					// text follows the cell style.
 					if (m_document.Table.Cells[fieldIndex, m_currentRow].Data == null ||
 						m_document.Table.Cells[fieldIndex, m_currentRow].Data.GetType() != typeof(string))
-						return DocModel.DocTextAlign.Right.ToString();
+						return DocModel.HorizontalAlign.Right.ToString();
 					else
 						return m_document.Table.Cells[fieldIndex, m_currentRow].Style.Align.ToString();
 				}
