@@ -13,6 +13,14 @@ namespace CYNEZA.Tests.License
         }
 
         [Fact]
+        public void CheckLicenseRefusesWhenNoLicenceIsStored()
+        {
+            string product = "Elralia Olap Controls";
+            Assert.False(Key.CheckLicense(ref product, true));
+            Assert.Equal("Elralia Olap Controls", product);
+        }
+
+        [Fact]
         public void TemporaryLicenceCarriesItsExpiryInBraces()
         {
             Assert.False(Key.isTempLicence("Some Customer"));

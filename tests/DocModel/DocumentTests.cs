@@ -1,0 +1,117 @@
+using System.Drawing;
+using System.Globalization;
+using System.Threading;
+using System.Xml;
+using CYNEZA.DocModel;
+using CYNEZA.DocModel.DocTable;
+using Xunit;
+
+namespace CYNEZA.Tests.DocModel
+{
+    public class DocumentTests
+    {
+        public DocumentTests()
+        {
+            // The string table has an en-US column; the runner's C locale has no culture name.
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+        }
+
+        // Two sections: the first holds a text and a 40x30 image, the second a table bound to a
+        // 2x2 UserDataSet and a text with document functions.
+        private static Document MakeDocument()
+        {
+            Document document = new Document();
+            Section first = new Section(document);
+            first._Initialize();
+            document.AddSection(first);
+            Section second = new Section(document);
+            second._Initialize();
+            second.Name = "Second";
+            document.AddSection(second);
+
+            DocText text = new DocText(first);
+            text.Text = "Sales report";
+            first.InsertElement(text, null, false);
+            Bitmap bitmap = new Bitmap(40, 30);
+            using (Graphics g = Graphics.FromImage(bitmap))
+                g.Clear(Color.Red);
+            DocImage image = new DocImage(first);
+            image.Image = bitmap;
+            first.InsertElement(image, null, false);
+
+            UserDataSet data = new UserDataSet(2, 2, 1, 1);
+            data.GetData(1, 0).Data = "Q1";
+            data.GetData(0, 1).Data = "North";
+            data.UpdateCell(1, 1, 12.5);
+            DocTable table = new DocTable(second);
+            table.DataSet = data;
+            second.InsertElement(table, null, false);
+            DocText functions = new DocText(second);
+            functions.Text = "Page fn{PageNumber()} of fn{SectionName()}";
+            second.InsertElement(functions, null, false);
+            return document;
+        }
+
+        private static string SectionsXml(Document document)
+        {
+            XmlDocument xml = new XmlDocument();
+            document.Save(xml);
+            return xml.DocumentElement["sections"].OuterXml;
+        }
+
+        [Fact]
+        public void SavesAndLoadsTheSameContent()
+        {
+            Document document = MakeDocument();
+            XmlDocument xml = new XmlDocument();
+            document.Save(xml);
+
+            Document loaded = new Document();
+            loaded.Load(xml, false, false);
+
+            Assert.Equal(SectionsXml(document), SectionsXml(loaded));
+            Assert.Equal(2, loaded.SectionCount);
+            Assert.Equal("Second", loaded.Sections.GetByIndex(1).Name);
+            DocElement body = loaded.Sections.GetByIndex(0).Body;
+            Assert.Equal("Sales report", ((DocText)body).Text);
+            Assert.Equal(40, ((DocImage)body.Successor).Image.Width);
+            DocTable table = (DocTable)loaded.Sections.GetByIndex(1).Body;
+            Assert.Equal(12.5, table.DataSet.GetData(1, 1).Data);
+            Assert.Equal("North", table.DataSet.GetData(0, 1).Data);
+        }
+
+        [Fact]
+        public void PaginatesAndPaintsAPage()
+        {
+            Document document = MakeDocument();
+            document.Measure();
+            Assert.Equal(2, document.PageCount);
+
+            Bitmap page = new Bitmap(800, 1100);
+            using (Graphics g = Graphics.FromImage(page))
+            {
+                g.Clear(Color.White);
+                Rectangle display = new Rectangle(0, 0, page.Width, page.Height);
+                document.Paint(new ScaledGraphics(g, 1, 0, 0), ref display);
+            }
+
+            int inked = 0;
+            for (int x = 0; x < page.Width; x += 2)
+                for (int y = 0; y < page.Height; y += 2)
+                    if (page.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
+                        inked++;
+            Assert.True(inked > 100, "the page is blank");
+        }
+
+        [Fact]
+        public void ExpandsPageNumberAndSectionName()
+        {
+            Document document = MakeDocument();
+            document.Measure();
+            document.NextPage();
+
+            DocText functions = (DocText)document.Section.Body.Successor;
+            Assert.Equal("Page 2 of Second", functions.FormattedText);
+        }
+    }
+}
