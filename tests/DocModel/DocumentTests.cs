@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Drawing.Printing;
 using System.Globalization;
 using System.Threading;
 using System.Xml;
@@ -101,6 +102,29 @@ namespace CYNEZA.Tests.DocModel
                     if (page.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
                         inked++;
             Assert.True(inked > 100, "the page is blank");
+        }
+
+        [Fact]
+        public void PrintsEveryPageOfEverySectionOnce()
+        {
+            // PrintPage is driven the way PrintDocument drives it, on a page of 1/100 inch units.
+            Document document = MakeDocument();
+            PageSettings settings = new PageSettings();
+            int printed = 0;
+            bool more = true;
+            while (more && printed < 10)
+            {
+                using (Bitmap page = new Bitmap(827, 1169))
+                using (Graphics g = Graphics.FromImage(page))
+                {
+                    PrintPageEventArgs e = new PrintPageEventArgs(g, new Rectangle(100, 100, 627, 969), new Rectangle(0, 0, 827, 1169), settings);
+                    document.PrintPage(null, e);
+                    more = e.HasMorePages;
+                    printed++;
+                }
+            }
+            Assert.Equal(2, printed);
+            Assert.False(document.Printing);
         }
 
         [Fact]

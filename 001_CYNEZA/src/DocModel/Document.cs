@@ -170,7 +170,7 @@ namespace CYNEZA.DocModel
 		public string Name
 		{
 			get { return m_name; }
-			set { m_name = value; IsModified = true; }
+			set { m_name = value; }
 		}
 
 		public DocumentType DocumentType
@@ -281,7 +281,7 @@ namespace CYNEZA.DocModel
 		public StyleCollection Styles
 		{
 			get { return m_styles; }
-			set { m_styles = value; IsModified = true; }
+			set { m_styles = value; }
 		}
 
 		public SectionCollection Sections
