@@ -832,17 +832,51 @@ namespace CYNEZA.DocModel
 		}
 
 		/// <summary>
-		/// Lets the user pick a data source. The plain document knows no kind of data source; a
-		/// document that works with one overrides this.
+		/// Lets the user pick one of the document's data sources (select mode). A plain document
+		/// makes no new data sources, so outside select mode there is nothing to show; a document
+		/// that can connect to sources overrides this.
 		/// </summary>
 		public virtual IDataSource ShowDatasourceDialog(bool selectMode)
 		{
-			return null;
+			if (!selectMode)
+				return null;
+			return PickDataSource(m_dataSources, true, true);
 		}
 
+		/// <summary>
+		/// Lets the user pick one of the server data sources, offering the OLAP ones when
+		/// filterOlap is set and the relational ones when filterRelational is set.
+		/// </summary>
 		public virtual IDataSource EnumerateDatasources(bool filterOlap, bool filterRelational)
 		{
-			return null;
+			return PickDataSource(m_serverDataSources, filterOlap, filterRelational);
+		}
+
+		private static IDataSource PickDataSource(IDataSourceCollection dataSources, bool olap, bool relational)
+		{
+			ListBox listBox = new ListBox();
+			listBox.Dock = DockStyle.Fill;
+			for (int i = 0; i < dataSources.Count; i++)
+			{
+				IDataSource dataSource = dataSources.GetByIndex(i);
+				bool isRelational = dataSource.SourceType == DataSourceType.SqlOleDb || dataSource.SourceType == DataSourceType.SqlClient;
+				if ((isRelational && relational) || (!isRelational && dataSource.SourceType != DataSourceType.Unknown && olap))
+					listBox.Items.Add(dataSource.Name);
+			}
+
+			Form form = new Form();
+			Button ok = new Button();
+			ok.Text = "OK";
+			ok.Dock = DockStyle.Bottom;
+			ok.DialogResult = DialogResult.OK;
+			form.Text = "Data Sources";
+			form.StartPosition = FormStartPosition.CenterParent;
+			form.Controls.Add(listBox);
+			form.Controls.Add(ok);
+			form.AcceptButton = ok;
+			if (form.ShowDialog() != DialogResult.OK || listBox.SelectedItem == null)
+				return null;
+			return dataSources.GetByIndex(dataSources.IndexOfKey(listBox.SelectedItem));
 		}
 
 		#endregion
