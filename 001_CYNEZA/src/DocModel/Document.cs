@@ -394,7 +394,7 @@ namespace CYNEZA.DocModel
 		}
 
 		/// <summary>
-		/// Id of the document on a server, 0 for none.
+		/// Id of the document on a server, 0 for none (saved with the document).
 		/// </summary>
 		public int DocumentId
 		{
@@ -432,11 +432,12 @@ namespace CYNEZA.DocModel
 		}
 
 		/// <summary>
-		/// Working folder of a server or batch run; null in a desktop session.
+		/// Working folder of a server or batch run, set by its host; null in a desktop session.
 		/// </summary>
 		public string TempPath
 		{
 			get { return m_tempPath; }
+			set { m_tempPath = value; }
 		}
 
 		public HTMLTableLayout HTMLTableLayoutStyle
@@ -907,6 +908,10 @@ namespace CYNEZA.DocModel
 				root.SetAttribute("createDate", m_createDate.ToString("s", m_cultureInfo));
 				if (m_reportId != Guid.Empty)
 					root.SetAttribute("reportId", m_reportId.ToString());
+				if (m_documentId != 0)
+					root.SetAttribute("documentId", m_documentId.ToString());
+				if (m_uniqueName != null)
+					root.SetAttribute("uniqueName", m_uniqueName);
 				if (m_paperResize)
 					root.SetAttribute("paperResize", m_paperResize.ToString());
 				if (m_htmlTableLayout != HTMLTableLayout.Auto)
@@ -955,6 +960,8 @@ namespace CYNEZA.DocModel
 						case "documentType": m_documentType = (DocumentType)Enum.Parse(typeof(DocumentType), attribute.Value); break;
 						case "createDate": m_createDate = DateTime.Parse(attribute.Value, m_cultureInfo); break;
 						case "reportId": m_reportId = new Guid(attribute.Value); break;
+						case "documentId": m_documentId = int.Parse(attribute.Value); break;
+						case "uniqueName": m_uniqueName = attribute.Value; break;
 						case "paperResize": m_paperResize = bool.Parse(attribute.Value); break;
 						case "htmlTableLayout": m_htmlTableLayout = (HTMLTableLayout)Enum.Parse(typeof(HTMLTableLayout), attribute.Value); break;
 						case "sectionNumber": sectionNumber = int.Parse(attribute.Value); break;
