@@ -228,24 +228,43 @@ namespace DevComponents.DotNetBar
             Refresh();
         }
 
-        /// <summary>Shows the items again, in order, with a separator before each one that begins a group.</summary>
+        /// <summary>Shows the items again, in order, with a separator before each one that begins a group.
+        /// A container has no ToolStripItem of its own: its items are shown in its place (on the
+        /// top-down flow of a RibbonBar they stack in columns).</summary>
         internal void Refresh()
         {
             if (m_target != null)
             {
                 m_target.Clear();
-                foreach (BaseItem item in this)
-                {
-                    if (item.BeginGroup && m_target.Count > 0)
-                    {
-                        m_target.Add(new ToolStripSeparator());
-                    }
-                    m_target.Add(item.ToolStripItem);
-                }
+                Show(this, m_target);
             }
             if (Changed != null)
             {
                 Changed(this, EventArgs.Empty);
+            }
+            BaseItem owner = m_owner as BaseItem;
+            if (m_target == null && owner != null && owner.ParentCollection != null)
+            {
+                owner.ParentCollection.Refresh();
+            }
+        }
+
+        private static void Show(SubItemsCollection items, ToolStripItemCollection target)
+        {
+            foreach (BaseItem item in items)
+            {
+                if (item.BeginGroup && target.Count > 0)
+                {
+                    target.Add(new ToolStripSeparator());
+                }
+                if (item is ItemContainer)
+                {
+                    Show(item.SubItems, target);
+                }
+                else
+                {
+                    target.Add(item.ToolStripItem);
+                }
             }
         }
     }

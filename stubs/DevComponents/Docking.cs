@@ -503,27 +503,17 @@ namespace DevComponents.DotNetBar
 
     public class TabStripTabChangingEventArgs : EventArgs
     {
-        public TabStripTabChangingEventArgs(TabItem oldTab, TabItem newTab)
+        public TabStripTabChangingEventArgs(TabItem newTab)
         {
-            OldTab = oldTab;
             NewTab = newTab;
         }
 
-        public TabItem OldTab { get; private set; }
         public TabItem NewTab { get; private set; }
         public bool Cancel { get; set; }
     }
 
     public class TabStripTabChangedEventArgs : EventArgs
     {
-        public TabStripTabChangedEventArgs(TabItem oldTab, TabItem newTab)
-        {
-            OldTab = oldTab;
-            NewTab = newTab;
-        }
-
-        public TabItem OldTab { get; private set; }
-        public TabItem NewTab { get; private set; }
     }
 
     /// <summary>The row of tab buttons of a TabControl.</summary>
@@ -597,10 +587,9 @@ namespace DevComponents.DotNetBar
             {
                 return;
             }
-            TabItem old = m_selected;
             if (m_initialised && SelectedTabChanging != null)
             {
-                TabStripTabChangingEventArgs e = new TabStripTabChangingEventArgs(old, tab);
+                TabStripTabChangingEventArgs e = new TabStripTabChangingEventArgs(tab);
                 SelectedTabChanging(this, e);
                 if (e.Cancel)
                 {
@@ -611,7 +600,7 @@ namespace DevComponents.DotNetBar
             ShowTab();
             if (m_initialised && SelectedTabChanged != null)
             {
-                SelectedTabChanged(this, new TabStripTabChangedEventArgs(old, tab));
+                SelectedTabChanged(this, new TabStripTabChangedEventArgs());
             }
         }
 

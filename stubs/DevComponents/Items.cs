@@ -1,7 +1,6 @@
 // Stand-in for DevComponents DotNetBar (commercial, not served): buttons, check boxes, labels, text and
 // combo boxes, colour pickers, containers and hosted controls shown as Windows Forms ToolStrip items.
 using System;
-using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DevComponents.DotNetBar.Controls;
@@ -345,8 +344,13 @@ namespace DevComponents.DotNetBar
         {
             m_comboBox = new ComboBoxEx();
             m_comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-            m_comboBox.SelectedIndexChanged += delegate(object sender, EventArgs e) { OnClick(e); };
+            m_comboBox.SelectedIndexChanged += delegate(object sender, EventArgs e) { base.OnClick(e); };
             return new ToolStripControlHost(m_comboBox);
+        }
+
+        // A mouse click on the box itself is not a choice.
+        protected override void OnClick(EventArgs e)
+        {
         }
 
         /// <summary>The caption of the item (not the chosen entry); an item listed in another combo shows it.</summary>
@@ -451,83 +455,34 @@ namespace DevComponents.DotNetBar
         public bool AllowItemResize { get; set; }
     }
 
-    /// <summary>Groups its SubItems in a row, or in a column when LayoutOrientation is Vertical.</summary>
+    /// <summary>Groups its SubItems: they are shown in its place in the holder (see SubItemsCollection).</summary>
     public class ItemContainer : BaseItem
     {
-        private ToolStrip m_strip;
-        private eOrientation m_orientation = eOrientation.Horizontal;
         private ElementStyle m_backgroundStyle = new ElementStyle();
-
-        public ItemContainer()
-        {
-            SubItems.Changed += delegate(object sender, EventArgs e) { m_strip.PerformLayout(); };
-        }
-
-        protected override ToolStripItem CreateToolStripItem()
-        {
-            m_strip = new ToolStrip();
-            m_strip.GripStyle = ToolStripGripStyle.Hidden;
-            m_strip.AutoSize = true;
-            m_strip.Dock = DockStyle.None;
-            m_strip.Padding = new Padding(0);
-            m_strip.BackColor = Color.Transparent;
-            m_strip.RenderMode = ToolStripRenderMode.System;
-            m_strip.LayoutStyle = StripLayout;
-            ToolStripControlHost host = new ToolStripControlHost(m_strip);
-            host.AutoSize = true;
-            return host;
-        }
-
-        protected virtual ToolStripLayoutStyle StripLayout
-        {
-            get { return m_orientation == eOrientation.Vertical ? ToolStripLayoutStyle.VerticalStackWithOverflow : ToolStripLayoutStyle.HorizontalStackWithOverflow; }
-        }
-
-        internal ToolStrip Strip
-        {
-            get { return m_strip; }
-        }
 
         protected override ToolStripItemCollection SubItemsTarget
         {
-            get { return m_strip.Items; }
+            get { return null; }
         }
 
-        public eOrientation LayoutOrientation
-        {
-            get { return m_orientation; }
-            set { m_orientation = value; m_strip.LayoutStyle = StripLayout; }
-        }
-
-        public Size MinimumSize
-        {
-            get { return m_strip.MinimumSize; }
-            set { m_strip.MinimumSize = value; }
-        }
-
-        public int ItemSpacing { get; set; }
         public ElementStyle BackgroundStyle
         {
             get { return m_backgroundStyle; }
         }
+
+        // Look-only settings: kept, not drawn.
+        public eOrientation LayoutOrientation { get; set; }
+        public Size MinimumSize { get; set; }
+        public int ItemSpacing { get; set; }
         public eHorizontalItemsAlignment HorizontalItemAlignment { get; set; }
         public eVerticalItemsAlignment VerticalItemAlignment { get; set; }
     }
 
-    /// <summary>A gallery: its SubItems flow in rows within its size.</summary>
+    /// <summary>A gallery: a container of buttons.</summary>
     public class GalleryContainer : ItemContainer
     {
-        protected override ToolStripLayoutStyle StripLayout
-        {
-            get { return ToolStripLayoutStyle.Flow; }
-        }
-
-        public Size DefaultSize
-        {
-            get { return Strip.Size; }
-            set { Strip.AutoSize = false; Strip.Size = value; }
-        }
-
+        // Look-only settings: kept, not drawn.
+        public Size DefaultSize { get; set; }
         public bool StretchGallery { get; set; }
     }
 }

@@ -256,7 +256,8 @@ namespace DevComponents.DotNetBar
         public bool TabGroupsVisible { get; set; }
     }
 
-    /// <summary>A group of items on a ribbon panel, with its title and dialog launcher below.</summary>
+    /// <summary>A group of items on a ribbon panel, with its title and dialog launcher below; the items
+    /// flow top-down in columns, so small items and containers stack beside the large buttons.</summary>
     public class RibbonBar : Control
     {
         private ToolStrip m_strip = new ToolStrip();
@@ -271,20 +272,22 @@ namespace DevComponents.DotNetBar
         {
             m_strip.GripStyle = ToolStripGripStyle.Hidden;
             m_strip.Dock = DockStyle.Fill;
-            m_strip.CanOverflow = true;
+            m_strip.AutoSize = false;
+            m_strip.LayoutStyle = ToolStripLayoutStyle.Flow;
+            ((FlowLayoutSettings)m_strip.LayoutSettings).FlowDirection = FlowDirection.TopDown;
             m_title.Dock = DockStyle.Fill;
             m_title.TextAlign = ContentAlignment.MiddleCenter;
-            m_launcher.Dock = DockStyle.Right;
-            m_launcher.Width = 16;
-            m_launcher.Text = "\u2198";
+            m_launcher.Bounds = new Rectangle(m_titlePanel.Width - 16, 0, 16, 16);
+            m_launcher.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            m_launcher.Text = "\u00BB";
             m_launcher.FlatStyle = FlatStyle.Flat;
-            m_launcher.FlatAppearance.BorderSize = 0;
             m_launcher.Visible = false;
             m_launcher.Click += delegate(object sender, EventArgs e) { if (LaunchDialog != null) LaunchDialog(this, EventArgs.Empty); };
             m_titlePanel.Dock = DockStyle.Bottom;
             m_titlePanel.Height = 16;
-            m_titlePanel.Controls.Add(m_title);
+            // The launcher is first, so it shows over the title at the right.
             m_titlePanel.Controls.Add(m_launcher);
+            m_titlePanel.Controls.Add(m_title);
             Controls.Add(m_strip);
             Controls.Add(m_titlePanel);
             m_items = new SubItemsCollection(this, m_strip.Items);
@@ -313,12 +316,6 @@ namespace DevComponents.DotNetBar
             set { m_launcher.Visible = value; }
         }
 
-        public eOrientation LayoutOrientation
-        {
-            get { return m_strip.LayoutStyle == ToolStripLayoutStyle.VerticalStackWithOverflow ? eOrientation.Vertical : eOrientation.Horizontal; }
-            set { m_strip.LayoutStyle = value == eOrientation.Vertical ? ToolStripLayoutStyle.VerticalStackWithOverflow : ToolStripLayoutStyle.HorizontalStackWithOverflow; }
-        }
-
         public void RecalcLayout()
         {
             m_strip.PerformLayout();
@@ -341,6 +338,7 @@ namespace DevComponents.DotNetBar
         public int ItemSpacing { get; set; }
         public eDotNetBarStyle Style { get; set; }
         public eVerticalItemsAlignment VerticalItemAlignment { get; set; }
+        public eOrientation LayoutOrientation { get; set; }
         public string LicenseKey { get; set; }
     }
 }
