@@ -9,7 +9,7 @@ namespace CYNEZA.Common.Utils
 {
 	public class Logger
 	{
-		private static string m_supportUrl = "http://support.example/SupportService.asmx";
+		private static string m_supportUrl = global::DocModel.Properties.Settings.Default.DocModel_Support_SupportService;
 		private static SupportLogging m_logging = SupportLogging.SendNotify;
 		private static string m_user;
 		private static string m_product;
