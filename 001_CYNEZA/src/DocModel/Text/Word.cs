@@ -31,11 +31,14 @@ namespace CYNEZA.DocModel.Text
 		}
 
 		/// <summary>
-		/// A word with the style of the given word, linked in right after it.
+		/// A word with the style of the given word, linked in right after it. Tokenize passes
+		/// null for a punctuation character before any word: the word then stands alone and the
+		/// caller sets its style.
 		/// </summary>
 		public Word(string text, Word predecessor)
 		{
 			m_text = text;
+			if (predecessor == null) return;
 			m_style = predecessor.Style;
 			m_successor = predecessor.Successor;
 			if (m_successor != null)
