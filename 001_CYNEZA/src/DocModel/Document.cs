@@ -394,7 +394,7 @@ namespace CYNEZA.DocModel
 		}
 
 		/// <summary>
-		/// Id of the document on a server, 0 for none.
+		/// Id of the document on a server, 0 for none (saved with the document).
 		/// </summary>
 		public int DocumentId
 		{
@@ -432,11 +432,12 @@ namespace CYNEZA.DocModel
 		}
 
 		/// <summary>
-		/// Working folder of a server or batch run; null in a desktop session.
+		/// Working folder of a server or batch run, set by its host; null in a desktop session.
 		/// </summary>
 		public string TempPath
 		{
 			get { return m_tempPath; }
+			set { m_tempPath = value; }
 		}
 
 		public HTMLTableLayout HTMLTableLayoutStyle
@@ -832,17 +833,51 @@ namespace CYNEZA.DocModel
 		}
 
 		/// <summary>
-		/// Lets the user pick a data source. The plain document knows no kind of data source; a
-		/// document that works with one overrides this.
+		/// Lets the user pick one of the document's data sources (select mode). A plain document
+		/// makes no new data sources, so outside select mode there is nothing to show; a document
+		/// that can connect to sources overrides this.
 		/// </summary>
 		public virtual IDataSource ShowDatasourceDialog(bool selectMode)
 		{
-			return null;
+			if (!selectMode)
+				return null;
+			return PickDataSource(m_dataSources, true, true);
 		}
 
+		/// <summary>
+		/// Lets the user pick one of the server data sources, offering the OLAP ones when
+		/// filterOlap is set and the relational ones when filterRelational is set.
+		/// </summary>
 		public virtual IDataSource EnumerateDatasources(bool filterOlap, bool filterRelational)
 		{
-			return null;
+			return PickDataSource(m_serverDataSources, filterOlap, filterRelational);
+		}
+
+		private static IDataSource PickDataSource(IDataSourceCollection dataSources, bool olap, bool relational)
+		{
+			ListBox listBox = new ListBox();
+			listBox.Dock = DockStyle.Fill;
+			for (int i = 0; i < dataSources.Count; i++)
+			{
+				IDataSource dataSource = dataSources.GetByIndex(i);
+				bool isRelational = dataSource.SourceType == DataSourceType.SqlOleDb || dataSource.SourceType == DataSourceType.SqlClient;
+				if ((isRelational && relational) || (!isRelational && dataSource.SourceType != DataSourceType.Unknown && olap))
+					listBox.Items.Add(dataSource.Name);
+			}
+
+			Form form = new Form();
+			Button ok = new Button();
+			ok.Text = "OK";
+			ok.Dock = DockStyle.Bottom;
+			ok.DialogResult = DialogResult.OK;
+			form.Text = "Data Sources";
+			form.StartPosition = FormStartPosition.CenterParent;
+			form.Controls.Add(listBox);
+			form.Controls.Add(ok);
+			form.AcceptButton = ok;
+			if (form.ShowDialog() != DialogResult.OK || listBox.SelectedItem == null)
+				return null;
+			return dataSources.GetByIndex(dataSources.IndexOfKey(listBox.SelectedItem));
 		}
 
 		#endregion
@@ -873,6 +908,10 @@ namespace CYNEZA.DocModel
 				root.SetAttribute("createDate", m_createDate.ToString("s", m_cultureInfo));
 				if (m_reportId != Guid.Empty)
 					root.SetAttribute("reportId", m_reportId.ToString());
+				if (m_documentId != 0)
+					root.SetAttribute("documentId", m_documentId.ToString());
+				if (m_uniqueName != null)
+					root.SetAttribute("uniqueName", m_uniqueName);
 				if (m_paperResize)
 					root.SetAttribute("paperResize", m_paperResize.ToString());
 				if (m_htmlTableLayout != HTMLTableLayout.Auto)
@@ -921,6 +960,8 @@ namespace CYNEZA.DocModel
 						case "documentType": m_documentType = (DocumentType)Enum.Parse(typeof(DocumentType), attribute.Value); break;
 						case "createDate": m_createDate = DateTime.Parse(attribute.Value, m_cultureInfo); break;
 						case "reportId": m_reportId = new Guid(attribute.Value); break;
+						case "documentId": m_documentId = int.Parse(attribute.Value); break;
+						case "uniqueName": m_uniqueName = attribute.Value; break;
 						case "paperResize": m_paperResize = bool.Parse(attribute.Value); break;
 						case "htmlTableLayout": m_htmlTableLayout = (HTMLTableLayout)Enum.Parse(typeof(HTMLTableLayout), attribute.Value); break;
 						case "sectionNumber": sectionNumber = int.Parse(attribute.Value); break;
