@@ -5,48 +5,86 @@ using System.Windows.Forms;
 namespace CYNEZA.DocModel
 {
 	/// <summary>
-	/// Modal box showing what a long task is doing, with a Cancel button that closes it (the
-	/// ProgressManager then reports Cancel).
+	/// Modal progress box shown by ProgressManager while a long task runs on another thread:
+	/// a message line and a Cancel button. Message and Close may be called from the worker
+	/// thread; they are passed to the dialog's own thread once its window exists.
 	/// </summary>
-	public class ProgressDialog : Form
+	public class ProgressDialog : System.Windows.Forms.Form
 	{
-		private Label m_lblMessage;
-		private Button m_btnCancel;
+		private System.Windows.Forms.Label m_lblMessage;
+		private System.Windows.Forms.Button m_btnCancel;
 
 		public ProgressDialog()
 		{
-			m_lblMessage = new Label();
-			m_btnCancel = new Button();
-			SuspendLayout();
-			m_lblMessage.Location = new Point(12, 12);
-			m_lblMessage.Size = new Size(300, 40);
-			m_btnCancel.Location = new Point(237, 60);
-			m_btnCancel.Size = new Size(75, 23);
-			m_btnCancel.Text = "Cancel";
-			m_btnCancel.DialogResult = DialogResult.Cancel;
-			ClientSize = new Size(324, 95);
-			Controls.Add(m_lblMessage);
-			Controls.Add(m_btnCancel);
-			CancelButton = m_btnCancel;
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			ControlBox = false;
-			StartPosition = FormStartPosition.CenterScreen;
-			ShowInTaskbar = false;
-			ResumeLayout(false);
+			InitializeComponent();
 		}
 
-		/// <summary>
-		/// May be set from the thread doing the work.
-		/// </summary>
 		public string Message
 		{
 			set
 			{
-				if (InvokeRequired)
+				if(IsHandleCreated && InvokeRequired)
+				{
 					BeginInvoke(new MethodInvoker(delegate { m_lblMessage.Text = value; }));
+				}
 				else
+				{
 					m_lblMessage.Text = value;
+				}
 			}
 		}
+
+		public new void Close()
+		{
+			if(IsHandleCreated && InvokeRequired)
+			{
+				BeginInvoke(new MethodInvoker(base.Close));
+			}
+			else
+			{
+				base.Close();
+			}
+		}
+
+		#region Windows Form Designer generated code
+		private void InitializeComponent()
+		{
+			this.m_lblMessage = new System.Windows.Forms.Label();
+			this.m_btnCancel = new System.Windows.Forms.Button();
+			this.SuspendLayout();
+			// 
+			// m_lblMessage
+			// 
+			this.m_lblMessage.Location = new System.Drawing.Point(12, 12);
+			this.m_lblMessage.Name = "m_lblMessage";
+			this.m_lblMessage.Size = new System.Drawing.Size(296, 40);
+			this.m_lblMessage.TabIndex = 0;
+			// 
+			// m_btnCancel
+			// 
+			this.m_btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.m_btnCancel.Location = new System.Drawing.Point(233, 60);
+			this.m_btnCancel.Name = "m_btnCancel";
+			this.m_btnCancel.Size = new System.Drawing.Size(75, 23);
+			this.m_btnCancel.TabIndex = 1;
+			this.m_btnCancel.Text = "Cancel";
+			// 
+			// ProgressDialog
+			// 
+			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.CancelButton = this.m_btnCancel;
+			this.ClientSize = new System.Drawing.Size(320, 92);
+			this.ControlBox = false;
+			this.Controls.Add(this.m_btnCancel);
+			this.Controls.Add(this.m_lblMessage);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+			this.Name = "ProgressDialog";
+			this.ShowInTaskbar = false;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+			this.Text = "Progress";
+			this.ResumeLayout(false);
+		}
+		#endregion
 	}
 }
