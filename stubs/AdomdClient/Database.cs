@@ -110,6 +110,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
          cube.m_caption = Attr(ce, "caption", cube.m_name);
          cube.m_description = Attr(ce, "description", "");
          cube.m_properties.Set("CUBE_NAME", cube.m_name);
+         cube.m_properties.Set("BASE_CUBE_NAME", cube.m_name);
          cube.m_properties.Set("IS_WRITE_ENABLED", Attr(ce, "writeEnabled", "false") == "true");
 
          // The measures dimension comes first, as on a server.

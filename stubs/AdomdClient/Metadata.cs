@@ -10,7 +10,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
    public enum DimensionTypeEnum { Unknown = 0, Time = 1, Measure = 2, Other = 3, Quantitative = 5, Accounts = 6, Customers = 7, Products = 8, Scenario = 9, Utility = 10, Currency = 11, Rates = 12, Channel = 13, Promotion = 14, Organization = 15, BillOfMaterials = 16, Geography = 17 }
    public enum MemberTypeEnum { Unknown = 0, Regular = 1, All = 2, Measure = 3, Formula = 4 }
    public enum HierarchyOrigin { None = 0, UserHierarchy = 1, AttributeHierarchy = 2, ParentChildHierarchy = 3 }
-   public enum CubeType { Unknown = 0, Cube = 1, Dimension = 2 }
+   public enum CubeType { Unknown = 0, Cube = 1, Dimension = 2, Archived = 3 }
 
    public sealed class Property
    {
@@ -73,6 +73,31 @@ namespace Microsoft.AnalysisServices.AdomdClient
          m_items.Add(new Property(name, value));
       }
       public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
+   }
+
+   /// <summary>A member's properties as MemberProperty objects (the DIMENSION PROPERTIES of a cell set member).</summary>
+   public sealed class MemberPropertyCollection : IEnumerable
+   {
+      private List<MemberProperty> m_items = new List<MemberProperty>();
+      internal MemberPropertyCollection(PropertyCollection properties)
+      {
+         foreach (Property p in properties) m_items.Add(new MemberProperty(p.Name, p.Value));
+      }
+      public int Count { get { return m_items.Count; } }
+      public MemberProperty this[int index] { get { return m_items[index]; } }
+      public MemberProperty this[string name] { get { return Find(name); } }
+      public MemberProperty Find(string name) { return m_items.Find(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)); }
+      public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
+   }
+
+   public sealed class MemberProperty
+   {
+      private string m_name;
+      private object m_value;
+      internal MemberProperty(string name, object value) { m_name = name; m_value = value; }
+      public string Name { get { return m_name; } }
+      public string UniqueName { get { return m_name; } }
+      public object Value { get { return m_value; } }
    }
 
    public sealed class CubeCollection : OlapCollection<CubeDef> { internal CubeCollection() : base(c => c.Name) {} }
@@ -236,7 +261,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public Level ParentLevel { get { return m_level; } }
       public MemberTypeEnum Type { get { return m_type; } }
       public PropertyCollection Properties { get { return m_properties; } }
-      public PropertyCollection MemberProperties { get { return m_properties; } }
+      public MemberPropertyCollection MemberProperties { get { return new MemberPropertyCollection(m_properties); } }
       public MemberCollection GetChildren() { return new MemberCollection(m_children); }
       public override string ToString() { return m_uniqueName; }
 
