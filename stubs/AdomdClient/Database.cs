@@ -119,6 +119,8 @@ namespace Microsoft.AnalysisServices.AdomdClient
          md.m_hierarchies.Add(mh);
          Level ml = new Level { m_hierarchy = mh, m_name = "MeasuresLevel", m_caption = "MeasuresLevel", m_description = "" };
          mh.m_levels.Add(ml);
+         ml.m_properties.Set("LEVEL_UNIQUE_NAME", ml.UniqueName);
+         ml.m_properties.Set("LEVEL_IS_VISIBLE", true);
          cube.m_measuresHierarchy = mh;
          SetDimensionProperties(md, mh, false);
          cube.m_dimensions.Add(md);

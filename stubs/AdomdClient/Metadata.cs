@@ -26,8 +26,8 @@ namespace Microsoft.AnalysisServices.AdomdClient
    public class OlapCollection<T> : IEnumerable<T>
    {
       internal List<T> m_items = new List<T>();
-      internal Func<T, string> m_name;
-      internal OlapCollection(Func<T, string> name) { m_name = name; }
+      internal Func<T, string> m_name, m_uniqueName;
+      internal OlapCollection(Func<T, string> name, Func<T, string> uniqueName = null) { m_name = name; m_uniqueName = uniqueName ?? name; }
       public int Count { get { return m_items.Count; } }
       public T this[int index] { get { return m_items[index]; } }
       public T this[string name]
@@ -43,8 +43,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
       {
          foreach (T item in m_items)
          {
-            string n = m_name(item);
-            if (string.Equals(n, name, StringComparison.OrdinalIgnoreCase) || string.Equals(Names.Strip(n), Names.Strip(name), StringComparison.OrdinalIgnoreCase)) return item;
+            if (string.Equals(m_name(item), name, StringComparison.OrdinalIgnoreCase) || string.Equals(m_uniqueName(item), name, StringComparison.OrdinalIgnoreCase)) return item;
          }
          return default(T);
       }
@@ -101,11 +100,11 @@ namespace Microsoft.AnalysisServices.AdomdClient
    }
 
    public sealed class CubeCollection : OlapCollection<CubeDef> { internal CubeCollection() : base(c => c.Name) {} }
-   public sealed class DimensionCollection : OlapCollection<Dimension> { internal DimensionCollection() : base(d => d.UniqueName) {} }
-   public sealed class HierarchyCollection : OlapCollection<Hierarchy> { internal HierarchyCollection() : base(h => h.UniqueName) {} }
-   public sealed class LevelCollection : OlapCollection<Level> { internal LevelCollection() : base(l => l.UniqueName) {} }
-   public sealed class MemberCollection : OlapCollection<Member> { internal MemberCollection() : base(m => m.UniqueName) {} internal MemberCollection(IEnumerable<Member> items) : this() { m_items.AddRange(items); } }
-   public sealed class MeasureCollection : OlapCollection<Measure> { internal MeasureCollection() : base(m => m.UniqueName) {} }
+   public sealed class DimensionCollection : OlapCollection<Dimension> { internal DimensionCollection() : base(d => d.Name, d => d.UniqueName) {} }
+   public sealed class HierarchyCollection : OlapCollection<Hierarchy> { internal HierarchyCollection() : base(h => h.Name, h => h.UniqueName) {} }
+   public sealed class LevelCollection : OlapCollection<Level> { internal LevelCollection() : base(l => l.Name, l => l.UniqueName) {} }
+   public sealed class MemberCollection : OlapCollection<Member> { internal MemberCollection() : base(m => m.Name, m => m.UniqueName) {} internal MemberCollection(IEnumerable<Member> items) : this() { m_items.AddRange(items); } }
+   public sealed class MeasureCollection : OlapCollection<Measure> { internal MeasureCollection() : base(m => m.Name, m => m.UniqueName) {} }
    public sealed class NamedSetCollection : OlapCollection<NamedSet> { internal NamedSetCollection() : base(s => s.Name) {} }
    public sealed class LevelPropertyCollection : OlapCollection<LevelProperty> { internal LevelPropertyCollection() : base(p => p.Name) {} }
 
