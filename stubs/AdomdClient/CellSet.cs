@@ -150,7 +150,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
                cell.m_properties.m_items.Add(new CellProperty { m_name = p, m_value = v });
             }
          }
-         catch (MdxError e)
+         catch (Exception e)
          {
             cell.m_error = e.Message;
          }

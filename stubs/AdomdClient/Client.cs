@@ -341,8 +341,9 @@ namespace Microsoft.AnalysisServices.AdomdClient
             }
             throw new MdxError("The statement " + st.Kind + " cannot be run as a command");
          }
-         catch (MdxError e)
+         catch (Exception e)
          {
+            if (e is AdomdException) throw;
             throw new AdomdErrorResponseException("Query (" + m_text.Length + "): " + e.Message, e);
          }
       }

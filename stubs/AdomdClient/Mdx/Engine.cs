@@ -458,12 +458,15 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
       {
          if (v == null) return 0;
          if (v is bool) return (bool) v ? 1 : 0;
-         if (v is string) return double.Parse((string) v, NumberStyles.Float, CultureInfo.InvariantCulture);
+         double d;
+         if (v is string) return double.TryParse((string) v, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : ((string) v).Length == 0 ? 0 : Fail("'" + v + "' is not a number");
          if (v is DateTime) return ((DateTime) v).ToOADate();
          if (v is double) return (double) v;
          if (v is IConvertible) return Convert.ToDouble(v, CultureInfo.InvariantCulture);
          throw new MdxError("A number was expected but the expression gives a " + Kind(v));
       }
+
+      private static double Fail(string message) { throw new MdxError(message); }
 
       internal static string Str(object v)
       {
@@ -828,9 +831,9 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
       private object Aggregate(string fn, CallNode c, Member[] ctx)
       {
          MdxSet s = ToSet(Eval(c.Args[0], ctx));
+         if (fn == "COUNT") return (double) (c.Args.Count > 1 && Word(c.Args[1]) == "EXCLUDEEMPTY" ? s.Tuples.Count(t => CellValue(With(ctx, t)) != null) : s.Tuples.Count);
          List<object> values = s.Tuples.Select(t => c.Args.Count > 1 && !(c.Args[1] is EmptyNode)
             ? Scalar(Eval(c.Args[1], With(ctx, t)), With(ctx, t)) : CellValue(With(ctx, t))).Where(v => v != null).ToList();
-         if (fn == "COUNT") return (double) (c.Args.Count > 1 && Word(c.Args[1]) == "EXCLUDEEMPTY" ? s.Tuples.Count(t => CellValue(With(ctx, t)) != null) : s.Tuples.Count);
          if (values.Count == 0) return null;
          switch (fn)
          {
