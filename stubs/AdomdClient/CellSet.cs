@@ -178,6 +178,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
          if (value == null) return "";
          if (!(value is double)) return System.Convert.ToString(value, culture);
          double d = (double) value;
+         if (double.IsInfinity(d) || double.IsNaN(d)) return double.IsNaN(d) ? "-1.#IND" : d > 0 ? "1.#INF" : "-1.#INF";
          switch (format.ToLowerInvariant())
          {
             case "": case "general number": case "standard number": return d.ToString(culture);

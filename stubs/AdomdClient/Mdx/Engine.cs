@@ -1003,7 +1003,7 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
             case "MEMBER_CAPTION": case "CAPTION": return m.m_caption;
             case "MEMBER_NAME": case "NAME": return m.m_name;
             case "MEMBER_UNIQUE_NAME": case "UNIQUE_NAME": return m.m_uniqueName;
-            case "MEMBER_KEY": case "KEY": case "KEY0": return m.m_key ?? m.m_name;
+            case "MEMBER_KEY": case "KEY": case "KEY0": case "MEMBER_VALUE": return m.m_key ?? m.m_name;
             case "LEVEL_NUMBER": return m.m_depth;
             case "LEVEL_UNIQUE_NAME": return m.LevelName;
             case "PARENT_UNIQUE_NAME": return m.m_parent == null ? null : m.m_parent.m_uniqueName;
