@@ -148,10 +148,10 @@ namespace Microsoft.AnalysisServices.AdomdClient
       /// <summary>The fact rows this connection sees: the cube's plus those written back in its open transaction.</summary>
       internal IList<FactRow> Facts(CubeDef cube)
       {
-         if (m_transaction == null) return cube.m_facts;
-         List<FactRow> pending;
-         if (!m_transaction.m_pending.TryGetValue(cube, out pending)) return cube.m_facts;
-         return cube.m_facts.Concat(pending).ToList();
+         List<FactRow> rows, pending;
+         lock (cube.m_facts) rows = cube.m_facts.ToList();
+         if (m_transaction != null && m_transaction.m_pending.TryGetValue(cube, out pending)) rows.AddRange(pending);
+         return rows;
       }
 
       internal CubeDef Cube(string name)

@@ -43,7 +43,11 @@ namespace Microsoft.AnalysisServices.AdomdClient
          string ds = (dataSource ?? "").Trim();
          if (ds == "" || ds == "." || ds.Equals("localhost", StringComparison.OrdinalIgnoreCase) || ds.Equals("(local)", StringComparison.OrdinalIgnoreCase)
             || ds.Equals("127.0.0.1") || ds.Equals(Environment.MachineName, StringComparison.OrdinalIgnoreCase))
-            return Path.Combine(Path.GetDirectoryName(typeof(Database).Assembly.Location), "Databases");
+         {
+            // Beside this assembly where it was loaded from (CodeBase, not a shadow copy), else beside the application.
+            string folder = Path.Combine(Path.GetDirectoryName(new Uri(typeof(Database).Assembly.CodeBase).LocalPath), "Databases");
+            return Directory.Exists(folder) ? folder : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Databases");
+         }
          if (Directory.Exists(ds)) return Path.GetFullPath(ds);
          return null;
       }
