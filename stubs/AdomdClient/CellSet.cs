@@ -111,7 +111,13 @@ namespace Microsoft.AnalysisServices.AdomdClient
          foreach (IdNode id in names)
          {
             string name = id.Segs[id.Segs.Count - 1].Name;
-            if (id.Segs.Count == 1) { pc.Set(name, engine.MemberProperty(m, name)); continue; }
+            if (id.Segs.Count == 1)
+            {
+               // An intrinsic property, or a property of whichever level has it: other members get none.
+               try { pc.Set(name, engine.MemberProperty(m, name)); }
+               catch (MdxError) { }
+               continue;
+            }
             // A level's property: only the members of that level have a value.
             string level = string.Join(".", id.Segs.Take(id.Segs.Count - 1).Select(s => s.ToString()));
             bool own = m.m_level != null && string.Equals(m.m_level.UniqueName, level, StringComparison.OrdinalIgnoreCase);

@@ -70,7 +70,6 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
          return defs;
       }
 
-      private static Dictionary<string, Member> s_noCalc = new Dictionary<string, Member>();
 
       /// <summary>Rebuilds the cube's script members after the script changed: calculated members
       /// join the hierarchies (and calculated measures the measures) for every connection.</summary>
