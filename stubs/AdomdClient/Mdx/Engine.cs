@@ -955,6 +955,51 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
             case "STRIPCALCULATEDMEMBERS": return new MdxSet(ToSet(arg(0)).Tuples.Where(t => !t.Any(m => m.IsCalculated)));
             case "VISUALTOTALS": return VisualTotals(ToSet(arg(0)), has(1) ? Str(arg(1)) : null);
             case "TOGGLEDRILLSTATE": return ToggleDrillState(ToSet(arg(0)), ToSet(arg(1)));
+            case "GENERATE":
+            {
+               MdxSet s = ToSet(arg(0));
+               return Distinct(new MdxSet(s.Tuples.SelectMany(t => ToSet(Eval(a[1], With(ctx, t))).Tuples)));
+            }
+            case "DRILLDOWNMEMBER":
+            case "DRILLUPMEMBER":
+            {
+               MdxSet s = ToSet(arg(0));
+               List<Member> drill = ToSet(arg(1)).Tuples.Select(t => t[0]).ToList();
+               if (fn == "DRILLUPMEMBER") return new MdxSet(s.Tuples.Where(t => !drill.Any(d => t[0] != d && t[0].IsUnder(d))));
+               return new MdxSet(s.Tuples.SelectMany(t => drill.Contains(t[0]) ? new Member[][] { t }.Concat(t[0].m_children.Select(ch => new Member[] { ch })) : new Member[][] { t }));
+            }
+            case "DRILLDOWNLEVEL":
+            case "DRILLUPLEVEL":
+            {
+               MdxSet s = ToSet(arg(0));
+               int depth = has(1) ? ((Level) arg(1)).m_number : fn == "DRILLDOWNLEVEL" ? s.Tuples.Max(t => t[0].m_depth) : s.Tuples.Min(t => t[0].m_depth);
+               if (fn == "DRILLUPLEVEL") return new MdxSet(s.Tuples.Where(t => t[0].m_depth <= depth));
+               return new MdxSet(s.Tuples.SelectMany(t => t[0].m_depth == depth ? new Member[][] { t }.Concat(t[0].m_children.Select(ch => new Member[] { ch })) : new Member[][] { t }));
+            }
+            case "LASTPERIODS":
+            {
+               int n = (int) Num(arg(0));
+               if (!has(1)) throw new MdxError("LastPeriods needs the member to count back from");
+               Member m = ToMember(arg(1));
+               Member first = Lag(m, n > 0 ? n - 1 : n + 1);
+               return first == null ? new MdxSet() : Range(first, m);
+            }
+            case "OPENINGPERIOD":
+            case "CLOSINGPERIOD":
+            {
+               Level l = (Level) arg(0);
+               MdxSet d = Descendants(ToSet(has(1) ? arg(1) : ctx[Index(l.m_hierarchy)]), l, "SELF");
+               return d.Tuples.Count == 0 ? null : (fn == "OPENINGPERIOD" ? d.Tuples[0] : d.Tuples[d.Tuples.Count - 1])[0];
+            }
+            case "ISLEAF": return ToMember(arg(0)).m_children.Count == 0;
+            case "ISANCESTOR": { Member x = ToMember(arg(0)), y = ToMember(arg(1)); return x != y && y.IsUnder(x); }
+            case "ISSIBLING": { Member x = ToMember(arg(0)), y = ToMember(arg(1)); return x.m_parent == y.m_parent && x.m_hierarchy == y.m_hierarchy; }
+            case "RANK":
+            {
+               Member[] t = ToTuple(arg(0));
+               MdxSet s = has(2) ? Order(ToSet(arg(1)), a[2], "BDESC", ctx) : ToSet(arg(1));
+               return (double) (s.Tuples.FindIndex(x => Same(x, t)) + 1);
+            }
             case "STRTOSET": return ToSet(Eval(Parser.ParseExpression(Str(arg(0))), ctx));
             case "STRTOMEMBER": return ToMember(Eval(Parser.ParseExpression(Str(arg(0))), ctx));
             case "STRTOTUPLE": return ToTuple(Eval(Parser.ParseExpression(Str(arg(0))), ctx));
@@ -1005,7 +1050,7 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
             case "MEMBER_KEY": case "KEY": case "KEY0": case "MEMBER_VALUE": return m.m_key ?? m.m_name;
             case "LEVEL_NUMBER": return m.m_depth;
             case "LEVEL_UNIQUE_NAME": return m.LevelName;
-            case "PARENT_UNIQUE_NAME": return m.m_parent == null ? null : m.m_parent.m_uniqueName;
+            case "PARENT_UNIQUE_NAME": return m.m_parent == null ? "" : m.m_parent.m_uniqueName;
             case "CHILDREN_CARDINALITY": return (uint) m.m_children.Count;
             case "MEMBER_TYPE": return (int) m.m_type;
             case "DESCRIPTION": return m.Description;
