@@ -126,8 +126,9 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
          else if (d.Kind == "SET") { m_setDefs[d.Name.Canonical] = d.Formula; m_sets.Remove(d.Name.Canonical); }
          else
          {
+            Node so, disabled;
+            if (d.Props.TryGetValue("DISABLED", out disabled) && Bool(Eval(disabled, m_base), m_base)) return;
             CellCalc cc = new CellCalc { Def = d, For = ToSet(Eval(d.For, m_base)) };
-            Node so;
             if (d.Props.TryGetValue("SOLVE_ORDER", out so)) cc.SolveOrder = (int) Num(Eval(so, m_base));
             m_cellCalcs.Add(cc);
          }
