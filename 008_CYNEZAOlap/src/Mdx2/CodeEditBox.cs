@@ -6,7 +6,6 @@ namespace CYNEZA.Olap.Mdx2
 	using System.Collections;
 	using System.Collections.Generic;
 	using System.Drawing;
-    using CYNEZA.Investigator.Plugin.Api;
     using CYNEZA.Common.Utils;
 
 	/// <summary>
@@ -1221,7 +1220,7 @@ namespace CYNEZA.Olap.Mdx2
 							this.m_autocompleteWords.Add(fs.Name, "0" + fs.Name);
 					}
 
-					if (this.m_parser.Alias == MdxParser.AliasObfuscation.On)
+					if (this.m_parser.Alias == MdxParser.AliasMode.Spreadsheet)
 					{
 						for (int ii=0; ii<this.m_parser.AliasManager.AliasList.Count; ii++)
 						{
@@ -1588,7 +1587,7 @@ namespace CYNEZA.Olap.Mdx2
         {
             expression = m_parser.Enhance(expression);
 
-            if (m_parser.Alias == MdxParser.AliasObfuscation.On)
+            if (m_parser.Alias == MdxParser.AliasMode.Spreadsheet)
             {
                 expression = m_parser.AliasManager.DeFribulate(expression);
             }

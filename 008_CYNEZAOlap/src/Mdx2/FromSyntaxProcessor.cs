@@ -20,7 +20,7 @@ namespace CYNEZA.Olap.Mdx2
 				return null;
 			// Whitespace tokens before the cube name are skipped; if only whitespace remains, the
 			// index runs past the end and the next line throws.
-			while (childIndex < parent.Children.Count && (parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace))
+			while (childIndex < parent.Children.Count && (parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace))
 			{
 				childIndex = childIndex + 1;
 			}
@@ -50,7 +50,7 @@ namespace CYNEZA.Olap.Mdx2
 
 			if (childIndex > parent.Children.Count-1)
 				return null;
-			while (childIndex < parent.Children.Count && (parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace))
+			while (childIndex < parent.Children.Count && (parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace))
 			{
 				childIndex = childIndex + 1;
 			}

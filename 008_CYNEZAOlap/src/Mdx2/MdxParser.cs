@@ -616,7 +616,7 @@ namespace CYNEZA.Olap.Mdx2{
 								// is one of the parameter's listed values.
 								if (prototype.Parameters[children].ReturnType == ReturnType.Constant) {
 									if (((MdxToken)tokens[parameters]).Type == MdxToken.TokenType.UnquotedString || ((MdxToken)tokens[parameters]).Type == MdxToken.TokenType.Keyword) {
-										if (((FunctionParameter)prototype.Parameters[children]).IsValue(MdxToken.TokenValue((MdxToken)tokens[parameters], ref validateInfo.m_expression))) {
+										if (prototype.Parameters[children].IsValue(MdxToken.TokenValue((MdxToken)tokens[parameters], ref validateInfo.m_expression))) {
 											((MdxToken)tokens[parameters]).ReturnType = ReturnType.Constant;
 										}
 										constantParameter = true;

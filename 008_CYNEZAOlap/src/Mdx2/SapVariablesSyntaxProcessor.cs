@@ -24,7 +24,7 @@ namespace CYNEZA.Olap.Mdx2
 			}
 			// Leading whitespace tokens are skipped; if only whitespace remains, nothing is
 			// flagged and null is returned.
-			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 			{
 				childIndex += 1;
 			}

@@ -17,7 +17,7 @@ namespace CYNEZA.Olap.Mdx2
 				return null;
 			}
 			//Skip any whitespace characters
-			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 			{
 				childIndex = childIndex + 1;
 			}
@@ -36,7 +36,7 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				}
 				//Skip any whitespace characters
-				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				{
 					childIndex = childIndex + 1;
 				}

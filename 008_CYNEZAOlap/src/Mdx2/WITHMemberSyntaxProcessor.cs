@@ -23,7 +23,7 @@ namespace CYNEZA.Olap.Mdx2
 				return null;
 			}
 			//Skip any whitespace characters
-			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 			{
 				childIndex = childIndex + 1;
 			}
@@ -54,7 +54,7 @@ namespace CYNEZA.Olap.Mdx2
 				return null;
 			}
 			//Skip any whitespace characters
-			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 			{
 				childIndex = childIndex + 1;
 			}
@@ -78,7 +78,7 @@ namespace CYNEZA.Olap.Mdx2
 				return null;
 			}
 			//Skip any whitespace characters
-			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 			{
 				childIndex = childIndex + 1;
 			}
@@ -96,7 +96,7 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				}
 				//Skip any whitespace characters
-				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				{
 					childIndex = childIndex + 1;
 				}
@@ -112,7 +112,7 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				}
 				//Skip any whitespace characters
-				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				{
 					childIndex = childIndex + 1;
 				}
@@ -140,7 +140,7 @@ namespace CYNEZA.Olap.Mdx2
 				return null;
 			}
 			//Skip any whitespace characters
-			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 			{
 				childIndex = childIndex + 1;
 			}
@@ -157,7 +157,7 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				}
 				//Skip any whitespace characters
-				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				{
 					childIndex = childIndex + 1;
 				}
@@ -170,7 +170,7 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				}
 				//Skip any whitespace characters
-				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				{
 					childIndex = childIndex + 1;
 				}
@@ -187,7 +187,7 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				}
 				//Skip any whitespace characters
-				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				{
 					childIndex = childIndex + 1;
 				}
@@ -202,7 +202,7 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				}
 				//Skip any whitespace characters
-				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				{
 					childIndex = childIndex + 1;
 				}
@@ -219,7 +219,7 @@ namespace CYNEZA.Olap.Mdx2
 						return null;
 					}
 					//Skip any whitespace characters
-					while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+					while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 					{
 						childIndex = childIndex + 1;
 					}
@@ -238,7 +238,7 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				}
 				//Skip any whitespace characters
-				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				{
 					childIndex = childIndex + 1;
 				}
@@ -287,7 +287,7 @@ namespace CYNEZA.Olap.Mdx2
 						return null;
 					}
 					//Skip any whitespace characters
-					while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+					while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 					{
 						childIndex = childIndex + 1;
 					}
@@ -300,7 +300,7 @@ namespace CYNEZA.Olap.Mdx2
 						return null;
 					}
 					//Skip any whitespace characters
-					while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+					while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 					{
 						childIndex = childIndex + 1;
 					}
@@ -314,7 +314,7 @@ namespace CYNEZA.Olap.Mdx2
 						return null;
 					}
 					//Skip any whitespace characters
-					while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+					while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 					{
 						childIndex = childIndex + 1;
 					}
@@ -328,7 +328,7 @@ namespace CYNEZA.Olap.Mdx2
 						return null;
 					}
 					//Skip any whitespace characters
-					while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+					while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 					{
 						childIndex = childIndex + 1;
 					}
@@ -342,7 +342,7 @@ namespace CYNEZA.Olap.Mdx2
 						return null;
 					}
 					//Skip any whitespace characters
-					while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+					while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 					{
 						childIndex = childIndex + 1;
 					}
@@ -356,7 +356,7 @@ namespace CYNEZA.Olap.Mdx2
 							return null;
 						}
 						//Skip any whitespace characters
-						while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+						while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 						{
 							childIndex = childIndex + 1;
 						}
@@ -394,7 +394,7 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				}
 				//Skip any whitespace characters
-				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				{
 					childIndex = childIndex + 1;
 				}
@@ -408,7 +408,7 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				}
 				//Skip any whitespace characters
-				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+				while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				{
 					childIndex = childIndex + 1;
 				}
@@ -434,7 +434,7 @@ namespace CYNEZA.Olap.Mdx2
 				return;
 			}
 			//Skip any whitespace characters
-			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 			{
 				childIndex = childIndex + 1;
 			}
@@ -458,7 +458,7 @@ namespace CYNEZA.Olap.Mdx2
 				return;
 			}
 			//Skip any whitespace characters
-			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 			{
 				childIndex = childIndex + 1;
 			}
@@ -498,7 +498,7 @@ namespace CYNEZA.Olap.Mdx2
 				return;
 			}
 			//Skip any whitespace characters
-			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 			{
 				childIndex = childIndex + 1;
 			}
@@ -522,7 +522,7 @@ namespace CYNEZA.Olap.Mdx2
 				return;
 			}
 			//Skip any whitespace characters
-			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 			{
 				childIndex = childIndex + 1;
 			}
@@ -548,7 +548,7 @@ namespace CYNEZA.Olap.Mdx2
 				return;
 			}
 			//Skip any whitespace characters
-			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 			{
 				childIndex = childIndex + 1;
 			}
@@ -572,7 +572,7 @@ namespace CYNEZA.Olap.Mdx2
 				return;
 			}
 			//Skip any whitespace characters
-			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.WhiteSpace)
+			while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 			{
 				childIndex = childIndex + 1;
 			}
