@@ -41,16 +41,16 @@ namespace CYNEZA.Olap.Mdx2
             Unknown,
             UnquotedString,
             Value,
-            /// <summary>A number literal; the tokenizer's name for Number.</summary>
-            ValueExpression = Number,
-            /// <summary>A closed [..] or &amp;[..] name; the tokenizer's name for MdxExpression.</summary>
-            BracketedString = MdxExpression,
             /// <summary>A [ name with no closing bracket.</summary>
             UnbracketedString,
             /// <summary>A character no rule reads, taken alone so tokenizing moves on.</summary>
             TokenError,
             Whitespace,
-            Unparsed
+            Unparsed,
+            /// <summary>A number literal; the tokenizer's name for Number.</summary>
+            ValueExpression = Number,
+            /// <summary>A closed [..] or &amp;[..] name; the tokenizer's name for MdxExpression.</summary>
+            BracketedString = MdxExpression
         }
         private List<MdxToken> m_children;
         private ReturnType m_returnType = ReturnType.Uninitialized;
