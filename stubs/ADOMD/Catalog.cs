@@ -1,0 +1,197 @@
+// Stand-in for the ADOMD COM library (Interop.ADOMD, "Microsoft ActiveX Data Objects (Multi-dimensional)"):
+// the Catalog of an ADODB connection and its cube metadata (CubeDef, Dimension, Hierarchy, Level), read
+// from the AdomdClient stand-in's in-process engine (no COM).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using AC = Microsoft.AnalysisServices.AdomdClient;
+
+namespace ADOMD
+{
+   public class Catalog
+   {
+      private object m_activeConnection;
+      private ADODB.Connection m_connection;
+
+      /// <summary>An ADODB connection, or a connection string from which one is opened.</summary>
+      public object ActiveConnection
+      {
+         get { return m_activeConnection; }
+         set
+         {
+            ADODB.Connection c = value as ADODB.Connection;
+            if (c == null)
+            {
+               c = new ADODB.Connection();
+               c.Open(Convert.ToString(value), null, null, 0);
+            }
+            m_activeConnection = value;
+            m_connection = c;
+         }
+      }
+
+      public string Name { get { return Connection.Adomd.Database; } }
+
+      public CubeDefs CubeDefs { get { return new CubeDefs(Connection.Adomd.Cubes); } }
+
+      internal static AC.AdomdConnection Adomd(object activeConnection)
+      {
+         ADODB.Connection c = activeConnection as ADODB.Connection;
+         if (c == null)
+         {
+            c = new ADODB.Connection();
+            c.Open(Convert.ToString(activeConnection), null, null, 0);
+         }
+         return c.Adomd;
+      }
+
+      private ADODB.Connection Connection
+      {
+         get
+         {
+            if (m_connection == null) throw new InvalidOperationException("The catalog has no active connection.");
+            return m_connection;
+         }
+      }
+   }
+
+   public class CatalogClass : Catalog
+   {
+   }
+
+   /// <summary>The base of the metadata collections: a count, an indexer by ordinal or by name, and foreach.</summary>
+   public class Collection<T> : IEnumerable
+   {
+      internal List<T> m_items = new List<T>();
+      private Func<T, string>[] m_names;
+
+      internal Collection(params Func<T, string>[] names) { m_names = names; }
+
+      public int Count { get { return m_items.Count; } }
+
+      /// <summary>An item by ordinal, or by name or unique name (null when there is none of that name).</summary>
+      public T this[object Index]
+      {
+         get
+         {
+            if (!(Index is string)) return m_items[Convert.ToInt32(Index)];
+            foreach (T item in m_items)
+               foreach (Func<T, string> name in m_names)
+                  if (string.Equals(name(item), (string) Index, StringComparison.OrdinalIgnoreCase)) return item;
+            return default(T);
+         }
+      }
+
+      public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
+   }
+
+   public class CubeDefs : Collection<CubeDef>
+   {
+      internal CubeDefs(AC.CubeCollection cubes) : base(c => c.Name)
+      {
+         foreach (AC.CubeDef c in cubes) m_items.Add(new CubeDef(c));
+      }
+   }
+
+   public class CubeDef
+   {
+      private AC.CubeDef m_cube;
+
+      internal CubeDef(AC.CubeDef cube) { m_cube = cube; }
+
+      public string Name { get { return m_cube.Name; } }
+      public string Description { get { return m_cube.Description; } }
+
+      public Dimensions Dimensions
+      {
+         get
+         {
+            Dimensions d = new Dimensions();
+            foreach (AC.Dimension dim in m_cube.Dimensions) d.m_items.Add(new Dimension(dim));
+            return d;
+         }
+      }
+   }
+
+   public class Dimensions : Collection<Dimension>
+   {
+      internal Dimensions() : base(d => d.Name, d => d.UniqueName) { }
+   }
+
+   public class Dimension
+   {
+      private AC.Dimension m_dimension;
+
+      internal Dimension(AC.Dimension dimension) { m_dimension = dimension; }
+
+      public string Name { get { return m_dimension.Name; } }
+      public string UniqueName { get { return m_dimension.UniqueName; } }
+      public string Description { get { return m_dimension.Description; } }
+
+      public Hierarchies Hierarchies
+      {
+         get
+         {
+            Hierarchies h = new Hierarchies();
+            foreach (AC.Hierarchy x in m_dimension.Hierarchies) h.m_items.Add(new Hierarchy(x));
+            foreach (AC.Hierarchy x in m_dimension.AttributeHierarchies) h.m_items.Add(new Hierarchy(x));
+            return h;
+         }
+      }
+   }
+
+   public class Hierarchies : Collection<Hierarchy>
+   {
+      internal Hierarchies() : base(h => h.Name, h => h.UniqueName) { }
+   }
+
+   public class Hierarchy
+   {
+      private AC.Hierarchy m_hierarchy;
+
+      internal Hierarchy(AC.Hierarchy hierarchy) { m_hierarchy = hierarchy; }
+
+      public string Name { get { return m_hierarchy.Name; } }
+      public string UniqueName { get { return m_hierarchy.UniqueName; } }
+      public string Description { get { return m_hierarchy.Description; } }
+
+      public Levels Levels
+      {
+         get
+         {
+            Levels l = new Levels();
+            foreach (AC.Level x in m_hierarchy.Levels) l.m_items.Add(new Level(x));
+            return l;
+         }
+      }
+   }
+
+   public class Levels : Collection<Level>
+   {
+      internal Levels() : base(l => l.Name, l => l.UniqueName) { }
+   }
+
+   public class Level
+   {
+      private AC.Level m_level;
+
+      internal Level(AC.Level level) { m_level = level; }
+
+      public string Name { get { return m_level.Name; } }
+      public string UniqueName { get { return m_level.UniqueName; } }
+      public string Caption { get { return m_level.Caption; } }
+      public string Description { get { return m_level.Description; } }
+      public int Depth { get { return m_level.LevelNumber; } }
+
+      /// <summary>The level's member properties, by name.</summary>
+      public ADODB.Properties Properties
+      {
+         get
+         {
+            ADODB.Properties p = new ADODB.Properties();
+            foreach (AC.LevelProperty x in m_level.LevelProperties) p.Add(new ADODB.Property(x.Name, x.Caption));
+            return p;
+         }
+      }
+   }
+}
