@@ -13,7 +13,6 @@ using CYNEZA.Common.Utils;
 using CYNEZA.Olap.Tools;
 using CYNEZA.Olap.InvestigatorInternals;
 using CYNEZA.Olap.UI;
-using CYNEZA.Olap.View;
 
 
 namespace CYNEZA.Olap
@@ -276,6 +275,195 @@ namespace CYNEZA.Olap
             return false;
         }
 
+        /// <summary>
+        /// The ODBO twin of AdomdDataSource.GetInfo: the same requests, answered through an ADOMD
+        /// cellset or catalog on this source's connection.
+        /// </summary>
+        public override string GetInfo(string request, object[] parms)
+        {
+            request = request.ToLower();
+            string result;
+
+            switch (request)
+            {
+                case "cellvalue":
+                {
+                    if (parms.Length < 6)
+                    {
+                        return "CellValue: Insufficient Parameters";
+                    }
+
+                    // Substitute any context-sensitive parameter selections.
+                    if ((bool)parms[1])
+                    {
+                        SortedList parameters = (SortedList)parms[0];
+
+                        for (int p = 3; p < parms.Length; p++)
+                        {
+                            string selection = (string)parms[p];
+
+                            for (int i = 0; i < parameters.Count; i++)
+                            {
+                                if (selection.StartsWith(((InvestigatorParameter)parameters.GetByIndex(i)).HierarchyUniqueName))
+                                    parms[p] = ((InvestigatorParameter)parameters.GetByIndex(i)).CurrentSelection.GetMdx(null);
+                            }
+                        }
+                    }
+
+                    string query = "SELECT {" + parms[3] + "} ON COLUMNS, {" + parms[4] + "} ON ROWS FROM [" + parms[2] + "]";
+
+                    if (parms.Length > 5)
+                    {
+                        query += " WHERE(";
+
+                        for (int slicer = 5; slicer < parms.Length; slicer++)
+                        {
+                            if (slicer > 5)
+                                query += ", ";
+
+                            query += parms[slicer];
+                        }
+
+                        query += ")";
+                    }
+
+                    try
+                    {
+                        ADOMD.CellsetClass cellset = new ADOMD.CellsetClass();
+                        cellset.Open(query, this.Connection);
+                        result = cellset[0].FormattedValue;
+                        cellset.Close();
+                    }
+                    catch (Exception ex)
+                    {
+                        result = ex.Message;
+                    }
+
+                    return result;
+                }
+
+                case "cubes":
+                {
+                    string cubes = "";
+
+                    if (Connection != null)
+                    {
+                        foreach (string c in this.Cubes)
+                        {
+                            if (c.Substring(0, 1) != "$")
+                            {
+                                if (cubes.Length > 0)
+                                    cubes += "|";
+
+                                cubes += c;
+                            }
+                        }
+                    }
+                    return cubes;
+                }
+
+                case "mdxexpression":
+                    try
+                    {
+                        string stmt = "WITH MEMBER [" + ((string)parms[2]) + "].[MdxValue] AS '" + ((string)parms[1]) + "' SELECT FROM [" + ((string)parms[0]) + "] WHERE ([" + ((string)parms[2]) + "].[MdxValue])";
+                        ADOMD.CellsetClass cellset = new ADOMD.CellsetClass();
+                        cellset.Open(stmt, this.Connection);
+                        result = cellset[0].FormattedValue;
+                        cellset.Close();
+                    }
+                    catch (Exception ex)
+                    {
+                        result = ex.Message;
+                    }
+
+                    return result;
+
+                case "memberproperty":
+                    string cube = (string)parms[0],
+                            uniqueName = (string)parms[1],
+                            property = (string)parms[2];
+
+                    if (parms.Length > 3)
+                    {
+                        bool useParams = (bool)parms[3];
+                        SortedList parameters = (SortedList)parms[4];
+
+                        if (useParams)
+                        {
+                            // A selection made in a context-sensitive parameter replaces the member.
+                            for (int i = 0; i < parameters.Count; i++)
+                            {
+                                if (uniqueName.StartsWith(((InvestigatorParameter)parameters.GetByIndex(i)).HierarchyUniqueName))
+                                {
+                                    uniqueName = ((InvestigatorParameter)parameters.GetByIndex(i)).CurrentSelection.GetMdx(null);
+                                    break;
+                                }
+                            }
+                        }
+                    }
+
+                    if (!m_memberProperties.ContainsKey(uniqueName))
+                    {
+                        SortedList values = GetMemberProperties(cube, uniqueName);
+
+                        if (values != null)
+                            m_memberProperties.Add(uniqueName, values);
+                    }
+
+                    if (m_memberProperties.ContainsKey(uniqueName))
+                    {
+                        SortedList values = (SortedList)m_memberProperties[uniqueName];
+                        if (values.ContainsKey(property))
+                            return values[property].ToString();
+                    }
+
+                    return "Invalid Property!";
+
+                case "connectioninfo":
+                    return ConnectionString;
+                default:
+                    result = "IDataSource request '" + request + "' passed to GetInfo() is not valid.";
+                    break;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Returns a count of the child members, read from the member's row of the members schema
+        /// (column 13, the children cardinality), or 0 when the member is not found.
+        /// </summary>
+        public override int GetChildCount(string cube, string memberUniqueName)
+        {
+            object r = null;
+            Object[] Restrictions = new Object[] { null, null, cube, null, null, null, null, null, memberUniqueName };
+            try
+            {
+                r = this.Connection.GetType().InvokeMember
+                    ("OpenSchema"
+                    , System.Reflection.BindingFlags.InvokeMethod
+                    , null, this.Connection, new object[] { ADODB.SchemaEnum.adSchemaMembers, Restrictions });
+            }
+            catch (Exception e)
+            {
+                Logger.LogError(e, CYNEZALogLevel.Warning);
+                return 0;
+            }
+
+            ADODB.Recordset myRecordset = (ADODB.Recordset)r;
+            int count = 0;
+            if (!myRecordset.EOF)
+            {
+                count = int.Parse(myRecordset.Fields[13].Value.ToString());
+            }
+            myRecordset.Close();
+            myRecordset = null;
+
+            //release the com object
+            while (System.Runtime.InteropServices.Marshal.IsComObject(r) && System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
+            return count;
+        }
+
         //Saves data to XML element
         public override XmlElement Save(XmlElement parent)
         {
@@ -432,7 +620,7 @@ namespace CYNEZA.Olap
             myRecordset = null;
 
             //release the com object
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
+            while (System.Runtime.InteropServices.Marshal.IsComObject(r) && System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
 
             // doClose lets a caller that chains schema calls keep the connection open.
             if (doClose)
@@ -464,7 +652,7 @@ namespace CYNEZA.Olap
             myRecordset = null;
 
             //release the com object
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
+            while (System.Runtime.InteropServices.Marshal.IsComObject(r) && System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
             return uniqueName;
         }
 
@@ -502,7 +690,7 @@ namespace CYNEZA.Olap
             Close();
 
             //release the com object
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
+            while (System.Runtime.InteropServices.Marshal.IsComObject(r) && System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
             return found;
         }
 
@@ -566,7 +754,7 @@ namespace CYNEZA.Olap
             Close();
 
             //release the com object
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
+            while (System.Runtime.InteropServices.Marshal.IsComObject(r) && System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
             // The result is null when the member is not found, and otherwise holds every column of
             // the first row.
             return attributes;
@@ -616,7 +804,7 @@ namespace CYNEZA.Olap
             myRecordset = null;
 
             //release the com object
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
+            while (System.Runtime.InteropServices.Marshal.IsComObject(r) && System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
             return attributes;
         }
 
@@ -674,7 +862,7 @@ namespace CYNEZA.Olap
             myRecordset = null;
 
             //release the com object
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
+            while (System.Runtime.InteropServices.Marshal.IsComObject(r) && System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
             return levels;
         }
 
@@ -733,7 +921,7 @@ namespace CYNEZA.Olap
             myRecordset.Close();
             myRecordset = null;
 
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
+            while (System.Runtime.InteropServices.Marshal.IsComObject(r) && System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
 
             //Must set this after closing the recordset
             tree.SelectionMethod = selection;
@@ -795,7 +983,7 @@ namespace CYNEZA.Olap
             myRecordset = null;
 
             //release the com object
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
+            while (System.Runtime.InteropServices.Marshal.IsComObject(r) && System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
         }
 
         /// <summary>
@@ -853,7 +1041,7 @@ namespace CYNEZA.Olap
 
                 // Plain nodes with no link are added in AllNodes mode, or for non-leaf members
                 // when non-leaf links are off.
-                if (tree.DisplayMode == DisplayMode.AllNodes || (!tree.AllowNonleafLinks && val != 0))
+                if (tree.DisplayMode == SelectionTreeDisplayMode.AllNodes || (!tree.AllowNonleafLinks && val != 0))
                 {
                     SelectionTreeNode n = tree.AddNode(tipText, uniqueName, caption, (int)val);
                     if (myRecordset.Fields[5].Value != System.DBNull.Value)
@@ -895,7 +1083,7 @@ namespace CYNEZA.Olap
             myRecordset = null;
 
             //release the com object
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
+            while (System.Runtime.InteropServices.Marshal.IsComObject(r) && System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
             // True is returned even if every row was skipped by the display-mode tests.
             return true;
         }
@@ -967,7 +1155,7 @@ namespace CYNEZA.Olap
             myRecordset = null;
 
             //release the com object
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
+            while (System.Runtime.InteropServices.Marshal.IsComObject(r) && System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
             // This is set only after a successful read. The error and no-rows paths return first
             // and leave it unset, so a later call retries.
             node.ChildrenLoaded = true;
@@ -1007,7 +1195,7 @@ namespace CYNEZA.Olap
             myRecordset = null;
 
             //release the com object
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
+            while (System.Runtime.InteropServices.Marshal.IsComObject(r) && System.Runtime.InteropServices.Marshal.ReleaseComObject(r) > 0) { }
             return parentUniqueName;
         }
 

@@ -4,6 +4,7 @@ using System.Xml;
 using CYNEZA.DocModel;
 using CYNEZA.DocModel.DocTable;
 using CYNEZA.Common.Utils;
+using CYNEZA.Olap.InvestigatorInternals;
 
 namespace CYNEZA.Olap
 {
@@ -142,6 +143,171 @@ namespace CYNEZA.Olap
                 {
                     return "The cell reference '" + cellRef + "' refers to a cell that is outside the query.";
                 }
+            }
+        }
+
+        /// <summary>
+        /// The ODBO twin of AdomdInvestigator.GetData: maps a grid cell to a cellset cell, a label
+        /// or the empty corner. Row labels fill the first RowLabelCount columns and column labels
+        /// fill the first ColumnLabelCount rows.
+        /// </summary>
+        public override DataField GetData(int column, int row)
+        {
+            int col = column;
+            int rw = row;
+            int rowLabelCnt = RowLabelCount;
+            int colLabelCnt = ColumnLabelCount;
+            int colCnt = ColumnCount;
+            int rowCnt = RowCount;
+            DataField fld = new DataField();
+
+            if (m_cellset != null && !m_zeroRecords)
+            {
+                if (col >= rowLabelCnt && rw >= colLabelCnt)  // data cell
+                {
+                    try
+                    {
+                        fld.FieldType = DataField.DataFieldType.DataCell;
+                        ADOMD.Cell cell = m_cellset[col - rowLabelCnt, rw - colLabelCnt];
+                        fld.Data = cell.Value;
+                        fld.FormattedValue = cell.FormattedValue;
+                        ADOMD.Member memDef = m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[rowLabelCnt - 1];
+                        fld.Level = memDef.LevelDepth;
+
+                        for (int i = 0; i < cell.Properties.Count; i++)
+                            fld.Properties.Add(cell.Properties[i].Name, cell.Properties[i].Value);
+                    }
+                    catch (Exception e)
+                    {
+                        fld.Properties.Add("ErrorMessage", e.Message);
+                        fld.Data = "#Error";
+                    }
+                }
+                else if (col < rowLabelCnt) // row label
+                {
+                    if (rw < colLabelCnt)
+                    {
+                        fld.FieldType = DataField.DataFieldType.DeadCell;
+                        fld.Data = "";
+                    }
+                    else
+                    {
+                        fld.FieldType = DataField.DataFieldType.RowLabel;
+                        ADOMD.Member mem = m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[col];
+                        LabelData(fld, mem);
+
+                        if (m_hyperlinkAttributes.ContainsKey(mem.LevelName))
+                        {
+                            HyperlinkAttributes hyperlink = m_hyperlinkAttributes.GetByIndex(m_hyperlinkAttributes.IndexOfKey(mem.LevelName));
+                            if (hyperlink.Active)
+                            {
+                                string url = "";
+                                if (hyperlink.HyperlinkType == HyperlinkType.CYNEZA)
+                                    url += "ViewDocument.aspx?doc=" + hyperlink.Link + "&";
+                                else
+                                    url += hyperlink.Link + "?";
+
+                                // Each row member from the outermost one up to and including this
+                                // column becomes a parameter, numbered from 1; fully qualified links
+                                // add the slicer members that are not default members.
+                                for (int i = 0; i <= col; i++)
+                                {
+                                    if (i > 0) url += "&";
+                                    url += this.ParmFromMember(m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[i].UniqueName, i + 1, AxisOrientation.Row, i);
+                                }
+                                if (hyperlink.HyperlinkSpecification == HyperlinkSpecification.FullyQualified)
+                                {
+                                    for (int i = 0; i < m_slicerAxis.SelectedTuple.Count; i++)
+                                    {
+                                        string member = m_slicerAxis.SelectedTuple.GetList(i).GetByIndex(0).UniqueName;
+                                        if (member.ToLower().IndexOf(".defaultmember") < 0)
+                                            url += "&" + ParmFromMember(member, i + col + 2, AxisOrientation.Slicer, i);
+                                    }
+                                }
+                                fld.Properties.Add("CYNEZA_URL", url);
+                            }
+                        }
+                    }
+                }
+                else if (rw < colLabelCnt && col >= rowLabelCnt) // column label
+                {
+                    fld.FieldType = DataField.DataFieldType.ColumnLabel;
+                    ADOMD.Member mem = m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[rw];
+                    LabelData(fld, mem);
+
+                    if (m_hyperlinkAttributes.ContainsKey(mem.LevelName))
+                    {
+                        HyperlinkAttributes hyperlink = m_hyperlinkAttributes.GetByIndex(m_hyperlinkAttributes.IndexOfKey(mem.LevelName));
+                        if (hyperlink.Active)
+                        {
+                            string url = "";
+                            if (hyperlink.HyperlinkType == HyperlinkType.CYNEZA)
+                                url += "ViewDocument.aspx?doc=" + System.Web.HttpUtility.UrlEncode(hyperlink.Link) + "&";
+                            else
+                                url += System.Web.HttpUtility.UrlEncode(hyperlink.Link) + "?";
+
+                            for (int i = 0; i <= rw; i++)
+                            {
+                                if (i > 0) url += "&";
+                                url += System.Web.HttpUtility.UrlEncode(this.ParmFromMember(m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[i].UniqueName, i + 1, AxisOrientation.Column, i));
+                            }
+                            if (hyperlink.HyperlinkSpecification == HyperlinkSpecification.FullyQualified)
+                            {
+                                for (int i = 0; i < m_slicerAxis.SelectedTuple.Count; i++)
+                                {
+                                    string member = m_slicerAxis.SelectedTuple.GetList(i).GetByIndex(0).UniqueName;
+                                    if (member.ToLower().IndexOf(".defaultmember") < 0)
+                                        url += "&" + System.Web.HttpUtility.UrlEncode(ParmFromMember(member, i + rw + 2, AxisOrientation.Slicer, i));
+                                }
+                            }
+                            fld.Properties.Add("CYNEZA_URL", url);
+                        }
+                    }
+                }
+
+                // check if this column row is expanded
+                if (rw >= colLabelCnt + 1)
+                {
+                    col = rowLabelCnt - 1;
+                    ADOMD.Member mem = m_cellset.Axes[1].Positions[rw - colLabelCnt - 1].Members[col];
+                    ADOMD.Member nextMem = m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[col];
+
+                    if (nextMem.ChildCount > 0 && nextMem.LevelDepth < mem.LevelDepth) fld.IsExpanded = true;
+                }
+            }
+            else
+            {
+                fld.Level = 0;
+                fld.Data = "No Data";
+            }
+
+            return fld;
+        }
+
+        /// <summary>
+        /// A label's unique name, caption (or substitution), level and non-empty member properties.
+        /// </summary>
+        private void LabelData(DataField fld, ADOMD.Member mem)
+        {
+            if (mem.UniqueName != null)
+            {
+                fld.Properties.Add("UniqueName", mem.UniqueName);
+                if (m_substitutions.ContainsKey(mem.UniqueName))
+                    fld.Data = ((string)m_substitutions.GetByIndex(m_substitutions.IndexOfKey(mem.UniqueName))).Replace("#BLANK#", " ");
+                else
+                    fld.Data = mem.Caption;
+            }
+            else
+            {
+                fld.Properties.Add("UniqueName", mem.Caption);
+                fld.Data = mem.Caption;
+            }
+
+            fld.Level = mem.LevelDepth;
+            for (int i = 0; i < mem.Properties.Count; i++)
+            {
+                if (mem.Properties[i].Value.ToString().Length > 0)
+                    fld.Properties.Add(mem.Properties[i].Name, mem.Properties[i].Value);
             }
         }
 
@@ -863,7 +1029,7 @@ namespace CYNEZA.Olap
             }
             rs.Close();
             rs = null;
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(ret) > 0) ;
+            while (System.Runtime.InteropServices.Marshal.IsComObject(ret) && System.Runtime.InteropServices.Marshal.ReleaseComObject(ret) > 0) ;
             m_dataSource.Close();
             m_state = InvestigatorState.Open;
             m_suppressSetUndo = false;
@@ -939,7 +1105,7 @@ namespace CYNEZA.Olap
             }
             rs.Close();
             rs = null;
-            while (System.Runtime.InteropServices.Marshal.ReleaseComObject(ret) > 0) ;
+            while (System.Runtime.InteropServices.Marshal.IsComObject(ret) && System.Runtime.InteropServices.Marshal.ReleaseComObject(ret) > 0) ;
         }
 
         /// <summary>
@@ -1104,6 +1270,134 @@ namespace CYNEZA.Olap
                 m_valid = false;
                 Logger.LogError(ex, CYNEZALogLevel.Debug);
             }
+        }
+
+        /// <summary>
+        /// The ODBO twin of AdomdInvestigator.ValidateCalculatedMember: runs a small query with every
+        /// tree's calculation MDX in the WITH clause, so that references to other calculated members
+        /// resolve.
+        /// </summary>
+        internal override bool ValidateCalculatedMember(ICalculatedMemberUI member)
+        {
+            string query = "WITH ";
+
+            for (int i = 0; i < DimensionCount; i++)
+            {
+                query += GetDimension(i).CalculationMdx;
+            }
+
+            if (member.GetType() == typeof(CalculatedMember))
+            {
+                CalculatedMember calc = (CalculatedMember)member;
+                if (calc.SelectionTree.Axis == null || calc.SelectionTree.Axis.Axis == AxisOrientation.Slicer)
+                    query += " SELECT {} ON COLUMNS, {" + member.UniqueName + "} ON ROWS FROM [" + Cube + "]";
+                else if (calc.SelectionTree.Axis.Axis == AxisOrientation.Column)
+                {
+                    query += " SELECT {" + member.UniqueName + "} ON COLUMNS, {";
+                    if (calc.SelectionTree.Investigator.RowAxis.DimensionCount > 0)
+                        query += calc.SelectionTree.Investigator.RowAxis.GetDimensionByIndex(0).HierarchyUniqueName + ".Defaultmember} ON ROWS FROM [" + Cube + "]";
+                    else
+                        query += "} ON ROWS FROM [" + Cube + "]";
+                }
+                else if (calc.SelectionTree.Axis.Axis == AxisOrientation.Row)
+                {
+                    query += " SELECT {" + member.UniqueName + "} ON ROWS, {";
+                    if (calc.SelectionTree.Investigator.ColumnAxis.DimensionCount > 0)
+                        query += calc.SelectionTree.Investigator.ColumnAxis.GetDimensionByIndex(0).HierarchyUniqueName + ".Defaultmember} ON COLUMNS FROM [" + Cube + "]";
+                    else
+                        query += "} ON COLUMNS FROM [" + Cube + "]";
+                }
+            }
+            else if (member.GetType() == typeof(InvestigatorInternals.CellCalculation))
+            {
+                query += " " + member.CalculationMdx + "SELECT {} ON COLUMNS, {} ON ROWS FROM [" + Cube + "]";
+            }
+
+            try
+            {
+                ADOMD.CellsetClass cs = new ADOMD.CellsetClass();
+                cs.Open(query, m_dataSource.Connection);
+                // Reading the first cell value makes the provider evaluate the expression.
+                if (CellCount(cs) > 0)
+                {
+                    object value = cs[0].Value;
+                }
+                cs.Close();
+                member.ErrorFlag = false;
+            }
+            catch (Exception e)
+            {
+                member.ErrorFlag = true;
+                MessageBox.Show("The expression is not valid, please correct before proceeding.\n\nThe error message generated by the provider is:\n" + e.Message, "Validation",
+                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The ODBO twin of AdomdInvestigator.ValidateSet: the set's unique names and captions, or
+        /// null after telling the user why.
+        /// </summary>
+        internal override System.Collections.ArrayList ValidateSet(SelectionTreeSet set)
+        {
+            if (set.Name == null || set.Name.Replace(" ", "").Length == 0)
+            {
+                MessageBox.Show("The name of the set cannot be blank", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return null;
+            }
+
+            string query = @"WITH SET [" + set.Name + "] AS '" + set.Mdx + "' SELECT {} ON COLUMNS, [" + set.Name + "] ON ROWS FROM [" + Cube + "]";
+
+            try
+            {
+                ADOMD.CellsetClass cs = new ADOMD.CellsetClass();
+                cs.Open(query, m_dataSource.Connection);
+
+                if (CellCount(cs) > 0)
+                {
+                    object oData = cs[0].Value;
+                }
+
+                if (cs.Axes[1].Positions.Count == 0)
+                {
+                    MessageBox.Show("The set definition returned no values.");
+                    return null;
+                }
+                else
+                {
+                    string uName = cs.Axes[1].Positions[0].Members[0].UniqueName;
+                    if (!uName.Contains(set.SelectionTree.HierarchyUniqueName) || cs.Axes[1].Positions[0].Members.Count > 1)
+                    {
+                        MessageBox.Show("The should only return members from the " + set.SelectionTree.HierarchyCaption + " hierarchy.");
+                        return null;
+                    }
+                }
+
+                System.Collections.ArrayList list = new System.Collections.ArrayList();
+                for (int i = 0; i < cs.Axes[1].Positions.Count; i++)
+                {
+                    list.Add(new Investigator.SetValue(cs.Axes[1].Positions[i].Members[0].UniqueName, cs.Axes[1].Positions[i].Members[0].Caption));
+                }
+                cs.Close();
+                return list;
+            }
+            catch (Exception e)
+            {
+                Logger.LogError(e, CYNEZALogLevel.Inform);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The number of cells of a cellset: the product of its axes' position counts.
+        /// </summary>
+        private static int CellCount(ADOMD.Cellset cs)
+        {
+            int count = 1;
+            for (int i = 0; i < cs.Axes.Count; i++)
+                count *= cs.Axes[i].Positions.Count;
+            return count;
         }
 
         /// <summary>

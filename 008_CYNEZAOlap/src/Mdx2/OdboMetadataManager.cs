@@ -74,7 +74,7 @@ namespace CYNEZA.Olap.Mdx2
 
                 // Releases until the reference count reaches zero so the COM recordset does not
                 // wait for finalization.
-                do { } while ((System.Runtime.InteropServices.Marshal.ReleaseComObject(sC1) > 0));
+                do { } while (System.Runtime.InteropServices.Marshal.IsComObject(sC1) && (System.Runtime.InteropServices.Marshal.ReleaseComObject(sC1) > 0));
 
             }
             catch
