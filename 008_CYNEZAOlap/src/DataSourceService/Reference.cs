@@ -142,6 +142,12 @@ namespace CYNEZA.Olap.DataSourceService {
     }
     
     /// <remarks/>
+    public delegate void GetDataSourcesCompletedEventHandler(object sender, GetDataSourcesCompletedEventArgs e);
+    
+    /// <remarks/>
+    public delegate void GetConnectionCompletedEventHandler(object sender, GetConnectionCompletedEventArgs e);
+    
+    /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.3053")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]

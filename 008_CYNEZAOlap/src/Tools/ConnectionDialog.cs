@@ -11,7 +11,6 @@ namespace CYNEZA.Olap.Tools
 	using CYNEZA.Olap;
 	using CYNEZA.Olap.UI;
 	using CYNEZA.Olap.ReportingServices;
-	using CYNEZA.Common.Localization;
 	using CYNEZA.Common.Utils;
 
 

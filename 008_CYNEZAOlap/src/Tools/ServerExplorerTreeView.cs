@@ -140,9 +140,9 @@ namespace CYNEZA.Olap.Tools
 			{
 				CreateFolder(System.Guid.Empty);
 			}
-			else if (SelectedNode.Tag.GetType() == typeof(CYNEZA.Olap.VFSService.VFSFolder))
+			else if (SelectedNode.Tag.GetType() == typeof(VFSFolder))
 			{
-				CreateFolder(((CYNEZA.Olap.VFSService.VFSFolder)SelectedNode.Tag).ID);
+				CreateFolder(((VFSFolder)SelectedNode.Tag).ID);
 			}
 		}
 
@@ -152,7 +152,7 @@ namespace CYNEZA.Olap.Tools
 			{
 				return;
 			}
-			else if (SelectedNode.Tag.GetType() == typeof(CYNEZA.Olap.VFSService.VFSFolder))
+			else if (SelectedNode.Tag.GetType() == typeof(VFSFolder))
 				SelectedNode.BeginEdit();
 		}
 
@@ -168,9 +168,9 @@ namespace CYNEZA.Olap.Tools
 			}
 			// SelectedNode is the node being edited here, because OnRenameSelected only starts
 			// editing the selected node.
-			if (SelectedNode.Tag.GetType() == typeof(CYNEZA.Olap.VFSService.VFSFolder))
+			if (SelectedNode.Tag.GetType() == typeof(VFSFolder))
 			{
-				if (!RenameFolder(((CYNEZA.Olap.VFSService.VFSFolder)SelectedNode.Tag).ID,e.Label))
+				if (!RenameFolder(((VFSFolder)SelectedNode.Tag).ID,e.Label))
 				{
 					MessageBox.Show("A problem occured whilst attempting to rename the folder.","Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 					// Cancelling restores the old label when the server refuses the rename.
@@ -184,9 +184,9 @@ namespace CYNEZA.Olap.Tools
 
 		private void OnDeleteSelected(object sender, System.EventArgs args)
 		{
-			if (SelectedNode.Tag.GetType() == typeof(CYNEZA.Olap.VFSService.VFSFolder))
+			if (SelectedNode.Tag.GetType() == typeof(VFSFolder))
 			{
-				DeleteFolder(((CYNEZA.Olap.VFSService.VFSFolder)SelectedNode.Tag).ID);
+				DeleteFolder(((VFSFolder)SelectedNode.Tag).ID);
 			}
 		}
 
@@ -241,7 +241,7 @@ namespace CYNEZA.Olap.Tools
 
 			if ((SelectedNode.Tag != null) && (m_listView != null))
 			{
-				m_listView.FolderId = ((CYNEZA.Olap.VFSService.VFSFolder)SelectedNode.Tag).ID;
+				m_listView.FolderId = ((VFSFolder)SelectedNode.Tag).ID;
 			}
 		}
 
@@ -286,7 +286,7 @@ namespace CYNEZA.Olap.Tools
 		/// </summary>
 		public bool DeleteFolder(System.Guid folderId)
 		{
-			if (SelectedNode.Tag.GetType() == typeof(CYNEZA.Olap.VFSService.VFSFolder))
+			if (SelectedNode.Tag.GetType() == typeof(VFSFolder))
 			{
 				VFSFolder folder = (VFSFolder)SelectedNode.Tag;
 				if (folder.ID == folderId)
@@ -304,7 +304,7 @@ namespace CYNEZA.Olap.Tools
 			}
 			foreach (TreeNode node in SelectedNode.Nodes)
 			{
-				if (node.Tag.GetType() == typeof(CYNEZA.Olap.VFSService.VFSFolder))
+				if (node.Tag.GetType() == typeof(VFSFolder))
 				{
 					VFSFolder folder = (VFSFolder)node.Tag;
 					if (folder.ID == folderId)
@@ -334,14 +334,14 @@ namespace CYNEZA.Olap.Tools
 					return Guid.Empty;
 				}
 
-				if ((SelectedNode.Tag != null) && (SelectedNode.Tag.GetType() == typeof(CYNEZA.Olap.VFSService.VFSFolder)))
+				if ((SelectedNode.Tag != null) && (SelectedNode.Tag.GetType() == typeof(VFSFolder)))
 				{
-					return ((CYNEZA.Olap.VFSService.VFSFolder)SelectedNode.Tag).ID;
+					return ((VFSFolder)SelectedNode.Tag).ID;
 				}
 				else if ((SelectedNode.Tag != null) && (SelectedNode.Parent != null))
 				{
 					// A node with a non-folder Tag reports the folder ID of its parent node.
-					return ((CYNEZA.Olap.VFSService.VFSFolder)SelectedNode.Parent.Tag).ID;
+					return ((VFSFolder)SelectedNode.Parent.Tag).ID;
 				}
 				else
 				{
@@ -352,8 +352,8 @@ namespace CYNEZA.Olap.Tools
 
 		public VFSFolder CreateFolder()
 		{
-			if (SelectedNode != null && SelectedNode.Tag.GetType() == typeof(CYNEZA.Olap.VFSService.VFSFolder))
-				return CreateFolder(((CYNEZA.Olap.VFSService.VFSFolder)SelectedNode.Tag).ID);
+			if (SelectedNode != null && SelectedNode.Tag.GetType() == typeof(VFSFolder))
+				return CreateFolder(((VFSFolder)SelectedNode.Tag).ID);
 
 			return null;
 		}
@@ -366,7 +366,7 @@ namespace CYNEZA.Olap.Tools
 		{
 			if (SelectedNode != null)
 			{
-				if (SelectedNode.Tag.GetType() != typeof(CYNEZA.Olap.VFSService.VFSFolder) || ((CYNEZA.Olap.VFSService.VFSFolder)SelectedNode.Tag).ID != parentId)
+				if (SelectedNode.Tag.GetType() != typeof(VFSFolder) || ((VFSFolder)SelectedNode.Tag).ID != parentId)
 				{
 					MessageBox.Show("Invalid selection!");
 					return null;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using CYNEZA.Common.Utils;
 using System.Web.Services.Protocols;
 using DevComponents.DotNetBar;
-using CYNEZA.Olap.VFS;
 
 namespace CYNEZA.Olap.Tools
 {

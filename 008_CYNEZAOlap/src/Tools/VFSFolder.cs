@@ -1,5 +1,4 @@
 using System;
-using CYNEZA.Common.Data;
 
 namespace CYNEZA.Olap.Tools
 {
