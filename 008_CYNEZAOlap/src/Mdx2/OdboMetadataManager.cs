@@ -65,7 +65,7 @@ namespace CYNEZA.Olap.Mdx2
 
                 // Field 9 is taken as the unique name and field 12 as the caption; only the first
                 // row is used.
-                retval = new MetadataManager.MetadataElement(((string)(((Recordset)(recordset1)).Fields[9].Value)), ((string)(((Recordset)(recordset1)).Fields[12].Value)), MetadataManager.ReturnType.Member);
+                retval = new MetadataManager.MetadataElement(((string)(((Recordset)(recordset1)).Fields[9].Value)), ((string)(((Recordset)(recordset1)).Fields[12].Value)), ReturnType.Member);
                 // Keyed by the server's unique name, which can differ from the requested one, so a
                 // later lookup by the requested name may query again.
                 m_members.Add(retval.UniqueName.ToUpper(), retval);
@@ -104,7 +104,7 @@ namespace CYNEZA.Olap.Mdx2
 
             foreach (Dimension pDim in pCubeDef.Dimensions)
             {
-                m_map.Add(pDim.UniqueName.ToUpper(), new MetadataManager.MetadataElement(pDim.UniqueName, pDim.Name, MetadataManager.ReturnType.Dimension));
+                m_map.Add(pDim.UniqueName.ToUpper(), new MetadataManager.MetadataElement(pDim.UniqueName, pDim.Name, ReturnType.Dimension));
                 // Only the dimension entry is added for Measures; its hierarchies and levels are
                 // skipped.
                 if (pDim.Name != "Measures")
@@ -118,28 +118,28 @@ namespace CYNEZA.Olap.Mdx2
                         {
                             foreach (Level pLevel in pHierarchy.Levels)
                             {
-                                m_map.Add(pLevel.UniqueName.ToUpper(), new MetadataManager.MetadataElement(pLevel.UniqueName, pLevel.Caption, MetadataManager.ReturnType.Level));
+                                m_map.Add(pLevel.UniqueName.ToUpper(), new MetadataManager.MetadataElement(pLevel.UniqueName, pLevel.Caption, ReturnType.Level));
 
                                 foreach (ADODB.Property pProperty in pLevel.Properties)
                                 {
                                     // Property names follow the level, e.g. [Time].[Year] with
                                     // Caption gives [Time].[Year].[Caption].
                                     string name = pLevel.UniqueName + ".[" + pProperty.Name + "]";
-                                    m_map.Add(name.ToUpper(), new MetadataManager.MetadataElement(name, "", MetadataManager.ReturnType.Property));
+                                    m_map.Add(name.ToUpper(), new MetadataManager.MetadataElement(name, "", ReturnType.Property));
                                 }
                             }
                         }
                         else
                         {
-                            m_map.Add(pHierarchy.UniqueName.ToUpper(), new MetadataManager.MetadataElement(pHierarchy.UniqueName, pHierarchy.Name, MetadataManager.ReturnType.Hierarchy));
+                            m_map.Add(pHierarchy.UniqueName.ToUpper(), new MetadataManager.MetadataElement(pHierarchy.UniqueName, pHierarchy.Name, ReturnType.Hierarchy));
                             foreach (Level pLevel in pHierarchy.Levels)
                             {
-                                m_map.Add(pLevel.UniqueName.ToUpper(), new MetadataManager.MetadataElement(pLevel.UniqueName, pLevel.Caption, MetadataManager.ReturnType.Level));
+                                m_map.Add(pLevel.UniqueName.ToUpper(), new MetadataManager.MetadataElement(pLevel.UniqueName, pLevel.Caption, ReturnType.Level));
 
                                 foreach (ADODB.Property pProperty in pLevel.Properties)
                                 {
                                     string name = pLevel.UniqueName + ".[" + pProperty.Name + "]";
-                                    m_map.Add(name.ToUpper(), new MetadataManager.MetadataElement(name, "", MetadataManager.ReturnType.Property));
+                                    m_map.Add(name.ToUpper(), new MetadataManager.MetadataElement(name, "", ReturnType.Property));
                                 }
                             }
                         }
