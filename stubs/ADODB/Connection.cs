@@ -79,8 +79,8 @@ namespace ADODB
          m_transaction = null;
       }
 
-      /// <summary>Runs a statement (an MDX SELECT or UPDATE CUBE) on the provider. A statement that
-      /// gives no rows returns a closed, empty recordset.</summary>
+      /// <summary>Runs a statement on the provider (UPDATE CUBE, inside the open transaction if any).
+      /// The result is a closed recordset: cellsets are read through the ADOMD stand-in.</summary>
       public Recordset Execute(string CommandText, out object RecordsAffected, int Options)
       {
          AdomdCommand command = new AdomdCommand(CommandText, Adomd);
