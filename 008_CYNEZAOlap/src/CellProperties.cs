@@ -1,6 +1,5 @@
 using System.Xml;
 using System.ComponentModel;
-using CYNEZA.Olap.Investigator.MiscForms;
 
 namespace CYNEZA.Olap
 {

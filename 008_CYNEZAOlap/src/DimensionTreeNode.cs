@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using DevComponents.AdvTree;
 using DevComponents.DotNetBar;
 
-using CYNEZA.Investigator.Plugin.Api;
+using CYNEZA.Olap.Plugin.Api;
 using Microsoft.AnalysisServices;
 
 namespace CYNEZA.Olap

@@ -5,6 +5,26 @@ using System.ComponentModel;
 namespace CYNEZA.Olap
 {
 	/// <summary>
+	/// The kind of link a level's members carry.
+	/// </summary>
+	public enum HyperlinkType
+	{
+		None,
+		CYNEZA
+	}
+
+	/// <summary>
+	/// Which members the link's OlapParam values name: the default set, the cell's own members
+	/// only, or every member fully qualified.
+	/// </summary>
+	public enum HyperlinkSpecification
+	{
+		Default,
+		CellOnly,
+		FullyQualified
+	}
+
+	/// <summary>
 	/// Hyperlink Attributes
 	/// </summary>
 	internal class HyperlinkAttributes 

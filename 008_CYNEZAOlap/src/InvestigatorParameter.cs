@@ -1,5 +1,3 @@
-using CYNEZA.Olap.Sql;
-
 namespace CYNEZA.Olap
 {
     /// <summary>

@@ -7,7 +7,7 @@ using CYNEZA.Olap.InvestigatorInternals;
 using CYNEZA.Olap.UI;
 using CYNEZA.Common.Utils;
 using System.Globalization;
-using CYNEZA.Investigator.Plugin.Api;
+using CYNEZA.Olap.Plugin.Api;
 
 namespace CYNEZA.Olap
 {
@@ -989,7 +989,7 @@ namespace CYNEZA.Olap
 				CalculatedMember cMember = (CalculatedMember)cArgs.CalculatedMember;
 				// Client-side members are always updated; server members are updated only once
 				// accepted.
-				if (cMember.Location != CalculatedMember.CalculationLocation.Server || (cMember.Location == CalculatedMember.CalculationLocation.Server && cMember.State == CalculatedMember.CalculatedMemberState.Accepted))
+				if (cMember.Location != CalculatedMember.CalculationLocation.Server || (cMember.Location == CalculatedMember.CalculationLocation.Server && cMember.State == ModificationState.ExistingUnmodified))
 				{
 					if (cArgs.CalculatedMember.GetType() == typeof(CalculatedMember))
 					{

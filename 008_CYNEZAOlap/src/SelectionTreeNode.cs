@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using ADODB;
 
 using AdomdClient = Microsoft.AnalysisServices.AdomdClient;
-using CYNEZA.Investigator;
 using CYNEZA.Olap.AdvancedSelection;
 
 namespace CYNEZA.Olap
@@ -91,7 +90,7 @@ namespace CYNEZA.Olap
 		/// The parent is looked up in the tree by unique name, so the parent member has to be added
 		/// to the tree before this one. Otherwise m_parent stays null and Level reports 0.
 		/// </summary>
-		public SelectionTreeNode(SelectionTree menu, ADOMD.Member member)
+		public SelectionTreeNode(SelectionTree menu, AdomdClient.Member member)
 		{
 			m_selectionTree = menu;
 			if(member.Parent != null)
@@ -99,7 +98,7 @@ namespace CYNEZA.Olap
 			m_imagesFolder = m_selectionTree.ImagesFolder;
 			m_uniqueName = member.UniqueName;
 			m_caption = member.Caption;
-			m_childCount = member.ChildCount;
+			m_childCount = (int)member.ChildCount;
 			m_level = member.LevelDepth;
 			m_name = member.Name;
 			m_modificationState = ModificationState.ExistingUnmodified;

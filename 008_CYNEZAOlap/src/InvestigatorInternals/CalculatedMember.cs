@@ -3,7 +3,6 @@ using System.Xml;
 using System.Windows.Forms;
 using ADOMD = Microsoft.AnalysisServices.AdomdClient;
 using CYNEZAInvestigatorObjects = CYNEZA.Olap.Investigator;
-using CYNEZA.Olap.QueryModel;
 using CYNEZA.Olap;
 using CYNEZA.Olap.Tools;
 
@@ -17,6 +16,16 @@ namespace CYNEZA.Olap.InvestigatorInternals
         {
             Query,
             Server
+        }
+
+        /// <summary>
+        /// The editor that last edited the formula: the free-text calculation control or the
+        /// function builders.
+        /// </summary>
+        public enum EditorEnum
+        {
+            Custom,
+            Function
         }
 
 		private int m_solveOrder;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Zennotra.TaxSimp.Reporting;
 
 namespace CYNEZA.Olap.InvestigatorInternals
 {

@@ -1,7 +1,6 @@
 using System;
 using Microsoft.AnalysisServices;
 using System.Windows.Forms;
-using CYNEZA.Modelling;
 
 namespace CYNEZA.Olap.Modelling
 {

@@ -3,7 +3,6 @@ using System.Xml;
 using System.Collections;
 using System.Windows.Forms;
 using ADODB;
-using CYNEZA.Olap.Modelling.InstanceData;
 
 namespace CYNEZA.Olap.Modelling.FormDesign
 {
