@@ -65,13 +65,13 @@ namespace CYNEZA.Olap
 				}
 				else
 				{
-					if (this.SourceType == DataSourceType.Sap)
+					if (this.SourceType == DataSourceType.SAP)
 					{
 						throw new Exception("SAP Data source is not supported in this release.");
 					}
 					else
 					{
-				if (this.SourceType != DataSourceType.Sap)
+				if (this.SourceType != DataSourceType.SAP)
 				{
 					if (this.m_connection == null || this.m_connection.State != ConnectionState.Open)
 					{
@@ -478,7 +478,7 @@ namespace CYNEZA.Olap
 			if (m_serverId != Guid.Empty)
 				adomdDataSource.SetAttribute("serverId", this.ServerId.ToString());
 
-			if (this.Location != SourceLocation.Undefined)
+			if (this.Location != SourceLocation.Local)
 				adomdDataSource.SetAttribute("location", this.Location.ToString());
 
 			if (this.Url != null)
@@ -563,7 +563,7 @@ namespace CYNEZA.Olap
 			{
 				cmd = m_connection.CreateCommand();
 
-				if (SourceType == DataSourceType.Olap2005)
+				if (SourceType == DataSourceType.MicrosoftAnalysisServices)
 					cmd.CommandText = "WITH MEMBER " + memberUniqueName + ".[ChildCount] AS " + memberUniqueName + ".Children.Count SELECT " + memberUniqueName + ".[ChildCount] ON COLUMNS FROM [" + cube + "]"; 
 				else
 					cmd.CommandText = "WITH MEMBER " + memberUniqueName + ".[ChildCount] AS 'COUNT(" + memberUniqueName + ".Children)' SELECT {" + memberUniqueName + ".[ChildCount]} ON COLUMNS, {} ON ROWS FROM [" + cube + "]";
@@ -604,7 +604,7 @@ namespace CYNEZA.Olap
 			// always default to the standalone hierarchy.
 			Microsoft.AnalysisServices.AdomdClient.Hierarchy hier = null;
 
-			if (this.SourceType == DataSourceType.Olap2005)
+			if (this.SourceType == DataSourceType.MicrosoftAnalysisServices)
 			{
 				foreach (Microsoft.AnalysisServices.AdomdClient.Hierarchy attributeHier in ndim.AttributeHierarchies)
 				{
@@ -638,7 +638,7 @@ namespace CYNEZA.Olap
 
 		public override string GetDisplayFolder(string cube, string dimensionUniqueName, string hierarchyUniqueName)
 		{
-			if (this.SourceType != DataSourceType.Olap2005)
+			if (this.SourceType != DataSourceType.MicrosoftAnalysisServices)
 				return "";
 
 			try
@@ -684,7 +684,7 @@ namespace CYNEZA.Olap
 		{
 			object[] restrictions;
 
-			if(SourceType == DataSourceType.Sap)
+			if(SourceType == DataSourceType.SAP)
 			{
 				restrictions =  new object[] {null, cube, null, null, null, null, memberUniqueName, null};
 			}
@@ -732,7 +732,7 @@ namespace CYNEZA.Olap
 
 			object[] restrictions;
 
-			if (this.SourceType == DataSourceType.Sap)
+			if (this.SourceType == DataSourceType.SAP)
 				restrictions = new object[] {null, cube, null, null, null, null, uniqueName, null};
 			else
 				restrictions = new object[] {null, null, cube, null, null, null, null, null, uniqueName};
@@ -789,7 +789,7 @@ namespace CYNEZA.Olap
 				// HIERARCHY_UNIQUE_NAME
 				// LEVEL_UNIQUE_NAME
 
-				if (this.SourceType == DataSourceType.Sap)
+				if (this.SourceType == DataSourceType.SAP)
 				{
 					restrictions = new object[] { null, level.Dimension.Investigator.Cube, 
 						level.Dimension.DimensionUniqueName, level.Dimension.HierarchyUniqueName, 
@@ -864,7 +864,7 @@ namespace CYNEZA.Olap
 		/// <returns></returns>
 		public override ArrayList GetLevels(SelectionTree tree)
 		{
-			if (this.SourceType == DataSourceType.Sap)
+			if (this.SourceType == DataSourceType.SAP)
 			{
 				ArrayList list = new ArrayList();
 
@@ -1019,7 +1019,7 @@ namespace CYNEZA.Olap
 			// Then find the hierarchy unique name; we always default to the standalone hierarchy.
 			Microsoft.AnalysisServices.AdomdClient.Hierarchy hier = null;
 
-			if (this.SourceType == DataSourceType.Olap2005)
+			if (this.SourceType == DataSourceType.MicrosoftAnalysisServices)
 			{
 				foreach (Microsoft.AnalysisServices.AdomdClient.Hierarchy attributeHier in ndim.AttributeHierarchies)
 				{
@@ -1047,7 +1047,7 @@ namespace CYNEZA.Olap
 
 			tree.DefaultMemberUniqueName = hier.DefaultMember;
 
-			if (this.SourceType == DataSourceType.Olap2005)
+			if (this.SourceType == DataSourceType.MicrosoftAnalysisServices)
 			{
 				if (hier.Properties["INSTANCE_SELECTION"].Value != null && (UInt16)hier.Properties["INSTANCE_SELECTION"].Value > 1)
 					tree.SelectionMethod = SelectionTree.MemberSelectionMethod.Filter;
@@ -1080,7 +1080,7 @@ namespace CYNEZA.Olap
 			// Then find the hierarchy unique name; we always default to the standalone hierarchy.
 			Microsoft.AnalysisServices.AdomdClient.Hierarchy hier = null;
 
-			if (this.SourceType == DataSourceType.Olap2005)
+			if (this.SourceType == DataSourceType.MicrosoftAnalysisServices)
 			{
 				foreach (Microsoft.AnalysisServices.AdomdClient.Hierarchy attributeHier in ndim.AttributeHierarchies)
 				{
@@ -1163,7 +1163,7 @@ namespace CYNEZA.Olap
 			// are different enough from Olap mode to make abstraction tricky.
 			try
 			{
-				if (tree.Investigator.DataSource.SourceType == DataSourceType.Sap)
+				if (tree.Investigator.DataSource.SourceType == DataSourceType.SAP)
 				{
 					object[] restrictions;
 
@@ -1244,7 +1244,7 @@ namespace CYNEZA.Olap
 							node = tree.AddNode(null, measure.UniqueName, measure.Caption, 0);
 
 							// SSAS 2005
-							if (this.SourceType == DataSourceType.Olap2005)
+							if (this.SourceType == DataSourceType.MicrosoftAnalysisServices)
 							{
 								string group = (string)measure.Properties["MEASUREGROUP_NAME"].Value;
 
@@ -1289,7 +1289,7 @@ namespace CYNEZA.Olap
 						Hierarchy hierarchy = null;
 
 						// SSAS 2005
-						if (this.SourceType == DataSourceType.Olap2005)
+						if (this.SourceType == DataSourceType.MicrosoftAnalysisServices)
 						{
 							// Then check the attribute hierarchies for the correct one.
 							foreach (Hierarchy hier in dimension.AttributeHierarchies)
@@ -1420,7 +1420,7 @@ namespace CYNEZA.Olap
 				// Null node - build root
 				object[] restrictions;
 
-				if (this.SourceType == DataSourceType.Sap)
+				if (this.SourceType == DataSourceType.SAP)
 				{
 					// CATALOG_NAME
 					// SCHEMA_NAME
@@ -1472,7 +1472,7 @@ namespace CYNEZA.Olap
 
 				for (int i = 0; i < dt.Rows.Count; i++)
 				{
-					if (this.SourceType == DataSourceType.Sap)
+					if (this.SourceType == DataSourceType.SAP)
 					{
 						if (dt.Rows[i].ItemArray.GetValue(15).ToString() == node.UniqueName)
 						{
@@ -1495,7 +1495,7 @@ namespace CYNEZA.Olap
 		{
 			object[] restrictions;
 
-			if (this.SourceType == DataSourceType.Sap)
+			if (this.SourceType == DataSourceType.SAP)
 			{
 				// CATALOG_NAME
 				// SCHEMA_NAME

@@ -408,7 +408,7 @@ namespace CYNEZA.Olap
                      if (m_columnAxis.TupleCount== 0) m_columnAxis.AddTuple();
                      if (m_slicerAxis.TupleCount == 0) m_slicerAxis.AddTuple();
 
-                     if (m_dataSource.SourceType == DocModel.DataSourceType.XmlForAnalysis)
+                     if (m_dataSource.SourceType == DocModel.DataSourceType.MicrosoftAnalysisServices)
                      {
                         if (m_dataSource.Connection.Cubes[m_cube].Properties["IS_WRITE_ENABLED"] != null)
                         {
@@ -437,7 +437,7 @@ namespace CYNEZA.Olap
                            tree.Load(node, version, allowMessageBox);
                            tree.LoadState = SelectionTree.TreeLoadState.Load;
 
-                           if (this.OlapDataSource.SourceType == DocModel.DataSourceType.XmlForAnalysis)
+                           if (this.OlapDataSource.SourceType == DocModel.DataSourceType.MicrosoftAnalysisServices)
                            {
                               tree.IsReadWrite=this.OlapDataSource.IsDimensionReadWrite(Cube, tree.DimensionUniqueName);
                            }
@@ -1288,7 +1288,7 @@ namespace CYNEZA.Olap
          if (m_slicerAxis.TupleCount == 0) 
             m_slicerAxis.AddTuple();
 
-         if (m_dataSource.SourceType == DocModel.DataSourceType.XmlForAnalysis)
+         if (m_dataSource.SourceType == DocModel.DataSourceType.MicrosoftAnalysisServices)
          {
             if (m_dataSource.Connection.Cubes[m_cube].Properties["IS_WRITE_ENABLED"] != null)
             {
@@ -1306,7 +1306,7 @@ namespace CYNEZA.Olap
             Microsoft.AnalysisServices.AdomdClient.Dimension dim = m_dataSource.Connection.Cubes[m_cube].Dimensions[ctr];
             // Get the ReadWrite Ability for a dimension
             bool bDimensionReadWrite = false;
-            if (this.OlapDataSource.SourceType == DocModel.DataSourceType.XmlForAnalysis)
+            if (this.OlapDataSource.SourceType == DocModel.DataSourceType.MicrosoftAnalysisServices)
             {
                // The IS_READWRITE flag is read only for XML for Analysis sources and is applied
                // only to new attribute-hierarchy trees.
@@ -1314,7 +1314,7 @@ namespace CYNEZA.Olap
             }
 
             // Attribute hierarchies are only added for XML for Analysis sources.
-            if (this.OlapDataSource.SourceType == DocModel.DataSourceType.XmlForAnalysis)
+            if (this.OlapDataSource.SourceType == DocModel.DataSourceType.MicrosoftAnalysisServices)
             {
                foreach(Microsoft.AnalysisServices.AdomdClient.Hierarchy attributeHierarchy in dim.AttributeHierarchies)
                {
@@ -1362,7 +1362,7 @@ namespace CYNEZA.Olap
                   tree.Investigator=this;
                   tree.Fill();
                   tree.LoadState = SelectionTree.TreeLoadState.Open;
-                  if (this.OlapDataSource.SourceType == DocModel.DataSourceType.XmlForAnalysis)
+                  if (this.OlapDataSource.SourceType == DocModel.DataSourceType.MicrosoftAnalysisServices)
                      tree.DisplayFolder = hie.DisplayFolder;
                   m_dimensions.Add(tree);
                }

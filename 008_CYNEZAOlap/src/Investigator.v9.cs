@@ -1129,7 +1129,7 @@ namespace CYNEZA.Olap
 							}
 							// AS2005 sources get the member expression unquoted. Other sources get
 							// it wrapped in single quotes.
-							if (DataSource.SourceType == DataSourceType.AS2005)
+							if (DataSource.SourceType == DataSourceType.MicrosoftAnalysisServices)
 							{
 								// Measures are combined with Sum over a set, because Aggregate is
 								// used only for the other hierarchies.
@@ -2891,7 +2891,7 @@ namespace CYNEZA.Olap
 			get
 			{
 				DataSourceType dataSourceType = this.OlapDataSource.SourceType;
-				if (dataSourceType == DataSourceType.AS2005)
+				if (dataSourceType == DataSourceType.MicrosoftAnalysisServices)
 				{
 					return true;
 				}
@@ -2906,7 +2906,7 @@ namespace CYNEZA.Olap
 			get
 			{
 				DataSourceType dataSourceType = this.OlapDataSource.SourceType;
-				if (dataSourceType == DataSourceType.AS2005)
+				if (dataSourceType == DataSourceType.MicrosoftAnalysisServices)
 				{
 					return true;
 				}
@@ -2939,7 +2939,7 @@ namespace CYNEZA.Olap
 			get
 			{
 				DataSourceType sourceType = this.OlapDataSource.SourceType;
-				if (sourceType == DataSourceType.ODBO)
+				if (sourceType == DataSourceType.AnalysisServices2000)
 				{
 					return false;
 				}
@@ -2953,7 +2953,7 @@ namespace CYNEZA.Olap
 		{
 			get
 			{
-				if (this.OlapDataSource.SourceType == DataSourceType.AS2005)
+				if (this.OlapDataSource.SourceType == DataSourceType.MicrosoftAnalysisServices)
 				{
 					return true;
 				}
@@ -2968,7 +2968,7 @@ namespace CYNEZA.Olap
 			get
 			{
 				DataSourceType sourceType = this.OlapDataSource.SourceType;
-				if (sourceType == DataSourceType.ODBO)
+				if (sourceType == DataSourceType.AnalysisServices2000)
 				{
 					return false;
 				}
@@ -2983,7 +2983,7 @@ namespace CYNEZA.Olap
 			get
 			{
 				DataSourceType sourceType = this.OlapDataSource.SourceType;
-				if (sourceType == DataSourceType.ODBO)
+				if (sourceType == DataSourceType.AnalysisServices2000)
 				{
 					return false;
 				}
@@ -2998,7 +2998,7 @@ namespace CYNEZA.Olap
 			get
 			{
 				DataSourceType sourceType = this.OlapDataSource.SourceType;
-				if (sourceType == DataSourceType.AS2005)
+				if (sourceType == DataSourceType.MicrosoftAnalysisServices)
 				{
 					return true;
 				}
@@ -3014,11 +3014,11 @@ namespace CYNEZA.Olap
 			{
 				switch(this.OlapDataSource.SourceType)
 				{
-					case DataSourceType.AS2005:
+					case DataSourceType.MicrosoftAnalysisServices:
 						return true;
-					case DataSourceType.ODBO:
+					case DataSourceType.AnalysisServices2000:
 						return true;
-					case DataSourceType.XMLA:
+					case DataSourceType.Simba:
 						return true;
 					default:
 						return false;

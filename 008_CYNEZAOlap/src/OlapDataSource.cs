@@ -289,19 +289,19 @@ namespace CYNEZA.Olap
       {
         if (m_connectionString.ToUpper().IndexOf("TM1OLAP") >= 0)
         {
-          return CYNEZA.DocModel.DataSourceType.TM1;
+          return CYNEZA.DocModel.DataSourceType.ApplixTM1;
         }
         else if (m_connectionString.ToUpper().IndexOf("SIMBA") >= 0)
         {
-          return CYNEZA.DocModel.DataSourceType.XMLA;
+          return CYNEZA.DocModel.DataSourceType.Simba;
         }
         else if (m_connectionString.ToUpper().IndexOf("MSOLAP.2") >= 0)
         {
-          return CYNEZA.DocModel.DataSourceType.OdboOlap;
+          return CYNEZA.DocModel.DataSourceType.AnalysisServices2000;
         }
         else if (m_connectionString.ToUpper().IndexOf("MSOLAP.") >= 0)
         {
-          return CYNEZA.DocModel.DataSourceType.Olap;
+          return CYNEZA.DocModel.DataSourceType.MicrosoftAnalysisServices;
         }
         else if (m_connectionString.ToUpper().IndexOf("MSOLAP") >= 0)
         {
@@ -316,15 +316,15 @@ namespace CYNEZA.Olap
 
           if(theClass == "{176941F9-18E8-47D6-860D-006FF2655608}")
           {
-            return CYNEZA.DocModel.DataSourceType.Olap;
+            return CYNEZA.DocModel.DataSourceType.MicrosoftAnalysisServices;
           }
           else if (theClass == "{10154F28-4979-4166-B114-3E7A7926C747}")
           {
-            return CYNEZA.DocModel.DataSourceType.Olap;
+            return CYNEZA.DocModel.DataSourceType.MicrosoftAnalysisServices;
           }
           else
           {
-            return CYNEZA.DocModel.DataSourceType.OdboOlap;
+            return CYNEZA.DocModel.DataSourceType.AnalysisServices2000;
           }
         }
         else if (m_connectionString.ToUpper().IndexOf("MDRMSAP") >= 0
@@ -349,7 +349,7 @@ namespace CYNEZA.Olap
         {
           return CYNEZA.DocModel.DataSourceType.SAS;
         }
-        return CYNEZA.DocModel.DataSourceType.ODBC;
+        return CYNEZA.DocModel.DataSourceType.Unknown;
       }  
     }
 

@@ -75,7 +75,7 @@ namespace CYNEZA.Olap
 		private SelectionTreeNodeCollection m_rootNodes = new SelectionTreeNodeCollection();
 		private Hashtable m_nodeIndex = new Hashtable();
 		private ArrayList m_nodeOrder = new ArrayList();
-		private SortedList m_levelNodes = new SortedList();
+		private SelectionTreeLevelNodeCollection m_levelNodes = new SelectionTreeLevelNodeCollection();
 		private SelectionTreeNodeCollection m_calculatedNodes = new SelectionTreeNodeCollection();
 		private SelectionTreeNodeCollection m_serverCalculatedNodes = new SelectionTreeNodeCollection();
 		private SortedList<string, SelectionTreeSet> m_namedSets = new SortedList<string, SelectionTreeSet>();
@@ -425,7 +425,7 @@ namespace CYNEZA.Olap
 			get { return m_rootNodes; }
 		}
 
-		public SortedList LevelNodes
+		internal SelectionTreeLevelNodeCollection LevelNodes
 		{
 			get { return m_levelNodes; }
 		}
@@ -543,6 +543,44 @@ namespace CYNEZA.Olap
 			Select(node, state, null, SelectionInclusion.Include);
 		}
 
+		public void Select(SelectionTreeNode node, SelectionState state, AdvancedSelectionDefinition advancedSelection)
+		{
+			Select(node, state, advancedSelection, SelectionInclusion.Include);
+		}
+
+		/// <summary>
+		/// Selects or unselects all the members of a level.
+		/// </summary>
+		internal void Select(SelectionTreeLevelNode level, bool selected)
+		{
+			level.Selected = selected;
+			SelectOther(level.UniqueName, level.Caption, (int)level.Level, SelectionListItem.SelectionListItemType.Level, level.SelectionInclusion, selected);
+		}
+
+		/// <summary>
+		/// Selects or unselects a named set.
+		/// </summary>
+		public void Select(SelectionTreeSet set, bool selected)
+		{
+			set.Selected = selected;
+			SelectOther(set.UniqueName, set.Name, 0, SelectionListItem.SelectionListItemType.NamedSet, SelectionInclusion.Include, selected);
+		}
+
+		private void SelectOther(string uniqueName, string caption, int level, SelectionListItem.SelectionListItemType itemType, SelectionInclusion inclusion, bool selected)
+		{
+			if (m_singleSelect && selected)
+				ClearSelections();
+			int index = IndexOfSelection(uniqueName);
+			if (!selected)
+			{
+				if (index >= 0) m_selections.RemoveAt(index);
+			}
+			else if (index < 0)
+			{
+				m_selections.Add(new SelectionListItem(m_hierarchyUniqueName, uniqueName, caption, level, SelectionState.Selected, null, itemType, inclusion));
+			}
+		}
+
 		/// <summary>
 		/// Gives the node a state, an advanced selection and an inclusion. NotSelected removes the
 		/// node from the selection.
@@ -593,6 +631,10 @@ namespace CYNEZA.Olap
 		public void ClearSelections()
 		{
 			m_selections.Clear();
+			for (int i = 0; i < m_levelNodes.Count; i++)
+				m_levelNodes.GetByIndex(i).Selected = false;
+			for (int i = 0; i < m_namedSets.Count; i++)
+				m_namedSets.Values[i].Selected = false;
 			for (int i = 0; i < m_nodeOrder.Count; i++)
 			{
 				SelectionTreeNode node = (SelectionTreeNode)m_nodeOrder[i];
@@ -716,6 +758,16 @@ namespace CYNEZA.Olap
 					SelectionTreeNode node = (SelectionTreeNode)m_nodeIndex[item.UniqueName];
 					if (node != null)
 						ApplyItem(node, copy);
+				}
+				else if (item.ItemType == SelectionListItem.SelectionListItemType.Level)
+				{
+					SelectionTreeLevelNode level = m_levelNodes[item.UniqueName];
+					if (level != null)
+						level.Selected = true;
+				}
+				else if (m_namedSets.ContainsKey(item.UniqueName))
+				{
+					m_namedSets[item.UniqueName].Selected = true;
 				}
 			}
 		}
@@ -1126,5 +1178,48 @@ namespace CYNEZA.Olap
 			set { m_includeInCellProtection = value; }
 		}
 		#endregion
+	}
+
+	/// <summary>
+	/// The level nodes of a tree, in the order the data source gives them (top level first).
+	/// </summary>
+	internal class SelectionTreeLevelNodeCollection
+	{
+		private ArrayList m_keys = new ArrayList();
+		private ArrayList m_values = new ArrayList();
+
+		public int Count
+		{
+			get { return m_keys.Count; }
+		}
+
+		public void Add(object key, SelectionTreeLevelNode value)
+		{
+			m_keys.Add(key);
+			m_values.Add(value);
+		}
+
+		public void Clear()
+		{
+			m_keys.Clear();
+			m_values.Clear();
+		}
+
+		public SelectionTreeLevelNode GetByIndex(int index)
+		{
+			return (SelectionTreeLevelNode)m_values[index];
+		}
+
+		/// <summary>
+		/// The level with this unique name, or null.
+		/// </summary>
+		public SelectionTreeLevelNode this[object key]
+		{
+			get
+			{
+				int index = m_keys.IndexOf(key);
+				return index < 0 ? null : (SelectionTreeLevelNode)m_values[index];
+			}
+		}
 	}
 }
