@@ -861,7 +861,9 @@ namespace CYNEZA.Olap
 			GARDERIX,
 			I4XL,
 			IQ,
-			Elralia
+			Elralia,
+			ReportingServices,
+			ITConsole
 		}
 		public enum InvestigatorState 
 		{
