@@ -1364,7 +1364,7 @@ namespace CYNEZA.Olap
 					{
 						Logger.LogError(ex, CYNEZALogLevel.Fatal);
 						m_errorRecursion = false;
-						MessageBox.Show(NLS.GetString(485), NLS.GetString(53), MessageBoxButtons.OK, MessageBoxIcon.Error);
+						MessageBox.Show(CYNEZA.DocModel.NLS.GetString(485), CYNEZA.DocModel.NLS.GetString(53), MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 					else
 					{
