@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 using System.Windows.Forms;
-using ADOMD = Microsoft.AnalysisServices.AdomdClient;
+using AdomdClient = Microsoft.AnalysisServices.AdomdClient;
 using CYNEZAInvestigatorObjects = CYNEZA.Olap.Investigator;
 using CYNEZA.Olap;
 using CYNEZA.Olap.Tools;
@@ -109,11 +109,11 @@ namespace CYNEZA.Olap.InvestigatorInternals
 		/// Members read from the cube are flagged as having a formula only when the server reports
 		/// them as formula members.
 		/// </summary>
-		public CalculatedMember (SelectionTree menu, ADOMD.Member member)
+		public CalculatedMember (SelectionTree menu, AdomdClient.Member member)
 			: base( menu, member )
 		{
 			SetUniqueName();
-			if( member.Type == ADOMD.MemberTypeEnum.Formula )
+			if( member.Type == AdomdClient.MemberTypeEnum.Formula )
 			{
 				m_hasFormula = true;
 			}
