@@ -1,9 +1,8 @@
 using System;
 using System.Xml;
 using System.Windows.Forms;
-using ADOMD = Microsoft.AnalysisServices.AdomdClient;
+using AdomdClient = Microsoft.AnalysisServices.AdomdClient;
 using CYNEZAInvestigatorObjects = CYNEZA.Olap.Investigator;
-using CYNEZA.Olap.QueryModel;
 using CYNEZA.Olap;
 using CYNEZA.Olap.Tools;
 
@@ -17,6 +16,16 @@ namespace CYNEZA.Olap.InvestigatorInternals
         {
             Query,
             Server
+        }
+
+        /// <summary>
+        /// The editor that last edited the formula: the free-text calculation control or the
+        /// function builders.
+        /// </summary>
+        public enum EditorEnum
+        {
+            Custom,
+            Function
         }
 
 		private int m_solveOrder;
@@ -100,11 +109,11 @@ namespace CYNEZA.Olap.InvestigatorInternals
 		/// Members read from the cube are flagged as having a formula only when the server reports
 		/// them as formula members.
 		/// </summary>
-		public CalculatedMember (SelectionTree menu, ADOMD.Member member)
+		public CalculatedMember (SelectionTree menu, AdomdClient.Member member)
 			: base( menu, member )
 		{
 			SetUniqueName();
-			if( member.Type == ADOMD.MemberTypeEnum.Formula )
+			if( member.Type == AdomdClient.MemberTypeEnum.Formula )
 			{
 				m_hasFormula = true;
 			}
