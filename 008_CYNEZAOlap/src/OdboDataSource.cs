@@ -1041,7 +1041,7 @@ namespace CYNEZA.Olap
 
                 // Plain nodes with no link are added in AllNodes mode, or for non-leaf members
                 // when non-leaf links are off.
-                if (tree.DisplayMode == SelectionTreeDisplayMode.AllNodes || (!tree.AllowNonleafLinks && val != 0))
+                if (tree.DisplayMode == SelectionTreeDisplayMode.NamesOnly || (!tree.AllowNonleafLinks && val != 0))
                 {
                     SelectionTreeNode n = tree.AddNode(tipText, uniqueName, caption, (int)val);
                     if (myRecordset.Fields[5].Value != System.DBNull.Value)

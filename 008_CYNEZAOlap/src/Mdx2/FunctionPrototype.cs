@@ -120,11 +120,11 @@ namespace CYNEZA.Olap.Mdx2
         {
             switch (sourceType)
             {
-                case DataSourceType.AS2K:
+                case DataSourceType.AnalysisServices2000:
                     if (m_provider.IndexOf("AS2K") >= 0)
                         return true;
                     return false;
-                case DataSourceType.SSAS:
+                case DataSourceType.MicrosoftAnalysisServices:
                     if (m_provider.IndexOf("SSAS") >= 0)
                         return true;
                     return false;
@@ -132,7 +132,7 @@ namespace CYNEZA.Olap.Mdx2
                     if (m_provider.IndexOf("SAP") >= 0)
                         return true;
                     return false;
-                case DataSourceType.TM1:
+                case DataSourceType.ApplixTM1:
                     if (m_provider.IndexOf("TM1") >= 0)
                         return true;
                     return false;
