@@ -3,7 +3,7 @@ using Microsoft.ReportingServices.DataProcessing;
 
 namespace CYNEZA.IQ.ASPivot
 {
-	internal class QueryDocumentDataReader : IDataReader
+	internal class QueryDocumentDataReader : IDataReader, IDataReaderFieldProperties
 	{
 		internal QueryDocumentDataReader(Olap.QueryDocument document, bool licensed)
 		{
