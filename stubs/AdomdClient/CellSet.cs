@@ -24,7 +24,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public Cell this[int index1, int index2] { get { return m_cells[index1, index2]; } }
       public Cell this[ICollection indexes] { get { return m_cells[indexes]; } }
 
-      private static readonly string[] s_defaultCellProps = { "VALUE", "FORMATTED_VALUE", "CELL_ORDINAL" };
+      private static readonly string[] s_defaultCellProps = { "VALUE", "FORMATTED_VALUE" };
 
       /// <summary>Runs a SELECT: the slicer, then each axis (NON EMPTY against the other axes), then every cell.</summary>
       internal CellSet(Engine engine, Statement st, CultureInfo culture)
@@ -89,7 +89,9 @@ namespace Microsoft.AnalysisServices.AdomdClient
          m_filterAxis.m_positions.Add(fp);
          m_info.m_axesInfo.m_filterAxis = new OlapInfoAxis(filter.Select(m => m.m_hierarchy).ToList());
 
-         List<string> props = st.CellProps ?? s_defaultCellProps.ToList();
+         // The cell ordinal always comes first, as a server sends it with every cell.
+         List<string> props = new List<string> { "CELL_ORDINAL" };
+         props.AddRange((st.CellProps ?? s_defaultCellProps.ToList()).Where(p => p != "CELL_ORDINAL"));
          int count = kept.Aggregate(1, (n, s) => n * s.Tuples.Count);
          m_cells = new CellCollection { m_width = kept.Count > 0 ? kept[0].Tuples.Count : 1 };
          for (int ordinal = 0; ordinal < count; ordinal++)
