@@ -179,14 +179,14 @@ namespace CYNEZA.Olap
             this.m_groupBox1 = new System.Windows.Forms.GroupBox();
             this.panel2 = new System.Windows.Forms.Panel();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.m_filterOptionsButton = new CYNEZA.Olap.UI.SelectDialogButton();
-            this.m_moreSortOptionsButton = new CYNEZA.Olap.UI.SelectDialogButton();
-            this.m_sortDescendingButton = new CYNEZA.Olap.UI.SelectDialogButton();
-            this.m_sortAscendingButton = new CYNEZA.Olap.UI.SelectDialogButton();
+            this.m_filterOptionsButton = new CYNEZA.Olap.SelectDialogButton();
+            this.m_moreSortOptionsButton = new CYNEZA.Olap.SelectDialogButton();
+            this.m_sortDescendingButton = new CYNEZA.Olap.SelectDialogButton();
+            this.m_sortAscendingButton = new CYNEZA.Olap.SelectDialogButton();
             this.m_olapTreeControl = new CYNEZA.Olap.UI.OlapTreeControl();
             this.panel3 = new System.Windows.Forms.Panel();
-            this.m_clearFilterButton = new CYNEZA.Olap.UI.SelectDialogButton();
-            this.m_visualTotalsButton = new CYNEZA.Olap.UI.SelectDialogButton();
+            this.m_clearFilterButton = new CYNEZA.Olap.SelectDialogButton();
+            this.m_visualTotalsButton = new CYNEZA.Olap.SelectDialogButton();
             this.panel4 = new System.Windows.Forms.Panel();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.m_cbAllowMultipleSelections = new System.Windows.Forms.CheckBox();
@@ -288,7 +288,7 @@ namespace CYNEZA.Olap
             // m_filterOptionsButton
             // 
             this.m_filterOptionsButton.BackColor = System.Drawing.Color.Transparent;
-            this.m_filterOptionsButton.ButtonBehavior = CYNEZA.Olap.UI.SelectDialogButton.Behavior.DialogLauncher;
+            this.m_filterOptionsButton.ButtonBehavior = CYNEZA.Olap.SelectDialogButton.Behavior.DialogLauncher;
             this.m_filterOptionsButton.Caption = "Filter Options...";
             this.m_filterOptionsButton.Dock = System.Windows.Forms.DockStyle.Top;
             this.m_filterOptionsButton.Image = ((System.Drawing.Image)(resources.GetObject("m_filterOptionsButton.Image")));
@@ -302,7 +302,7 @@ namespace CYNEZA.Olap
             // m_moreSortOptionsButton
             // 
             this.m_moreSortOptionsButton.BackColor = System.Drawing.Color.Transparent;
-            this.m_moreSortOptionsButton.ButtonBehavior = CYNEZA.Olap.UI.SelectDialogButton.Behavior.DialogLauncher;
+            this.m_moreSortOptionsButton.ButtonBehavior = CYNEZA.Olap.SelectDialogButton.Behavior.DialogLauncher;
             this.m_moreSortOptionsButton.Caption = "More Sort Options...";
             this.m_moreSortOptionsButton.Dock = System.Windows.Forms.DockStyle.Top;
             this.m_moreSortOptionsButton.Image = null;
@@ -316,7 +316,7 @@ namespace CYNEZA.Olap
             // m_sortDescendingButton
             // 
             this.m_sortDescendingButton.BackColor = System.Drawing.Color.Transparent;
-            this.m_sortDescendingButton.ButtonBehavior = CYNEZA.Olap.UI.SelectDialogButton.Behavior.RadioButton;
+            this.m_sortDescendingButton.ButtonBehavior = CYNEZA.Olap.SelectDialogButton.Behavior.RadioButton;
             this.m_sortDescendingButton.Caption = "Sort Descending";
             this.m_sortDescendingButton.Dock = System.Windows.Forms.DockStyle.Top;
             this.m_sortDescendingButton.Image = ((System.Drawing.Image)(resources.GetObject("m_sortDescendingButton.Image")));
@@ -330,7 +330,7 @@ namespace CYNEZA.Olap
             // m_sortAscendingButton
             // 
             this.m_sortAscendingButton.BackColor = System.Drawing.Color.Transparent;
-            this.m_sortAscendingButton.ButtonBehavior = CYNEZA.Olap.UI.SelectDialogButton.Behavior.RadioButton;
+            this.m_sortAscendingButton.ButtonBehavior = CYNEZA.Olap.SelectDialogButton.Behavior.RadioButton;
             this.m_sortAscendingButton.Caption = "Sort Ascending";
             this.m_sortAscendingButton.Dock = System.Windows.Forms.DockStyle.Top;
             this.m_sortAscendingButton.Image = ((System.Drawing.Image)(resources.GetObject("m_sortAscendingButton.Image")));
@@ -372,7 +372,7 @@ namespace CYNEZA.Olap
             // m_clearFilterButton
             // 
             this.m_clearFilterButton.BackColor = System.Drawing.Color.Transparent;
-            this.m_clearFilterButton.ButtonBehavior = CYNEZA.Olap.UI.SelectDialogButton.Behavior.DialogLauncher;
+            this.m_clearFilterButton.ButtonBehavior = CYNEZA.Olap.SelectDialogButton.Behavior.DialogLauncher;
             this.m_clearFilterButton.Caption = "Clear Filter";
             this.m_clearFilterButton.Dock = System.Windows.Forms.DockStyle.Top;
             this.m_clearFilterButton.Image = ((System.Drawing.Image)(resources.GetObject("m_clearFilterButton.Image")));
@@ -386,7 +386,7 @@ namespace CYNEZA.Olap
             // m_visualTotalsButton
             // 
             this.m_visualTotalsButton.BackColor = System.Drawing.Color.Transparent;
-            this.m_visualTotalsButton.ButtonBehavior = CYNEZA.Olap.UI.SelectDialogButton.Behavior.RadioButton;
+            this.m_visualTotalsButton.ButtonBehavior = CYNEZA.Olap.SelectDialogButton.Behavior.RadioButton;
             this.m_visualTotalsButton.Caption = "Visual Totals";
             this.m_visualTotalsButton.Dock = System.Windows.Forms.DockStyle.Top;
             this.m_visualTotalsButton.Image = ((System.Drawing.Image)(resources.GetObject("m_visualTotalsButton.Image")));

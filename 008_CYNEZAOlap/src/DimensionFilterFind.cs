@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using CYNEZA.Common.Utils;
-using CYNEZA.Common.Olap;
 using CYNEZA.Olap;
 using CYNEZA.Olap.AdvancedSelection;
 using CYNEZA.Olap.Tools;

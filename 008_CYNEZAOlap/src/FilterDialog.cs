@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using CYNEZA.Olap.Tools; 
 using CYNEZA.Olap.UI; 
-using AdomdClient;
 
 
 namespace CYNEZA.Olap

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Drawing.Drawing2D;
 
 using Microsoft.AnalysisServices.AdomdClient;
-using CYNEZA.Investigator.Plugin.Api;
 
 namespace CYNEZA.Olap
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using CYNEZA.DocModel;
 using CYNEZA.DocModel.DocTable;
-using CYNEZA.DocModel.DocTextElement;
 
 namespace CYNEZA.Olap.FunctionUI
 {

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
-using CYNEZA.Sap.MDX;
 using DevComponents.DotNetBar;
 using CYNEZA.Olap;
-using CYNEZA.Olap.ConnectorDataModel;
 
 namespace CYNEZA.Olap.Sap {
     /// <summary>

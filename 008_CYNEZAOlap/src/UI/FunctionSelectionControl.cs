@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using CYNEZA.Olap.Design;
 using CYNEZA.Olap.InvestigatorInternals;
 
 #endregion Using Directives

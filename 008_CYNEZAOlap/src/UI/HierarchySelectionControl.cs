@@ -127,8 +127,8 @@ namespace CYNEZA.Olap.UI
 		{
 			InitializeComponent();
 
-			BackColor = CYNEZA.Olap.Tools.Office2007Global.TaskPanelBackgroundColor;
-			label1.ForeColor = CYNEZA.Olap.Tools.Office2007Global.TextColor1;
+			BackColor = Office2007Global.TaskPanelBackgroundColor;
+			label1.ForeColor = Office2007Global.TextColor1;
 			//
 			// Attach event handlers
 			//

@@ -311,11 +311,11 @@ namespace CYNEZA.Olap.UI
 					// existing tools or calculation-options bar.
 					switch(menuGroup.MenuTab)
 					{
-					case CYNEZA.Olap.Plugin.Api.MenuTab.Operating :
+					case CYNEZA.Olap.Plugin.Api.MenuTab.Home :
 						bar.Left = m_toolsRibbonBar.Left - 5;
 						m_ribbonPanelHome.Controls.Add(bar);
 						break;
-					case CYNEZA.Olap.Plugin.Api.MenuTab.Calculation :
+					case CYNEZA.Olap.Plugin.Api.MenuTab.Calculations :
 						bar.Left = m_calculationOptionsBar.Left - 5;
 						m_ribbonPanelCalculations.Controls.Add(bar);
 						break;
@@ -382,7 +382,7 @@ namespace CYNEZA.Olap.UI
 			case CYNEZA.Olap.Plugin.Api.PluginAction.Execute :
 				DoExecute();
 				break;
-			case CYNEZA.Olap.Plugin.Api.PluginAction.Insert :
+			case CYNEZA.Olap.Plugin.Api.PluginAction.PasteCalculation :
                 m_calculationControl.SetSelectionText((string)pe.Args);
 				break;
 			}

@@ -7,14 +7,9 @@ using DevComponents.DotNetBar;
 using DevComponents.Editors;
 using Microsoft.AnalysisServices.AdomdClient;
 using CYNEZA.Reporting.ObjectModel;
-using CYNEZA.Reporting.ObjectModel.UI;
-using CYNEZA.Olap.Dax.Ui;
-using CYNEZA.Olap.SchemaCrawler;
 using CYNEZA.Olap.Tools;
 using CYNEZA.Olap.Modelling;
 using Microsoft.AnalysisServices;
-using CYNEZA.Analytics.ODBList;
-using CYNEZA.APIAnalytics.Enums;
 using ADODB;
 
 namespace CYNEZA.Olap.UI

@@ -11,14 +11,11 @@ using CYNEZA.Reporting.ObjectModel;
 using Microsoft.AnalysisServices;
 using Microsoft.AnalysisServices.AdomdClient;
 using CYNEZA.Olap.Tools;
-using CYNEZA.Common.Controls;
 using CYNEZA.Common.Utils;
 
 
 using CYNEZA.DocModel;
 using CYNEZA.DocModel.DocTable;
-using CYNEZA.DocModel.DocObjectModel;
-using CYNEZA.Common.Utils.Serialization;
 using System.Xml.Serialization;
 
 #endregion
@@ -622,22 +619,22 @@ namespace CYNEZA.Olap.UI
 						m_borderDouble2.Checked = false;
 						m_borderDouble3.Checked = false;
 
-						if (m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Style == CYNEZA.DocModel.BorderStyle.Continuous && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Width == 1)
+						if (m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Style == CYNEZA.DocModel.BorderStyle.Solid && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Width == 1)
 						{
 							m_borderSingleTop.Checked = true;
 						}
 
-						if (m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Style == CYNEZA.DocModel.BorderStyle.Continuous && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Width == 1)
+						if (m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Style == CYNEZA.DocModel.BorderStyle.Solid && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Width == 1)
 						{
 							m_borderSingleBottom.Checked = true;
 						}
 
-						if (m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Style == CYNEZA.DocModel.BorderStyle.Continuous && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Width == 1)
+						if (m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Style == CYNEZA.DocModel.BorderStyle.Solid && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Width == 1)
 						{
 							m_borderSingleLeft.Checked = true;
 						}
 
-						if (m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Style == CYNEZA.DocModel.BorderStyle.Continuous && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Width == 1)
+						if (m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Style == CYNEZA.DocModel.BorderStyle.Solid && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Width == 1)
 						{
 							m_borderSingleRight.Checked = true;
 						}
@@ -647,7 +644,7 @@ namespace CYNEZA.Olap.UI
 							m_borderNone.Checked = true;
 						}
 
-						if (m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Style == CYNEZA.DocModel.BorderStyle.Continuous && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Style == CYNEZA.DocModel.BorderStyle.Continuous && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Style == CYNEZA.DocModel.BorderStyle.Continuous && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Style == CYNEZA.DocModel.BorderStyle.Continuous && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Width == 1 && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Width == 1 && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Width == 1 && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Width == 1)
+						if (m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Style == CYNEZA.DocModel.BorderStyle.Solid && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Style == CYNEZA.DocModel.BorderStyle.Solid && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Style == CYNEZA.DocModel.BorderStyle.Solid && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Style == CYNEZA.DocModel.BorderStyle.Solid && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Width == 1 && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Width == 1 && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Width == 1 && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Width == 1)
 						{
 							m_borderSingleAll.Checked = true;
 						}
@@ -657,7 +654,7 @@ namespace CYNEZA.Olap.UI
 							m_borderDouble1.Checked = true;
 						}
 
-						if (m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Style == CYNEZA.DocModel.BorderStyle.Continuous && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Style == CYNEZA.DocModel.BorderStyle.Double && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Style == CYNEZA.DocModel.BorderStyle.None && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Style == CYNEZA.DocModel.BorderStyle.None && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Width == 1)
+						if (m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Style == CYNEZA.DocModel.BorderStyle.Solid && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Style == CYNEZA.DocModel.BorderStyle.Double && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Style == CYNEZA.DocModel.BorderStyle.None && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Style == CYNEZA.DocModel.BorderStyle.None && m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Width == 1)
 						{
 							m_borderDouble2.Checked = true;
 						}

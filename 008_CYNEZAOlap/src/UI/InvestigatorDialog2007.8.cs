@@ -2,21 +2,9 @@ using System;
 using System.IO;
 using System.Data;
 using System.Windows.Forms;
-using CYNEZA.Common.ObjectModel;
 using CYNEZA.Reporting.ObjectModel;
-using CYNEZA.Reporting.ObjectModel.Constants;
-using CYNEZA.Olap.BufferedOlapReader;
-using CYNEZA.Common.Services;
-using CYNEZA.Olap.UI.Commands;
-using CYNEZA.Olap.UI.UIElements;
-using CYNEZA.Savers.CubeSaver;
-using CYNEZA.Report.Generator;
 using System.Drawing;
 using CYNEZA.DocModel;
-using CYNEZA.SpellChecker;
-using CYNEZA.Common.Forms;
-using CYNEZA.Common.UIElements;
-using CYNEZA.Investigator.Plugin.Api;
 using CYNEZA.Common.Utils;
 
 namespace CYNEZA.Olap.UI
@@ -65,7 +53,7 @@ namespace CYNEZA.Olap.UI
 
       if (m_borderSingleBottom.Checked)
       {
-        m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Style = CYNEZA.DocModel.BorderStyle.Single;
+        m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Style = CYNEZA.DocModel.BorderStyle.Solid;
       }
       else
       {
@@ -87,7 +75,7 @@ namespace CYNEZA.Olap.UI
 
       if (m_borderSingleTop.Checked)
       {
-        m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Style = CYNEZA.DocModel.BorderStyle.Single;
+        m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Style = CYNEZA.DocModel.BorderStyle.Solid;
       }
       else
       {
@@ -108,7 +96,7 @@ namespace CYNEZA.Olap.UI
 
       if (m_borderSingleLeft.Checked)
       {
-        m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Style = CYNEZA.DocModel.BorderStyle.Single;
+        m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Style = CYNEZA.DocModel.BorderStyle.Solid;
       }
       else
       {
@@ -129,7 +117,7 @@ namespace CYNEZA.Olap.UI
 
       if (m_borderSingleRight.Checked)
       {
-        m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Style = CYNEZA.DocModel.BorderStyle.Single;
+        m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Style = CYNEZA.DocModel.BorderStyle.Solid;
       }
       else
       {
@@ -172,19 +160,19 @@ namespace CYNEZA.Olap.UI
       // updated here; UpdateMenuItems refreshes the ribbon afterwards.
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Width = 1;
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Color = Color.Black;
-      m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Style = CYNEZA.DocModel.BorderStyle.Single;
+      m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Style = CYNEZA.DocModel.BorderStyle.Solid;
 
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Width = 1;
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Color = Color.Black;
-      m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Style = CYNEZA.DocModel.BorderStyle.Single;
+      m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Style = CYNEZA.DocModel.BorderStyle.Solid;
 
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Width = 1;
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Color = Color.Black;
-      m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Style = CYNEZA.DocModel.BorderStyle.Single;
+      m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderLeft.Style = CYNEZA.DocModel.BorderStyle.Solid;
 
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Width = 1;
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Color = Color.Black;
-      m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Style = CYNEZA.DocModel.BorderStyle.Single;
+      m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderRight.Style = CYNEZA.DocModel.BorderStyle.Solid;
 
       m_dockingControl.QueryDocument.IsModified = true;
       m_dockingControl.QueryDocument.Section.NeedMeasure = true;
@@ -205,7 +193,7 @@ namespace CYNEZA.Olap.UI
         CYNEZA.DocModel.BorderStyle style = CYNEZA.DocModel.BorderStyle.None;
         if (m_borderOutline.Checked)
         {
-          style = CYNEZA.DocModel.BorderStyle.Single;
+          style = CYNEZA.DocModel.BorderStyle.Solid;
         }
         // The same block border is applied to every cell and label style of the table, including
         // each total level from 1 to 5 and the dead cell, so the whole table changes together.
@@ -267,7 +255,7 @@ namespace CYNEZA.Olap.UI
       // This variant keeps a single top line of width 1 above the double bottom line.
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Width = 1;
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Color = Color.Black;
-      m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Style = CYNEZA.DocModel.BorderStyle.Single;
+      m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderTop.Style = CYNEZA.DocModel.BorderStyle.Solid;
 
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Width = 3;
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BorderBottom.Color = Color.Black;

@@ -8,7 +8,6 @@ using CYNEZA.Common.Utils;
 using CYNEZA.Olap.Tools;
 using CYNEZA.Reporting.ObjectModel;
 using CYNEZA.DocModel;
-using CYNEZA.DocModel.QueryDesignTable;
 using DevComponents.DotNetBar;
 using CYNEZA.Olap.FunctionUI;
 using CYNEZA.DocModel.DocTable;

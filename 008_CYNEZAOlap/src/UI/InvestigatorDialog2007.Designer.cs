@@ -350,7 +350,7 @@ namespace CYNEZA.Olap.UI
             this.m_axisBars.SubItems.AddRange(new DevComponents.DotNetBar.BaseItem[] {
             this.m_axisBarsRowColumn,
             this.m_axisBarsFilter});
-            this.m_superTooltip.SetSuperTooltip(this.m_axisBars, new DevComponents.DotNetBar.SuperTooltipInfo("Display axis information bars", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Shows or hides axis information bars which provide additional information about th" +
+            this.m_superTooltip.SetSuperTooltip(this.m_axisBars, new DevComponents.DotNetBar.SuperTooltipInfo("Display axis information bars", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Shows or hides axis information bars which provide additional information about th" +
                     "e selected hierarchies.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_axisBars.Text = "Axis Bars";
             // 
@@ -372,7 +372,7 @@ namespace CYNEZA.Olap.UI
             // 
             this.m_btnMdxMode.ImagePaddingHorizontal = 8;
             this.m_btnMdxMode.Name = "m_btnMdxMode";
-            this.m_superTooltip.SetSuperTooltip(this.m_btnMdxMode, new DevComponents.DotNetBar.SuperTooltipInfo("Enter free format Mdx", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Create a query using the Mdx text editor or paste pre-defined Mdx from another a" +
+            this.m_superTooltip.SetSuperTooltip(this.m_btnMdxMode, new DevComponents.DotNetBar.SuperTooltipInfo("Enter free format Mdx", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Create a query using the Mdx text editor or paste pre-defined Mdx from another a" +
                     "pplication.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_btnMdxMode.Text = "MDX mode";
             this.m_btnMdxMode.Click += new System.EventHandler(this.m_btnMdxMode_Click);
@@ -383,7 +383,7 @@ namespace CYNEZA.Olap.UI
             this.m_helpButton.Image = ((System.Drawing.Image)(resources.GetObject("m_helpButton.Image")));
             this.m_helpButton.ImagePaddingHorizontal = 8;
             this.m_helpButton.Name = "m_helpButton";
-            this.m_superTooltip.SetSuperTooltip(this.m_helpButton, new DevComponents.DotNetBar.SuperTooltipInfo("Help", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Find help for building queries.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_helpButton, new DevComponents.DotNetBar.SuperTooltipInfo("Help", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Find help for building queries.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_helpButton.Text = "Help";
             this.m_helpButton.Click += new System.EventHandler(this.m_helpButton_Click);
             // 
@@ -418,7 +418,7 @@ namespace CYNEZA.Olap.UI
             this.m_modelingButton.ImagePaddingHorizontal = 8;
             this.m_modelingButton.ImagePosition = DevComponents.DotNetBar.eImagePosition.Top;
             this.m_modelingButton.Name = "m_modelingButton";
-            this.m_superTooltip.SetSuperTooltip(this.m_modelingButton, new DevComponents.DotNetBar.SuperTooltipInfo("Edit Server Model", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Adds options which allow you to change the data and calculations stored in the s" +
+            this.m_superTooltip.SetSuperTooltip(this.m_modelingButton, new DevComponents.DotNetBar.SuperTooltipInfo("Edit Server Model", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Adds options which allow you to change the data and calculations stored in the s" +
                     "erver model.\r\n\r\nThese changes will be available to all users.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_modelingButton.Text = "Edit";
             this.m_modelingButton.Click += new System.EventHandler(this.m_modelingButton_Click);
@@ -438,7 +438,7 @@ namespace CYNEZA.Olap.UI
             this.m_modelSave.Image = ((System.Drawing.Image)(resources.GetObject("m_modelSave.Image")));
             this.m_modelSave.ImagePaddingHorizontal = 8;
             this.m_modelSave.Name = "m_modelSave";
-            this.m_superTooltip.SetSuperTooltip(this.m_modelSave, new DevComponents.DotNetBar.SuperTooltipInfo("Save Model Changes ", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Save any pending changes that you have made to the data model so that they becom" +
+            this.m_superTooltip.SetSuperTooltip(this.m_modelSave, new DevComponents.DotNetBar.SuperTooltipInfo("Save Model Changes ", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Save any pending changes that you have made to the data model so that they becom" +
                     "e permanent.\r\n\r\nThis action optionally allows you to cancel some of the changes y" +
                     "ou have made but not yet committed.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_modelSave.Text = "Save";
@@ -493,7 +493,7 @@ namespace CYNEZA.Olap.UI
             this.m_scaleThousands,
             this.m_scaleMillions});
             this.m_comboScale.Name = "m_comboScale";
-            this.m_superTooltip.SetSuperTooltip(this.m_comboScale, new DevComponents.DotNetBar.SuperTooltipInfo("Data Scale", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Set the scale factor to display to the data in units, thousands or millions.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_comboScale, new DevComponents.DotNetBar.SuperTooltipInfo("Data Scale", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Set the scale factor to display to the data in units, thousands or millions.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_comboScale.Click += new System.EventHandler(this.m_comboScale_Click);
             // 
             // m_scaleUnits
@@ -520,10 +520,10 @@ namespace CYNEZA.Olap.UI
             this.m_tbFormatString.MenuVisibility = DevComponents.DotNetBar.eMenuVisibility.VisibleAlways;
             this.m_tbFormatString.Name = "m_tbFormatString";
             this.m_tbFormatString.RecentlyUsed = false;
-            this.m_tbFormatString.SelectedText = CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass;
+            this.m_tbFormatString.SelectedText = CYNEZA.Olap.strings.idsFPcalculationcurrentpass;
             this.m_tbFormatString.SelectionLength = 0;
             this.m_tbFormatString.SelectionStart = 0;
-            this.m_superTooltip.SetSuperTooltip(this.m_tbFormatString, new DevComponents.DotNetBar.SuperTooltipInfo("Format String", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Set the format for the numric data in the grid.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_tbFormatString, new DevComponents.DotNetBar.SuperTooltipInfo("Format String", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Set the format for the numric data in the grid.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_tbFormatString.TextBoxWidth = 64;
             this.m_tbFormatString.LostFocus += new System.EventHandler(this.m_tbFormatString_LostFocus);
             this.m_tbFormatString.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.m_tbFormatString_KeyPress);
@@ -559,7 +559,7 @@ namespace CYNEZA.Olap.UI
             this.m_sortAscendingButton.Image = ((System.Drawing.Image)(resources.GetObject("m_sortAscendingButton.Image")));
             this.m_sortAscendingButton.ImagePaddingHorizontal = 8;
             this.m_sortAscendingButton.Name = "m_sortAscendingButton";
-            this.m_superTooltip.SetSuperTooltip(this.m_sortAscendingButton, new DevComponents.DotNetBar.SuperTooltipInfo("Sort Ascending", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Sorts the data in the selected row or column in ascending order by value.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_sortAscendingButton, new DevComponents.DotNetBar.SuperTooltipInfo("Sort Ascending", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Sorts the data in the selected row or column in ascending order by value.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_sortAscendingButton.Click += new System.EventHandler(this.m_sortAscendingButton_Click);
             // 
             // m_sortDescendingButton
@@ -567,7 +567,7 @@ namespace CYNEZA.Olap.UI
             this.m_sortDescendingButton.Image = ((System.Drawing.Image)(resources.GetObject("m_sortDescendingButton.Image")));
             this.m_sortDescendingButton.ImagePaddingHorizontal = 8;
             this.m_sortDescendingButton.Name = "m_sortDescendingButton";
-            this.m_superTooltip.SetSuperTooltip(this.m_sortDescendingButton, new DevComponents.DotNetBar.SuperTooltipInfo("Sprt Descending", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Sorts the data in the selected row or column in descending order by value.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_sortDescendingButton, new DevComponents.DotNetBar.SuperTooltipInfo("Sprt Descending", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Sorts the data in the selected row or column in descending order by value.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_sortDescendingButton.Click += new System.EventHandler(this.m_sortDescendingButton_Click);
             // 
             // m_sortButton
@@ -578,7 +578,7 @@ namespace CYNEZA.Olap.UI
             this.m_sortButton.ImagePosition = DevComponents.DotNetBar.eImagePosition.Top;
             this.m_sortButton.Name = "m_sortButton";
             this.m_sortButton.SplitButton = true;
-            this.m_superTooltip.SetSuperTooltip(this.m_sortButton, new DevComponents.DotNetBar.SuperTooltipInfo("Sort", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Launch the sort dialog box to sort data based on several criteria at once.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_sortButton, new DevComponents.DotNetBar.SuperTooltipInfo("Sort", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Launch the sort dialog box to sort data based on several criteria at once.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_sortButton.Text = "Sort";
             this.m_sortButton.Click += new System.EventHandler(this.m_sortButton_Click);
             // 
@@ -590,7 +590,7 @@ namespace CYNEZA.Olap.UI
             this.m_filterButton.ImagePosition = DevComponents.DotNetBar.eImagePosition.Top;
             this.m_filterButton.Name = "m_filterButton";
             this.m_filterButton.SplitButton = true;
-            this.m_superTooltip.SetSuperTooltip(this.m_filterButton, new DevComponents.DotNetBar.SuperTooltipInfo("Filter", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Display the filter dialog to filter the data in the selected row or column based" +
+            this.m_superTooltip.SetSuperTooltip(this.m_filterButton, new DevComponents.DotNetBar.SuperTooltipInfo("Filter", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Display the filter dialog to filter the data in the selected row or column based" +
                     " on user defined criteria.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_filterButton.Text = "Filter";
             this.m_filterButton.Click += new System.EventHandler(this.m_filterButton_Click);
@@ -610,7 +610,7 @@ namespace CYNEZA.Olap.UI
             this.m_filterClearButton.Image = ((System.Drawing.Image)(resources.GetObject("m_filterClearButton.Image")));
             this.m_filterClearButton.ImagePaddingHorizontal = 8;
             this.m_filterClearButton.Name = "m_filterClearButton";
-            this.m_superTooltip.SetSuperTooltip(this.m_filterClearButton, new DevComponents.DotNetBar.SuperTooltipInfo("Clear Filter", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Clears any current filter criteria.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_filterClearButton, new DevComponents.DotNetBar.SuperTooltipInfo("Clear Filter", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Clears any current filter criteria.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_filterClearButton.Text = "Clear";
             this.m_filterClearButton.Click += new System.EventHandler(this.m_filterClearButton_Click);
             // 
@@ -620,7 +620,7 @@ namespace CYNEZA.Olap.UI
             this.m_filterReapplyButton.Image = ((System.Drawing.Image)(resources.GetObject("m_filterReapplyButton.Image")));
             this.m_filterReapplyButton.ImagePaddingHorizontal = 8;
             this.m_filterReapplyButton.Name = "m_filterReapplyButton";
-            this.m_superTooltip.SetSuperTooltip(this.m_filterReapplyButton, new DevComponents.DotNetBar.SuperTooltipInfo("Reapply Filter", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Reapplies the last set of filter criteria", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_filterReapplyButton, new DevComponents.DotNetBar.SuperTooltipInfo("Reapply Filter", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Reapplies the last set of filter criteria", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_filterReapplyButton.Text = "Reapply";
             this.m_filterReapplyButton.Click += new System.EventHandler(this.m_filterReapplyButton_Click);
             // 
@@ -656,7 +656,7 @@ namespace CYNEZA.Olap.UI
             this.m_rowAxisRadio.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
             this.m_rowAxisRadio.Checked = true;
             this.m_rowAxisRadio.Name = "m_rowAxisRadio";
-            this.m_superTooltip.SetSuperTooltip(this.m_rowAxisRadio, new DevComponents.DotNetBar.SuperTooltipInfo("Select the Row Axis", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Indicates that you are currently working with attributes from the row axis.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_rowAxisRadio, new DevComponents.DotNetBar.SuperTooltipInfo("Select the Row Axis", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Indicates that you are currently working with attributes from the row axis.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_rowAxisRadio.Text = "Rows";
             this.m_rowAxisRadio.CheckedChanged += new DevComponents.DotNetBar.CheckBoxChangeEventHandler(this.m_rowAxisRadio_CheckedChanged);
             // 
@@ -664,7 +664,7 @@ namespace CYNEZA.Olap.UI
             // 
             this.m_columnAxisRadio.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
             this.m_columnAxisRadio.Name = "m_columnAxisRadio";
-            this.m_superTooltip.SetSuperTooltip(this.m_columnAxisRadio, new DevComponents.DotNetBar.SuperTooltipInfo("Select the Column Axis", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Indicates that you are currently working with attributes from the column axis.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_columnAxisRadio, new DevComponents.DotNetBar.SuperTooltipInfo("Select the Column Axis", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Indicates that you are currently working with attributes from the column axis.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_columnAxisRadio.Text = "Columns";
             this.m_columnAxisRadio.CheckedChanged += new DevComponents.DotNetBar.CheckBoxChangeEventHandler(this.m_columnAxisRadio_CheckedChanged);
             // 
@@ -677,7 +677,7 @@ namespace CYNEZA.Olap.UI
             this.m_subQuery1,
             this.m_subQuery2});
             this.m_tupleCombo.Name = "m_tupleCombo";
-            this.m_superTooltip.SetSuperTooltip(this.m_tupleCombo, new DevComponents.DotNetBar.SuperTooltipInfo("Select the axis subquery", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Select which sub-query you want to work with on the selected axis.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_tupleCombo, new DevComponents.DotNetBar.SuperTooltipInfo("Select the axis subquery", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Select which sub-query you want to work with on the selected axis.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_tupleCombo.Click += new System.EventHandler(this.m_tupleCombo_Click);
             // 
             // m_subQuery1
@@ -704,7 +704,7 @@ namespace CYNEZA.Olap.UI
             this.m_memberPropertiesButton.Image = ((System.Drawing.Image)(resources.GetObject("m_memberPropertiesButton.Image")));
             this.m_memberPropertiesButton.ImagePaddingHorizontal = 8;
             this.m_memberPropertiesButton.Name = "m_memberPropertiesButton";
-            this.m_superTooltip.SetSuperTooltip(this.m_memberPropertiesButton, new DevComponents.DotNetBar.SuperTooltipInfo("Select member properties", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Select which member properties should be returned with the query.\r\n\r\nThe member p" +
+            this.m_superTooltip.SetSuperTooltip(this.m_memberPropertiesButton, new DevComponents.DotNetBar.SuperTooltipInfo("Select member properties", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Select which member properties should be returned with the query.\r\n\r\nThe member p" +
                     "roperties can be viewed by selecting the property viewer from the cell labels.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_memberPropertiesButton.Text = "Member Properties";
             this.m_memberPropertiesButton.Click += new System.EventHandler(this.m_memberPropertiesButton_Click);
@@ -712,7 +712,7 @@ namespace CYNEZA.Olap.UI
             // m_cbNonEmpty
             // 
             this.m_cbNonEmpty.Name = "m_cbNonEmpty";
-            this.m_superTooltip.SetSuperTooltip(this.m_cbNonEmpty, new DevComponents.DotNetBar.SuperTooltipInfo("Non Empty Row/Column", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "When checked only rows/columns that contain values will be displayed.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_cbNonEmpty, new DevComponents.DotNetBar.SuperTooltipInfo("Non Empty Row/Column", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "When checked only rows/columns that contain values will be displayed.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_cbNonEmpty.Text = "Non Empty";
             this.m_cbNonEmpty.CheckedChanged += new DevComponents.DotNetBar.CheckBoxChangeEventHandler(this.m_cbNonEmpty_CheckedChanged);
             // 
@@ -745,7 +745,7 @@ namespace CYNEZA.Olap.UI
             this.m_btnSapVariables.ImagePaddingHorizontal = 8;
             this.m_btnSapVariables.ImagePosition = DevComponents.DotNetBar.eImagePosition.Top;
             this.m_btnSapVariables.Name = "m_btnSapVariables";
-            this.m_superTooltip.SetSuperTooltip(this.m_btnSapVariables, new DevComponents.DotNetBar.SuperTooltipInfo("SAP Variables", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Specify the variable values required to generate different subsets of data", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_btnSapVariables, new DevComponents.DotNetBar.SuperTooltipInfo("SAP Variables", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Specify the variable values required to generate different subsets of data", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_btnSapVariables.Text = "Variables";
             this.m_btnSapVariables.Click += new System.EventHandler(this.m_btnSapVariables_Click);
             // 
@@ -847,7 +847,7 @@ namespace CYNEZA.Olap.UI
             this.m_selectCubeButton.SubItems.AddRange(new DevComponents.DotNetBar.BaseItem[] {
             this.m_datasourceButton,
             this.m_cubeButton});
-            this.m_superTooltip.SetSuperTooltip(this.m_selectCubeButton, new DevComponents.DotNetBar.SuperTooltipInfo("Select Cube or Perspective", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Select the database cube or perspective that you would like to query data from.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_selectCubeButton, new DevComponents.DotNetBar.SuperTooltipInfo("Select Cube or Perspective", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Select the database cube or perspective that you would like to query data from.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_selectCubeButton.Text = "Source";
             this.m_selectCubeButton.Click += new System.EventHandler(this.m_selectCubeButton_Click);
             // 
@@ -878,7 +878,7 @@ namespace CYNEZA.Olap.UI
             // 
             this.m_autoExecuteCheckbox.Checked = true;
             this.m_autoExecuteCheckbox.Name = "m_autoExecuteCheckbox";
-            this.m_superTooltip.SetSuperTooltip(this.m_autoExecuteCheckbox, new DevComponents.DotNetBar.SuperTooltipInfo("Automatically execute as changes are made ", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Automatically execute the query each time a change is made to the query definiti" +
+            this.m_superTooltip.SetSuperTooltip(this.m_autoExecuteCheckbox, new DevComponents.DotNetBar.SuperTooltipInfo("Automatically execute as changes are made ", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Automatically execute the query each time a change is made to the query definiti" +
                     "on. \r\n\r\nIn some cases it can be faster to switch this option off and request" +
                     " excution when all changes have been made.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_autoExecuteCheckbox.Text = "Auto Execute";
@@ -891,7 +891,7 @@ namespace CYNEZA.Olap.UI
             this.m_buttonExecute.Image = ((System.Drawing.Image)(resources.GetObject("m_buttonExecute.Image")));
             this.m_buttonExecute.ImagePaddingHorizontal = 8;
             this.m_buttonExecute.Name = "m_buttonExecute";
-            this.m_superTooltip.SetSuperTooltip(this.m_buttonExecute, new DevComponents.DotNetBar.SuperTooltipInfo("Execute Query", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Executes the current query definition and returns data to the display grid.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_buttonExecute, new DevComponents.DotNetBar.SuperTooltipInfo("Execute Query", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Executes the current query definition and returns data to the display grid.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_buttonExecute.Text = "Execute";
             this.m_buttonExecute.Click += new System.EventHandler(this.m_buttonExecute_Click);
             // 
@@ -1046,7 +1046,7 @@ namespace CYNEZA.Olap.UI
             this.m_indentLeft.Image = ((System.Drawing.Image)(resources.GetObject("m_indentLeft.Image")));
             this.m_indentLeft.ImagePaddingHorizontal = 8;
             this.m_indentLeft.Name = "m_indentLeft";
-            this.m_superTooltip.SetSuperTooltip(this.m_indentLeft, new DevComponents.DotNetBar.SuperTooltipInfo("Decrease Indent", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Decreases the indentation of the text", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_indentLeft, new DevComponents.DotNetBar.SuperTooltipInfo("Decrease Indent", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Decreases the indentation of the text", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_indentLeft.Text = "Indent Left";
             this.m_indentLeft.Click += new System.EventHandler(this.m_indentLeft_Click);
             // 
@@ -1055,7 +1055,7 @@ namespace CYNEZA.Olap.UI
             this.m_indentRight.Image = ((System.Drawing.Image)(resources.GetObject("m_indentRight.Image")));
             this.m_indentRight.ImagePaddingHorizontal = 8;
             this.m_indentRight.Name = "m_indentRight";
-            this.m_superTooltip.SetSuperTooltip(this.m_indentRight, new DevComponents.DotNetBar.SuperTooltipInfo("Increase Indent", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Increases the indentation of the text", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_indentRight, new DevComponents.DotNetBar.SuperTooltipInfo("Increase Indent", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Increases the indentation of the text", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_indentRight.Text = "Indent Right";
             this.m_indentRight.Click += new System.EventHandler(this.m_indentRight_Click);
             // 
@@ -1073,7 +1073,7 @@ namespace CYNEZA.Olap.UI
             this.m_backgroundColor.Image = ((System.Drawing.Image)(resources.GetObject("m_backgroundColor.Image")));
             this.m_backgroundColor.ImagePaddingHorizontal = 8;
             this.m_backgroundColor.Name = "m_backgroundColor";
-            this.m_superTooltip.SetSuperTooltip(this.m_backgroundColor, new DevComponents.DotNetBar.SuperTooltipInfo("Background Color", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Changes the background color of the selected element", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_backgroundColor, new DevComponents.DotNetBar.SuperTooltipInfo("Background Color", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Changes the background color of the selected element", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_backgroundColor.Text = "Background Color";
             this.m_backgroundColor.SelectedColorChanged += new System.EventHandler(this.m_backgroundColor_SelectedColorChanged);
             // 
@@ -1093,7 +1093,7 @@ namespace CYNEZA.Olap.UI
             this.m_borderDouble1,
             this.m_borderDouble2,
             this.m_borderDouble3});
-            this.m_superTooltip.SetSuperTooltip(this.m_borderPicker, new DevComponents.DotNetBar.SuperTooltipInfo("Border Style", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Changes the border style of the selected element", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_borderPicker, new DevComponents.DotNetBar.SuperTooltipInfo("Border Style", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Changes the border style of the selected element", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_borderPicker.Text = "Borders";
             // 
             // m_borderSingleBottom
@@ -1201,7 +1201,7 @@ namespace CYNEZA.Olap.UI
             this.m_justifyLeft.ImagePaddingHorizontal = 8;
             this.m_justifyLeft.Name = "m_justifyLeft";
             this.m_justifyLeft.Shortcuts.Add(DevComponents.DotNetBar.eShortcut.CtrlL);
-            this.m_superTooltip.SetSuperTooltip(this.m_justifyLeft, new DevComponents.DotNetBar.SuperTooltipInfo("Align Text Left (Ctrl + L)", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Algns the text to the left", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_justifyLeft, new DevComponents.DotNetBar.SuperTooltipInfo("Align Text Left (Ctrl + L)", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Algns the text to the left", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_justifyLeft.Text = "Justify Left";
             this.m_justifyLeft.Click += new System.EventHandler(this.m_justifyLeft_Click);
             // 
@@ -1211,7 +1211,7 @@ namespace CYNEZA.Olap.UI
             this.m_justifyCenter.ImagePaddingHorizontal = 8;
             this.m_justifyCenter.Name = "m_justifyCenter";
             this.m_justifyCenter.Shortcuts.Add(DevComponents.DotNetBar.eShortcut.CtrlE);
-            this.m_superTooltip.SetSuperTooltip(this.m_justifyCenter, new DevComponents.DotNetBar.SuperTooltipInfo("Align Center (Ctrl + E)", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Align the text centrally", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_justifyCenter, new DevComponents.DotNetBar.SuperTooltipInfo("Align Center (Ctrl + E)", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Align the text centrally", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_justifyCenter.Text = "Justify Center";
             this.m_justifyCenter.Click += new System.EventHandler(this.m_justifyCenter_Click);
             // 
@@ -1221,7 +1221,7 @@ namespace CYNEZA.Olap.UI
             this.m_justifyRight.ImagePaddingHorizontal = 8;
             this.m_justifyRight.Name = "m_justifyRight";
             this.m_justifyRight.Shortcuts.Add(DevComponents.DotNetBar.eShortcut.CtrlR);
-            this.m_superTooltip.SetSuperTooltip(this.m_justifyRight, new DevComponents.DotNetBar.SuperTooltipInfo("Align Right (Ctrl + R)", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Align the text to the right", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_justifyRight, new DevComponents.DotNetBar.SuperTooltipInfo("Align Right (Ctrl + R)", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Align the text to the right", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_justifyRight.Text = "Justify Right";
             this.m_justifyRight.Click += new System.EventHandler(this.m_justifyRight_Click);
             // 
@@ -1379,7 +1379,7 @@ namespace CYNEZA.Olap.UI
             this.m_fontBold.ImagePaddingHorizontal = 8;
             this.m_fontBold.Name = "m_fontBold";
             this.m_fontBold.Shortcuts.Add(DevComponents.DotNetBar.eShortcut.CtrlB);
-            this.m_superTooltip.SetSuperTooltip(this.m_fontBold, new DevComponents.DotNetBar.SuperTooltipInfo("Bold (Ctrl + B)", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Makes the text bold", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_fontBold, new DevComponents.DotNetBar.SuperTooltipInfo("Bold (Ctrl + B)", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Makes the text bold", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_fontBold.Text = "Bold";
             this.m_fontBold.Click += new System.EventHandler(this.m_fontBold_Click);
             // 
@@ -1389,7 +1389,7 @@ namespace CYNEZA.Olap.UI
             this.m_fontItalic.ImagePaddingHorizontal = 8;
             this.m_fontItalic.Name = "m_fontItalic";
             this.m_fontItalic.Shortcuts.Add(DevComponents.DotNetBar.eShortcut.CtrlI);
-            this.m_superTooltip.SetSuperTooltip(this.m_fontItalic, new DevComponents.DotNetBar.SuperTooltipInfo("Italic (Ctrl + I)", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Makes the text italic", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_fontItalic, new DevComponents.DotNetBar.SuperTooltipInfo("Italic (Ctrl + I)", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Makes the text italic", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_fontItalic.Text = "Italic";
             this.m_fontItalic.Click += new System.EventHandler(this.m_fontItalic_Click);
             // 
@@ -1399,7 +1399,7 @@ namespace CYNEZA.Olap.UI
             this.m_fontUnderline.ImagePaddingHorizontal = 8;
             this.m_fontUnderline.Name = "m_fontUnderline";
             this.m_fontUnderline.Shortcuts.Add(DevComponents.DotNetBar.eShortcut.CtrlU);
-            this.m_superTooltip.SetSuperTooltip(this.m_fontUnderline, new DevComponents.DotNetBar.SuperTooltipInfo("Underline (Ctrl + U)", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Underlines the text", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_fontUnderline, new DevComponents.DotNetBar.SuperTooltipInfo("Underline (Ctrl + U)", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Underlines the text", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_fontUnderline.Text = "buttonItem1";
             this.m_fontUnderline.Click += new System.EventHandler(this.m_fontUnderline_Click);
             // 
@@ -1418,7 +1418,7 @@ namespace CYNEZA.Olap.UI
             this.m_fontLarger.Image = ((System.Drawing.Image)(resources.GetObject("m_fontLarger.Image")));
             this.m_fontLarger.ImagePaddingHorizontal = 8;
             this.m_fontLarger.Name = "m_fontLarger";
-            this.m_superTooltip.SetSuperTooltip(this.m_fontLarger, new DevComponents.DotNetBar.SuperTooltipInfo("Larger", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Makes the text larger", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_fontLarger, new DevComponents.DotNetBar.SuperTooltipInfo("Larger", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Makes the text larger", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_fontLarger.Text = "Larger";
             this.m_fontLarger.Click += new System.EventHandler(this.m_fontLarger_Click);
             // 
@@ -1427,7 +1427,7 @@ namespace CYNEZA.Olap.UI
             this.m_fontSmaller.Image = ((System.Drawing.Image)(resources.GetObject("m_fontSmaller.Image")));
             this.m_fontSmaller.ImagePaddingHorizontal = 8;
             this.m_fontSmaller.Name = "m_fontSmaller";
-            this.m_superTooltip.SetSuperTooltip(this.m_fontSmaller, new DevComponents.DotNetBar.SuperTooltipInfo("Smaller", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Makes the text smaller", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_fontSmaller, new DevComponents.DotNetBar.SuperTooltipInfo("Smaller", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Makes the text smaller", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_fontSmaller.Text = "Smaller";
             this.m_fontSmaller.Click += new System.EventHandler(this.m_fontSmaller_Click);
             // 
@@ -1436,7 +1436,7 @@ namespace CYNEZA.Olap.UI
             this.m_fontColor.Image = ((System.Drawing.Image)(resources.GetObject("m_fontColor.Image")));
             this.m_fontColor.ImagePaddingHorizontal = 8;
             this.m_fontColor.Name = "m_fontColor";
-            this.m_superTooltip.SetSuperTooltip(this.m_fontColor, new DevComponents.DotNetBar.SuperTooltipInfo("Text Color", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Changes the color of the text", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_fontColor, new DevComponents.DotNetBar.SuperTooltipInfo("Text Color", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Changes the color of the text", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_fontColor.Text = "Color";
             this.m_fontColor.SelectedColorChanged += new System.EventHandler(this.m_fontColor_SelectedColorChanged);
             // 
@@ -1471,7 +1471,7 @@ namespace CYNEZA.Olap.UI
             this.m_marginsModerate,
             this.m_marginsWide,
             this.m_marginsCustom});
-            this.m_superTooltip.SetSuperTooltip(this.m_pageLayoutMargins, new DevComponents.DotNetBar.SuperTooltipInfo("Margins", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Select the margin sizes for the current section", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_pageLayoutMargins, new DevComponents.DotNetBar.SuperTooltipInfo("Margins", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Select the margin sizes for the current section", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_pageLayoutMargins.Text = "Margins";
             // 
             // m_marginsLastCustom
@@ -1534,7 +1534,7 @@ namespace CYNEZA.Olap.UI
             this.m_pageLayoutOrientation.SubItems.AddRange(new DevComponents.DotNetBar.BaseItem[] {
             this.m_pageLayoutPortrait,
             this.m_pageLayoutLandscape});
-            this.m_superTooltip.SetSuperTooltip(this.m_pageLayoutOrientation, new DevComponents.DotNetBar.SuperTooltipInfo("Page orientation", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Switch the pages between portrait and landscape layouts", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_pageLayoutOrientation, new DevComponents.DotNetBar.SuperTooltipInfo("Page orientation", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Switch the pages between portrait and landscape layouts", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_pageLayoutOrientation.Text = "Orientation";
             // 
             // m_pageLayoutPortrait
@@ -1567,7 +1567,7 @@ namespace CYNEZA.Olap.UI
             this.m_paperSizeA4,
             this.m_paperSizeA5,
             this.m_paperSizesMore});
-            this.m_superTooltip.SetSuperTooltip(this.m_pageLayoutSize, new DevComponents.DotNetBar.SuperTooltipInfo("Page size", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Select a paper size for the document", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_pageLayoutSize, new DevComponents.DotNetBar.SuperTooltipInfo("Page size", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Select a paper size for the document", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_pageLayoutSize.Text = "Size";
             // 
             // m_paperSizeLetter
@@ -1765,7 +1765,7 @@ namespace CYNEZA.Olap.UI
             this.m_collapseLabels.SubItems.AddRange(new DevComponents.DotNetBar.BaseItem[] {
             this.m_layoutGrouped,
             this.m_layoutMatrix});
-            this.m_superTooltip.SetSuperTooltip(this.m_collapseLabels, new DevComponents.DotNetBar.SuperTooltipInfo("Grid layout", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Determine how nested hierarchies should be organised.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_collapseLabels, new DevComponents.DotNetBar.SuperTooltipInfo("Grid layout", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Determine how nested hierarchies should be organised.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_collapseLabels.Text = "Grid";
             // 
             // m_layoutGrouped
@@ -1795,7 +1795,7 @@ namespace CYNEZA.Olap.UI
             this.m_pageBreakLevelChange,
             this.m_pageGroup1,
             this.m_pageBreakMore});
-            this.m_superTooltip.SetSuperTooltip(this.m_pageBreaks, new DevComponents.DotNetBar.SuperTooltipInfo("Page breaks", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Determines where page breaks should be inserted for reports that span multiple p" +
+            this.m_superTooltip.SetSuperTooltip(this.m_pageBreaks, new DevComponents.DotNetBar.SuperTooltipInfo("Page breaks", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Determines where page breaks should be inserted for reports that span multiple p" +
                     "ages.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_pageBreaks.Text = "Breaks";
             // 
@@ -1847,7 +1847,7 @@ namespace CYNEZA.Olap.UI
             this.m_tableAlignLeft.ImagePaddingHorizontal = 8;
             this.m_tableAlignLeft.ImagePosition = DevComponents.DotNetBar.eImagePosition.Top;
             this.m_tableAlignLeft.Name = "m_tableAlignLeft";
-            this.m_superTooltip.SetSuperTooltip(this.m_tableAlignLeft, new DevComponents.DotNetBar.SuperTooltipInfo("Align left", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Align the table with the left margin of the page", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_tableAlignLeft, new DevComponents.DotNetBar.SuperTooltipInfo("Align left", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Align the table with the left margin of the page", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_tableAlignLeft.Text = "Left";
             this.m_tableAlignLeft.Click += new System.EventHandler(this.m_tableAlignLeft_Click);
             // 
@@ -1858,7 +1858,7 @@ namespace CYNEZA.Olap.UI
             this.m_tableAlignCenter.ImagePaddingHorizontal = 8;
             this.m_tableAlignCenter.ImagePosition = DevComponents.DotNetBar.eImagePosition.Top;
             this.m_tableAlignCenter.Name = "m_tableAlignCenter";
-            this.m_superTooltip.SetSuperTooltip(this.m_tableAlignCenter, new DevComponents.DotNetBar.SuperTooltipInfo("Align Center", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Align the table in the center of the page", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_tableAlignCenter, new DevComponents.DotNetBar.SuperTooltipInfo("Align Center", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Align the table in the center of the page", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_tableAlignCenter.Text = "Center";
             this.m_tableAlignCenter.Click += new System.EventHandler(this.m_tableAlignCenter_Click);
             // 
@@ -1869,7 +1869,7 @@ namespace CYNEZA.Olap.UI
             this.m_tableAlignRight.ImagePaddingHorizontal = 8;
             this.m_tableAlignRight.ImagePosition = DevComponents.DotNetBar.eImagePosition.Top;
             this.m_tableAlignRight.Name = "m_tableAlignRight";
-            this.m_superTooltip.SetSuperTooltip(this.m_tableAlignRight, new DevComponents.DotNetBar.SuperTooltipInfo("Align right", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Align the table to the right margin of the page", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_tableAlignRight, new DevComponents.DotNetBar.SuperTooltipInfo("Align right", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Align the table to the right margin of the page", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_tableAlignRight.Text = "Right";
             this.m_tableAlignRight.Click += new System.EventHandler(this.m_tableAlignRight_Click);
             // 
@@ -1927,7 +1927,7 @@ namespace CYNEZA.Olap.UI
             this.m_btnInsertColumnLeft.Image = ((System.Drawing.Image)(resources.GetObject("m_btnInsertColumnLeft.Image")));
             this.m_btnInsertColumnLeft.ImagePaddingHorizontal = 8;
             this.m_btnInsertColumnLeft.Name = "m_btnInsertColumnLeft";
-            this.m_superTooltip.SetSuperTooltip(this.m_btnInsertColumnLeft, new DevComponents.DotNetBar.SuperTooltipInfo("Insert Column Left", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Insert a column to the left of the selected column", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_btnInsertColumnLeft, new DevComponents.DotNetBar.SuperTooltipInfo("Insert Column Left", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Insert a column to the left of the selected column", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_btnInsertColumnLeft.Click += new System.EventHandler(this.m_btnInsertColumnLeft_Click);
             // 
             // m_btnInsertColumnRight
@@ -1935,7 +1935,7 @@ namespace CYNEZA.Olap.UI
             this.m_btnInsertColumnRight.Image = ((System.Drawing.Image)(resources.GetObject("m_btnInsertColumnRight.Image")));
             this.m_btnInsertColumnRight.ImagePaddingHorizontal = 8;
             this.m_btnInsertColumnRight.Name = "m_btnInsertColumnRight";
-            this.m_superTooltip.SetSuperTooltip(this.m_btnInsertColumnRight, new DevComponents.DotNetBar.SuperTooltipInfo("Insert Column Right", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Insert a column to the right of the selected column", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_btnInsertColumnRight, new DevComponents.DotNetBar.SuperTooltipInfo("Insert Column Right", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Insert a column to the right of the selected column", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_btnInsertColumnRight.Text = "buttonItem8";
             this.m_btnInsertColumnRight.Click += new System.EventHandler(this.m_btnInsertColumnRight_Click);
             // 
@@ -1945,7 +1945,7 @@ namespace CYNEZA.Olap.UI
             this.m_btnInsertRowAbove.Image = ((System.Drawing.Image)(resources.GetObject("m_btnInsertRowAbove.Image")));
             this.m_btnInsertRowAbove.ImagePaddingHorizontal = 8;
             this.m_btnInsertRowAbove.Name = "m_btnInsertRowAbove";
-            this.m_superTooltip.SetSuperTooltip(this.m_btnInsertRowAbove, new DevComponents.DotNetBar.SuperTooltipInfo("Insert Row Above", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Insert a row above the selected row", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_btnInsertRowAbove, new DevComponents.DotNetBar.SuperTooltipInfo("Insert Row Above", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Insert a row above the selected row", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_btnInsertRowAbove.Text = "buttonItem8";
             this.m_btnInsertRowAbove.Click += new System.EventHandler(this.m_btnInsertRowAbove_Click);
             // 
@@ -1954,7 +1954,7 @@ namespace CYNEZA.Olap.UI
             this.m_btnInsertRowBelow.Image = ((System.Drawing.Image)(resources.GetObject("m_btnInsertRowBelow.Image")));
             this.m_btnInsertRowBelow.ImagePaddingHorizontal = 8;
             this.m_btnInsertRowBelow.Name = "m_btnInsertRowBelow";
-            this.m_superTooltip.SetSuperTooltip(this.m_btnInsertRowBelow, new DevComponents.DotNetBar.SuperTooltipInfo("Insert Row Below", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Insert a row below the selected row", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_btnInsertRowBelow, new DevComponents.DotNetBar.SuperTooltipInfo("Insert Row Below", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Insert a row below the selected row", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_btnInsertRowBelow.Text = "buttonItem8";
             this.m_btnInsertRowBelow.Click += new System.EventHandler(this.m_btnInsertRowBelow_Click);
             // 
@@ -1982,7 +1982,7 @@ namespace CYNEZA.Olap.UI
             this.m_btnDeleteColumn.Image = ((System.Drawing.Image)(resources.GetObject("m_btnDeleteColumn.Image")));
             this.m_btnDeleteColumn.ImagePaddingHorizontal = 8;
             this.m_btnDeleteColumn.Name = "m_btnDeleteColumn";
-            this.m_superTooltip.SetSuperTooltip(this.m_btnDeleteColumn, new DevComponents.DotNetBar.SuperTooltipInfo("Delete Column", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Deletes the selected column", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_btnDeleteColumn, new DevComponents.DotNetBar.SuperTooltipInfo("Delete Column", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Deletes the selected column", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_btnDeleteColumn.Text = "buttonItem8";
             this.m_btnDeleteColumn.Click += new System.EventHandler(this.m_btnDeleteColumn_Click);
             // 
@@ -1991,7 +1991,7 @@ namespace CYNEZA.Olap.UI
             this.m_btnDeleteRow.Image = ((System.Drawing.Image)(resources.GetObject("m_btnDeleteRow.Image")));
             this.m_btnDeleteRow.ImagePaddingHorizontal = 8;
             this.m_btnDeleteRow.Name = "m_btnDeleteRow";
-            this.m_superTooltip.SetSuperTooltip(this.m_btnDeleteRow, new DevComponents.DotNetBar.SuperTooltipInfo("Delete Row", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Deletes the selected row", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_btnDeleteRow, new DevComponents.DotNetBar.SuperTooltipInfo("Delete Row", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Deletes the selected row", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_btnDeleteRow.Text = "buttonItem8";
             this.m_btnDeleteRow.Click += new System.EventHandler(this.m_btnDeleteRow_Click);
             // 
@@ -2009,7 +2009,7 @@ namespace CYNEZA.Olap.UI
             this.m_btnMakeTextArea.Image = ((System.Drawing.Image)(resources.GetObject("m_btnMakeTextArea.Image")));
             this.m_btnMakeTextArea.ImagePaddingHorizontal = 8;
             this.m_btnMakeTextArea.Name = "m_btnMakeTextArea";
-            this.m_superTooltip.SetSuperTooltip(this.m_btnMakeTextArea, new DevComponents.DotNetBar.SuperTooltipInfo("Make Text Area", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Makes the selected cell a text area", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_btnMakeTextArea, new DevComponents.DotNetBar.SuperTooltipInfo("Make Text Area", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Makes the selected cell a text area", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_btnMakeTextArea.Text = "buttonItem8";
             this.m_btnMakeTextArea.Click += new System.EventHandler(this.m_btnMakeTextArea_Click);
             // 
@@ -2018,7 +2018,7 @@ namespace CYNEZA.Olap.UI
             this.m_btnMakeImage.Image = ((System.Drawing.Image)(resources.GetObject("m_btnMakeImage.Image")));
             this.m_btnMakeImage.ImagePaddingHorizontal = 8;
             this.m_btnMakeImage.Name = "m_btnMakeImage";
-            this.m_superTooltip.SetSuperTooltip(this.m_btnMakeImage, new DevComponents.DotNetBar.SuperTooltipInfo("Make Picture", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Makes the selected cell a picture", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_btnMakeImage, new DevComponents.DotNetBar.SuperTooltipInfo("Make Picture", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Makes the selected cell a picture", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_btnMakeImage.Text = "buttonItem8";
             this.m_btnMakeImage.Click += new System.EventHandler(this.m_btnMakeImage_Click);
             // 
@@ -2062,7 +2062,7 @@ namespace CYNEZA.Olap.UI
             // 
             this.m_spreadsheetMode.Checked = true;
             this.m_spreadsheetMode.Name = "m_spreadsheetMode";
-            this.m_superTooltip.SetSuperTooltip(this.m_spreadsheetMode, new DevComponents.DotNetBar.SuperTooltipInfo("Spreadsheet Formulae", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "When checked you can enter spreadsheet cell references to create formulae.\r\n\r\nWhen" +
+            this.m_superTooltip.SetSuperTooltip(this.m_spreadsheetMode, new DevComponents.DotNetBar.SuperTooltipInfo("Spreadsheet Formulae", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "When checked you can enter spreadsheet cell references to create formulae.\r\n\r\nWhen" +
                     " unchecked the interface will expect Mdx metadata references for values.", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_spreadsheetMode.Text = "Spreadsheet Formulae";
             this.m_spreadsheetMode.CheckedChanged += new DevComponents.DotNetBar.CheckBoxChangeEventHandler(this.m_spreadsheetMode_CheckedChanged);
@@ -2113,7 +2113,7 @@ namespace CYNEZA.Olap.UI
             this.m_buttonFieldInsert.ImagePaddingHorizontal = 8;
             this.m_buttonFieldInsert.ImagePosition = DevComponents.DotNetBar.eImagePosition.Top;
             this.m_buttonFieldInsert.Name = "m_buttonFieldInsert";
-            this.m_superTooltip.SetSuperTooltip(this.m_buttonFieldInsert, new DevComponents.DotNetBar.SuperTooltipInfo("Insert a field from a dimension hierarchy", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Enter a field that is not in the grid display into the current calculation by se" +
+            this.m_superTooltip.SetSuperTooltip(this.m_buttonFieldInsert, new DevComponents.DotNetBar.SuperTooltipInfo("Insert a field from a dimension hierarchy", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Enter a field that is not in the grid display into the current calculation by se" +
                     "lecting from a dimension and hierarchy", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_buttonFieldInsert.Text = "Field";
             this.m_buttonFieldInsert.Click += new System.EventHandler(this.m_buttonFieldInsert_Click);
@@ -2124,7 +2124,7 @@ namespace CYNEZA.Olap.UI
             this.m_buttonMetadataInsert.ImagePaddingHorizontal = 8;
             this.m_buttonMetadataInsert.ImagePosition = DevComponents.DotNetBar.eImagePosition.Top;
             this.m_buttonMetadataInsert.Name = "m_buttonMetadataInsert";
-            this.m_superTooltip.SetSuperTooltip(this.m_buttonMetadataInsert, new DevComponents.DotNetBar.SuperTooltipInfo("Select cube metadata", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Enter a dimension, hierarchy or level in the current calculation", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_buttonMetadataInsert, new DevComponents.DotNetBar.SuperTooltipInfo("Select cube metadata", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Enter a dimension, hierarchy or level in the current calculation", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_buttonMetadataInsert.Text = "Metadata";
             this.m_buttonMetadataInsert.Click += new System.EventHandler(this.m_buttonMetadataInsert_Click);
             // 
@@ -2135,7 +2135,7 @@ namespace CYNEZA.Olap.UI
             this.m_buttonFunctionInsert.ImagePaddingHorizontal = 8;
             this.m_buttonFunctionInsert.ImagePosition = DevComponents.DotNetBar.eImagePosition.Top;
             this.m_buttonFunctionInsert.Name = "m_buttonFunctionInsert";
-            this.m_superTooltip.SetSuperTooltip(this.m_buttonFunctionInsert, new DevComponents.DotNetBar.SuperTooltipInfo("Insert a function", CYNEZA.Olap.UI.strings.idsFPcalculationcurrentpass, "Enter a formula in the current calculation by selecting a function", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
+            this.m_superTooltip.SetSuperTooltip(this.m_buttonFunctionInsert, new DevComponents.DotNetBar.SuperTooltipInfo("Insert a function", CYNEZA.Olap.strings.idsFPcalculationcurrentpass, "Enter a formula in the current calculation by selecting a function", null, null, DevComponents.DotNetBar.eTooltipColor.Gray));
             this.m_buttonFunctionInsert.Text = "Function";
             this.m_buttonFunctionInsert.Click += new System.EventHandler(this.m_buttonFunctionInsert_Click);
             // 

@@ -4,14 +4,10 @@ using System.Data;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using System.Collections.Generic;
-using CYNEZA.Olap.PluginApi;
 using CYNEZA.DocModel;
 using CYNEZA.Reporting.ObjectModel;
 using CYNEZA.Olap.Tools;
 using DocTable = CYNEZA.DocModel.DocTable;
-using CYNEZA.Olap.Code.Tools;
-using CYNEZA.Olap.Common.DocumentDownload;
-using CYNEZA.Investigator.Plugin.Api;
 
 namespace CYNEZA.Olap.UI
 {

@@ -53,7 +53,7 @@ namespace CYNEZA.Olap.UI
 		private int m_windowHeight = 700;
 		private string m_supportService = null;
 		private string m_supportEmail = null;
-		private CYNEZA.Common.Utils.SupportLogging m_logOptions = CYNEZA.Common.Utils.SupportLogging.AllLogging;
+		private CYNEZA.Common.Utils.SupportLogging m_logOptions = CYNEZA.Common.Utils.SupportLogging.SendNotify;
 		private string m_functionSpecificationsPath = null;
 		private string m_mdxAliasPath = null;
 		private System.Collections.ArrayList m_recentFiles = new System.Collections.ArrayList(); 

@@ -10,9 +10,6 @@ using System.Windows.Forms;
 using DevComponents.DotNetBar.SuperGrid.Style;
 using DevComponents.DotNetBar.SuperGrid;
 using DevComponents.DotNetBar;
-using CYNEZA.Attributes.Info;
-using CYNEZA.Attributes.LabelText;
-using CYNEZA.Attributes.Editors;
 using CYNEZA.Common.Utils;
 using CYNEZA.Olap.Tools;
 

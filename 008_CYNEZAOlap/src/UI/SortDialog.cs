@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using CYNEZA.Olap.Control.Library;
 using CYNEZA.Olap.Tools;
 
 namespace CYNEZA.Olap.UI

@@ -151,25 +151,25 @@ namespace CYNEZA.Olap.UI
 			// and colour come from the reset above.
 			if(this.TotalLines == true)
 			{
-				styles.TableCellTotal.BorderTop.Style = BorderStyle.Simple;
-				styles.TableCellTotal.BorderBottom.Style = BorderStyle.Simple;
-				styles.TableCellTotal1.BorderTop.Style = BorderStyle.Simple;
-				styles.TableCellTotal1.BorderBottom.Style = BorderStyle.Simple;
-				styles.TableCellTotal2.BorderTop.Style = BorderStyle.Simple;
-				styles.TableCellTotal2.BorderBottom.Style = BorderStyle.Simple;
-				styles.TableCellTotal3.BorderTop.Style = BorderStyle.Simple;
-				styles.TableCellTotal3.BorderBottom.Style = BorderStyle.Simple;
-				styles.TableCellTotal4.BorderTop.Style = BorderStyle.Simple;
-				styles.TableCellTotal4.BorderBottom.Style = BorderStyle.Simple;
-				styles.TableCellTotal5.BorderTop.Style = BorderStyle.Simple;
-				styles.TableCellTotal5.BorderBottom.Style = BorderStyle.Simple;
+				styles.TableCellTotal.BorderTop.Style = BorderStyle.Solid;
+				styles.TableCellTotal.BorderBottom.Style = BorderStyle.Solid;
+				styles.TableCellTotal1.BorderTop.Style = BorderStyle.Solid;
+				styles.TableCellTotal1.BorderBottom.Style = BorderStyle.Solid;
+				styles.TableCellTotal2.BorderTop.Style = BorderStyle.Solid;
+				styles.TableCellTotal2.BorderBottom.Style = BorderStyle.Solid;
+				styles.TableCellTotal3.BorderTop.Style = BorderStyle.Solid;
+				styles.TableCellTotal3.BorderBottom.Style = BorderStyle.Solid;
+				styles.TableCellTotal4.BorderTop.Style = BorderStyle.Solid;
+				styles.TableCellTotal4.BorderBottom.Style = BorderStyle.Solid;
+				styles.TableCellTotal5.BorderTop.Style = BorderStyle.Solid;
+				styles.TableCellTotal5.BorderBottom.Style = BorderStyle.Solid;
 			}
 			// Block borders use a simple style only when BlockBorders is on, otherwise none, and
 			// the same style goes to data, total and label styles.
 			BorderStyle t_borderStyles = BorderStyle.None;
 			if(this.BlockBorders == true)
 			{
-				t_borderStyles = BorderStyle.Simple;
+				t_borderStyles = BorderStyle.Solid;
 			}
 			styles.TableCellData.SetBlockBorders(1,this.OutlineColor,t_borderStyles);
 			styles.TableCellTotal.SetBlockBorders(1,this.OutlineColor,t_borderStyles);
