@@ -99,7 +99,7 @@ namespace CYNEZA.Olap
             m_filterOptionsDialog.HeadTail = dimension.HeadTail;
             m_filterOptionsDialog.HeadTailCount = dimension.HeadTailCount;
 
-            SelectionTree selTree = dimension.GetSelections(false);
+            SelectionList selTree = dimension.GetSelections(false);
 
             m_init = false;
             // The advanced parameter options button shows only in IQ.

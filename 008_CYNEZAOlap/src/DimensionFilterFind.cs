@@ -7,6 +7,7 @@ using CYNEZA.Common.Utils;
 using CYNEZA.Olap;
 using CYNEZA.Olap.AdvancedSelection;
 using CYNEZA.Olap.Tools;
+using NLS = CYNEZA.Olap.Tools.NLS;
 using CYNEZA.Olap.UI;
 using ADOMD;
 using CYNEZA.DocModel;

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using CYNEZA.Olap.InvestigatorInternals;
 using CYNEZA.Olap.Tools;
+using NLS = CYNEZA.Olap.Tools.NLS;
 using CYNEZA.DocModel;
 
 namespace CYNEZA.Olap

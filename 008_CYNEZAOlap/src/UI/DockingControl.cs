@@ -4,6 +4,7 @@ using CYNEZA.DocModel;
 using CYNEZA.Olap;
 using CYNEZA.Olap.Mdx2;
 using CYNEZA.Olap.Tools;
+using NLS = CYNEZA.Olap.Tools.NLS;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

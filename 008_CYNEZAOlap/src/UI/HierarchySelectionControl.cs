@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using CYNEZA.Olap.Tools;
+using NLS = CYNEZA.Olap.Tools.NLS;
 using System.Collections;
 using CYNEZA.DocModel;
 

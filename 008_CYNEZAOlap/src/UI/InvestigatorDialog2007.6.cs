@@ -11,6 +11,7 @@ using CYNEZA.Reporting.ObjectModel;
 using Microsoft.AnalysisServices;
 using Microsoft.AnalysisServices.AdomdClient;
 using CYNEZA.Olap.Tools;
+using NLS = CYNEZA.Olap.Tools.NLS;
 using CYNEZA.Common.Utils;
 
 

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using CYNEZA.Olap.Modelling.FormDesign;
 using CYNEZA.Common.Utils;
 using CYNEZA.Olap.Tools;
+using NLS = CYNEZA.Olap.Tools.NLS;
 using CYNEZA.Reporting.ObjectModel;
 using CYNEZA.DocModel;
 using DevComponents.DotNetBar;

@@ -73,7 +73,7 @@ namespace CYNEZA.Olap.UI
 				{
 					dim += selectionAxis.Investigator.RowAxis.DimensionCount;
 				}
-				else if (selectionAxis.Axis == AxisOrientation.Rows) 
+				else if (selectionAxis.Axis == AxisOrientation.Row) 
 				{
 					dim += selectionAxis.Investigator.ColumnAxis.DimensionCount;
 				}
@@ -119,7 +119,7 @@ namespace CYNEZA.Olap.UI
 				{
 					dim += selectionAxis.Investigator.RowAxis.DimensionCount;
 				}
-				else if (selectionAxis.Axis == AxisOrientation.Rows) 
+				else if (selectionAxis.Axis == AxisOrientation.Row) 
 				{
 					dim += selectionAxis.Investigator.ColumnAxis.DimensionCount;
 				}
