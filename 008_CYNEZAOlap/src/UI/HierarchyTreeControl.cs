@@ -63,9 +63,9 @@ namespace CYNEZA.Olap.UI
 				if (m_investigator.GetType() == typeof(AdomdInvestigator))
 				{
 					AdomdDataSource source = (AdomdDataSource)m_investigator.DataSource;
-					cube = source.Connection.Cubes.Find(m_investigator.Cube);
 					if (measureGroup != null)
 					{
+						cube = source.Connection.Cubes.Find(m_investigator.Cube);
 						SortedList captions = source.GetMeasureGroupCaptions((AdomdInvestigator)m_investigator);
 						int index = captions.IndexOfValue(measureGroup);
 						if (index >= 0)
@@ -107,9 +107,9 @@ namespace CYNEZA.Olap.UI
 					HierarchyTreeNode dimensionNode = FindDimensionNode(tree.DimensionUniqueName);
 					if (dimensionNode == null)
 					{
-						string caption = tree.DimensionUniqueName.Trim('[', ']');
-						if (cube != null && cube.Dimensions.Find(tree.DimensionUniqueName) != null)
-							caption = cube.Dimensions.Find(tree.DimensionUniqueName).Caption;
+						string caption = tree.DimensionCaption;
+						if (caption == null || caption.Length == 0)
+							caption = tree.DimensionUniqueName.Trim('[', ']');
 						dimensionNode = new HierarchyTreeNode(caption, tree.DimensionUniqueName, HierarchyTreeNode.HierarchyNodeType.DimensionFolder);
 						Nodes.Add(dimensionNode);
 					}
