@@ -22,6 +22,11 @@ namespace CYNEZA.Olap.UI
 		private string m_selectedAddress;
 		private bool m_hasEditFocus;
 		private bool m_isDefribulated;
+		/// <summary>
+		/// Set while this control itself rewrites the editor text, so that only typing opens an
+		/// edit.
+		/// </summary>
+		private bool m_settingText;
 
 		internal event EventHandler EditFocusChanged;
 
@@ -37,6 +42,7 @@ namespace CYNEZA.Olap.UI
 			m_mdxEditControl.GotEditFocus += new EventHandler(m_mdxEditControl_GotEditFocus);
 			m_mdxEditControl.ReturnKeyDown += new KeyEventHandler(m_mdxEditControl_ReturnKeyDown);
 			m_mdxEditControl.EscKeyDown += new KeyEventHandler(m_mdxEditControl_EscKeyDown);
+			m_mdxEditControl.TextChanged += new EventHandler(m_mdxEditControl_TextChanged);
 
 			// The function strip needs the editor, since its insert dialog reads the editor's
 			// function lists.
@@ -119,7 +125,9 @@ namespace CYNEZA.Olap.UI
 			set
 			{
 				m_isDefribulated = value;
+				m_settingText = true;
 				m_mdxEditControl.IsDeFribulated = value;
+				m_settingText = false;
 			}
 		}
 
@@ -225,7 +233,9 @@ namespace CYNEZA.Olap.UI
 
 		private void ShowFormula()
 		{
+			m_settingText = true;
 			m_mdxEditControl.MdxExpression = m_selectedMember == null ? "" : ((ICalculatedMemberUI)m_selectedMember).Formula;
+			m_settingText = false;
 			m_mdxEditControl.ReadOnly = m_selectedMember == null;
 			m_functionSelectionControl.PropertiesEnabled = m_selectedMember != null;
 		}
@@ -281,6 +291,12 @@ namespace CYNEZA.Olap.UI
 		private void m_mdxEditControl_GotEditFocus(object sender, EventArgs e)
 		{
 			if (m_selectedMember != null)
+				SetEditFocus(true);
+		}
+
+		private void m_mdxEditControl_TextChanged(object sender, EventArgs e)
+		{
+			if (!m_settingText && m_selectedMember != null)
 				SetEditFocus(true);
 		}
 
