@@ -187,9 +187,9 @@ namespace CYNEZA.Olap.UI
 
                         if (result == DialogResult.Yes)
                         {
-                            // The file is written only in the ITConsole application; elsewhere Yes
+                            // The file is written only in the stand-alone (ITConsole) application; elsewhere Yes
                             // just returns OK and the caller handles the modified query.
-                            if (Investigator.Application == Investigator.ApplicationType.ITConsole)
+                            if (Investigator.Application == Investigator.ContainerApplication.StandAlone)
                             {
                                 if (m_currentFileName != null && m_currentFileName.Length > 0)
                                     SaveFile(m_currentFileName);
