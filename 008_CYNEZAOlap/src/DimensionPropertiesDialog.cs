@@ -125,7 +125,7 @@ namespace CYNEZA.Olap
 					// Intrinsic member properties are offered only for these two source types.
 					// "Caption" and "Member Caption" carry the same Tag, so both get checked when
 					// that name is present.
-					if (sT.Investigator.OlapDataSource.SourceType == DataSourceType.OleDbOlap || sT.Investigator.OlapDataSource.SourceType == DataSourceType.OleDBOlap120)
+					if (sT.Investigator.OlapDataSource.SourceType == DataSourceType.AnalysisServices2000 || sT.Investigator.OlapDataSource.SourceType == DataSourceType.MicrosoftAnalysisServices)
 					{
 						TreeNode captionNode = new TreeNode("Caption", 8, 8);
 						captionNode.Tag = sT.HierarchyUniqueName + ".[MEMBER_CAPTION]";

@@ -242,7 +242,7 @@ namespace CYNEZA.Olap.UI
 			// Only an exact AdomdInvestigator on an OLAP source lists measure groups. Any other
 			// investigator gets just the placeholder.
 			if (m_hierarchyTreeControl.Investigator.GetType() == typeof(AdomdInvestigator)
-				&& ((AdomdDataSource)m_hierarchyTreeControl.Investigator.DataSource).SourceType == DataSourceType.OnlineAnalyticalProcessing)
+				&& ((AdomdDataSource)m_hierarchyTreeControl.Investigator.DataSource).SourceType == DataSourceType.MicrosoftAnalysisServices)
 			{
 				SortedList measureGroupCaptions = ((AdomdDataSource)m_hierarchyTreeControl.Investigator.DataSource)
 					.GetMeasureGroupCaptions((AdomdInvestigator)m_hierarchyTreeControl.Investigator);
