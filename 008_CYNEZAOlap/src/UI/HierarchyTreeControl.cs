@@ -245,7 +245,8 @@ namespace CYNEZA.Olap.UI
 			if (e.Node is HierarchySeparatorNode)
 			{
 				int y = e.Bounds.Top + e.Bounds.Height / 2;
-				e.Graphics.FillRectangle(new SolidBrush(BackColor), 0, e.Bounds.Top, ClientSize.Width, e.Bounds.Height);
+				using (Brush back = new SolidBrush(BackColor))
+					e.Graphics.FillRectangle(back, 0, e.Bounds.Top, ClientSize.Width, e.Bounds.Height);
 				e.Graphics.DrawLine(SystemPens.ControlDark, e.Node.Level * Indent + Indent, y, ClientSize.Width - 4, y);
 			}
 			else
