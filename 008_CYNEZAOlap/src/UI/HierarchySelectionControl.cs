@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using CYNEZA.Olap.Tools;
+using NLS = CYNEZA.Olap.Tools.NLS;
 using System.Collections;
 using CYNEZA.DocModel;
 
@@ -127,8 +128,8 @@ namespace CYNEZA.Olap.UI
 		{
 			InitializeComponent();
 
-			BackColor = CYNEZA.Olap.Tools.Office2007Global.TaskPanelBackgroundColor;
-			label1.ForeColor = CYNEZA.Olap.Tools.Office2007Global.TextColor1;
+			BackColor = Office2007Global.TaskPanelBackgroundColor;
+			label1.ForeColor = Office2007Global.TextColor1;
 			//
 			// Attach event handlers
 			//
@@ -241,7 +242,7 @@ namespace CYNEZA.Olap.UI
 			// Only an exact AdomdInvestigator on an OLAP source lists measure groups. Any other
 			// investigator gets just the placeholder.
 			if (m_hierarchyTreeControl.Investigator.GetType() == typeof(AdomdInvestigator)
-				&& ((AdomdDataSource)m_hierarchyTreeControl.Investigator.DataSource).SourceType == DataSourceType.OnlineAnalyticalProcessing)
+				&& ((AdomdDataSource)m_hierarchyTreeControl.Investigator.DataSource).SourceType == DataSourceType.MicrosoftAnalysisServices)
 			{
 				SortedList measureGroupCaptions = ((AdomdDataSource)m_hierarchyTreeControl.Investigator.DataSource)
 					.GetMeasureGroupCaptions((AdomdInvestigator)m_hierarchyTreeControl.Investigator);

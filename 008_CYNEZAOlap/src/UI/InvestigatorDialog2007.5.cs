@@ -7,14 +7,9 @@ using DevComponents.DotNetBar;
 using DevComponents.Editors;
 using Microsoft.AnalysisServices.AdomdClient;
 using CYNEZA.Reporting.ObjectModel;
-using CYNEZA.Reporting.ObjectModel.UI;
-using CYNEZA.Olap.Dax.Ui;
-using CYNEZA.Olap.SchemaCrawler;
 using CYNEZA.Olap.Tools;
 using CYNEZA.Olap.Modelling;
 using Microsoft.AnalysisServices;
-using CYNEZA.Analytics.ODBList;
-using CYNEZA.APIAnalytics.Enums;
 using ADODB;
 
 namespace CYNEZA.Olap.UI
@@ -192,9 +187,9 @@ namespace CYNEZA.Olap.UI
 
                         if (result == DialogResult.Yes)
                         {
-                            // The file is written only in the ITConsole application; elsewhere Yes
+                            // The file is written only in the stand-alone (ITConsole) application; elsewhere Yes
                             // just returns OK and the caller handles the modified query.
-                            if (Investigator.Application == Investigator.ApplicationType.ITConsole)
+                            if (Investigator.Application == Investigator.ContainerApplication.StandAlone)
                             {
                                 if (m_currentFileName != null && m_currentFileName.Length > 0)
                                     SaveFile(m_currentFileName);

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using CYNEZA.Olap.Control.Library;
 using CYNEZA.Olap.Tools;
 
 namespace CYNEZA.Olap.UI
@@ -74,7 +73,7 @@ namespace CYNEZA.Olap.UI
 				{
 					dim += selectionAxis.Investigator.RowAxis.DimensionCount;
 				}
-				else if (selectionAxis.Axis == AxisOrientation.Rows) 
+				else if (selectionAxis.Axis == AxisOrientation.Row) 
 				{
 					dim += selectionAxis.Investigator.ColumnAxis.DimensionCount;
 				}
@@ -120,7 +119,7 @@ namespace CYNEZA.Olap.UI
 				{
 					dim += selectionAxis.Investigator.RowAxis.DimensionCount;
 				}
-				else if (selectionAxis.Axis == AxisOrientation.Rows) 
+				else if (selectionAxis.Axis == AxisOrientation.Row) 
 				{
 					dim += selectionAxis.Investigator.ColumnAxis.DimensionCount;
 				}
