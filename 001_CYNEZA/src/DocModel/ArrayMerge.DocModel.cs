@@ -48,7 +48,20 @@ namespace CYNEZA.DocModel {
 		SAP,
 		SAS,
 		SqlOleDb,
-		SqlClient
+		SqlClient,
+		OleDb,
+		OleDbOlapInternal,
+		Microsoft_OLAP_Tabular,
+		MSOlapLocalCubeAsWebSBSProvider,
+		ClientCube,
+		ClarityGlassBox,
+		Excel97,
+		Mdb,
+		Xml,
+		cynezaXmlFile,
+		CYNEZA_MDX,
+		Iq,
+		userDefined
 	}
 
 	public enum DocElementOrientation { Vertical, Horizontal }
