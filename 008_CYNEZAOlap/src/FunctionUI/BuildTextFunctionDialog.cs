@@ -5,6 +5,7 @@ namespace CYNEZA.Olap.FunctionUI
 	using System.Windows.Forms;
 	using CYNEZA.DocModel;
 	using CYNEZA.Olap.Tools;
+	using NLS = CYNEZA.Olap.Tools.NLS;
 
 	/// <summary>
 	/// Builds a text field function (dimension selection, member property or slicer selection)
