@@ -327,7 +327,7 @@ namespace CYNEZA.Olap.UI {
 				else
 					sf.Alignment = StringAlignment.Near;
 				sf.LineAlignment = StringAlignment.Center;
-				if (m_axisControl.SelectionAxis.Axis == UltraGridAxisType.Rows)
+				if (m_axisControl.SelectionAxis.Axis == AxisOrientation.Row)
 					sf.Trimming = StringTrimming.EllipsisCharacter;
 
 				g.InterpolationMode = InterpolationMode.HighQualityBicubic;

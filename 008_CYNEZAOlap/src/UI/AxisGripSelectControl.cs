@@ -95,7 +95,7 @@ namespace CYNEZA.Olap.UI
 
 				// The Blue theme and the other themes swap which colour goes to the border and
 				// which to the arrow.
-				if (Office2007Global.CurrentTheme == Office2007Theame.Blue)
+				if (Office2007Global.CurrentTheme == Office2007Global.Theme.Blue)
 				{
 					borderPen = new Pen(OlapGridAxisControl.SSLabelBorderColor, 1.0f);
 					arrowPen = new Pen(OlapGridControl.DarkBackgroundColor);

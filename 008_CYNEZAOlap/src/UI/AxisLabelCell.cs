@@ -41,7 +41,7 @@ namespace CYNEZA.Olap.UI
 		protected int m_calcIconWidth = 18;
 		protected bool m_mouseOverCallout = false;
 
-		protected SelectionState m_selectionState = SelectionState.NotSelected;
+		protected SelectionState m_selectionState = CYNEZA.Olap.SelectionState.NotSelected;
 		protected string m_caption;
 		protected string m_uniqueName;
 		protected int m_positionOrdinal;
@@ -61,7 +61,7 @@ namespace CYNEZA.Olap.UI
 				if (node != null)		/* member not necessarily 'selected', so null node is OK */
 					return node.SelectionState;
 
-				return SelectionState.NotSelected;
+				return CYNEZA.Olap.SelectionState.NotSelected;
 			}
 		}
 
@@ -202,8 +202,8 @@ namespace CYNEZA.Olap.UI
 				// Selected, NotSelected and Excluded members are treated as expanded only when a
 				// neighbouring position is one of their children. Any other selection state counts
 				// as expanded outright.
-				if (MemberSelectionState == SelectionState.Selected ||
-					MemberSelectionState == SelectionState.NotSelected ||
+				if (MemberSelectionState == CYNEZA.Olap.SelectionState.Selected ||
+					MemberSelectionState == CYNEZA.Olap.SelectionState.NotSelected ||
 					SelectionInclusion == CYNEZA.Olap.SelectionInclusion.Exclude)
 				{
 					/**

@@ -3,7 +3,6 @@ using System.Data;
 using System.Text;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
-using CYNEZA.Olap.UI.Properties;
 using CYNEZA.Olap.Tools;
 
 namespace CYNEZA.Olap.UI

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevComponents.AdvTree;
 using DevComponents.DotNetBar;
-using CYNEZA.Olap.UI.Properties;
 
 namespace CYNEZA.Olap.UI
 {

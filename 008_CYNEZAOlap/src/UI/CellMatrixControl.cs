@@ -2341,6 +2341,19 @@ namespace CYNEZA.Olap.UI
             get { return this.m_cellImageList.Images[ 0 ]; }
         }
 
+        /// <summary>
+        /// Starts the matrix for a new cell set (the grid calls Clear first): one empty slot per
+        /// column and row position. Cells are made on demand by GetCell; SetDisplayPosition makes
+        /// the visible ones at once, and measuring them widens columns and rows, which the grid
+        /// then lays the axes out for.
+        /// </summary>
+        internal void Populate( Graphics g )
+        {
+            this.m_cellMatrix = new MatrixCell[ this.m_gridControl.ColumnCount, this.m_gridControl.RowCount ];
+            this.SetDisplayPosition();
+            this.Invalidate();
+        }
+
         internal void RePopulate( bool dataCommitted )
         {
             if ( this.m_gridControl.Investigator.GetType() == typeof( AdomdInvestigator ) )

@@ -253,7 +253,7 @@ namespace CYNEZA.Olap.UI
 				format.Alignment = StringAlignment.Near;
 			}
 			format.LineAlignment = StringAlignment.Center;
-			if (m_axisControl.SelectionAxis.Axis == SelectionAxis.XAxis)
+			if (m_axisControl.SelectionAxis.Axis == AxisOrientation.Row)
 				format.Trimming = StringTrimming.EllipsisCharacter;
 
 			g.InterpolationMode = InterpolationMode.HighQualityBicubic;
@@ -505,7 +505,7 @@ namespace CYNEZA.Olap.UI
 					}
 
 					// Add plugin menu items
-					foreach (IInvestigatorPlugin plugin in m_axisControl.GridControl.Investigator.Plugins)
+					foreach (IInvestigatorPlugin plugin in Investigator.Plugins)
 					{
 						// Get our context menu items
 						if (plugin.GridContextMenuItems.Count > 0)

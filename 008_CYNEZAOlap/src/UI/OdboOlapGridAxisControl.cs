@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.AnalysisServices.AdomdClient;
 using CYNEZA.Common.Utils;
-using CYNEZA.Olap.UI.Properties;
 
 namespace CYNEZA.Olap.UI
 {

@@ -14,12 +14,9 @@ using DevComponents.DotNetBar.Rendering;
 using CYNEZA;
 using CYNEZA.Common.Utils;
 using CYNEZA.DocModel;
-using CYNEZA.Olap.DataAccessLayer;
 using CYNEZA.Olap.Tools;
 using CYNEZA.Olap.InvestigatorInternals;
 using CYNEZA.Olap.AdvancedSelection;
-using CYNEZA.Olap.Rules;
-using CYNEZA.Olap.UI.HierarchyBrowser;
 using CYNEZA.Olap.Plugin.Api;
 using Microsoft.Win32;
 using CYNEZA.Common;
@@ -376,7 +373,7 @@ namespace CYNEZA.Olap.UI
 		{
 			for(int i=0; i<m_dimensionCount; i++)
 			{
-				if(m_axisLabels[ordinal, i].Type != AxisLabelCell.MemberType.Regular)
+				if(m_axisLabels[ordinal, i].Type != AxisLabelCell.MemberType.Normal)
 					return true;
 			}
 			return false;

@@ -2,9 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CYNEZA.Investigator;
 using CYNEZA.Olap;
-using CYNEZA.Olap.Sql;
 using CYNEZA.Olap.InvestigatorInternals;
 using Drawing2D = System.Drawing.Drawing2D;
 
@@ -158,7 +156,7 @@ namespace CYNEZA.Olap.UI
 
 			// Only a tree using the Filter selection method opens anything on click. With FastFind
 			// on, a click left of m_ffWidth opens nothing here either.
-			if(this.m_treeControl.SelectionTree.SelectionMethod==SelectionMethod.Filter)
+			if(this.m_treeControl.SelectionTree.SelectionMethod==SelectionTree.MemberSelectionMethod.Filter)
 			{
 				if (this.m_fastFind)
 				{
@@ -447,7 +445,7 @@ namespace CYNEZA.Olap.UI
 
 	    protected void OnAddComputedMember(object sender, EventArgs e)
 	    {
-	        CalculatedMemberEventArgs args=(CalculatedMemberEventArgs)e;
+	        Investigator.CalculatedMemberEventArgs args=(Investigator.CalculatedMemberEventArgs)e;
 	        // The type match is exact, so subclasses are not added. The cast above throws
 	        // InvalidCastException for other argument types.
 	        if (args.CalculatedMember != null && args.CalculatedMember.GetType() == typeof(InvestigatorInternals.CalculatedMember))
@@ -459,7 +457,7 @@ namespace CYNEZA.Olap.UI
         
 	    protected void OnRemoveComputedMember(object sender, EventArgs e)
 	    {
-            CalculatedMemberEventArgs args = (CalculatedMemberEventArgs)e;
+            Investigator.CalculatedMemberEventArgs args = (Investigator.CalculatedMemberEventArgs)e;
             if (args.CalculatedMember != null && args.CalculatedMember.GetType() == typeof(InvestigatorInternals.CalculatedMember))
             {
                 m_treeControl.RemoveNode(args.CalculatedMember.UniqueName);

@@ -669,7 +669,7 @@ namespace CYNEZA.Olap.UI
 
 				// Only SelectionTreeNode and CalculatedMember data get state icons. Nodes with
 				// null Data, such as Dummy or the all-members node, fall through.
-				if(otn.Data != null && (otn.Data.GetType() == typeof(CYNEZA.Olap.InvestigatorInternals.SelectionTreeNode) || otn.Data.GetType() == typeof(CYNEZA.Olap.InvestigatorInternals.CalculatedMember)))
+				if(otn.Data != null && (otn.Data.GetType() == typeof(CYNEZA.Olap.SelectionTreeNode) || otn.Data.GetType() == typeof(CYNEZA.Olap.InvestigatorInternals.CalculatedMember)))
 				{
 					SelectionTreeNode sn = otn.Data;
 
@@ -887,7 +887,7 @@ namespace CYNEZA.Olap.UI
                             // search dialog replaces loading every child.
                             int m_threshhold = otn.Data.ChildCount - 1;
 
-                            if (m_threshhold > CYNEZA.Olap.InvestigatorOptions.GetInstance().TreeExpandWarningThreshold)
+                            if (m_threshhold > CYNEZA.Olap.UI.InvestigatorOptions.GetInstance().TreeExpandWarningThreshold)
                             {
                                 DimensionFilterFind dkf = new DimensionFilterFind(m_selectionTree, otn, m_membersNode);
                                 dkf.ShowDialog();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using CYNEZA.Olap.Binding;
 using CYNEZA.Olap.UI;
 using System.Xml.Serialization;
 using System.ComponentModel;
