@@ -9,6 +9,7 @@ using Microsoft.AnalysisServices.AdomdClient;
 using CYNEZA.DocModel;
 using CYNEZA.Olap.Plugin.Api;
 using CYNEZA.Olap.Tools;
+using NLS = CYNEZA.Olap.Tools.NLS;
 
 namespace CYNEZA.Olap.UI
 {

@@ -15,6 +15,7 @@ using CYNEZA;
 using CYNEZA.Common.Utils;
 using CYNEZA.DocModel;
 using CYNEZA.Olap.Tools;
+using NLS = CYNEZA.Olap.Tools.NLS;
 using CYNEZA.Olap.InvestigatorInternals;
 using CYNEZA.Olap.AdvancedSelection;
 using CYNEZA.Olap.Plugin.Api;
