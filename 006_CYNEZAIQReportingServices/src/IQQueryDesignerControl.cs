@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Collections;
 using Microsoft.ReportingServices.DataProcessing;
-using Microsoft.ReportingServices.QueryDesigners;
 using Microsoft.ReportingServices.Interfaces;
 
 namespace CYNEZA.IQ.ReportingServices

@@ -41,7 +41,3 @@ namespace Microsoft.ReportingServices.Interfaces
         Control ToolBar { get; }
     }
 }
-
-namespace Microsoft.ReportingServices.QueryDesigners
-{
-}

@@ -1414,7 +1414,7 @@ namespace CYNEZA.Olap.UI
             // For an ADOMD source with a measure group, the dimensions of that group are collected
             // into a ':'-joined string. Only hierarchies whose dimension name occurs in it are
             // listed. The match is a substring search.
-            if ( this.m_gridControl.Investigator.MeasureGroup != null && this.m_gridControl.Investigator.MeasureGroup.Length > 0 && this.m_gridControl.Investigator.DataSource.SourceType == CYNEZA.DocModel.DataSourceType.Adomd )
+            if ( this.m_gridControl.Investigator.MeasureGroup != null && this.m_gridControl.Investigator.MeasureGroup.Length > 0 && this.m_gridControl.Investigator.DataSource.SourceType == CYNEZA.DocModel.DataSourceType.MicrosoftAnalysisServices )
             {
                 System.Data.DataTable measureGroupDimension = ((AdomdDataSource)this.m_gridControl.Investigator.DataSource).GetMeasureGroupDimensions( this.m_gridControl.Investigator.Cube );
                 for ( int i = 0; i < measureGroupDimension.Rows.Count; i++ )
@@ -2339,6 +2339,19 @@ namespace CYNEZA.Olap.UI
         {
             // Index 0 is the "CalculatedCell" image.
             get { return this.m_cellImageList.Images[ 0 ]; }
+        }
+
+        /// <summary>
+        /// Starts the matrix for a new cell set (the grid calls Clear first): one empty slot per
+        /// column and row position. Cells are made on demand by GetCell; SetDisplayPosition makes
+        /// the visible ones at once, and measuring them widens columns and rows, which the grid
+        /// then lays the axes out for.
+        /// </summary>
+        internal void Populate( Graphics g )
+        {
+            this.m_cellMatrix = new MatrixCell[ this.m_gridControl.ColumnCount, this.m_gridControl.RowCount ];
+            this.SetDisplayPosition();
+            this.Invalidate();
         }
 
         internal void RePopulate( bool dataCommitted )

@@ -4,12 +4,12 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 using Microsoft.AnalysisServices.AdomdClient;
-using ADOMD = CYNEZAAdomdWrap;
 using CYNEZA.Olap.Tools;
 using System.IO;
 
 namespace CYNEZA.Olap.UI
 {
+    using ADOMD = CYNEZAAdomdWrap;
 
     internal class MatrixCell : CellBase
     {

@@ -9,6 +9,7 @@ using Microsoft.AnalysisServices.AdomdClient;
 using CYNEZA.DocModel;
 using CYNEZA.Olap.Plugin.Api;
 using CYNEZA.Olap.Tools;
+using NLS = CYNEZA.Olap.Tools.NLS;
 
 namespace CYNEZA.Olap.UI
 {
@@ -253,7 +254,7 @@ namespace CYNEZA.Olap.UI
 				format.Alignment = StringAlignment.Near;
 			}
 			format.LineAlignment = StringAlignment.Center;
-			if (m_axisControl.SelectionAxis.Axis == SelectionAxis.XAxis)
+			if (m_axisControl.SelectionAxis.Axis == AxisOrientation.Row)
 				format.Trimming = StringTrimming.EllipsisCharacter;
 
 			g.InterpolationMode = InterpolationMode.HighQualityBicubic;
@@ -382,7 +383,7 @@ namespace CYNEZA.Olap.UI
 					menu.Items.Add (new ToolStripMenuItem (NLS.GetString (71), m_axisControl.MenuImages.Images["DrillDown"], new EventHandler (m_axisControl.OnDrillDown)));
 					menu.Items.Add (new ToolStripMenuItem (NLS.GetString (70), m_axisControl.MenuImages.Images["DrillUp"], new EventHandler (m_axisControl.OnDrillUp)));
 					menu.Items.Add (new ToolStripMenuItem (NLS.GetString (72), m_axisControl.MenuImages.Images["Isolate"], new EventHandler (m_axisControl.OnIsolate)));
-					if (m_axisControl.GridControl.Investigator.DataSource.SourceType == DataSourceType.MicrosoftOlap)
+					if (m_axisControl.GridControl.Investigator.DataSource.SourceType == DataSourceType.AnalysisServices2000)
 					{
 						filterMenu = new ToolStripMenuItem (NLS.GetString (73), m_axisControl.MenuImages.Images["Exclude"]);
 						menu.Items.Add (filterMenu);
@@ -505,7 +506,7 @@ namespace CYNEZA.Olap.UI
 					}
 
 					// Add plugin menu items
-					foreach (IInvestigatorPlugin plugin in m_axisControl.GridControl.Investigator.Plugins)
+					foreach (IInvestigatorPlugin plugin in Investigator.Plugins)
 					{
 						// Get our context menu items
 						if (plugin.GridContextMenuItems.Count > 0)

@@ -14,12 +14,10 @@ using DevComponents.DotNetBar.Rendering;
 using CYNEZA;
 using CYNEZA.Common.Utils;
 using CYNEZA.DocModel;
-using CYNEZA.Olap.DataAccessLayer;
 using CYNEZA.Olap.Tools;
+using NLS = CYNEZA.Olap.Tools.NLS;
 using CYNEZA.Olap.InvestigatorInternals;
 using CYNEZA.Olap.AdvancedSelection;
-using CYNEZA.Olap.Rules;
-using CYNEZA.Olap.UI.HierarchyBrowser;
 using CYNEZA.Olap.Plugin.Api;
 using Microsoft.Win32;
 using CYNEZA.Common;
@@ -376,7 +374,7 @@ namespace CYNEZA.Olap.UI
 		{
 			for(int i=0; i<m_dimensionCount; i++)
 			{
-				if(m_axisLabels[ordinal, i].Type != AxisLabelCell.MemberType.Regular)
+				if(m_axisLabels[ordinal, i].Type != AxisLabelCell.MemberType.Normal)
 					return true;
 			}
 			return false;
@@ -2218,7 +2216,7 @@ namespace CYNEZA.Olap.UI
 					SelectionTree sTree = GetSelectionTree(m_anchorCell.MemberOrdinal);
 
 					SelectionList list = this.SelectionAxis.SelectedTuple.GetList(m_anchorCell.MemberOrdinal);
-					list.Add(new SelectionListItem(sTree.HierarchyUniqueName, m_anchorCell.UniqueName, m_anchorCell.Caption, m_anchorCell.LevelDepth, SelectionState.PlusDescendants, null, SelectionListItem.SelectionListItemType.Member, SelectionInclusion.None));
+					list.Add(new SelectionListItem(sTree.HierarchyUniqueName, m_anchorCell.UniqueName, m_anchorCell.Caption, m_anchorCell.LevelDepth, SelectionState.PlusDescendants, null, SelectionListItem.SelectionListItemType.Member, SelectionInclusion.Exclude));
 
 
 					this.SelectionAxis.SelectedTuple.SetList(list, m_anchorCell.MemberOrdinal);

@@ -393,7 +393,7 @@ namespace CYNEZA.Olap.UI
 		/// </summary>
 		private void UpdateMenuItems()
 		{
-			if(m_investigator.OlapDataSource.SourceType != CYNEZA.DocModel.DataSourceType.OLAP)
+			if(m_investigator.OlapDataSource.SourceType != CYNEZA.DocModel.DataSourceType.MicrosoftAnalysisServices)
 				return;
 			if(m_matrixPanel.VerticalScroll.Visible )
 			{
