@@ -6,12 +6,12 @@ namespace CYNEZA.Olap.Tools
 {
 	/// <summary>
 	/// Edits a SQL Server 2005 Analysis Services connection string through the typed properties of
-	/// SQL2005ConnectionStringHelper in a property grid. On OK, ConnectionStringHelper holds the
-	/// edited string.
+	/// SQL2005ConnectionStringHelper in a property grid (SQL2008ConnectionDialog does the same with
+	/// its own helper). On OK, ConnectionStringHelper holds the edited string.
 	/// </summary>
 	internal class SQL2005ConnectionDialog : System.Windows.Forms.Form
 	{
-		private SQL2005ConnectionStringHelper m_helper;
+		private ConnectionStringHelper m_helper;
 		private System.Windows.Forms.PropertyGrid m_propertyGrid;
 		private System.Windows.Forms.Button m_buttonOK;
 		private System.Windows.Forms.Button m_buttonCancel;
@@ -20,9 +20,15 @@ namespace CYNEZA.Olap.Tools
 		/// A null or empty string starts a new connection string (see SQL2005ConnectionStringHelper).
 		/// </summary>
 		public SQL2005ConnectionDialog(string connectionString)
+			: this(new SQL2005ConnectionStringHelper(connectionString), "SQL Server 2005 Analysis Services Connection")
+		{
+		}
+
+		protected SQL2005ConnectionDialog(ConnectionStringHelper helper, string title)
 		{
 			InitializeComponent();
-			m_helper = new SQL2005ConnectionStringHelper(connectionString);
+			Text = title;
+			m_helper = helper;
 			m_propertyGrid.SelectedObject = m_helper;
 		}
 
@@ -74,7 +80,6 @@ namespace CYNEZA.Olap.Tools
 			this.Name = "SQL2005ConnectionDialog";
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-			this.Text = "SQL Server 2005 Analysis Services Connection";
 			this.ResumeLayout(false);
 		}
 
