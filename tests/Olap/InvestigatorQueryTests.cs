@@ -1,0 +1,149 @@
+using System;
+using System.Reflection;
+using System.Xml;
+using CYNEZA.DocModel.DocTable;
+using CYNEZA.Olap;
+using Xunit;
+
+namespace CYNEZA.Tests.Olap
+{
+	/// <summary>
+	/// Marks the Investigator's licence as checked for this test process (the only place that does).
+	/// </summary>
+	public class LicensedFixture : IDisposable
+	{
+		private static readonly FieldInfo s_flag = typeof(Investigator).GetField("m_validLicense", BindingFlags.NonPublic | BindingFlags.Static);
+		private readonly object m_previous;
+
+		public LicensedFixture()
+		{
+			m_previous = s_flag.GetValue(null);
+			s_flag.SetValue(null, true);
+		}
+
+		public void Dispose()
+		{
+			s_flag.SetValue(null, m_previous);
+		}
+	}
+
+	/// <summary>
+	/// Queries built by AdomdInvestigator on the sample cube Sales (stubs/AdomdClient/Databases/Sample.xml).
+	/// Expected numbers are sums of the fact rows' Sales Amount.
+	/// </summary>
+	[Collection("Investigator licence")]
+	public class InvestigatorQueryTests : IClassFixture<LicensedFixture>
+	{
+		private const string Conn = "Provider=MSOLAP.3;Data Source=localhost;Initial Catalog=Sample";
+		private const string Products = "[Product].[Product]";
+		private const string Geography = "[Geography].[Geography]";
+
+		/// <summary>
+		/// Sales Amount on columns and the children of the hierarchy's All member on rows.
+		/// </summary>
+		private static Investigator OpenQuery(string rowHierarchy, string allMember)
+		{
+			Investigator inv = Investigator.InvestigatorFromConnectionString(Conn);
+			Assert.IsType<AdomdInvestigator>(inv);
+			inv.Cube = "Sales";
+			inv.MeasuresDimension.FindNode("[Measures].[Sales Amount]").Show();
+			inv.RowAxis.AddDimension(inv.GetDimension(rowHierarchy));
+			inv.RowAxis.SelectedTuple.SetList(List(rowHierarchy, allMember, SelectionState.Children), 0);
+			return inv;
+		}
+
+		private static SelectionList List(string hierarchy, string member, SelectionState state)
+		{
+			SelectionList list = new SelectionList();
+			list.Distinct = true;
+			list.PostHierarchize = true;
+			list.Add(new SelectionListItem(hierarchy, member, member, state));
+			return list;
+		}
+
+		private static string Label(Investigator inv, int dataRow)
+		{
+			return (string)inv.GetData(0, inv.ColumnLabelCount + dataRow).Data;
+		}
+
+		private static double Value(Investigator inv, int dataRow)
+		{
+			return Convert.ToDouble(inv.GetData(inv.RowLabelCount, inv.ColumnLabelCount + dataRow).Data);
+		}
+
+		[Fact]
+		public void HierarchyOnRowsMeasureOnColumnsGivesTheFactSums()
+		{
+			Investigator inv = OpenQuery(Products, "[Product].[Product].[All Products]");
+			inv.Execute();
+
+			Assert.Equal(3, inv.RowCount - inv.ColumnLabelCount);
+			Assert.Equal("Bikes", Label(inv, 0));
+			Assert.Equal(61800, Value(inv, 0));
+			Assert.Equal("Accessories", Label(inv, 1));
+			Assert.Equal(808, Value(inv, 1));
+			Assert.Equal("Clothing", Label(inv, 2));
+			Assert.Equal(1200, Value(inv, 2));
+		}
+
+		[Fact]
+		public void ExpandingAMemberShowsItsChildren()
+		{
+			Investigator inv = OpenQuery(Products, "[Product].[Product].[All Products]");
+			inv.Execute();
+			string bikes = (string)inv.GetData(0, inv.ColumnLabelCount).Properties["UniqueName"];
+
+			inv.DoAction(DataSetAction.Expand, 0, inv.ColumnLabelCount, bikes);
+			inv.Execute();
+
+			Assert.Equal(2, inv.RowCount - inv.ColumnLabelCount);
+			Assert.Equal("Road Bikes", Label(inv, 0));
+			Assert.Equal(34800, Value(inv, 0));
+			Assert.Equal("Mountain Bikes", Label(inv, 1));
+			Assert.Equal(27000, Value(inv, 1));
+		}
+
+		[Fact]
+		public void SlicerRestrictsTheNumbers()
+		{
+			Investigator inv = OpenQuery(Products, "[Product].[Product].[All Products]");
+			inv.SlicerAxis.AddDimension(inv.GetDimension(Geography));
+			inv.SlicerAxis.SelectedTuple.SetList(List(Geography, "[Geography].[Geography].[Country].&[DE]", SelectionState.Selected), 0);
+			inv.Execute();
+
+			Assert.Contains("WHERE ([Geography].[Geography].[Country].&[DE])", inv.Mdx);
+			Assert.Equal(33600, Value(inv, 0));
+			Assert.Equal(344, Value(inv, 1));
+			Assert.Equal(480, Value(inv, 2));
+		}
+
+		[Fact]
+		public void TwoHierarchiesOnRowsAreCrossJoined()
+		{
+			Investigator inv = OpenQuery(Products, "[Product].[Product].[All Products]");
+			inv.RowAxis.AddDimension(inv.GetDimension(Geography));
+			inv.RowAxis.SelectedTuple.SetList(List(Geography, "[Geography].[Geography].[All Geographies]", SelectionState.Children), 1);
+
+			Assert.Contains("CrossJoin(Distinct(Hierarchize({[Product].[Product].[All Products].Children}, POST)), "
+				+ "Distinct(Hierarchize({[Geography].[Geography].[All Geographies].Children}, POST))) ON ROWS", inv.Mdx);
+			inv.Execute();
+			Assert.Equal(9, inv.RowCount - inv.ColumnLabelCount);
+		}
+
+		[Fact]
+		public void SaveThenLoadRestoresTheSameMdx()
+		{
+			Investigator inv = OpenQuery(Products, "[Product].[Product].[All Products]");
+			inv.SlicerAxis.AddDimension(inv.GetDimension(Geography));
+			inv.SlicerAxis.SelectedTuple.SetList(List(Geography, "[Geography].[Geography].[Country].&[FR]", SelectionState.Selected), 0);
+			XmlDocument doc = new XmlDocument();
+			doc.AppendChild(doc.CreateElement("ElraliaQuery"));
+
+			XmlElement saved = inv.Save(doc.DocumentElement);
+			AdomdInvestigator loaded = new AdomdInvestigator();
+			loaded.Load(saved, null, "1,0,0,4", false);
+
+			Assert.Equal(inv.Mdx, loaded.Mdx);
+		}
+	}
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Reflection;
+using CYNEZA.Olap.Mdx2;
+using Xunit;
+
+namespace CYNEZA.Tests.Olap
+{
+	/// <summary>
+	/// The MDX editor's parser run synchronously (MdxParser.Test), with the embedded function
+	/// catalogue and no cube: names are typed from their key part (&amp;[..] gives a Member).
+	/// </summary>
+	public class MdxParserTests
+	{
+		private static MdxParser Parse(string expression)
+		{
+			MdxParser.Test = true;
+			MdxParser parser = new MdxParser(null);
+			parser.Parse(expression);
+			return parser;
+		}
+
+		[Fact]
+		public void ValidExpressionHasNoErrorAndTheFunctionsReturnType()
+		{
+			string tokens = Parse("Hierarchize({[Product].&[1], [Product].&[2]}, POST)").TokenString;
+			Assert.DoesNotContain(": Error :", tokens);
+			Assert.StartsWith("***TOKENS***\nTokenType: RootToken; ReturnType: Set;", tokens);
+		}
+
+		[Theory]
+		[InlineData("Sum({[Product].&[1]}")]
+		[InlineData("Foo([Product].&[1])")]
+		[InlineData("Left([Product].&[1].Children, 2)")]
+		public void MalformedExpressionIsAnError(string expression)
+		{
+			// A missing parenthesis, a function not in the catalogue, arguments matching no prototype (Left takes a string and a number).
+			Assert.Contains(": Error :", Parse(expression).TokenString);
+		}
+
+		[Fact]
+		public void ParametersAreCollected()
+		{
+			MdxParser parser = Parse("Head({[Product].&[1]}, @Count)");
+			Assert.Equal(new object[] { "@Count" }, parser.Parameters.ToArray());
+		}
+
+		[Fact]
+		public void CompareTuplesIgnoresOrderAndCase()
+		{
+			Assert.True(MdxParser.CompareTuples("([A].[x], [B])", "([B],[A].[X])"));
+			Assert.False(MdxParser.CompareTuples("([A].[x], [B])", "([A].[x])"));
+		}
+
+		[Fact]
+		public void ReplaceActiveLeavesStringsAndCommentsAlone()
+		{
+			Type type = typeof(MdxParser).Assembly.GetType("CYNEZA.Olap.Mdx2.MdxString");
+			object text = Activator.CreateInstance(type, BindingFlags.NonPublic | BindingFlags.Instance, null,
+				new object[] { "B1 + \"B1\" /* B1 */ + B1 -- B1" }, null);
+			object result = type.GetMethod("ReplaceActive", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(text, new object[] { "B1", "[M].[X]" });
+			Assert.Equal("[M].[X] + \"B1\" /* B1 */ + [M].[X] -- B1", result);
+		}
+	}
+}
