@@ -220,7 +220,7 @@ namespace IQServerInstall
 
             try
             {
-                string source = m_tbInstallFolder.Text + @"RSReportServer.config";
+                string source = m_tbInstallFolder.Text + @"rsreportserver.config";
                 string destination = m_tbInstallFolder.Text + @"RSReportServer.iqbackup";
                 int backupNo = 1;
                 // Each run backs up to the first free name so an earlier backup is never
@@ -361,7 +361,7 @@ namespace IQServerInstall
 
             try
             {
-                string source = m_tbInstallFolder.Text + @"RSSrvPolicy.config";
+                string source = m_tbInstallFolder.Text + @"rssrvpolicy.config";
                 string destination = m_tbInstallFolder.Text + @"RSSrvPolicy.iqbackup";
                 int backupNo = 1;
                 while (File.Exists(destination))
@@ -433,7 +433,7 @@ namespace IQServerInstall
                                                     }
                                                     foreach (XmlNode cynezaOlapControls in fullTrust.ChildNodes)
                                                     {
-                                                        if (cynezaOlapControls.Name.ToLower() == "codegroup" && cynezaOlapControls.Attributes["Name"] != null && cynezaOlapControls.Attributes["Name"].Value.ToLower() == "itwolapcontrols")
+                                                        if (cynezaOlapControls.Name.ToLower() == "codegroup" && cynezaOlapControls.Attributes["Name"] != null && cynezaOlapControls.Attributes["Name"].Value.ToLower() == "cynezaolapcontrols")
                                                         {
                                                             fullTrust.RemoveChild(cynezaOlapControls);
                                                         }
