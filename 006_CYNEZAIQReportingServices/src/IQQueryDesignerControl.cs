@@ -136,7 +136,7 @@ namespace CYNEZA.IQ.ReportingServices
                             }
 
                             //skip past header block.
-                            while(endPos<m_commandText.Length && " \r\n\t".IndexOf(m_commandText[endPos]) >=0 )
+                            while(endPos+2<m_commandText.Length && " \r\n\t".IndexOf(m_commandText[endPos+2]) >=0 )
                                 endPos++;
                             m_commentBlock = m_commandText.Substring(0,endPos);
                             // Text after the closing marker becomes the editor body. If nothing
@@ -182,7 +182,7 @@ namespace CYNEZA.IQ.ReportingServices
                             }
 
                             //skip past header block.
-                            while(endPos<m_commandText.Length && " \r\n\t".IndexOf(m_commandText[endPos]) >=0 )
+                            while(endPos+2<m_commandText.Length && " \r\n\t".IndexOf(m_commandText[endPos+2]) >=0 )
                                 endPos++;
                             m_commentBlock = m_commandText.Substring(0,endPos);
                             // Assigning the editor text raises TextChanged and so runs the

@@ -30,8 +30,7 @@ namespace CYNEZA.Tests.ReportingServices
 			indent.Checked = true;
 
 			string text = designer.Command.CommandText;
-			Assert.StartsWith("/*\r\nParameter:@Category:[Product].[Product].[Category].&[BK]\r\nOPTIONS:True|False|True|True\r\n */\r\n", text);
-			Assert.EndsWith(Mdx, text);
+			Assert.Equal("/*\r\nParameter:@Category:[Product].[Product].[Category].&[BK]\r\nOPTIONS:True|False|True|True\r\n */\r\n" + Mdx, text);
 			// The data extension reads the same parameter with its default from the rebuilt header.
 			IDataParameter parameter = (IDataParameter)Assert.Single(command.Parameters);
 			Assert.Equal("Category", parameter.ParameterName);
