@@ -3,6 +3,8 @@
 # The last line is "N passed, N failed"; the exit code is non-zero when the build or a test fails.
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
+# A named culture as on Windows (the C locale gives Mono the invariant culture, whose empty name the string tables cannot match).
+export LANG=en_US.UTF-8
 dotnet build CYNEZA.sln -v:q -nologo || { echo "0 passed, 1 failed"; exit 1; }
 dotnet build tests/Tests.csproj -v:q -nologo || { echo "0 passed, 1 failed"; exit 1; }
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')

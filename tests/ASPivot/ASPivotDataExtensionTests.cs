@@ -1,5 +1,9 @@
 using System.Collections.Generic;
+using System.Xml;
+using CYNEZA.DocModel.DocTable;
 using CYNEZA.IQ.ASPivot;
+using CYNEZA.Olap;
+using CYNEZA.Tests.Olap;
 using Microsoft.ReportingServices.DataProcessing;
 using Microsoft.ReportingServices.Interfaces;
 using Xunit;
@@ -9,17 +13,25 @@ namespace CYNEZA.Tests.ASPivot
 	/// <summary>
 	/// The data extension called the way a report server calls it, on the sample cube Sales.
 	/// </summary>
-	public class ASPivotDataExtensionTests
+	[Collection("Investigator licence")]
+	public class ASPivotDataExtensionTests : IClassFixture<LicensedFixture>
 	{
-		[Fact]
-		public void UnlicensedMdxWithHeaderParameterReadsRowsWithLicenseCells()
+		private static IDbConnection Open()
 		{
 			ASPivotConnection connection = new ASPivotConnection();
 			// A licence key the configuration names but that is not valid leaves the extension unlicensed.
 			((IExtension)connection).SetConfiguration("<Configuration><CustomerName>Test</CustomerName><LicenseKey>NOT-A-KEY</LicenseKey></Configuration>");
+			Assert.False(connection.Licensed);
 			IDbConnection db = connection;
-			db.ConnectionString = "Data Source=localhost;Initial Catalog=Sample";
+			db.ConnectionString = "Provider=MSOLAP.3;Data Source=localhost;Initial Catalog=Sample";
 			db.Open();
+			return db;
+		}
+
+		[Fact]
+		public void UnlicensedMdxWithHeaderParameterReadsRowsWithLicenseCells()
+		{
+			IDbConnection db = Open();
 			IDbCommand command = db.CreateCommand();
 			command.CommandText = "/*\r\nParameter:@Category:[Product].[Product].[Category].&[BK]\r\n*/\r\n"
 				+ "SELECT {[Measures].[Sales Amount]} ON COLUMNS, {@Category.Children} ON ROWS FROM [Sales]";
@@ -36,8 +48,34 @@ namespace CYNEZA.Tests.ASPivot
 			}
 			db.Close();
 
-			Assert.False(connection.Licensed);
 			Assert.Equal(new[] { "Road Bikes", "Mountain Bikes" }, captions);
+		}
+	
+		[Fact]
+		public void QueryDocumentFromTheDesignerReadsItsTableRows()
+		{
+			// The header the query designer writes for a query document (the Investigator's licence is the fixture's).
+			Investigator inv = Investigator.InvestigatorFromConnectionString("Provider=MSOLAP.3;Data Source=localhost;Initial Catalog=Sample");
+			inv.Cube = "Sales";
+			inv.MeasuresDimension.FindNode("[Measures].[Sales Amount]").Show();
+			inv.RowAxis.AddDimension(inv.GetDimension("[Product].[Product]"));
+			SelectionList list = new SelectionList();
+			list.Add(new SelectionListItem("[Product].[Product]", "[Product].[Product].[All Products]", "[Product].[Product].[All Products]", SelectionState.Children));
+			inv.RowAxis.SelectedTuple.SetList(list, 0);
+			XmlDocument doc = new XmlDocument();
+			new QueryDocument(inv).Save(doc);
+			IDbCommand command = Open().CreateCommand();
+			command.CommandText = "/*\n QUERYDOCUMENT:" + doc.OuterXml.Replace("*/", @"\*\/") + "\n */";
+
+			List<object> rows = new List<object>();
+			using (IDataReader reader = command.ExecuteReader(CommandBehavior.SingleResult))
+			{
+				while (reader.Read())
+				{
+					rows.Add(reader.GetValue(0));
+				}
+			}
+			Assert.Equal(new object[] { "", "Bikes", "Accessories", "Clothing" }, rows);
 		}
 	}
 }
