@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using CYNEZA.DocModel.DocTable;
 using CYNEZA.IQ.ASPivot;
@@ -51,6 +52,35 @@ namespace CYNEZA.Tests.ASPivot
 			Assert.Equal(new[] { "Road Bikes", "Mountain Bikes" }, captions);
 		}
 	
+		[Fact]
+		public void OptionsGiveTheTableLayout()
+		{
+			IDbCommand command = Open().CreateCommand();
+			// Hierarchy names in field names, IsTotal flags, indented captions, not pivoted.
+			command.CommandText = "/*\r\nOPTIONS:True|True|True|False\r\n */\r\nSELECT {[Measures].[Sales Amount], [Measures].[Order Quantity]} ON COLUMNS, "
+				+ "{[Product].[Product].[Category].&[BK], [Product].[Product].[Category].&[BK].Children} ON ROWS FROM [Sales]";
+
+			List<string> rows = new List<string>();
+			using (IDataReader reader = command.ExecuteReader(CommandBehavior.SingleResult))
+			{
+				Assert.Equal(new[] { "Product_Product_Caption", "Product_Product_UniqueName", "Product_Product_LevelDepth", "IsTotal",
+					"SalesAmount", "OrderQuantity", "SalesAmount_FORMATTED_VALUE", "OrderQuantity_FORMATTED_VALUE" },
+					Enumerable.Range(0, reader.FieldCount).Select(reader.GetName));
+				// The column headers come as the field properties of the cell fields.
+				IDataReaderFieldProperties header = (IDataReaderFieldProperties)reader;
+				Assert.Equal("Measures_Caption", header.GetPropertyName(5, 0));
+				Assert.Equal("Order Quantity", header.GetPropertyValue(5, 0));
+				while (reader.Read())
+				{
+					rows.Add(string.Join("|", Enumerable.Range(0, reader.FieldCount).Select(reader.GetValue)));
+				}
+			}
+			Assert.Equal(new[] {
+				"\u00A0Bikes|[Product].[Product].[Category].&[BK]|1|True|#LICENSE!|#LICENSE!|#LICENSE!|#LICENSE!",
+				"\u00A0\u00A0Road Bikes|[Product].[Product].[Subcategory].&[BK1]|2|False|#LICENSE!|#LICENSE!|#LICENSE!|#LICENSE!",
+				"\u00A0\u00A0Mountain Bikes|[Product].[Product].[Subcategory].&[BK2]|2|False|#LICENSE!|#LICENSE!|#LICENSE!|#LICENSE!" }, rows);
+		}
+
 		[Fact]
 		public void QueryDocumentFromTheDesignerReadsItsTableRows()
 		{
