@@ -51,7 +51,7 @@ namespace CYNEZA.Tests.ASPivot
 
 			Assert.Equal(new[] { "Road Bikes", "Mountain Bikes" }, captions);
 		}
-	
+
 		[Fact]
 		public void OptionsGiveTheTableLayout()
 		{

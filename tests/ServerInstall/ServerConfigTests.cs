@@ -50,6 +50,8 @@ namespace CYNEZA.Tests.ServerInstall
 			using (InstallWindow window = new InstallWindow())
 			{
 				window.Controls.Find("m_tbInstallFolder", true)[0].Text = m_folder;
+				// A folder holding rsreportserver.config is a report server folder.
+				Assert.True(window.Controls.Find("m_btnInstall", true)[0].Enabled);
 				Edit(window, true);
 				Edit(window, true);
 
