@@ -55,7 +55,7 @@ namespace CYNEZA.Olap.Plugin.Example
 
 		public bool GetEnabled(MenuItem item)
 		{
-			return m_investigatorExists;
+			return true;
 		}
 
 		public bool GetVisible(MenuItem item)

@@ -323,6 +323,32 @@ namespace DevComponents.DotNetBar
             Invalidate(true);
         }
 
+        // A bar added at run time with only a Left (the Investigator's plug-in bars) sizes itself to
+        // its title and items and joins the row of docked bars just left of the first bar right of
+        // that Left (docked bars are laid out from the last child to the first).
+        protected override void OnParentChanged(EventArgs e)
+        {
+            base.OnParentChanged(e);
+            if (Parent == null || Dock != DockStyle.None || Width > 0)
+            {
+                return;
+            }
+            Control next = null;
+            foreach (Control c in Parent.Controls)
+            {
+                if (c != this && c.Dock == DockStyle.Left && c.Left > Left && (next == null || c.Left < next.Left))
+                {
+                    next = c;
+                }
+            }
+            Width = Math.Max(TextRenderer.MeasureText(Text, Font).Width, m_strip.GetPreferredSize(Size.Empty).Width) + 8;
+            Dock = DockStyle.Left;
+            if (next != null)
+            {
+                Parent.Controls.SetChildIndex(this, Parent.Controls.GetChildIndex(next) + 1);
+            }
+        }
+
         // A control added by the caller (for example one hosted by a ControlContainerItem) comes before the strip.
         protected override void OnControlAdded(ControlEventArgs e)
         {
