@@ -1,13 +1,14 @@
 using System;
 using System.Windows.Forms;
+using Microsoft.Win32;
 
 namespace CYNEZA.Olap.Plugin.Example
 {
 	/// <summary>
-	/// A host's start for a plug-in: loads the plug-in assembly by its path, as the Investigator
-	/// loads each path listed under the Plugins subkey of its registry key (LoadPlugin creates every
-	/// type of the assembly that implements IInvestigatorPlugin), then opens the Investigator, whose
-	/// Home tab shows the plug-in's menu group.
+	/// A host's part for a plug-in: registers the plug-in assembly's path under the Plugins subkey
+	/// of the Investigator's registry key, where the Investigator loads it from (every type of the
+	/// assembly that implements IInvestigatorPlugin), then opens the Investigator, whose Home tab
+	/// shows the plug-in's menu group.
 	/// </summary>
 	static class Program
 	{
@@ -17,7 +18,14 @@ namespace CYNEZA.Olap.Plugin.Example
 			Application.EnableVisualStyles();
 			// This example's plug-in class lives in the start's own assembly; a plug-in of its own
 			// is given by its path.
-			Investigator.LoadPlugin(args.Length > 0 ? args[0] : typeof(ExamplePlugin).Assembly.Location);
+			string path = args.Length > 0 ? args[0] : typeof(ExamplePlugin).Assembly.Location;
+			// The host names the Investigator's registry key, as the report designer's query
+			// designer does.
+			Investigator.RegistryKeyLocation = "Software\\iT-Workplace Limited\\Elralia Query\\Investigator";
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Investigator.RegistryKeyLocation + "\\Plugins"))
+			{
+				key.SetValue("ExamplePlugin", path);
+			}
 			Investigator.ShowDialog();
 		}
 	}

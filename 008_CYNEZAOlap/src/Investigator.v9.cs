@@ -2786,9 +2786,17 @@ namespace CYNEZA.Olap
 		{
 			get
 			{
+				// The plug-ins listed in the registry load the first time the list is asked for
+				// after the host has set RegistryKeyLocation.
+				if (!m_registryPluginsLoaded && RegistryKeyLocation != null)
+				{
+					m_registryPluginsLoaded = true;
+					LoadRegistryPlugins();
+				}
 				return m_plugins;
 			}
 		}
+		private static bool m_registryPluginsLoaded;
 		#endregion
 
 		#endregion //Plugin
