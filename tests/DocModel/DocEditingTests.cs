@@ -21,9 +21,8 @@ namespace CYNEZA.Tests.DocModel
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
         }
 
-        private static Section NewSection()
+        internal static Section NewSection(Document document)
         {
-            Document document = new Document();
             Section section = new Section(document);
             section._Initialize();
             document.AddSection(section);
@@ -31,9 +30,8 @@ namespace CYNEZA.Tests.DocModel
         }
 
         // A table bound to a 2x2 UserDataSet: one column label, one row label, one value.
-        private static DocTable NewTable()
+        internal static DocTable NewTable(Section section)
         {
-            Section section = NewSection();
             UserDataSet data = new UserDataSet(1, 1, 1, 1);
             data.GetData(1, 0).Data = "Q1";
             data.GetData(0, 1).Data = "North";
@@ -41,7 +39,13 @@ namespace CYNEZA.Tests.DocModel
             DocTable table = new DocTable(section);
             table.DataSet = data;
             section.InsertElement(table, null, false);
-            section.Document.Measure();
+            return table;
+        }
+
+        private static DocTable NewTable()
+        {
+            DocTable table = NewTable(NewSection(new Document()));
+            table.Section.Document.Measure();
             return table;
         }
 
@@ -69,7 +73,7 @@ namespace CYNEZA.Tests.DocModel
         [Fact]
         public void TypingAndDeletingChangeTheTextAndItsLines()
         {
-            Section section = NewSection();
+            Section section = NewSection(new Document());
             DocFormattedText text = new DocFormattedText(section);
             section.InsertElement(text, null, false);
             text.Selected = true;

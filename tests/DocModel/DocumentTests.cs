@@ -22,13 +22,9 @@ namespace CYNEZA.Tests.DocModel
         private static Document MakeDocument()
         {
             Document document = new Document();
-            Section first = new Section(document);
-            first._Initialize();
-            document.AddSection(first);
-            Section second = new Section(document);
-            second._Initialize();
+            Section first = DocEditingTests.NewSection(document);
+            Section second = DocEditingTests.NewSection(document);
             second.Name = "Second";
-            document.AddSection(second);
 
             DocText text = new DocText(first);
             text.Text = "Sales report";
@@ -40,13 +36,7 @@ namespace CYNEZA.Tests.DocModel
             image.Image = bitmap;
             first.InsertElement(image, null, false);
 
-            UserDataSet data = new UserDataSet(2, 2, 1, 1);
-            data.GetData(1, 0).Data = "Q1";
-            data.GetData(0, 1).Data = "North";
-            data.UpdateCell(1, 1, 12.5);
-            DocTable table = new DocTable(second);
-            table.DataSet = data;
-            second.InsertElement(table, null, false);
+            DocEditingTests.NewTable(second);
             DocText functions = new DocText(second);
             functions.Text = "Page fn{PageNumber()} of fn{SectionName()}";
             second.InsertElement(functions, null, false);
