@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using CYNEZA.Common.Utils;
 using CYNEZA.Olap;
 using Xunit;
@@ -9,20 +7,10 @@ namespace CYNEZA.Tests.Olap
 	/// <summary>
 	/// Clears the Investigator's "licence checked" flag for the class and puts it back afterwards.
 	/// </summary>
-	public class UnlicensedFixture : IDisposable
+	public class UnlicensedFixture : LicensedFixture
 	{
-		private static readonly FieldInfo s_flag = typeof(Investigator).GetField("m_validLicense", BindingFlags.NonPublic | BindingFlags.Static);
-		private readonly object m_previous;
-
-		public UnlicensedFixture()
+		public UnlicensedFixture() : base(false)
 		{
-			m_previous = s_flag.GetValue(null);
-			s_flag.SetValue(null, false);
-		}
-
-		public void Dispose()
-		{
-			s_flag.SetValue(null, m_previous);
 		}
 	}
 

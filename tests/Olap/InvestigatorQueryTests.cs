@@ -15,10 +15,14 @@ namespace CYNEZA.Tests.Olap
 		private static readonly FieldInfo s_flag = typeof(Investigator).GetField("m_validLicense", BindingFlags.NonPublic | BindingFlags.Static);
 		private readonly object m_previous;
 
-		public LicensedFixture()
+		public LicensedFixture() : this(true)
+		{
+		}
+
+		protected LicensedFixture(bool valid)
 		{
 			m_previous = s_flag.GetValue(null);
-			s_flag.SetValue(null, true);
+			s_flag.SetValue(null, valid);
 		}
 
 		public void Dispose()
