@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using CYNEZA.DocModel.DocTable;
 using CYNEZA.IQ.ASPivot;
 using CYNEZA.Olap;
 using CYNEZA.Tests.Olap;
@@ -85,13 +84,7 @@ namespace CYNEZA.Tests.ASPivot
 		public void QueryDocumentFromTheDesignerReadsItsTableRows()
 		{
 			// The header the query designer writes for a query document (the Investigator's licence is the fixture's).
-			Investigator inv = Investigator.InvestigatorFromConnectionString("Provider=MSOLAP.3;Data Source=localhost;Initial Catalog=Sample");
-			inv.Cube = "Sales";
-			inv.MeasuresDimension.FindNode("[Measures].[Sales Amount]").Show();
-			inv.RowAxis.AddDimension(inv.GetDimension("[Product].[Product]"));
-			SelectionList list = new SelectionList();
-			list.Add(new SelectionListItem("[Product].[Product]", "[Product].[Product].[All Products]", "[Product].[Product].[All Products]", SelectionState.Children));
-			inv.RowAxis.SelectedTuple.SetList(list, 0);
+			Investigator inv = InvestigatorQueryTests.OpenQuery("[Product].[Product]", "[Product].[Product].[All Products]");
 			XmlDocument doc = new XmlDocument();
 			new QueryDocument(inv).Save(doc);
 			IDbCommand command = Open().CreateCommand();

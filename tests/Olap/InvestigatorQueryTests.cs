@@ -45,7 +45,7 @@ namespace CYNEZA.Tests.Olap
 		/// <summary>
 		/// Sales Amount on columns and the children of the hierarchy's All member on rows.
 		/// </summary>
-		private static Investigator OpenQuery(string rowHierarchy, string allMember)
+		internal static Investigator OpenQuery(string rowHierarchy, string allMember)
 		{
 			Investigator inv = Investigator.InvestigatorFromConnectionString(Conn);
 			Assert.IsType<AdomdInvestigator>(inv);
