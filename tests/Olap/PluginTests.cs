@@ -18,7 +18,9 @@ namespace CYNEZA.Tests.Olap
 		[Fact]
 		public void PluginListedInTheRegistryLoads()
 		{
-			string location = "Software\\CYNEZA Tests\\Investigator";
+			// A key of its own, as runs in other checkouts share the user's registry.
+			string root = "Software\\CYNEZA Tests " + Guid.NewGuid().ToString("N");
+			string location = root + "\\Investigator";
 			string path = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "PluginExample.exe"));
 			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(location + "\\Plugins"))
 			{
@@ -32,7 +34,7 @@ namespace CYNEZA.Tests.Olap
 			}
 			finally
 			{
-				Registry.CurrentUser.DeleteSubKeyTree("Software\\CYNEZA Tests");
+				Registry.CurrentUser.DeleteSubKeyTree(root);
 			}
 		}
 	}
