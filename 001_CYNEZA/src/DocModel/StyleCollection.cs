@@ -13,19 +13,9 @@ namespace CYNEZA.DocModel
 		{
 		}
 
-		public void Add(string key, Style value)
-		{
-			base.Add(key, value);
-		}
-
 		public Style GetByIndex(int index)
 		{
 			return (Style)base.GetByIndex(index);
-		}
-
-		public void SetByIndex(int index, Style value)
-		{
-			base.SetByIndex(index, value);
 		}
 
 		private Style Named(string name)
