@@ -1,7 +1,5 @@
 using System;
-using System.Globalization;
 using System.IO;
-using System.Threading;
 using HtmlTextWriter = System.Web.UI.HtmlTextWriter;
 using System.Windows.Forms;
 using System.Xml;
@@ -15,12 +13,6 @@ namespace CYNEZA.Tests.DocModel
 {
     public class DocEditingTests
     {
-        public DocEditingTests()
-        {
-            // The string table has an en-US column; the runner's C locale has no culture name.
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-        }
-
         internal static Section NewSection(Document document)
         {
             Section section = new Section(document);

@@ -1,7 +1,5 @@
 using System.Drawing;
 using System.Drawing.Printing;
-using System.Globalization;
-using System.Threading;
 using System.Xml;
 using CYNEZA.DocModel;
 using CYNEZA.DocModel.DocTable;
@@ -11,12 +9,6 @@ namespace CYNEZA.Tests.DocModel
 {
     public class DocumentTests
     {
-        public DocumentTests()
-        {
-            // The string table has an en-US column; the runner's C locale has no culture name.
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-        }
-
         // Two sections: the first holds a text and a 40x30 image, the second a table bound to a
         // 2x2 UserDataSet and a text with document functions.
         private static Document MakeDocument()

@@ -1,5 +1,3 @@
-using System.Globalization;
-using System.Threading;
 using CYNEZA.DocModel.DocTable;
 using CYNEZA.Olap;
 using Xunit;
@@ -12,11 +10,6 @@ namespace CYNEZA.Tests.Olap
     public class OdboInvestigatorTests : IClassFixture<LicensedFixture>
     {
         private const string OdboConnection = "Provider=MSOLAP.2;Data Source=localhost;Initial Catalog=Sample;Integrated Security=SSPI";
-
-        public OdboInvestigatorTests()
-        {
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-        }
 
         private static Investigator Layout(Investigator investigator)
         {
