@@ -12,7 +12,6 @@ namespace CYNEZA.Olap.UI.AdvancedSelection
 	/// </summary>
 	public class DescendantsControl : System.Windows.Forms.UserControl
 	{
-		private SelectionTreeNode m_node;
 		private Descendants m_function;
 		/// <summary>
 		/// True only while the constructor loads the distance, so the ValueChanged handler does
@@ -30,7 +29,6 @@ namespace CYNEZA.Olap.UI.AdvancedSelection
 		{
 			InitializeComponent();
 
-			m_node = node;
 			m_function = function;
 
 			m_suppressDistanceChange = true;
