@@ -176,10 +176,10 @@ namespace CYNEZA.Olap.UI
 			string formula = m_mdxEditControl.MdxExpression;
 			if (formula != oldFormula)
 			{
-				SetFormula(formula);
+				member.Formula = formula;
 				if (!m_investigator.ValidateCalculatedMember(member))
 				{
-					SetFormula(oldFormula);
+					member.Formula = oldFormula;
 					return;
 				}
 			}
@@ -221,14 +221,6 @@ namespace CYNEZA.Olap.UI
 				return;
 			m_selectedMember = FindMember(m_selectedAddress);
 			ShowFormula();
-		}
-
-		private void SetFormula(string formula)
-		{
-			if (m_selectedMember is CalculatedMember)
-				((CalculatedMember)m_selectedMember).Formula = formula;
-			else
-				((CellCalculation)m_selectedMember).Formula = formula;
 		}
 
 		private void ShowFormula()
