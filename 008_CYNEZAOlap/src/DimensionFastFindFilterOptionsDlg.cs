@@ -14,7 +14,6 @@ namespace CYNEZA.Olap
 	internal class DimensionFastFindFilterOptionsDlg : Form
 	{
 		private static readonly string[] m_comparisons = new string[] { "EQ", "LT", "LE", "GE", "GT", "BETWEEN", "BEGINSWITH", "ENDSWITH", "CONTAINS" };
-		private AxisOrientation m_axis;
 		private SelectionTree m_selectionTree;
 		private bool m_addCalculatedMembers;
 		private bool m_distinct;
@@ -35,7 +34,6 @@ namespace CYNEZA.Olap
 
 		public DimensionFastFindFilterOptionsDlg(AxisOrientation axis, SelectionTree selectionTree)
 		{
-			m_axis = axis;
 			m_selectionTree = selectionTree;
 			Text = NLS.GetString(21) + " - " + selectionTree.HierarchyCaption;
 			FormBorderStyle = FormBorderStyle.FixedDialog;

@@ -12,7 +12,6 @@ namespace CYNEZA.Olap
 	/// </summary>
 	internal class DimensionFastFindSortOptionsDialog : Form
 	{
-		private AxisOrientation m_axis;
 		private bool m_sortAscending;
 		private bool m_sortDescending;
 		private bool m_hierarchize;
@@ -28,7 +27,6 @@ namespace CYNEZA.Olap
 
 		public DimensionFastFindSortOptionsDialog(AxisOrientation axis)
 		{
-			m_axis = axis;
 			Text = NLS.GetString(19);
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			MaximizeBox = MinimizeBox = ShowInTaskbar = false;
