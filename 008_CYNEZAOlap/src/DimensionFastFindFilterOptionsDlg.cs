@@ -14,7 +14,6 @@ namespace CYNEZA.Olap
 	internal class DimensionFastFindFilterOptionsDlg : Form
 	{
 		private static readonly string[] m_comparisons = new string[] { "EQ", "LT", "LE", "GE", "GT", "BETWEEN", "BEGINSWITH", "ENDSWITH", "CONTAINS" };
-		private SelectionTree m_selectionTree;
 		private bool m_addCalculatedMembers;
 		private bool m_distinct;
 		private string m_field;
@@ -34,7 +33,6 @@ namespace CYNEZA.Olap
 
 		public DimensionFastFindFilterOptionsDlg(AxisOrientation axis, SelectionTree selectionTree)
 		{
-			m_selectionTree = selectionTree;
 			Text = NLS.GetString(21) + " - " + selectionTree.HierarchyCaption;
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			MaximizeBox = MinimizeBox = ShowInTaskbar = false;
