@@ -24,7 +24,6 @@ namespace CYNEZA.Olap
 		CubeDef m_cubedef = null;
 		System.Collections.SortedList m_measureGroupCaptions = null;
 		bool m_errorRecursion = false;
-		System.Collections.SortedList m_memberProperties = new System.Collections.SortedList();
 
 		#endregion
 
@@ -299,154 +298,18 @@ namespace CYNEZA.Olap
 			}
 		}
 
-		public override string GetInfo(string request, object[] parms)
+		/// <summary>True when the connection is (or can be) open.</summary>
+		protected override bool HasConnection
 		{
-			request = request.ToLower();
-			string result;
+			get { return Connection != null; }
+		}
 
-			switch (request)
-			{
-				case "cellvalue":
-				{
-					if (parms.Length < 6) 
-					{
-						return "CellValue: Insufficient Parameters";
-					}
-
-					// Substitute any context-sensitive parameter selections.
-					if ((bool)parms[1])
-					{
-						SortedList parameters = (SortedList)parms[0];
-
-						for (int p = 3; p < parms.Length; p++)
-						{
-							string selection = (string)parms[p];
-
-							for (int i = 0; i < parameters.Count; i++)
-							{
-								if (selection.StartsWith(((InvestigatorParameter)parameters.GetByIndex(i)).HierarchyUniqueName))
-									parms[p] = ((InvestigatorParameter)parameters.GetByIndex(i)).CurrentSelection.GetMdx(null);
-							}
-						}
-					}
-
-					string query = "SELECT {" + parms[3] + "} ON COLUMNS, {" + parms[4] + "} ON ROWS FROM [" + parms[2] + "]";
-
-					if (parms.Length > 5)
-					{
-						query += " WHERE(";
-
-						for (int slicer = 5; slicer < parms.Length; slicer++)
-						{
-							if (slicer > 5)
-								query += ", ";
-
-							query += parms[slicer];
-						}
-
-						query += ")";
-					}
-
-					AdomdCommand command = new AdomdCommand(query, this.Connection);
-
-					try
-					{
-						CellSet cellSet = (CellSet)command.Execute();
-						result = cellSet[0].FormattedValue;
-					}
-					catch (Exception ex)
-					{
-						result = ex.Message;
-					}
-
-					return result;
-				}
-
-				case "cubes":
-				{
-					string cubes = "";
-
-					if (Connection != null) 
-					{
-						foreach (Microsoft.AnalysisServices.AdomdClient.CubeDef c in this.Connection.Cubes)
-						{
-							if (c.Name.Substring(0, 1) != "$")
-							{
-								if (cubes.Length > 0) 
-									cubes += "|";
-
-								cubes += c.Name;
-							}
-						}
-					}
-					return cubes;
-				}
-
-				case "mdxexpression":
-					try
-					{
-						string stmt = "WITH MEMBER [" +	((string)parms[2]) + "].[MdxValue] AS '" + ((string)parms[1]) + "' SELECT FROM [" +  ((string)parms[0]) + "] WHERE ([" + ((string)parms[2]) + "].[MdxValue])";
-						AdomdCommand cmd = new AdomdCommand(stmt, this.Connection);
-						CellSet cset = (CellSet)cmd.Execute();
-						result = cset[0].FormattedValue;
-					}
-					catch (Exception ex)
-					{
-						result = ex.Message;
-					}
-
-					return result;
-
-				case "memberproperty":
-					string cube = (string)parms[0],
-							uniqueName = (string)parms[1],
-							property = (string)parms[2];
-
-					if (parms.Length > 3)
-					{
-						bool useParams = (bool)parms[3];
-						SortedList parameters = (SortedList)parms[4];
-
-						if (useParams)
-						{
-							// In this case, selections may have been in this context-sensitive parameter (<query><params>) -
-							// get the replacement selection, if it exists.
-							for (int i = 0 ; i < parameters.Count; i ++)
-							{
-								if (uniqueName.StartsWith(((InvestigatorParameter)parameters.GetByIndex(i)).HierarchyUniqueName))
-								{
-									uniqueName = ((InvestigatorParameter)parameters.GetByIndex(i)).CurrentSelection.GetMdx(null);
-									break;
-								}
-							}
-						}
-					}
-
-					if (!m_memberProperties.ContainsKey(uniqueName))
-					{
-						SortedList values = GetMemberProperties(cube, uniqueName);
-
-						if (values != null)
-							m_memberProperties.Add(uniqueName, values);
-					}
-
-					if (m_memberProperties.ContainsKey(uniqueName))
-					{
-						SortedList values = (SortedList)m_memberProperties[uniqueName];
-						if (values.ContainsKey(property))
-							return values[property].ToString();
-					}
-
-					return "Invalid Property!";
-
-				case "connectioninfo":
-					return ConnectionString;
-				default:
-					result = "IDataSource request '" + request + "' passed to GetInfo() is not valid.";
-					break;
-			}
-
-			return result;
+		/// <summary>The formatted value of the first cell of an MDX query's result.</summary>
+		protected override string FormattedValue(string query)
+		{
+			AdomdCommand command = new AdomdCommand(query, this.Connection);
+			CellSet cellSet = (CellSet)command.Execute();
+			return cellSet[0].FormattedValue;
 		}
 
 		public override bool SetInfo(string request, object[] parms)

@@ -25,7 +25,6 @@ namespace CYNEZA.Olap
         /// DatasourceException(true) before any open attempt.
         /// </summary>
         static bool m_ignoreConnectionErrors = false;
-        private SortedList m_memberProperties = new SortedList();
         
         public OdboDataSource()
         {
@@ -275,157 +274,22 @@ namespace CYNEZA.Olap
             return false;
         }
 
-        /// <summary>
-        /// The ODBO twin of AdomdDataSource.GetInfo: the same requests, answered through an ADOMD
-        /// cellset or catalog on this source's connection.
-        /// </summary>
-        public override string GetInfo(string request, object[] parms)
+        /// <summary>True when the connection is (or can be) open.</summary>
+        protected override bool HasConnection
         {
-            request = request.ToLower();
-            string result;
+            get { return Connection != null; }
+        }
 
-            switch (request)
-            {
-                case "cellvalue":
-                {
-                    if (parms.Length < 6)
-                    {
-                        return "CellValue: Insufficient Parameters";
-                    }
-
-                    // Substitute any context-sensitive parameter selections.
-                    if ((bool)parms[1])
-                    {
-                        SortedList parameters = (SortedList)parms[0];
-
-                        for (int p = 3; p < parms.Length; p++)
-                        {
-                            string selection = (string)parms[p];
-
-                            for (int i = 0; i < parameters.Count; i++)
-                            {
-                                if (selection.StartsWith(((InvestigatorParameter)parameters.GetByIndex(i)).HierarchyUniqueName))
-                                    parms[p] = ((InvestigatorParameter)parameters.GetByIndex(i)).CurrentSelection.GetMdx(null);
-                            }
-                        }
-                    }
-
-                    string query = "SELECT {" + parms[3] + "} ON COLUMNS, {" + parms[4] + "} ON ROWS FROM [" + parms[2] + "]";
-
-                    if (parms.Length > 5)
-                    {
-                        query += " WHERE(";
-
-                        for (int slicer = 5; slicer < parms.Length; slicer++)
-                        {
-                            if (slicer > 5)
-                                query += ", ";
-
-                            query += parms[slicer];
-                        }
-
-                        query += ")";
-                    }
-
-                    try
-                    {
-                        ADOMD.CellsetClass cellset = new ADOMD.CellsetClass();
-                        cellset.Open(query, this.Connection);
-                        result = cellset[0].FormattedValue;
-                        cellset.Close();
-                    }
-                    catch (Exception ex)
-                    {
-                        result = ex.Message;
-                    }
-
-                    return result;
-                }
-
-                case "cubes":
-                {
-                    string cubes = "";
-
-                    if (Connection != null)
-                    {
-                        foreach (string c in this.Cubes)
-                        {
-                            if (c.Substring(0, 1) != "$")
-                            {
-                                if (cubes.Length > 0)
-                                    cubes += "|";
-
-                                cubes += c;
-                            }
-                        }
-                    }
-                    return cubes;
-                }
-
-                case "mdxexpression":
-                    try
-                    {
-                        string stmt = "WITH MEMBER [" + ((string)parms[2]) + "].[MdxValue] AS '" + ((string)parms[1]) + "' SELECT FROM [" + ((string)parms[0]) + "] WHERE ([" + ((string)parms[2]) + "].[MdxValue])";
-                        ADOMD.CellsetClass cellset = new ADOMD.CellsetClass();
-                        cellset.Open(stmt, this.Connection);
-                        result = cellset[0].FormattedValue;
-                        cellset.Close();
-                    }
-                    catch (Exception ex)
-                    {
-                        result = ex.Message;
-                    }
-
-                    return result;
-
-                case "memberproperty":
-                    string cube = (string)parms[0],
-                            uniqueName = (string)parms[1],
-                            property = (string)parms[2];
-
-                    if (parms.Length > 3)
-                    {
-                        bool useParams = (bool)parms[3];
-                        SortedList parameters = (SortedList)parms[4];
-
-                        if (useParams)
-                        {
-                            // A selection made in a context-sensitive parameter replaces the member.
-                            for (int i = 0; i < parameters.Count; i++)
-                            {
-                                if (uniqueName.StartsWith(((InvestigatorParameter)parameters.GetByIndex(i)).HierarchyUniqueName))
-                                {
-                                    uniqueName = ((InvestigatorParameter)parameters.GetByIndex(i)).CurrentSelection.GetMdx(null);
-                                    break;
-                                }
-                            }
-                        }
-                    }
-
-                    if (!m_memberProperties.ContainsKey(uniqueName))
-                    {
-                        SortedList values = GetMemberProperties(cube, uniqueName);
-
-                        if (values != null)
-                            m_memberProperties.Add(uniqueName, values);
-                    }
-
-                    if (m_memberProperties.ContainsKey(uniqueName))
-                    {
-                        SortedList values = (SortedList)m_memberProperties[uniqueName];
-                        if (values.ContainsKey(property))
-                            return values[property].ToString();
-                    }
-
-                    return "Invalid Property!";
-
-                case "connectioninfo":
-                    return ConnectionString;
-                default:
-                    result = "IDataSource request '" + request + "' passed to GetInfo() is not valid.";
-                    break;
-            }
-
+        /// <summary>
+        /// The ODBO twin of AdomdDataSource.FormattedValue: the query is opened as an ADOMD cellset
+        /// on this source's connection.
+        /// </summary>
+        protected override string FormattedValue(string query)
+        {
+            ADOMD.CellsetClass cellset = new ADOMD.CellsetClass();
+            cellset.Open(query, this.Connection);
+            string result = cellset[0].FormattedValue;
+            cellset.Close();
             return result;
         }
 

@@ -353,9 +353,160 @@ namespace CYNEZA.Olap
       }  
     }
 
+    private SortedList m_memberProperties = new SortedList();
+
+    /// <summary>True when the connection is (or can be) open.</summary>
+    protected abstract bool HasConnection { get; }
+
+    /// <summary>The formatted value of the first cell of an MDX query's result.</summary>
+    protected abstract string FormattedValue(string query);
+
     public virtual string GetInfo(string request, object[] parms)
     {
-      throw new Exception("OLAPDataSource::GetInfo needs to be implemented in the inherited subclass.");
+      request = request.ToLower();
+      string result;
+
+      switch (request)
+      {
+        case "cellvalue":
+        {
+          if (parms.Length < 6) 
+          {
+            return "CellValue: Insufficient Parameters";
+          }
+
+          // Substitute any context-sensitive parameter selections.
+          if ((bool)parms[1])
+          {
+            SortedList parameters = (SortedList)parms[0];
+
+            for (int p = 3; p < parms.Length; p++)
+            {
+              string selection = (string)parms[p];
+
+              for (int i = 0; i < parameters.Count; i++)
+              {
+                if (selection.StartsWith(((InvestigatorParameter)parameters.GetByIndex(i)).HierarchyUniqueName))
+                  parms[p] = ((InvestigatorParameter)parameters.GetByIndex(i)).CurrentSelection.GetMdx(null);
+              }
+            }
+          }
+
+          string query = "SELECT {" + parms[3] + "} ON COLUMNS, {" + parms[4] + "} ON ROWS FROM [" + parms[2] + "]";
+
+          if (parms.Length > 5)
+          {
+            query += " WHERE(";
+
+            for (int slicer = 5; slicer < parms.Length; slicer++)
+            {
+              if (slicer > 5)
+                query += ", ";
+
+              query += parms[slicer];
+            }
+
+            query += ")";
+          }
+
+          // The connection is opened before the try, so a failure to connect reaches the caller.
+          bool connected = HasConnection;
+
+          try
+          {
+            result = FormattedValue(query);
+          }
+          catch (Exception ex)
+          {
+            result = ex.Message;
+          }
+
+          return result;
+        }
+
+        case "cubes":
+        {
+          string cubes = "";
+
+          if (HasConnection) 
+          {
+            foreach (string c in this.Cubes)
+            {
+              if (c.Substring(0, 1) != "$")
+              {
+                if (cubes.Length > 0) 
+                  cubes += "|";
+
+                cubes += c;
+              }
+            }
+          }
+          return cubes;
+        }
+
+        case "mdxexpression":
+          try
+          {
+            string stmt = "WITH MEMBER [" +	((string)parms[2]) + "].[MdxValue] AS '" + ((string)parms[1]) + "' SELECT FROM [" +  ((string)parms[0]) + "] WHERE ([" + ((string)parms[2]) + "].[MdxValue])";
+            result = FormattedValue(stmt);
+          }
+          catch (Exception ex)
+          {
+            result = ex.Message;
+          }
+
+          return result;
+
+        case "memberproperty":
+          string cube = (string)parms[0],
+              uniqueName = (string)parms[1],
+              property = (string)parms[2];
+
+          if (parms.Length > 3)
+          {
+            bool useParams = (bool)parms[3];
+            SortedList parameters = (SortedList)parms[4];
+
+            if (useParams)
+            {
+              // In this case, selections may have been in this context-sensitive parameter (<query><params>) -
+              // get the replacement selection, if it exists.
+              for (int i = 0 ; i < parameters.Count; i ++)
+              {
+                if (uniqueName.StartsWith(((InvestigatorParameter)parameters.GetByIndex(i)).HierarchyUniqueName))
+                {
+                  uniqueName = ((InvestigatorParameter)parameters.GetByIndex(i)).CurrentSelection.GetMdx(null);
+                  break;
+                }
+              }
+            }
+          }
+
+          if (!m_memberProperties.ContainsKey(uniqueName))
+          {
+            SortedList values = GetMemberProperties(cube, uniqueName);
+
+            if (values != null)
+              m_memberProperties.Add(uniqueName, values);
+          }
+
+          if (m_memberProperties.ContainsKey(uniqueName))
+          {
+            SortedList values = (SortedList)m_memberProperties[uniqueName];
+            if (values.ContainsKey(property))
+              return values[property].ToString();
+          }
+
+          return "Invalid Property!";
+
+        case "connectioninfo":
+          return ConnectionString;
+        default:
+          result = "IDataSource request '" + request + "' passed to GetInfo() is not valid.";
+          break;
+      }
+
+      return result;
     }
 
     public virtual bool SetInfo(string request, object[] parms)
