@@ -19,22 +19,19 @@ namespace ADOMD
          get { return m_activeConnection; }
          set
          {
-            ADODB.Connection c = value as ADODB.Connection;
-            if (c == null)
-            {
-               c = new ADODB.Connection();
-               c.Open(Convert.ToString(value), null, null, 0);
-            }
+            m_connection = Open(value);
             m_activeConnection = value;
-            m_connection = c;
          }
       }
-
-      public string Name { get { return Connection.Adomd.Database; } }
 
       public CubeDefs CubeDefs { get { return new CubeDefs(Connection.Adomd.Cubes); } }
 
       internal static AC.AdomdConnection Adomd(object activeConnection)
+      {
+         return Open(activeConnection).Adomd;
+      }
+
+      private static ADODB.Connection Open(object activeConnection)
       {
          ADODB.Connection c = activeConnection as ADODB.Connection;
          if (c == null)
@@ -42,7 +39,7 @@ namespace ADOMD
             c = new ADODB.Connection();
             c.Open(Convert.ToString(activeConnection), null, null, 0);
          }
-         return c.Adomd;
+         return c;
       }
 
       private ADODB.Connection Connection
@@ -100,7 +97,6 @@ namespace ADOMD
       internal CubeDef(AC.CubeDef cube) { m_cube = cube; }
 
       public string Name { get { return m_cube.Name; } }
-      public string Description { get { return m_cube.Description; } }
 
       public Dimensions Dimensions
       {
@@ -126,7 +122,6 @@ namespace ADOMD
 
       public string Name { get { return m_dimension.Name; } }
       public string UniqueName { get { return m_dimension.UniqueName; } }
-      public string Description { get { return m_dimension.Description; } }
 
       public Hierarchies Hierarchies
       {
@@ -153,7 +148,6 @@ namespace ADOMD
 
       public string Name { get { return m_hierarchy.Name; } }
       public string UniqueName { get { return m_hierarchy.UniqueName; } }
-      public string Description { get { return m_hierarchy.Description; } }
 
       public Levels Levels
       {
@@ -180,8 +174,6 @@ namespace ADOMD
       public string Name { get { return m_level.Name; } }
       public string UniqueName { get { return m_level.UniqueName; } }
       public string Caption { get { return m_level.Caption; } }
-      public string Description { get { return m_level.Description; } }
-      public int Depth { get { return m_level.LevelNumber; } }
 
       /// <summary>The level's member properties, by name.</summary>
       public ADODB.Properties Properties
