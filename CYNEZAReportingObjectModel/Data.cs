@@ -133,7 +133,6 @@ namespace CYNEZA.Reporting.ObjectModel
 		}
 
 		public string Name { get { return m_name; } }
-		public string DataField { get { return m_dataField; } }
 		public Type Type { get { return m_type; } }
 
 		internal void Write(XmlWriter writer)
@@ -177,8 +176,6 @@ namespace CYNEZA.Reporting.ObjectModel
 		}
 
 		public string Name { get { return m_name; } }
-		public DataType DataType { get { return m_dataType; } }
-		public bool Nullable { get { return m_nullable; } }
 		public string DefaultValue { get { return m_defaultValue; } set { m_defaultValue = value; } }
 		public string Prompt { get { return m_prompt; } set { m_prompt = value; } }
 		public bool MultiValue { get { return m_multiValue; } set { m_multiValue = value; } }
