@@ -662,59 +662,9 @@ namespace CYNEZA.Olap
                   }
 
                   // Hyperlinks are matched by level name.
-                  if (m_hyperlinkAttributes.ContainsKey(mem.LevelName))
-                  {
-                     HyperlinkAttributes hyperlink = m_hyperlinkAttributes.GetByIndex(m_hyperlinkAttributes.IndexOfKey(mem.LevelName));
-
-                     if (hyperlink.Active)
-                     {
-                        string url = "";
-                        if (hyperlink.HyperlinkType == HyperlinkType.CYNEZA)
-                        {
-                           url += "ViewDocument.aspx?doc=" + hyperlink.Link + "&";
-                        }
-                        else
-                           url += hyperlink.Link + "?";
-
-                        switch (hyperlink.HyperlinkSpecification)
-                        {
-                           case HyperlinkSpecification.CellOnly:
-                              // Each row member from the outermost one up to and including this
-                              // column becomes a parameter, numbered from 1.
-                              for (int i=0; i <= col; i++)
-                              {
-                                 if (i > 0) url += "&";
-                                 Microsoft.AnalysisServices.AdomdClient.Member querySetMember = m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[i];
-                                 url += this.ParmFromMember(querySetMember.UniqueName, i + 1, AxisOrientation.Row, i);
-                              }
-                              break;
-
-                           case HyperlinkSpecification.FullyQualified:
-                              for (int i=0; i <= col; i++)
-                              {
-                                 if (i > 0) url += "&";
-                                 Microsoft.AnalysisServices.AdomdClient.Member querySetMember = m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[i];
-                                 url += this.ParmFromMember(querySetMember.UniqueName, i + 1, AxisOrientation.Row, i);
-                              }
-                              // Slicer parameters are numbered after the row parameters. For
-                              // example, with col = 1 the row parameters are 1 and 2, and slicer
-                              // member i gets number i + 3. Default members are left out, but
-                              // their numbers are still reserved.
-                              for(int i = 0; i < m_slicerAxis.SelectedTuple.Count;i++)
-                              {
-                                 string member = m_slicerAxis.SelectedTuple.GetList(i).GetByIndex(0).UniqueName;
-                                 if (member.ToLower().IndexOf(".defaultmember") < 0)  // don't include default members
-                                 {
-                                    url += "&" + ParmFromMember(member, i+col+2, AxisOrientation.Slicer, i); 
-                                 }
-                              }   
-                              break;
-                        }
-
-                        fld.Properties.Add("CYNEZA_URL", url);
-                     }
-
-                  }
+                  string url = HyperlinkUrl(mem.LevelName, i => m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[i].UniqueName, col + 1, AxisOrientation.Row);
+                  if (url != null)
+                     fld.Properties.Add("CYNEZA_URL", url);
 
                }
             }
@@ -750,56 +700,9 @@ namespace CYNEZA.Olap
                   }
                }
 
-               if (m_hyperlinkAttributes.ContainsKey(mem.LevelName))
-               {
-                  HyperlinkAttributes hyperlink = m_hyperlinkAttributes.GetByIndex(m_hyperlinkAttributes.IndexOfKey(mem.LevelName));
-                  if (hyperlink.Active)
-                  {
-                     string url = "";
-                     if (hyperlink.HyperlinkType == HyperlinkType.CYNEZA)
-                     {
-                        url += "ViewDocument.aspx?doc=" + HttpUtility.UrlEncode(hyperlink.Link) + "&";
-                     }
-                     else
-                        url += HttpUtility.UrlEncode(hyperlink.Link) + "?";
-
-                     switch (hyperlink.HyperlinkSpecification)
-                     {
-                        case HyperlinkSpecification.CellOnly:
-                           // Each column member from the outermost one down to and including this
-                           // row becomes a parameter, numbered from 1.
-                           for (int i=0; i <= rw; i++)
-                           {
-                              if (i > 0) url += "&";
-                              Microsoft.AnalysisServices.AdomdClient.Member querySetMember = m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[i];
-                              url += HttpUtility.UrlEncode(this.ParmFromMember(querySetMember.UniqueName, i + 1, AxisOrientation.Column, i));
-                           }
-                           break;
-
-                        case HyperlinkSpecification.FullyQualified:
-                           for (int i=0; i <= rw; i++)
-                           {
-                              if (i > 0) url += "&";
-                              Microsoft.AnalysisServices.AdomdClient.Member querySetMember = m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[i];
-                              url += HttpUtility.UrlEncode(this.ParmFromMember(querySetMember.UniqueName, i + 1, AxisOrientation.Column, i));
-                           }
-                           for(int i = 0; i < m_slicerAxis.SelectedTuple.Count;i++)
-                           {
-                              string member = m_slicerAxis.SelectedTuple.GetList(i).GetByIndex(0).UniqueName;
-                              if (member.ToLower().IndexOf(".defaultmember") < 0)  // don't include default members
-                              {
-                                 url += "&" + HttpUtility.UrlEncode(ParmFromMember(member, i+rw+2, AxisOrientation.Slicer, i)); 
-                              }
-                           }
-            
-                           break;
-                     }
-
-                     fld.Properties.Add("CYNEZA_URL", url);
-                  }
-
-
-               }
+               string url = HyperlinkUrl(mem.LevelName, i => m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[i].UniqueName, rw + 1, AxisOrientation.Column);
+               if (url != null)
+                  fld.Properties.Add("CYNEZA_URL", url);
             }
 
             // check if this column row is expanded

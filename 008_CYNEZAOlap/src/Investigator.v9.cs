@@ -358,6 +358,52 @@ namespace CYNEZA.Olap
 			// into "amp:[" instead.
 			return strParm.Replace("&[", "amp[").Replace("&","amp:");
 		}
+
+		/// <summary>
+		/// The CYNEZA_URL of a label whose level (matched by name) has an active hyperlink, or null.
+		/// Each of the label's count members from the outermost one in becomes a parameter, numbered
+		/// from 1; a fully qualified link adds the slicer members that are not default members.
+		/// Column-label links have each part URL-encoded.
+		/// </summary>
+		protected string HyperlinkUrl(string levelName, Func<int, string> memberAt, int count, AxisOrientation axis)
+		{
+			if (!m_hyperlinkAttributes.ContainsKey(levelName))
+				return null;
+			HyperlinkAttributes hyperlink = m_hyperlinkAttributes.GetByIndex(m_hyperlinkAttributes.IndexOfKey(levelName));
+			if (!hyperlink.Active)
+				return null;
+
+			Func<string, string> encode = s => axis == AxisOrientation.Column ? System.Web.HttpUtility.UrlEncode(s) : s;
+			string url = "";
+			if (hyperlink.HyperlinkType == HyperlinkType.CYNEZA)
+				url += "ViewDocument.aspx?doc=" + encode(hyperlink.Link) + "&";
+			else
+				url += encode(hyperlink.Link) + "?";
+
+			if (hyperlink.HyperlinkSpecification == HyperlinkSpecification.CellOnly || hyperlink.HyperlinkSpecification == HyperlinkSpecification.FullyQualified)
+			{
+				for (int i = 0; i < count; i++)
+				{
+					if (i > 0) url += "&";
+					url += encode(this.ParmFromMember(memberAt(i), i + 1, axis, i));
+				}
+			}
+			if (hyperlink.HyperlinkSpecification == HyperlinkSpecification.FullyQualified)
+			{
+				// Slicer parameters are numbered after the label's parameters. For example, with
+				// count = 2 slicer member i gets number i + 3. Default members are left out, but
+				// their numbers are still reserved.
+				for(int i = 0; i < m_slicerAxis.SelectedTuple.Count;i++)
+				{
+					string member = m_slicerAxis.SelectedTuple.GetList(i).GetByIndex(0).UniqueName;
+					if (member.ToLower().IndexOf(".defaultmember") < 0)  // don't include default members
+					{
+						url += "&" + encode(ParmFromMember(member, i+count+1, AxisOrientation.Slicer, i)); 
+					}
+				}
+			}
+			return url;
+		}
 	
 		/// <summary>
 		/// Need to commit updates to OLAP/Server RW

@@ -196,37 +196,9 @@ namespace CYNEZA.Olap
                         ADOMD.Member mem = m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[col];
                         LabelData(fld, mem);
 
-                        if (m_hyperlinkAttributes.ContainsKey(mem.LevelName))
-                        {
-                            HyperlinkAttributes hyperlink = m_hyperlinkAttributes.GetByIndex(m_hyperlinkAttributes.IndexOfKey(mem.LevelName));
-                            if (hyperlink.Active)
-                            {
-                                string url = "";
-                                if (hyperlink.HyperlinkType == HyperlinkType.CYNEZA)
-                                    url += "ViewDocument.aspx?doc=" + hyperlink.Link + "&";
-                                else
-                                    url += hyperlink.Link + "?";
-
-                                // Each row member from the outermost one up to and including this
-                                // column becomes a parameter, numbered from 1; fully qualified links
-                                // add the slicer members that are not default members.
-                                for (int i = 0; i <= col; i++)
-                                {
-                                    if (i > 0) url += "&";
-                                    url += this.ParmFromMember(m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[i].UniqueName, i + 1, AxisOrientation.Row, i);
-                                }
-                                if (hyperlink.HyperlinkSpecification == HyperlinkSpecification.FullyQualified)
-                                {
-                                    for (int i = 0; i < m_slicerAxis.SelectedTuple.Count; i++)
-                                    {
-                                        string member = m_slicerAxis.SelectedTuple.GetList(i).GetByIndex(0).UniqueName;
-                                        if (member.ToLower().IndexOf(".defaultmember") < 0)
-                                            url += "&" + ParmFromMember(member, i + col + 2, AxisOrientation.Slicer, i);
-                                    }
-                                }
-                                fld.Properties.Add("CYNEZA_URL", url);
-                            }
-                        }
+                        string url = HyperlinkUrl(mem.LevelName, i => m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[i].UniqueName, col + 1, AxisOrientation.Row);
+                        if (url != null)
+                            fld.Properties.Add("CYNEZA_URL", url);
                     }
                 }
                 else if (rw < colLabelCnt && col >= rowLabelCnt) // column label
@@ -235,34 +207,9 @@ namespace CYNEZA.Olap
                     ADOMD.Member mem = m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[rw];
                     LabelData(fld, mem);
 
-                    if (m_hyperlinkAttributes.ContainsKey(mem.LevelName))
-                    {
-                        HyperlinkAttributes hyperlink = m_hyperlinkAttributes.GetByIndex(m_hyperlinkAttributes.IndexOfKey(mem.LevelName));
-                        if (hyperlink.Active)
-                        {
-                            string url = "";
-                            if (hyperlink.HyperlinkType == HyperlinkType.CYNEZA)
-                                url += "ViewDocument.aspx?doc=" + System.Web.HttpUtility.UrlEncode(hyperlink.Link) + "&";
-                            else
-                                url += System.Web.HttpUtility.UrlEncode(hyperlink.Link) + "?";
-
-                            for (int i = 0; i <= rw; i++)
-                            {
-                                if (i > 0) url += "&";
-                                url += System.Web.HttpUtility.UrlEncode(this.ParmFromMember(m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[i].UniqueName, i + 1, AxisOrientation.Column, i));
-                            }
-                            if (hyperlink.HyperlinkSpecification == HyperlinkSpecification.FullyQualified)
-                            {
-                                for (int i = 0; i < m_slicerAxis.SelectedTuple.Count; i++)
-                                {
-                                    string member = m_slicerAxis.SelectedTuple.GetList(i).GetByIndex(0).UniqueName;
-                                    if (member.ToLower().IndexOf(".defaultmember") < 0)
-                                        url += "&" + System.Web.HttpUtility.UrlEncode(ParmFromMember(member, i + rw + 2, AxisOrientation.Slicer, i));
-                                }
-                            }
-                            fld.Properties.Add("CYNEZA_URL", url);
-                        }
-                    }
+                    string url = HyperlinkUrl(mem.LevelName, i => m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[i].UniqueName, rw + 1, AxisOrientation.Column);
+                    if (url != null)
+                        fld.Properties.Add("CYNEZA_URL", url);
                 }
 
                 // check if this column row is expanded
