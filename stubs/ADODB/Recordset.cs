@@ -21,10 +21,7 @@ namespace ADODB
          m_fields = new Fields(this);
       }
 
-      public int State { get { return m_open ? (int) ObjectStateEnum.adStateOpen : (int) ObjectStateEnum.adStateClosed; } }
       public bool EOF { get { Check(); return m_row >= m_table.Rows.Count; } }
-      public bool BOF { get { Check(); return m_table.Rows.Count == 0; } }
-      public int RecordCount { get { Check(); return m_table.Rows.Count; } }
       public Fields Fields { get { Check(); return m_fields; } }
 
       public void MoveNext()

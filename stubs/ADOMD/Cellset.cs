@@ -14,8 +14,6 @@ namespace ADOMD
       private string m_source;
 
       public int State { get { return m_cellset != null ? (int) ADODB.ObjectStateEnum.adStateOpen : (int) ADODB.ObjectStateEnum.adStateClosed; } }
-      public object ActiveConnection { get { return m_activeConnection; } set { m_activeConnection = value; } }
-      public object Source { get { return m_source; } set { m_source = Convert.ToString(value); } }
 
       /// <summary>Runs the MDX on the connection (an ADODB connection or a connection string).</summary>
       public void Open(object DataSource, object ActiveConnection)
@@ -111,7 +109,6 @@ namespace ADOMD
 
       internal Position(AC.Position position) { m_position = position; }
 
-      public int Ordinal { get { return m_position.Ordinal; } }
       public Members Members { get { return new Members(m_position.Members); } }
    }
 
@@ -132,7 +129,6 @@ namespace ADOMD
       public string Name { get { return m_member.Name; } }
       public string UniqueName { get { return m_member.UniqueName; } }
       public string Caption { get { return m_member.Caption; } }
-      public string Description { get { return m_member.Description; } }
       public string LevelName { get { return m_member.LevelName; } }
       public int LevelDepth { get { return m_member.LevelDepth; } }
       public int ChildCount { get { return (int) m_member.ChildCount; } }
