@@ -64,6 +64,13 @@ namespace ADOMD
 
       internal Collection(params Func<T, string>[] names) { m_names = names; }
 
+      /// <summary>Adds a wrapper for each item of an AdomdClient collection.</summary>
+      internal Collection<T> Wrap<S>(IEnumerable items, Func<S, T> wrap)
+      {
+         foreach (S item in items) m_items.Add(wrap(item));
+         return this;
+      }
+
       public int Count { get { return m_items.Count; } }
 
       /// <summary>An item by ordinal, or by name or unique name (null when there is none of that name).</summary>
@@ -98,20 +105,10 @@ namespace ADOMD
 
       public string Name { get { return m_cube.Name; } }
 
-      public Dimensions Dimensions
+      public Collection<Dimension> Dimensions
       {
-         get
-         {
-            Dimensions d = new Dimensions();
-            foreach (AC.Dimension dim in m_cube.Dimensions) d.m_items.Add(new Dimension(dim));
-            return d;
-         }
+         get { return new Collection<Dimension>(d => d.Name, d => d.UniqueName).Wrap<AC.Dimension>(m_cube.Dimensions, x => new Dimension(x)); }
       }
-   }
-
-   public class Dimensions : Collection<Dimension>
-   {
-      internal Dimensions() : base(d => d.Name, d => d.UniqueName) { }
    }
 
    public class Dimension
@@ -123,21 +120,15 @@ namespace ADOMD
       public string Name { get { return m_dimension.Name; } }
       public string UniqueName { get { return m_dimension.UniqueName; } }
 
-      public Hierarchies Hierarchies
+      public Collection<Hierarchy> Hierarchies
       {
          get
          {
-            Hierarchies h = new Hierarchies();
-            foreach (AC.Hierarchy x in m_dimension.Hierarchies) h.m_items.Add(new Hierarchy(x));
-            foreach (AC.Hierarchy x in m_dimension.AttributeHierarchies) h.m_items.Add(new Hierarchy(x));
-            return h;
+            return new Collection<Hierarchy>(h => h.Name, h => h.UniqueName)
+               .Wrap<AC.Hierarchy>(m_dimension.Hierarchies, x => new Hierarchy(x))
+               .Wrap<AC.Hierarchy>(m_dimension.AttributeHierarchies, x => new Hierarchy(x));
          }
       }
-   }
-
-   public class Hierarchies : Collection<Hierarchy>
-   {
-      internal Hierarchies() : base(h => h.Name, h => h.UniqueName) { }
    }
 
    public class Hierarchy
@@ -149,20 +140,10 @@ namespace ADOMD
       public string Name { get { return m_hierarchy.Name; } }
       public string UniqueName { get { return m_hierarchy.UniqueName; } }
 
-      public Levels Levels
+      public Collection<Level> Levels
       {
-         get
-         {
-            Levels l = new Levels();
-            foreach (AC.Level x in m_hierarchy.Levels) l.m_items.Add(new Level(x));
-            return l;
-         }
+         get { return new Collection<Level>(l => l.Name, l => l.UniqueName).Wrap<AC.Level>(m_hierarchy.Levels, x => new Level(x)); }
       }
-   }
-
-   public class Levels : Collection<Level>
-   {
-      internal Levels() : base(l => l.Name, l => l.UniqueName) { }
    }
 
    public class Level
