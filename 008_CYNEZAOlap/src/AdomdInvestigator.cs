@@ -662,59 +662,9 @@ namespace CYNEZA.Olap
                   }
 
                   // Hyperlinks are matched by level name.
-                  if (m_hyperlinkAttributes.ContainsKey(mem.LevelName))
-                  {
-                     HyperlinkAttributes hyperlink = m_hyperlinkAttributes.GetByIndex(m_hyperlinkAttributes.IndexOfKey(mem.LevelName));
-
-                     if (hyperlink.Active)
-                     {
-                        string url = "";
-                        if (hyperlink.HyperlinkType == HyperlinkType.CYNEZA)
-                        {
-                           url += "ViewDocument.aspx?doc=" + hyperlink.Link + "&";
-                        }
-                        else
-                           url += hyperlink.Link + "?";
-
-                        switch (hyperlink.HyperlinkSpecification)
-                        {
-                           case HyperlinkSpecification.CellOnly:
-                              // Each row member from the outermost one up to and including this
-                              // column becomes a parameter, numbered from 1.
-                              for (int i=0; i <= col; i++)
-                              {
-                                 if (i > 0) url += "&";
-                                 Microsoft.AnalysisServices.AdomdClient.Member querySetMember = m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[i];
-                                 url += this.ParmFromMember(querySetMember.UniqueName, i + 1, AxisOrientation.Row, i);
-                              }
-                              break;
-
-                           case HyperlinkSpecification.FullyQualified:
-                              for (int i=0; i <= col; i++)
-                              {
-                                 if (i > 0) url += "&";
-                                 Microsoft.AnalysisServices.AdomdClient.Member querySetMember = m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[i];
-                                 url += this.ParmFromMember(querySetMember.UniqueName, i + 1, AxisOrientation.Row, i);
-                              }
-                              // Slicer parameters are numbered after the row parameters. For
-                              // example, with col = 1 the row parameters are 1 and 2, and slicer
-                              // member i gets number i + 3. Default members are left out, but
-                              // their numbers are still reserved.
-                              for(int i = 0; i < m_slicerAxis.SelectedTuple.Count;i++)
-                              {
-                                 string member = m_slicerAxis.SelectedTuple.GetList(i).GetByIndex(0).UniqueName;
-                                 if (member.ToLower().IndexOf(".defaultmember") < 0)  // don't include default members
-                                 {
-                                    url += "&" + ParmFromMember(member, i+col+2, AxisOrientation.Slicer, i); 
-                                 }
-                              }   
-                              break;
-                        }
-
-                        fld.Properties.Add("CYNEZA_URL", url);
-                     }
-
-                  }
+                  string url = HyperlinkUrl(mem.LevelName, i => m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[i].UniqueName, col + 1, AxisOrientation.Row);
+                  if (url != null)
+                     fld.Properties.Add("CYNEZA_URL", url);
 
                }
             }
@@ -750,56 +700,9 @@ namespace CYNEZA.Olap
                   }
                }
 
-               if (m_hyperlinkAttributes.ContainsKey(mem.LevelName))
-               {
-                  HyperlinkAttributes hyperlink = m_hyperlinkAttributes.GetByIndex(m_hyperlinkAttributes.IndexOfKey(mem.LevelName));
-                  if (hyperlink.Active)
-                  {
-                     string url = "";
-                     if (hyperlink.HyperlinkType == HyperlinkType.CYNEZA)
-                     {
-                        url += "ViewDocument.aspx?doc=" + HttpUtility.UrlEncode(hyperlink.Link) + "&";
-                     }
-                     else
-                        url += HttpUtility.UrlEncode(hyperlink.Link) + "?";
-
-                     switch (hyperlink.HyperlinkSpecification)
-                     {
-                        case HyperlinkSpecification.CellOnly:
-                           // Each column member from the outermost one down to and including this
-                           // row becomes a parameter, numbered from 1.
-                           for (int i=0; i <= rw; i++)
-                           {
-                              if (i > 0) url += "&";
-                              Microsoft.AnalysisServices.AdomdClient.Member querySetMember = m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[i];
-                              url += HttpUtility.UrlEncode(this.ParmFromMember(querySetMember.UniqueName, i + 1, AxisOrientation.Column, i));
-                           }
-                           break;
-
-                        case HyperlinkSpecification.FullyQualified:
-                           for (int i=0; i <= rw; i++)
-                           {
-                              if (i > 0) url += "&";
-                              Microsoft.AnalysisServices.AdomdClient.Member querySetMember = m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[i];
-                              url += HttpUtility.UrlEncode(this.ParmFromMember(querySetMember.UniqueName, i + 1, AxisOrientation.Column, i));
-                           }
-                           for(int i = 0; i < m_slicerAxis.SelectedTuple.Count;i++)
-                           {
-                              string member = m_slicerAxis.SelectedTuple.GetList(i).GetByIndex(0).UniqueName;
-                              if (member.ToLower().IndexOf(".defaultmember") < 0)  // don't include default members
-                              {
-                                 url += "&" + HttpUtility.UrlEncode(ParmFromMember(member, i+rw+2, AxisOrientation.Slicer, i)); 
-                              }
-                           }
-            
-                           break;
-                     }
-
-                     fld.Properties.Add("CYNEZA_URL", url);
-                  }
-
-
-               }
+               string url = HyperlinkUrl(mem.LevelName, i => m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[i].UniqueName, rw + 1, AxisOrientation.Column);
+               if (url != null)
+                  fld.Properties.Add("CYNEZA_URL", url);
             }
 
             // check if this column row is expanded
@@ -1439,146 +1342,31 @@ namespace CYNEZA.Olap
       }
 
       /// <summary>
-      /// Validates a calculation by running a small query against the cube. Every tree's
-      /// calculation MDX is placed in the WITH clause so that references to other calculated
-      /// members resolve.
+      /// Runs a validation query and reads its first cell, which forces the provider to evaluate
+      /// the expression; returns the members of each row position as (unique name, caption) pairs.
       /// </summary>
-      internal override bool ValidateCalculatedMember(ICalculatedMemberUI member)
+      protected override ArrayList RunValidationQuery(string query)
       {
-         string query = "WITH ";
+         AdomdCommand command = new AdomdCommand();
+         command.Connection = m_dataSource.Connection;
+         command.CommandText = query;
 
-         // Include the calculated members as well, there could be dependencies that would otherwise be flagged as invalid.
-         for (int i = 0; i < DimensionCount; i++)
+         CellSet cs = (CellSet) command.Execute();
+
+         if (cs.Cells.Count > 0)
          {
-            query += GetDimension(i).CalculationMdx;
+            object value = cs.Cells[0].Value; // throws exception if invalid
          }
 
-         if (member.GetType() == typeof(CalculatedMember))
+         ArrayList rows = new ArrayList();
+         foreach (Position position in cs.Axes[1].Positions)
          {
-            CalculatedMember calc = (CalculatedMember) member;
-            // The member goes on the axis its tree belongs to. The other axis gets the default
-            // member of the first hierarchy on that axis, or an empty set if the axis has no
-            // hierarchies.
-            if (calc.SelectionTree.Axis == null || calc.SelectionTree.Axis.Axis == AxisOrientation.Slicer)
-               query += " SELECT {} ON COLUMNS, {" + member.UniqueName + "} ON ROWS FROM [" + Cube + "]";
-            else if (calc.SelectionTree.Axis.Axis == AxisOrientation.Column)
-            {
-               query += " SELECT {" + member.UniqueName + "} ON COLUMNS, {";
-               if (calc.SelectionTree.Investigator.RowAxis.DimensionCount > 0)
-                  query +=  calc.SelectionTree.Investigator.RowAxis.GetDimensionByIndex(0).HierarchyUniqueName + ".Defaultmember} ON ROWS FROM [" + Cube + "]";
-               else
-                  query += "} ON ROWS FROM [" + Cube + "]";
-            }
-            else if (calc.SelectionTree.Axis.Axis == AxisOrientation.Row)
-            {
-               query += " SELECT {" + member.UniqueName + "} ON ROWS, {";
-               if (calc.SelectionTree.Investigator.ColumnAxis.DimensionCount > 0)
-                  query +=  calc.SelectionTree.Investigator.ColumnAxis.GetDimensionByIndex(0).HierarchyUniqueName + ".Defaultmember} ON COLUMNS FROM [" + Cube + "]";
-               else
-                  query += "} ON COLUMNS FROM [" + Cube + "]";
-            }
+            Investigator.SetValue[] members = new Investigator.SetValue[position.Members.Count];
+            for (int i = 0; i < members.Length; i++)
+               members[i] = new Investigator.SetValue(position.Members[i].UniqueName, position.Members[i].Caption);
+            rows.Add(members);
          }
-         else if (member.GetType() == typeof(CellCalculation))
-         {
-            query += " " + member.CalculationMdx + "SELECT {} ON COLUMNS, {} ON ROWS FROM [" + Cube + "]";
-         }
-
-
-         CellSet cs;
-         try
-         {
-            AdomdCommand command = new AdomdCommand();
-            command.Connection = m_dataSource.Connection;
-            command.CommandText = query;
-
-            cs = (CellSet) command.Execute();
-
-            if (cs.Cells.Count > 0)
-            {
-               // Reading the first cell value forces the provider to evaluate the expression,
-               // which exposes errors that executing the query alone does not raise.
-               object value = cs.Cells[0].Value; // throws exception if invalid
-            }
-            member.ErrorFlag = false;
-         }
-         catch (Exception e)
-         {
-            member.ErrorFlag = true;
-            cs = null;
-            
-            MessageBox.Show("The expression is not valid, please correct before proceeding.\n\nThe error message generated by the provider is:\n" + e.Message, "Validation", 
-               MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            return false;
-         }
-         return true;
-      }
-
-      /// <summary>
-      /// Returns the set's unique names and captions, or null after telling the user why. A set
-      /// that is blank, empty or not from a single hierarchy is rejected.
-      /// </summary>
-      internal override ArrayList ValidateSet(SelectionTreeSet set)
-      {
-         if(set.Name == null || set.Name.Replace(" ", "").Length == 0)
-         {
-            MessageBox.Show("The name of the set cannot be blank", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            return null;
-         }
-         
-         
-         // The set MDX is placed inside single quotes, so a single quote in the definition ends
-         // the string early.
-         string query = @"WITH SET [" + set.Name + "] AS '" + set.Mdx + "' SELECT {} ON COLUMNS, [" + set.Name + "] ON ROWS FROM [" + Cube + "]";
-
-         CellSet cs;
-         try
-         {
-            AdomdCommand command = new AdomdCommand();
-            command.Connection = m_dataSource.Connection;
-            command.CommandText = query;
-
-            cs = (CellSet) command.Execute();
-
-            if (cs.Cells.Count > 0)
-            {
-               object oData = cs.Cells[0].Value; // throws exception if invalid
-            }
-
-            if (cs.Axes[1].Positions.Count == 0)
-            {
-               MessageBox.Show("The set definition returned no values.");
-               return null;
-            }
-            else
-            {
-               // check to see if all unique names returned belong to the correct hierarchy
-               string uName = cs.Axes[1].Positions[0].Members[0].UniqueName;
-               // Only the first position is checked. Its unique name must contain the tree's
-               // hierarchy name, and it must hold a single member.
-               if (!uName.Contains(set.SelectionTree.HierarchyUniqueName) || cs.Axes[1].Positions[0].Members.Count > 1)
-               {
-                  MessageBox.Show("The should only return members from the " + set.SelectionTree.HierarchyCaption + " hierarchy.");
-                  return null;
-               }
-            }
-
-            ArrayList list = new ArrayList();
-            for (int i=0; i< cs.Axes[1].Positions.Count; i++)
-            {
-               list.Add(new Investigator.SetValue(cs.Axes[1].Positions[i].Members[0].UniqueName, cs.Axes[1].Positions[i].Members[0].Caption));
-            }
-            return list;
-         }
-         catch (Exception e)
-         {
-            // Unlike ValidateCalculatedMember, query errors here are only logged, and the user
-            // sees no message.
-            cs = null;
-            Logger.LogError(e, CYNEZALogLevel.Inform);
-            return null;
-         }
-         
-
+         return rows;
       }
 
    }

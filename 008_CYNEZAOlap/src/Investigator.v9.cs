@@ -358,6 +358,52 @@ namespace CYNEZA.Olap
 			// into "amp:[" instead.
 			return strParm.Replace("&[", "amp[").Replace("&","amp:");
 		}
+
+		/// <summary>
+		/// The CYNEZA_URL of a label whose level (matched by name) has an active hyperlink, or null.
+		/// Each of the label's count members from the outermost one in becomes a parameter, numbered
+		/// from 1; a fully qualified link adds the slicer members that are not default members.
+		/// Column-label links have each part URL-encoded.
+		/// </summary>
+		protected string HyperlinkUrl(string levelName, Func<int, string> memberAt, int count, AxisOrientation axis)
+		{
+			if (!m_hyperlinkAttributes.ContainsKey(levelName))
+				return null;
+			HyperlinkAttributes hyperlink = m_hyperlinkAttributes.GetByIndex(m_hyperlinkAttributes.IndexOfKey(levelName));
+			if (!hyperlink.Active)
+				return null;
+
+			Func<string, string> encode = s => axis == AxisOrientation.Column ? System.Web.HttpUtility.UrlEncode(s) : s;
+			string url = "";
+			if (hyperlink.HyperlinkType == HyperlinkType.CYNEZA)
+				url += "ViewDocument.aspx?doc=" + encode(hyperlink.Link) + "&";
+			else
+				url += encode(hyperlink.Link) + "?";
+
+			if (hyperlink.HyperlinkSpecification == HyperlinkSpecification.CellOnly || hyperlink.HyperlinkSpecification == HyperlinkSpecification.FullyQualified)
+			{
+				for (int i = 0; i < count; i++)
+				{
+					if (i > 0) url += "&";
+					url += encode(this.ParmFromMember(memberAt(i), i + 1, axis, i));
+				}
+			}
+			if (hyperlink.HyperlinkSpecification == HyperlinkSpecification.FullyQualified)
+			{
+				// Slicer parameters are numbered after the label's parameters. For example, with
+				// count = 2 slicer member i gets number i + 3. Default members are left out, but
+				// their numbers are still reserved.
+				for(int i = 0; i < m_slicerAxis.SelectedTuple.Count;i++)
+				{
+					string member = m_slicerAxis.SelectedTuple.GetList(i).GetByIndex(0).UniqueName;
+					if (member.ToLower().IndexOf(".defaultmember") < 0)  // don't include default members
+					{
+						url += "&" + encode(ParmFromMember(member, i+count+1, AxisOrientation.Slicer, i)); 
+					}
+				}
+			}
+			return url;
+		}
 	
 		/// <summary>
 		/// Need to commit updates to OLAP/Server RW
@@ -427,8 +473,127 @@ namespace CYNEZA.Olap
 		{
 			get;
 		}
-		internal abstract bool ValidateCalculatedMember(ICalculatedMemberUI member);
-		internal abstract ArrayList ValidateSet(SelectionTreeSet set);
+		/// <summary>
+		/// Runs a validation query and reads its first cell; returns the members of each row position
+		/// as (unique name, caption) pairs.
+		/// </summary>
+		protected abstract ArrayList RunValidationQuery(string query);
+
+		/// <summary>
+		/// Validates a calculation by running a small query against the cube. Every tree's
+		/// calculation MDX is placed in the WITH clause so that references to other calculated
+		/// members resolve.
+		/// </summary>
+		internal bool ValidateCalculatedMember(ICalculatedMemberUI member)
+		{
+			string query = "WITH ";
+
+			// Include the calculated members as well, there could be dependencies that would otherwise be flagged as invalid.
+			for (int i = 0; i < DimensionCount; i++)
+			{
+				query += GetDimension(i).CalculationMdx;
+			}
+
+			if (member.GetType() == typeof(CalculatedMember))
+			{
+				CalculatedMember calc = (CalculatedMember) member;
+				// The member goes on the axis its tree belongs to. The other axis gets the default
+				// member of the first hierarchy on that axis, or an empty set if the axis has no
+				// hierarchies.
+				if (calc.SelectionTree.Axis == null || calc.SelectionTree.Axis.Axis == AxisOrientation.Slicer)
+					query += " SELECT {} ON COLUMNS, {" + member.UniqueName + "} ON ROWS FROM [" + Cube + "]";
+				else if (calc.SelectionTree.Axis.Axis == AxisOrientation.Column)
+				{
+					query += " SELECT {" + member.UniqueName + "} ON COLUMNS, {";
+					if (calc.SelectionTree.Investigator.RowAxis.DimensionCount > 0)
+						query +=  calc.SelectionTree.Investigator.RowAxis.GetDimensionByIndex(0).HierarchyUniqueName + ".Defaultmember} ON ROWS FROM [" + Cube + "]";
+					else
+						query += "} ON ROWS FROM [" + Cube + "]";
+				}
+				else if (calc.SelectionTree.Axis.Axis == AxisOrientation.Row)
+				{
+					query += " SELECT {" + member.UniqueName + "} ON ROWS, {";
+					if (calc.SelectionTree.Investigator.ColumnAxis.DimensionCount > 0)
+						query +=  calc.SelectionTree.Investigator.ColumnAxis.GetDimensionByIndex(0).HierarchyUniqueName + ".Defaultmember} ON COLUMNS FROM [" + Cube + "]";
+					else
+						query += "} ON COLUMNS FROM [" + Cube + "]";
+				}
+			}
+			else if (member.GetType() == typeof(CellCalculation))
+			{
+				query += " " + member.CalculationMdx + "SELECT {} ON COLUMNS, {} ON ROWS FROM [" + Cube + "]";
+			}
+
+			try
+			{
+				// Reading the first cell value forces the provider to evaluate the expression,
+				// which exposes errors that executing the query alone does not raise.
+				RunValidationQuery(query);
+				member.ErrorFlag = false;
+			}
+			catch (Exception e)
+			{
+				member.ErrorFlag = true;
+				MessageBox.Show("The expression is not valid, please correct before proceeding.\n\nThe error message generated by the provider is:\n" + e.Message, "Validation", 
+					MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return false;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Returns the set's unique names and captions, or null after telling the user why. A set
+		/// that is blank, empty or not from a single hierarchy is rejected.
+		/// </summary>
+		internal ArrayList ValidateSet(SelectionTreeSet set)
+		{
+			if(set.Name == null || set.Name.Replace(" ", "").Length == 0)
+			{
+				MessageBox.Show("The name of the set cannot be blank", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return null;
+			}
+
+			// The set MDX is placed inside single quotes, so a single quote in the definition ends
+			// the string early.
+			string query = @"WITH SET [" + set.Name + "] AS '" + set.Mdx + "' SELECT {} ON COLUMNS, [" + set.Name + "] ON ROWS FROM [" + Cube + "]";
+
+			try
+			{
+				ArrayList rows = RunValidationQuery(query);
+
+				if (rows.Count == 0)
+				{
+					MessageBox.Show("The set definition returned no values.");
+					return null;
+				}
+				else
+				{
+					// check to see if all unique names returned belong to the correct hierarchy
+					SetValue[] first = (SetValue[]) rows[0];
+					// Only the first position is checked. Its unique name must contain the tree's
+					// hierarchy name, and it must hold a single member.
+					if (!first[0].UniqueName.Contains(set.SelectionTree.HierarchyUniqueName) || first.Length > 1)
+					{
+						MessageBox.Show("The should only return members from the " + set.SelectionTree.HierarchyCaption + " hierarchy.");
+						return null;
+					}
+				}
+
+				ArrayList list = new ArrayList();
+				foreach (SetValue[] row in rows)
+				{
+					list.Add(row[0]);
+				}
+				return list;
+			}
+			catch (Exception e)
+			{
+				// Unlike ValidateCalculatedMember, query errors here are only logged, and the user
+				// sees no message.
+				Logger.LogError(e, CYNEZALogLevel.Inform);
+				return null;
+			}
+		}
 
 		public string ProductCode
 		{

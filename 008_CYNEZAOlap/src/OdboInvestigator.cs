@@ -196,37 +196,9 @@ namespace CYNEZA.Olap
                         ADOMD.Member mem = m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[col];
                         LabelData(fld, mem);
 
-                        if (m_hyperlinkAttributes.ContainsKey(mem.LevelName))
-                        {
-                            HyperlinkAttributes hyperlink = m_hyperlinkAttributes.GetByIndex(m_hyperlinkAttributes.IndexOfKey(mem.LevelName));
-                            if (hyperlink.Active)
-                            {
-                                string url = "";
-                                if (hyperlink.HyperlinkType == HyperlinkType.CYNEZA)
-                                    url += "ViewDocument.aspx?doc=" + hyperlink.Link + "&";
-                                else
-                                    url += hyperlink.Link + "?";
-
-                                // Each row member from the outermost one up to and including this
-                                // column becomes a parameter, numbered from 1; fully qualified links
-                                // add the slicer members that are not default members.
-                                for (int i = 0; i <= col; i++)
-                                {
-                                    if (i > 0) url += "&";
-                                    url += this.ParmFromMember(m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[i].UniqueName, i + 1, AxisOrientation.Row, i);
-                                }
-                                if (hyperlink.HyperlinkSpecification == HyperlinkSpecification.FullyQualified)
-                                {
-                                    for (int i = 0; i < m_slicerAxis.SelectedTuple.Count; i++)
-                                    {
-                                        string member = m_slicerAxis.SelectedTuple.GetList(i).GetByIndex(0).UniqueName;
-                                        if (member.ToLower().IndexOf(".defaultmember") < 0)
-                                            url += "&" + ParmFromMember(member, i + col + 2, AxisOrientation.Slicer, i);
-                                    }
-                                }
-                                fld.Properties.Add("CYNEZA_URL", url);
-                            }
-                        }
+                        string url = HyperlinkUrl(mem.LevelName, i => m_cellset.Axes[1].Positions[rw - colLabelCnt].Members[i].UniqueName, col + 1, AxisOrientation.Row);
+                        if (url != null)
+                            fld.Properties.Add("CYNEZA_URL", url);
                     }
                 }
                 else if (rw < colLabelCnt && col >= rowLabelCnt) // column label
@@ -235,34 +207,9 @@ namespace CYNEZA.Olap
                     ADOMD.Member mem = m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[rw];
                     LabelData(fld, mem);
 
-                    if (m_hyperlinkAttributes.ContainsKey(mem.LevelName))
-                    {
-                        HyperlinkAttributes hyperlink = m_hyperlinkAttributes.GetByIndex(m_hyperlinkAttributes.IndexOfKey(mem.LevelName));
-                        if (hyperlink.Active)
-                        {
-                            string url = "";
-                            if (hyperlink.HyperlinkType == HyperlinkType.CYNEZA)
-                                url += "ViewDocument.aspx?doc=" + System.Web.HttpUtility.UrlEncode(hyperlink.Link) + "&";
-                            else
-                                url += System.Web.HttpUtility.UrlEncode(hyperlink.Link) + "?";
-
-                            for (int i = 0; i <= rw; i++)
-                            {
-                                if (i > 0) url += "&";
-                                url += System.Web.HttpUtility.UrlEncode(this.ParmFromMember(m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[i].UniqueName, i + 1, AxisOrientation.Column, i));
-                            }
-                            if (hyperlink.HyperlinkSpecification == HyperlinkSpecification.FullyQualified)
-                            {
-                                for (int i = 0; i < m_slicerAxis.SelectedTuple.Count; i++)
-                                {
-                                    string member = m_slicerAxis.SelectedTuple.GetList(i).GetByIndex(0).UniqueName;
-                                    if (member.ToLower().IndexOf(".defaultmember") < 0)
-                                        url += "&" + System.Web.HttpUtility.UrlEncode(ParmFromMember(member, i + rw + 2, AxisOrientation.Slicer, i));
-                                }
-                            }
-                            fld.Properties.Add("CYNEZA_URL", url);
-                        }
-                    }
+                    string url = HyperlinkUrl(mem.LevelName, i => m_cellset.Axes[0].Positions[col - rowLabelCnt].Members[i].UniqueName, rw + 1, AxisOrientation.Column);
+                    if (url != null)
+                        fld.Properties.Add("CYNEZA_URL", url);
                 }
 
                 // check if this column row is expanded
@@ -1273,120 +1220,30 @@ namespace CYNEZA.Olap
         }
 
         /// <summary>
-        /// The ODBO twin of AdomdInvestigator.ValidateCalculatedMember: runs a small query with every
-        /// tree's calculation MDX in the WITH clause, so that references to other calculated members
-        /// resolve.
+        /// The ODBO twin of AdomdInvestigator.RunValidationQuery: opens the query as an ADOMD
+        /// cellset, reads its first cell and returns the members of each row position.
         /// </summary>
-        internal override bool ValidateCalculatedMember(ICalculatedMemberUI member)
+        protected override System.Collections.ArrayList RunValidationQuery(string query)
         {
-            string query = "WITH ";
-
-            for (int i = 0; i < DimensionCount; i++)
+            ADOMD.CellsetClass cs = new ADOMD.CellsetClass();
+            cs.Open(query, m_dataSource.Connection);
+            // Reading the first cell value makes the provider evaluate the expression.
+            if (CellCount(cs) > 0)
             {
-                query += GetDimension(i).CalculationMdx;
+                object value = cs[0].Value;
             }
 
-            if (member.GetType() == typeof(CalculatedMember))
+            System.Collections.ArrayList rows = new System.Collections.ArrayList();
+            for (int p = 0; p < cs.Axes[1].Positions.Count; p++)
             {
-                CalculatedMember calc = (CalculatedMember)member;
-                if (calc.SelectionTree.Axis == null || calc.SelectionTree.Axis.Axis == AxisOrientation.Slicer)
-                    query += " SELECT {} ON COLUMNS, {" + member.UniqueName + "} ON ROWS FROM [" + Cube + "]";
-                else if (calc.SelectionTree.Axis.Axis == AxisOrientation.Column)
-                {
-                    query += " SELECT {" + member.UniqueName + "} ON COLUMNS, {";
-                    if (calc.SelectionTree.Investigator.RowAxis.DimensionCount > 0)
-                        query += calc.SelectionTree.Investigator.RowAxis.GetDimensionByIndex(0).HierarchyUniqueName + ".Defaultmember} ON ROWS FROM [" + Cube + "]";
-                    else
-                        query += "} ON ROWS FROM [" + Cube + "]";
-                }
-                else if (calc.SelectionTree.Axis.Axis == AxisOrientation.Row)
-                {
-                    query += " SELECT {" + member.UniqueName + "} ON ROWS, {";
-                    if (calc.SelectionTree.Investigator.ColumnAxis.DimensionCount > 0)
-                        query += calc.SelectionTree.Investigator.ColumnAxis.GetDimensionByIndex(0).HierarchyUniqueName + ".Defaultmember} ON COLUMNS FROM [" + Cube + "]";
-                    else
-                        query += "} ON COLUMNS FROM [" + Cube + "]";
-                }
+                ADOMD.Members members = cs.Axes[1].Positions[p].Members;
+                Investigator.SetValue[] row = new Investigator.SetValue[members.Count];
+                for (int i = 0; i < row.Length; i++)
+                    row[i] = new Investigator.SetValue(members[i].UniqueName, members[i].Caption);
+                rows.Add(row);
             }
-            else if (member.GetType() == typeof(InvestigatorInternals.CellCalculation))
-            {
-                query += " " + member.CalculationMdx + "SELECT {} ON COLUMNS, {} ON ROWS FROM [" + Cube + "]";
-            }
-
-            try
-            {
-                ADOMD.CellsetClass cs = new ADOMD.CellsetClass();
-                cs.Open(query, m_dataSource.Connection);
-                // Reading the first cell value makes the provider evaluate the expression.
-                if (CellCount(cs) > 0)
-                {
-                    object value = cs[0].Value;
-                }
-                cs.Close();
-                member.ErrorFlag = false;
-            }
-            catch (Exception e)
-            {
-                member.ErrorFlag = true;
-                MessageBox.Show("The expression is not valid, please correct before proceeding.\n\nThe error message generated by the provider is:\n" + e.Message, "Validation",
-                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return false;
-            }
-            return true;
-        }
-
-        /// <summary>
-        /// The ODBO twin of AdomdInvestigator.ValidateSet: the set's unique names and captions, or
-        /// null after telling the user why.
-        /// </summary>
-        internal override System.Collections.ArrayList ValidateSet(SelectionTreeSet set)
-        {
-            if (set.Name == null || set.Name.Replace(" ", "").Length == 0)
-            {
-                MessageBox.Show("The name of the set cannot be blank", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return null;
-            }
-
-            string query = @"WITH SET [" + set.Name + "] AS '" + set.Mdx + "' SELECT {} ON COLUMNS, [" + set.Name + "] ON ROWS FROM [" + Cube + "]";
-
-            try
-            {
-                ADOMD.CellsetClass cs = new ADOMD.CellsetClass();
-                cs.Open(query, m_dataSource.Connection);
-
-                if (CellCount(cs) > 0)
-                {
-                    object oData = cs[0].Value;
-                }
-
-                if (cs.Axes[1].Positions.Count == 0)
-                {
-                    MessageBox.Show("The set definition returned no values.");
-                    return null;
-                }
-                else
-                {
-                    string uName = cs.Axes[1].Positions[0].Members[0].UniqueName;
-                    if (!uName.Contains(set.SelectionTree.HierarchyUniqueName) || cs.Axes[1].Positions[0].Members.Count > 1)
-                    {
-                        MessageBox.Show("The should only return members from the " + set.SelectionTree.HierarchyCaption + " hierarchy.");
-                        return null;
-                    }
-                }
-
-                System.Collections.ArrayList list = new System.Collections.ArrayList();
-                for (int i = 0; i < cs.Axes[1].Positions.Count; i++)
-                {
-                    list.Add(new Investigator.SetValue(cs.Axes[1].Positions[i].Members[0].UniqueName, cs.Axes[1].Positions[i].Members[0].Caption));
-                }
-                cs.Close();
-                return list;
-            }
-            catch (Exception e)
-            {
-                Logger.LogError(e, CYNEZALogLevel.Inform);
-                return null;
-            }
+            cs.Close();
+            return rows;
         }
 
         /// <summary>

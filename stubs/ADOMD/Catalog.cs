@@ -19,22 +19,19 @@ namespace ADOMD
          get { return m_activeConnection; }
          set
          {
-            ADODB.Connection c = value as ADODB.Connection;
-            if (c == null)
-            {
-               c = new ADODB.Connection();
-               c.Open(Convert.ToString(value), null, null, 0);
-            }
+            m_connection = Open(value);
             m_activeConnection = value;
-            m_connection = c;
          }
       }
-
-      public string Name { get { return Connection.Adomd.Database; } }
 
       public CubeDefs CubeDefs { get { return new CubeDefs(Connection.Adomd.Cubes); } }
 
       internal static AC.AdomdConnection Adomd(object activeConnection)
+      {
+         return Open(activeConnection).Adomd;
+      }
+
+      private static ADODB.Connection Open(object activeConnection)
       {
          ADODB.Connection c = activeConnection as ADODB.Connection;
          if (c == null)
@@ -42,7 +39,7 @@ namespace ADOMD
             c = new ADODB.Connection();
             c.Open(Convert.ToString(activeConnection), null, null, 0);
          }
-         return c.Adomd;
+         return c;
       }
 
       private ADODB.Connection Connection
@@ -66,6 +63,13 @@ namespace ADOMD
       private Func<T, string>[] m_names;
 
       internal Collection(params Func<T, string>[] names) { m_names = names; }
+
+      /// <summary>Adds a wrapper for each item of an AdomdClient collection.</summary>
+      internal Collection<T> Wrap<S>(IEnumerable items, Func<S, T> wrap)
+      {
+         foreach (S item in items) m_items.Add(wrap(item));
+         return this;
+      }
 
       public int Count { get { return m_items.Count; } }
 
@@ -100,22 +104,11 @@ namespace ADOMD
       internal CubeDef(AC.CubeDef cube) { m_cube = cube; }
 
       public string Name { get { return m_cube.Name; } }
-      public string Description { get { return m_cube.Description; } }
 
-      public Dimensions Dimensions
+      public Collection<Dimension> Dimensions
       {
-         get
-         {
-            Dimensions d = new Dimensions();
-            foreach (AC.Dimension dim in m_cube.Dimensions) d.m_items.Add(new Dimension(dim));
-            return d;
-         }
+         get { return new Collection<Dimension>(d => d.Name, d => d.UniqueName).Wrap<AC.Dimension>(m_cube.Dimensions, x => new Dimension(x)); }
       }
-   }
-
-   public class Dimensions : Collection<Dimension>
-   {
-      internal Dimensions() : base(d => d.Name, d => d.UniqueName) { }
    }
 
    public class Dimension
@@ -126,23 +119,16 @@ namespace ADOMD
 
       public string Name { get { return m_dimension.Name; } }
       public string UniqueName { get { return m_dimension.UniqueName; } }
-      public string Description { get { return m_dimension.Description; } }
 
-      public Hierarchies Hierarchies
+      public Collection<Hierarchy> Hierarchies
       {
          get
          {
-            Hierarchies h = new Hierarchies();
-            foreach (AC.Hierarchy x in m_dimension.Hierarchies) h.m_items.Add(new Hierarchy(x));
-            foreach (AC.Hierarchy x in m_dimension.AttributeHierarchies) h.m_items.Add(new Hierarchy(x));
-            return h;
+            return new Collection<Hierarchy>(h => h.Name, h => h.UniqueName)
+               .Wrap<AC.Hierarchy>(m_dimension.Hierarchies, x => new Hierarchy(x))
+               .Wrap<AC.Hierarchy>(m_dimension.AttributeHierarchies, x => new Hierarchy(x));
          }
       }
-   }
-
-   public class Hierarchies : Collection<Hierarchy>
-   {
-      internal Hierarchies() : base(h => h.Name, h => h.UniqueName) { }
    }
 
    public class Hierarchy
@@ -153,22 +139,11 @@ namespace ADOMD
 
       public string Name { get { return m_hierarchy.Name; } }
       public string UniqueName { get { return m_hierarchy.UniqueName; } }
-      public string Description { get { return m_hierarchy.Description; } }
 
-      public Levels Levels
+      public Collection<Level> Levels
       {
-         get
-         {
-            Levels l = new Levels();
-            foreach (AC.Level x in m_hierarchy.Levels) l.m_items.Add(new Level(x));
-            return l;
-         }
+         get { return new Collection<Level>(l => l.Name, l => l.UniqueName).Wrap<AC.Level>(m_hierarchy.Levels, x => new Level(x)); }
       }
-   }
-
-   public class Levels : Collection<Level>
-   {
-      internal Levels() : base(l => l.Name, l => l.UniqueName) { }
    }
 
    public class Level
@@ -180,8 +155,6 @@ namespace ADOMD
       public string Name { get { return m_level.Name; } }
       public string UniqueName { get { return m_level.UniqueName; } }
       public string Caption { get { return m_level.Caption; } }
-      public string Description { get { return m_level.Description; } }
-      public int Depth { get { return m_level.LevelNumber; } }
 
       /// <summary>The level's member properties, by name.</summary>
       public ADODB.Properties Properties
