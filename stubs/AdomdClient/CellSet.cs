@@ -22,7 +22,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public OlapInfo OlapInfo { get { return m_info; } }
       public Cell this[int index] { get { return m_cells[index]; } }
       public Cell this[int index1, int index2] { get { return m_cells[index1, index2]; } }
-      public Cell this[ICollection indexes] { get { return m_cells[indexes]; } }
 
       private static readonly string[] s_defaultCellProps = { "VALUE", "FORMATTED_VALUE" };
 
@@ -212,7 +211,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
             return m_items[index];
          }
       }
-      public Axis this[string name] { get { return m_items.First(a => a.Name == name); } }
       internal void Add(Axis a) { m_items.Add(a); }
       public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
    }
@@ -249,14 +247,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public int Count { get { return m_cells.Count; } }
       public Cell this[int index] { get { return m_cells[index]; } }
       public Cell this[int index1, int index2] { get { return m_cells[index1 + index2 * m_width]; } }
-      public Cell this[ICollection indexes]
-      {
-         get
-         {
-            int[] ix = indexes.Cast<int>().ToArray();
-            return ix.Length == 1 ? this[ix[0]] : this[ix[0], ix[1]];
-         }
-      }
       public IEnumerator GetEnumerator() { return m_cells.GetEnumerator(); }
    }
 

@@ -73,7 +73,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
 
       public ConnectionState State { get { return m_state; } }
       public string Database { get { return m_database == null ? null : m_database.m_name; } }
-      public string ServerVersion { get { return "9.00"; } }
 
       internal static DbConnectionStringBuilder Parse(string connectionString)
       {
@@ -310,14 +309,11 @@ namespace Microsoft.AnalysisServices.AdomdClient
       private string m_text;
 
       public AdomdCommand() { }
-      public AdomdCommand(string commandText) { m_text = commandText; }
       public AdomdCommand(string commandText, AdomdConnection connection) { m_text = commandText; m_connection = connection; }
 
       public AdomdConnection Connection { get { return m_connection; } set { m_connection = value; } }
       public string CommandText { get { return m_text; } set { m_text = value; } }
-      public int CommandTimeout { get; set; }
       public void Dispose() { }
-      public void Cancel() { }
 
       /// <summary>Runs the command: a SELECT gives a CellSet; UPDATE CUBE writes back and gives null.</summary>
       public object Execute()
@@ -355,7 +351,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
          return cs;
       }
 
-      public int ExecuteNonQuery() { Execute(); return 1; }
    }
 
    public sealed class AdomdTransaction : IDisposable
@@ -365,7 +360,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
 
       internal AdomdTransaction(AdomdConnection connection) { m_connection = connection; }
 
-      public AdomdConnection Connection { get { return m_connection; } }
 
       internal void Add(CubeDef cube, List<FactRow> rows)
       {

@@ -19,7 +19,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       internal Property(string name, object value) { m_name = name; m_value = value; }
       public string Name { get { return m_name; } }
       public object Value { get { return m_value; } }
-      public Type Type { get { return m_value == null ? typeof(object) : m_value.GetType(); } }
    }
 
    /// <summary>Base of the named collections: index by position or by name / unique name.</summary>
@@ -95,7 +94,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       private object m_value;
       internal MemberProperty(string name, object value) { m_name = name; m_value = value; }
       public string Name { get { return m_name; } }
-      public string UniqueName { get { return m_name; } }
       public object Value { get { return m_value; } }
    }
 
@@ -128,7 +126,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public string Caption { get { return m_caption; } }
       public string Description { get { return m_description; } }
       public DateTime LastProcessed { get { return m_database.m_loaded; } }
-      public DateTime LastUpdated { get { return m_database.m_loaded; } }
       public CubeType Type { get { return CubeType.Cube; } }
       public DimensionCollection Dimensions { get { return m_dimensions; } }
       public MeasureCollection Measures { get { return m_measures; } }
@@ -167,7 +164,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public DimensionTypeEnum DimensionType { get { return m_type; } }
       public HierarchyCollection Hierarchies { get { return m_hierarchies; } }
       public HierarchyCollection AttributeHierarchies { get { return m_attributeHierarchies; } }
-      public CubeDef ParentCube { get { return m_cube; } }
       public PropertyCollection Properties { get { return m_properties; } }
    }
 
@@ -213,7 +209,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public string Caption { get { return m_caption; } }
       public string Description { get { return m_description; } }
       public int LevelNumber { get { return m_number; } }
-      public Hierarchy ParentHierarchy { get { return m_hierarchy; } }
       public LevelPropertyCollection LevelProperties { get { return m_levelProperties; } }
       public PropertyCollection Properties { get { return m_properties; } }
       public long MemberCount { get { return m_members.Count; } }
@@ -226,8 +221,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       internal string m_name, m_caption;
       public string Name { get { return m_name; } }
       public string Caption { get { return m_caption; } }
-      public string UniqueName { get { return m_level.UniqueName + "." + Names.Quote(m_name); } }
-      public Level ParentLevel { get { return m_level; } }
    }
 
    public sealed class Member
@@ -254,10 +247,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public string LevelName { get { return m_level != null ? m_level.UniqueName : m_hierarchy.UniqueName + ".[Level " + m_depth + "]"; } }
       public int LevelDepth { get { return m_depth; } }
       public long ChildCount { get { return m_children.Count; } }
-      public bool DrilledDown { get { return false; } }
-      public bool ParentSameAsPrevious { get { return false; } }
       public Member Parent { get { return m_parent; } }
-      public Level ParentLevel { get { return m_level; } }
       public MemberTypeEnum Type { get { return m_type; } }
       public PropertyCollection Properties { get { return m_properties; } }
       public MemberPropertyCollection MemberProperties { get { return new MemberPropertyCollection(m_properties); } }
@@ -295,7 +285,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public string Caption { get { return m_member.m_caption; } }
       public string Description { get { return m_member.Description; } }
       public string DisplayFolder { get { return m_folder; } }
-      public string Expression { get { return null; } }
       public PropertyCollection Properties { get { return m_properties; } }
    }
 
@@ -305,6 +294,5 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public string Name { get { return m_name; } }
       public string Description { get { return m_description; } }
       public string Expression { get { return m_expression; } }
-      public string DisplayFolder { get { return ""; } }
    }
 }

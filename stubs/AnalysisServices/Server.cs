@@ -42,8 +42,7 @@ namespace Microsoft.AnalysisServices
 
    public sealed class ConnectionInfo
    {
-      internal string m_server, m_catalog;
-      public string Server { get { return m_server; } }
+      internal string m_catalog;
       public string Catalog { get { return m_catalog; } }
    }
 
@@ -55,24 +54,21 @@ namespace Microsoft.AnalysisServices
    public sealed class Server : IDisposable
    {
       private ConnectionInfo m_info;
-      private string m_folder;
       private DatabaseCollection m_databases;
 
-      public bool Connected { get { return m_info != null; } }
       public ConnectionInfo ConnectionInfo { get { return m_info; } }
-      public string Name { get { return m_info == null ? null : m_info.m_server; } }
 
       public void Connect(string connectionString)
       {
          DbConnectionStringBuilder b = Adomd.AdomdConnection.Parse(connectionString);
          string dataSource = Adomd.AdomdConnection.Value(b, "Data Source", "DataSource", "Location");
-         m_folder = Adomd.Database.Folder(dataSource);
-         if (m_folder == null || !System.IO.Directory.Exists(m_folder))
+         string folder = Adomd.Database.Folder(dataSource);
+         if (folder == null || !System.IO.Directory.Exists(folder))
             throw new AmoException("A connection cannot be made. Ensure that the server '" + dataSource + "' is running.");
-         m_info = new ConnectionInfo { m_server = dataSource, m_catalog = Adomd.AdomdConnection.Value(b, "Initial Catalog", "Catalog", "Database") };
+         m_info = new ConnectionInfo { m_catalog = Adomd.AdomdConnection.Value(b, "Initial Catalog", "Catalog", "Database") };
          m_databases = new DatabaseCollection();
-         foreach (string name in Adomd.Database.List(m_folder))
-            m_databases.Add(new Database(this, Adomd.Database.Find(m_folder, name)));
+         foreach (string name in Adomd.Database.List(folder))
+            m_databases.Add(new Database(Adomd.Database.Find(folder, name)));
       }
 
       public void Disconnect() { m_info = null; m_databases = null; }
@@ -110,14 +106,12 @@ namespace Microsoft.AnalysisServices
 
    public sealed class Database
    {
-      private Server m_server;
       internal Adomd.Database m_db;
       private CubeCollection m_cubes = new CubeCollection();
       private DataSourceViewCollection m_views = new DataSourceViewCollection();
 
-      internal Database(Server server, Adomd.Database db)
+      internal Database(Adomd.Database db)
       {
-         m_server = server;
          m_db = db;
          // The data source view: a table per dimension with a column per attribute (level or member property).
          DataSet schema = new DataSet(db.m_name);
@@ -131,8 +125,6 @@ namespace Microsoft.AnalysisServices
       }
 
       public string Name { get { return m_db.m_name; } }
-      public string ID { get { return m_db.m_name; } }
-      public Server Parent { get { return m_server; } }
       public CubeCollection Cubes { get { return m_cubes; } }
       public DataSourceViewCollection DataSourceViews { get { return m_views; } }
    }
@@ -147,7 +139,6 @@ namespace Microsoft.AnalysisServices
 
    public sealed class Cube
    {
-      private Database m_database;
       internal Adomd.CubeDef m_cube;
       private PerspectiveCollection m_perspectives = new PerspectiveCollection();
       private CubeDimensionCollection m_dimensions = new CubeDimensionCollection();
@@ -155,7 +146,6 @@ namespace Microsoft.AnalysisServices
 
       internal Cube(Database database, Adomd.CubeDef cube)
       {
-         m_database = database;
          m_cube = cube;
          foreach (Adomd.Dimension d in cube.Dimensions.Skip(1)) m_dimensions.Add(new CubeDimension(database, d));
          m_scripts = new MdxScriptCollection(this);
@@ -165,8 +155,6 @@ namespace Microsoft.AnalysisServices
       }
 
       public string Name { get { return m_cube.Name; } }
-      public string ID { get { return m_cube.Name; } }
-      public Database Parent { get { return m_database; } }
       public PerspectiveCollection Perspectives { get { return m_perspectives; } }
       public CubeDimensionCollection Dimensions { get { return m_dimensions; } }
       public MdxScriptCollection MdxScripts { get { return m_scripts; } }
@@ -189,16 +177,14 @@ namespace Microsoft.AnalysisServices
    public sealed class MdxScript
    {
       internal Cube m_cube;
-      private string m_name, m_id;
+      private string m_name;
       private CommandCollection m_commands = new CommandCollection();
 
-      public MdxScript(string name, string id) { m_name = name; m_id = id; }
+      public MdxScript(string name, string id) { m_name = name; }
 
       public string Name { get { return m_name; } }
-      public string ID { get { return m_id; } }
       public bool DefaultScript { get; set; }
       public CommandCollection Commands { get { return m_commands; } }
-      public Cube Parent { get { return m_cube; } }
 
       /// <summary>Saves the script on the server: its calculations replace the cube's, or the
       /// old script stays when the new one does not parse.</summary>
@@ -330,8 +316,6 @@ namespace Microsoft.AnalysisServices
    {
       private string m_table, m_column;
       public ColumnBinding(string tableID, string columnID) { m_table = tableID; m_column = columnID; }
-      public string TableID { get { return m_table; } }
-      public string ColumnID { get { return m_column; } }
       public override string ToString() { return m_table + "." + m_column; }
    }
 }
