@@ -9,8 +9,8 @@ namespace Microsoft.AnalysisServices.AdomdClient
 {
    public enum DimensionTypeEnum { Unknown = 0, Time = 1, Measure = 2, Other = 3, Quantitative = 5, Accounts = 6, Customers = 7, Products = 8, Scenario = 9, Utility = 10, Currency = 11, Rates = 12, Channel = 13, Promotion = 14, Organization = 15, BillOfMaterials = 16, Geography = 17 }
    public enum MemberTypeEnum { Unknown = 0, Regular = 1, All = 2, Measure = 3, Formula = 4 }
-   public enum HierarchyOrigin { None = 0, UserHierarchy = 1, AttributeHierarchy = 2, ParentChildHierarchy = 3 }
-   public enum CubeType { Unknown = 0, Cube = 1, Dimension = 2, Archived = 3 }
+   public enum HierarchyOrigin { UserHierarchy = 1, AttributeHierarchy = 2 }
+   public enum CubeType { Cube = 1, Archived = 3 }
 
    public sealed class Property
    {
