@@ -42,13 +42,8 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
       private Member[] m_base;
       private int m_depth, m_calcCount;
 
-      internal Engine(CubeDef cube, IList<FactRow> facts)
+      internal Engine(CubeDef cube, IList<FactRow> facts) : this(cube, facts, true)
       {
-         m_cube = cube;
-         m_facts = facts;
-         m_hiers = cube.AllHierarchies().ToList();
-         m_measureIndex = m_hiers.IndexOf(cube.m_measuresHierarchy);
-         m_base = m_hiers.Select(h => h.m_default).ToArray();
          foreach (NamedSet s in cube.m_namedSets)
             m_setDefs[Names.Quote(s.m_name)] = Parser.ParseExpression(s.m_expression);
          foreach (CalcDef d in ScriptDefinitions(cube))
@@ -95,6 +90,7 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
          }
       }
 
+      /// <summary>An engine with no named sets or script calculations (ApplyScript builds those).</summary>
       private Engine(CubeDef cube, IList<FactRow> facts, bool bare)
       {
          m_cube = cube;
@@ -395,12 +391,7 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
          if (b.Op == "AND") return Bool(Eval(b.L, ctx), ctx) && Bool(Eval(b.R, ctx), ctx);
          if (b.Op == "OR") return Bool(Eval(b.L, ctx), ctx) || Bool(Eval(b.R, ctx), ctx);
          object l = Eval(b.L, ctx), r = Eval(b.R, ctx);
-         switch (b.Op)
-         {
-            case "XOR": return Bool(l, ctx) ^ Bool(r, ctx);
-            case ":": return Range(ToMember(l), ToMember(r));
-            case "IS": return ReferenceEquals(ToMember(l), ToMember(r));
-         }
+         if (b.Op == ":") return Range(ToMember(l), ToMember(r));
          if (l is MdxSet || r is MdxSet)
          {
             MdxSet a = ToSet(l), c = ToSet(r);
@@ -422,7 +413,6 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
             case "-": return l == null && r == null ? null : (object) (Num(l) - Num(r));
             case "*": return l == null || r == null ? null : (object) (Num(l) * Num(r));
             case "/": return l == null ? null : (object) (Num(l) / Num(r));
-            case "^": return l == null ? null : (object) Math.Pow(Num(l), Num(r));
          }
          int cmp = Compare(l, r);
          switch (b.Op)
@@ -613,8 +603,8 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
       }
 
       /// <summary>Compares two tuples by their members' places in their hierarchies (parents
-      /// first, or after their descendants with post).</summary>
-      private static int HierarchyCompare(Member[] a, Member[] b, bool post)
+      /// first, or after their descendants with post); siblings by the given order, if any, then by place.</summary>
+      private static int HierarchyCompare(Member[] a, Member[] b, bool post, Comparison<Member[]> siblings = null)
       {
          for (int p = 0; p < Math.Min(a.Length, b.Length); p++)
          {
@@ -627,7 +617,9 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
                   if (pa.Count == pb.Count) break;
                   return (pa.Count < pb.Count) ^ post ? -1 : 1;
                }
-               if (pa[d] != pb[d]) return pa[d].m_ordinal.CompareTo(pb[d].m_ordinal);
+               if (pa[d] == pb[d]) continue;
+               int c = siblings == null ? 0 : siblings(a.Take(p).Concat(new Member[] { pa[d] }).ToArray(), a.Take(p).Concat(new Member[] { pb[d] }).ToArray());
+               return c != 0 ? c : pa[d].m_ordinal.CompareTo(pb[d].m_ordinal);
             }
          }
          return 0;
@@ -657,30 +649,10 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
             if (!cache.TryGetValue(key, out v)) cache[key] = v = Scalar(Eval(expr, With(ctx, t)), With(ctx, t));
             return v;
          };
-         if (flag == "BASC" || flag == "BDESC")
-            return StableSort(s, (a, b) => desc ? ValueCompare(value(b), value(a)) : ValueCompare(value(a), value(b)));
+         Comparison<Member[]> byValue = (x, y) => desc ? ValueCompare(value(y), value(x)) : ValueCompare(value(x), value(y));
+         if (flag == "BASC" || flag == "BDESC") return StableSort(s, byValue);
          // Hierarchized order: siblings are sorted by their own values, parents stay before children.
-         return StableSort(s, (a, b) =>
-         {
-            for (int p = 0; p < Math.Min(a.Length, b.Length); p++)
-            {
-               if (a[p] == b[p]) continue;
-               List<Member> pa = Path(a[p]), pb = Path(b[p]);
-               for (int d = 0; ; d++)
-               {
-                  if (d == pa.Count || d == pb.Count)
-                  {
-                     if (pa.Count == pb.Count) break;
-                     return pa.Count < pb.Count ? -1 : 1;
-                  }
-                  if (pa[d] == pb[d]) continue;
-                  Member[] ta = a.Take(p).Concat(new Member[] { pa[d] }).ToArray(), tb = a.Take(p).Concat(new Member[] { pb[d] }).ToArray();
-                  int c = desc ? ValueCompare(value(tb), value(ta)) : ValueCompare(value(ta), value(tb));
-                  return c != 0 ? c : pa[d].m_ordinal.CompareTo(pb[d].m_ordinal);
-               }
-            }
-            return 0;
-         });
+         return StableSort(s, (x, y) => HierarchyCompare(x, y, false, byValue));
       }
 
       private MdxSet Top(MdxSet s, string fn, double n, Node expr, Member[] ctx)
@@ -812,7 +784,7 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
          return m != null && m.m_depth == depth ? m : null;
       }
 
-      /// <summary>The member at the same place under another ancestor (Cousin, ParallelPeriod).</summary>
+      /// <summary>The member at the same place under another ancestor (ParallelPeriod).</summary>
       private static Member Cousin(Member m, Member ancestor)
       {
          List<Member> path = Path(m);
@@ -828,20 +800,13 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
          return cur;
       }
 
+      /// <summary>Sum and Aggregate of a set: the sum of its non-empty cells; Count: its size.</summary>
       private object Aggregate(string fn, CallNode c, Member[] ctx)
       {
          MdxSet s = ToSet(Eval(c.Args[0], ctx));
-         if (fn == "COUNT") return (double) (c.Args.Count > 1 && Word(c.Args[1]) == "EXCLUDEEMPTY" ? s.Tuples.Count(t => CellValue(With(ctx, t)) != null) : s.Tuples.Count);
-         List<object> values = s.Tuples.Select(t => c.Args.Count > 1 && !(c.Args[1] is EmptyNode)
-            ? Scalar(Eval(c.Args[1], With(ctx, t)), With(ctx, t)) : CellValue(With(ctx, t))).Where(v => v != null).ToList();
-         if (values.Count == 0) return null;
-         switch (fn)
-         {
-            case "AVG": return values.Average(v => Num(v));
-            case "MIN": return values.Min(v => Num(v));
-            case "MAX": return values.Max(v => Num(v));
-            default: return values.Sum(v => Num(v));
-         }
+         if (fn == "COUNT") return (double) s.Tuples.Count;
+         List<object> values = s.Tuples.Select(t => CellValue(With(ctx, t))).Where(v => v != null).ToList();
+         return values.Count == 0 ? null : (object) values.Sum(v => Num(v));
       }
 
       // ---------------------------------------------------------------- functions
@@ -858,24 +823,9 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
             case "CHILDREN": { Member m = ToMember(arg(0)); return MdxSet.Of(m.m_children); }
             case "SIBLINGS": return MdxSet.Of(Level(ToMember(arg(0))).Where(x => !x.IsCalculated));
             case "PARENT": return ToMember(arg(0)).m_parent;
-            case "FIRSTCHILD": return ToMember(arg(0)).m_children.FirstOrDefault();
-            case "LASTCHILD": return ToMember(arg(0)).m_children.LastOrDefault();
-            case "FIRSTSIBLING": return Level(ToMember(arg(0))).FirstOrDefault();
-            case "LASTSIBLING": return Level(ToMember(arg(0))).LastOrDefault();
-            case "PREVMEMBER": return Lag(ToMember(arg(0)), 1);
-            case "NEXTMEMBER": return Lag(ToMember(arg(0)), -1);
             case "LAG": return Lag(ToMember(arg(0)), (int) Num(arg(1)));
-            case "LEAD": return Lag(ToMember(arg(0)), -(int) Num(arg(1)));
             case "DATAMEMBER": return ToMember(arg(0));
             case "LEVEL": { Member m = ToMember(arg(0)); return (object) m.m_level ?? m.m_hierarchy.m_levels[Math.Min(m.m_depth, m.m_hierarchy.m_levels.Count - 1)]; }
-            case "HIERARCHY": return ToHierarchy(arg(0));
-            case "DIMENSION": return ToHierarchy(arg(0)).m_dimension;
-            case "LEVELS":
-            {
-               Hierarchy h = ToHierarchy(arg(0));
-               object x = arg(1);
-               return x is string ? h.m_levels.First(l => string.Equals(l.m_name, (string) x, StringComparison.OrdinalIgnoreCase)) : h.m_levels[(int) Num(x)];
-            }
             case "MEMBERS":
             case "ALLMEMBERS":
             {
@@ -886,33 +836,10 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
             }
             case "CURRENTMEMBER": return ctx[Index(ToHierarchy(arg(0)))];
             case "DEFAULTMEMBER": return ToHierarchy(arg(0)).m_default;
-            case "CURRENT": throw new MdxError("The function Current is not supported");
-            case "NAME":
-            case "CAPTION":
-            case "UNIQUENAME":
-            {
-               object x = arg(0);
-               if (x is Member) return fn == "UNIQUENAME" ? ((Member) x).m_uniqueName : fn == "NAME" ? ((Member) x).m_name : ((Member) x).m_caption;
-               if (x is Level) return fn == "UNIQUENAME" ? ((Level) x).UniqueName : ((Level) x).m_name;
-               if (x is Hierarchy) return fn == "UNIQUENAME" ? ((Hierarchy) x).UniqueName : ((Hierarchy) x).m_name;
-               if (x is Dimension) return fn == "UNIQUENAME" ? ((Dimension) x).UniqueName : ((Dimension) x).m_name;
-               throw new MdxError("." + c.Name + " does not apply to a " + Kind(x));
-            }
-            case "ORDINAL": { object x = arg(0); return (double) (x is Level ? ((Level) x).m_number : Level(ToMember(x)).IndexOf(ToMember(x))); }
-            case "KEY": return ToMember(arg(0)).m_key;
-            case "VALUE": return Scalar(arg(0), ctx);
-            case "ITEM":
-            {
-               object x = arg(0);
-               if (x is Member[]) return ((Member[]) x)[(int) Num(arg(1))];
-               MdxSet s = ToSet(x);
-               int i = (int) Num(arg(1));
-               return i >= 0 && i < s.Tuples.Count ? (object) s.Tuples[i] : null;
-            }
+            case "UNIQUENAME": return ToMember(arg(0)).m_uniqueName;
             case "PROPERTIES": return MemberProperty(ToMember(arg(0)), Str(arg(1)));
             case "ANCESTOR": return Ancestor(ToMember(arg(0)), arg(1));
             case "ASCENDANTS": { List<Member> p = Path(ToMember(arg(0))); p.Reverse(); return MdxSet.Of(p); }
-            case "COUSIN": return Cousin(ToMember(arg(0)), ToMember(arg(1)));
             case "PARALLELPERIOD":
             {
                Member m = has(2) ? ToMember(arg(2)) : ctx[Index(((Level) arg(0)).m_hierarchy)];
@@ -934,9 +861,7 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
             // sets
             case "CROSSJOIN": return CrossJoin(a.Select(x => ToSet(Eval(x, ctx))).ToList());
             case "NONEMPTYCROSSJOIN": { MdxSet s = CrossJoin(a.Select(x => ToSet(Eval(x, ctx))).ToList()); return new MdxSet(s.Tuples.Where(t => CellValue(With(ctx, t)) != null)); }
-            case "UNION": return Distinct(new MdxSet(a.Where(x => Word(x) != "ALL").SelectMany(x => ToSet(Eval(x, ctx)).Tuples)));
             case "EXCEPT": { MdxSet s = ToSet(arg(0)), x = ToSet(arg(1)); return new MdxSet(s.Tuples.Where(t => !x.Tuples.Any(e => Same(e, t)))); }
-            case "INTERSECT": { MdxSet s = ToSet(arg(0)), x = ToSet(arg(1)); return new MdxSet(s.Tuples.Where(t => x.Tuples.Any(e => Same(e, t)))); }
             case "DISTINCT": return Distinct(ToSet(arg(0)));
             case "HIERARCHIZE": { bool post = has(1) && Word(a[1]) == "POST"; return StableSort(ToSet(arg(0)), (x, y) => HierarchyCompare(x, y, post)); }
             case "HEAD": return new MdxSet(ToSet(arg(0)).Tuples.Take(has(1) ? (int) Num(arg(1)) : 1));
@@ -953,77 +878,14 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
                return new MdxSet(s.Tuples.Where(t => !IsEmptyTuple(t, other, ctx)));
             }
             case "ADDCALCULATEDMEMBERS": return AddCalculated(ToSet(arg(0)));
-            case "STRIPCALCULATEDMEMBERS": return new MdxSet(ToSet(arg(0)).Tuples.Where(t => !t.Any(m => m.IsCalculated)));
             case "VISUALTOTALS": return VisualTotals(ToSet(arg(0)), has(1) ? Str(arg(1)) : null);
             case "TOGGLEDRILLSTATE": return ToggleDrillState(ToSet(arg(0)), ToSet(arg(1)));
-            case "GENERATE":
-            {
-               MdxSet s = ToSet(arg(0));
-               return Distinct(new MdxSet(s.Tuples.SelectMany(t => ToSet(Eval(a[1], With(ctx, t))).Tuples)));
-            }
-            case "DRILLDOWNMEMBER":
-            case "DRILLUPMEMBER":
-            {
-               MdxSet s = ToSet(arg(0));
-               List<Member> drill = ToSet(arg(1)).Tuples.Select(t => t[0]).ToList();
-               if (fn == "DRILLUPMEMBER") return new MdxSet(s.Tuples.Where(t => !drill.Any(d => t[0] != d && t[0].IsUnder(d))));
-               return new MdxSet(s.Tuples.SelectMany(t => drill.Contains(t[0]) ? new Member[][] { t }.Concat(t[0].m_children.Select(ch => new Member[] { ch })) : new Member[][] { t }));
-            }
-            case "DRILLDOWNLEVEL":
-            case "DRILLUPLEVEL":
-            {
-               MdxSet s = ToSet(arg(0));
-               int depth = has(1) ? ((Level) arg(1)).m_number : fn == "DRILLDOWNLEVEL" ? s.Tuples.Max(t => t[0].m_depth) : s.Tuples.Min(t => t[0].m_depth);
-               if (fn == "DRILLUPLEVEL") return new MdxSet(s.Tuples.Where(t => t[0].m_depth <= depth));
-               return new MdxSet(s.Tuples.SelectMany(t => t[0].m_depth == depth ? new Member[][] { t }.Concat(t[0].m_children.Select(ch => new Member[] { ch })) : new Member[][] { t }));
-            }
-            case "LASTPERIODS":
-            {
-               int n = (int) Num(arg(0));
-               if (!has(1)) throw new MdxError("LastPeriods needs the member to count back from");
-               Member m = ToMember(arg(1));
-               Member first = Lag(m, n > 0 ? n - 1 : n + 1);
-               return first == null ? new MdxSet() : Range(first, m);
-            }
-            case "OPENINGPERIOD":
-            case "CLOSINGPERIOD":
-            {
-               Level l = (Level) arg(0);
-               MdxSet d = Descendants(ToSet(has(1) ? arg(1) : ctx[Index(l.m_hierarchy)]), l, "SELF");
-               return d.Tuples.Count == 0 ? null : (fn == "OPENINGPERIOD" ? d.Tuples[0] : d.Tuples[d.Tuples.Count - 1])[0];
-            }
-            case "ISLEAF": return ToMember(arg(0)).m_children.Count == 0;
-            case "ISANCESTOR": { Member x = ToMember(arg(0)), y = ToMember(arg(1)); return x != y && y.IsUnder(x); }
-            case "ISSIBLING": { Member x = ToMember(arg(0)), y = ToMember(arg(1)); return x.m_parent == y.m_parent && x.m_hierarchy == y.m_hierarchy; }
-            case "RANK":
-            {
-               Member[] t = ToTuple(arg(0));
-               MdxSet s = has(2) ? Order(ToSet(arg(1)), a[2], "BDESC", ctx) : ToSet(arg(1));
-               return (double) (s.Tuples.FindIndex(x => Same(x, t)) + 1);
-            }
-            case "STRTOSET": return ToSet(Eval(Parser.ParseExpression(Str(arg(0))), ctx));
-            case "STRTOMEMBER": return ToMember(Eval(Parser.ParseExpression(Str(arg(0))), ctx));
-            case "STRTOTUPLE": return ToTuple(Eval(Parser.ParseExpression(Str(arg(0))), ctx));
 
             // values
-            case "COUNT":
-            {
-               object x = arg(0);
-               if (x is Hierarchy && c.Dotted) return (double) ((Hierarchy) x).m_levels.Count;
-               if (x is Member[] && c.Dotted) return (double) ((Member[]) x).Length;
-               return Aggregate(fn, c, ctx);
-            }
-            case "AGGREGATE": case "SUM": case "AVG": case "MIN": case "MAX": return Aggregate(fn, c, ctx);
+            case "COUNT": case "AGGREGATE": case "SUM": return Aggregate(fn, c, ctx);
             case "IIF": return Bool(arg(0), ctx) ? arg(1) : arg(2);
-            case "ISEMPTY": return Scalar(arg(0), ctx) == null;
-            case "COALESCEEMPTY": { foreach (Node x in a) { object v = Scalar(Eval(x, ctx), ctx); if (v != null) return v; } return null; }
             case "LEFT": { string s = Str(Scalar(arg(0), ctx)); return s.Substring(0, Math.Min(s.Length, (int) Num(arg(1)))); }
             case "RIGHT": { string s = Str(Scalar(arg(0), ctx)); int n = Math.Min(s.Length, (int) Num(arg(1))); return s.Substring(s.Length - n); }
-            case "MID": { string s = Str(Scalar(arg(0), ctx)); int st = Math.Min(s.Length, (int) Num(arg(1)) - 1); return has(2) ? s.Substring(st, Math.Min(s.Length - st, (int) Num(arg(2)))) : s.Substring(st); }
-            case "LEN": return (double) Str(Scalar(arg(0), ctx)).Length;
-            case "UCASE": return Str(Scalar(arg(0), ctx)).ToUpperInvariant();
-            case "LCASE": return Str(Scalar(arg(0), ctx)).ToLowerInvariant();
-            case "TRIM": return Str(Scalar(arg(0), ctx)).Trim();
             case "INSTR":
             {
                int start = a.Count > 2 ? (int) Num(arg(0)) : 1;
@@ -1031,12 +893,7 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
                return (double) (s.IndexOf(f, Math.Max(0, start - 1), StringComparison.OrdinalIgnoreCase) + 1);
             }
             case "CDATE": return ToDate(Scalar(arg(0), ctx));
-            case "CDBL": case "VAL": { object v = Scalar(arg(0), ctx); return v == null ? 0.0 : Num(v); }
-            case "CSTR": return Str(Scalar(arg(0), ctx));
-            case "CINT": case "INT": return Math.Floor(Num(Scalar(arg(0), ctx)));
-            case "ABS": { object v = Scalar(arg(0), ctx); return v == null ? null : (object) Math.Abs(Num(v)); }
-            case "ROUND": return Math.Round(Num(Scalar(arg(0), ctx)), has(1) ? (int) Num(arg(1)) : 0, MidpointRounding.AwayFromZero);
-            case "NOW": return DateTime.Now;
+            case "CDBL": { object v = Scalar(arg(0), ctx); return v == null ? 0.0 : Num(v); }
          }
          throw new MdxError("The function " + c.Name + " is not supported by this server");
       }
