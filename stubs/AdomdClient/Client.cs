@@ -40,7 +40,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public static readonly Guid Catalogs = new Guid("c8b52211-5cf3-11ce-ade5-00aa0044773d");
       public static readonly Guid Cubes = new Guid("c8b522d8-5cf3-11ce-ade5-00aa0044773d");
       public static readonly Guid Dimensions = new Guid("c8b522d9-5cf3-11ce-ade5-00aa0044773d");
-      public static readonly Guid Hierarchies = new Guid("c8b522da-5cf3-11ce-ade5-00aa0044773d");
       public static readonly Guid Levels = new Guid("c8b522db-5cf3-11ce-ade5-00aa0044773d");
       public static readonly Guid Measures = new Guid("c8b522dc-5cf3-11ce-ade5-00aa0044773d");
       public static readonly Guid MemberProperties = new Guid("c8b522dd-5cf3-11ce-ade5-00aa0044773d");
@@ -261,8 +260,8 @@ namespace Microsoft.AnalysisServices.AdomdClient
          return t;
       }
 
-      /// <summary>MDSCHEMA_MEMBERS with the TREE_OP restriction (1 children, 2 siblings, 4 parent,
-      /// 8 self, 16 descendants, 32 ancestors); the level's member properties follow the standard columns.</summary>
+      /// <summary>MDSCHEMA_MEMBERS with the TREE_OP restriction (1 children, 8 self); the level's
+      /// member properties follow the standard columns.</summary>
       private DataTable Members(IEnumerable<CubeDef> cubes, object[] r, Func<int, string> rs, Func<string, string, bool> ok, string catalog)
       {
          DataTable t = Table("MDSCHEMA_MEMBERS", "CATALOG_NAME", "SCHEMA_NAME", "CUBE_NAME", "DIMENSION_UNIQUE_NAME", "HIERARCHY_UNIQUE_NAME", "LEVEL_UNIQUE_NAME", "LEVEL_NUMBER", "MEMBER_ORDINAL", "MEMBER_NAME", "MEMBER_UNIQUE_NAME", "MEMBER_TYPE", "MEMBER_GUID", "MEMBER_CAPTION", "CHILDREN_CARDINALITY", "PARENT_LEVEL", "PARENT_UNIQUE_NAME", "PARENT_COUNT", "DESCRIPTION", "EXPRESSION", "MEMBER_KEY", "IS_PLACEHOLDERMEMBER", "IS_DATAMEMBER", "SCOPE");
@@ -278,11 +277,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
                if (self != null)
                {
                   if (treeOp == 0 || (treeOp & 8) != 0) found.Add(self);
-                  if ((treeOp & 32) != 0) for (Member p = self.m_parent; p != null; p = p.m_parent) found.Add(p);
-                  if ((treeOp & 4) != 0 && self.m_parent != null) found.Add(self.m_parent);
-                  if ((treeOp & 2) != 0) found.AddRange((self.m_parent != null ? self.m_parent.m_children : self.m_level.m_members).Where(m => m != self));
                   if ((treeOp & 1) != 0) found.AddRange(self.m_children);
-                  if ((treeOp & 16) != 0) found.AddRange(members.Where(m => m != self && m.IsUnder(self)));
                }
                members = found;
             }
