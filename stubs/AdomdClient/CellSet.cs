@@ -267,7 +267,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       internal List<CellProperty> m_items = new List<CellProperty>();
       public int Count { get { return m_items.Count; } }
       public CellProperty this[int index] { get { return m_items[index]; } }
-      public CellProperty this[string name] { get { CellProperty p = Find(name); if (p == null) throw new ArgumentException("No cell property " + name); return p; } }
       public CellProperty Find(string name) { return m_items.FirstOrDefault(p => string.Equals(p.m_name, name, StringComparison.OrdinalIgnoreCase)); }
       public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
    }

@@ -57,6 +57,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
       private CultureInfo m_culture = CultureInfo.CurrentCulture;
       internal AdomdTransaction m_transaction;
 
+
       public AdomdConnection() { }
       public AdomdConnection(string connectionString) { m_connectionString = connectionString ?? ""; }
 
@@ -114,13 +115,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       }
 
       public void Dispose() { Close(); }
-
-      public void ChangeDatabase(string database)
-      {
-         Database db = AdomdClient.Database.Find(m_folder, database);
-         if (db == null) throw new AdomdErrorResponseException("The database '" + database + "' does not exist.");
-         m_database = db;
-      }
 
       public void RefreshMetadata() { Check(); }
 
@@ -348,7 +342,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
 
    }
 
-   public sealed class AdomdTransaction : IDisposable
+   public sealed class AdomdTransaction
    {
       private AdomdConnection m_connection;
       internal Dictionary<CubeDef, List<FactRow>> m_pending = new Dictionary<CubeDef, List<FactRow>>();
@@ -372,7 +366,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
 
       public void Rollback() { End(); }
 
-      public void Dispose() { if (m_connection.m_transaction == this) Rollback(); }
 
       private void End()
       {

@@ -83,8 +83,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       }
       public int Count { get { return m_items.Count; } }
       public MemberProperty this[int index] { get { return m_items[index]; } }
-      public MemberProperty this[string name] { get { return Find(name); } }
-      public MemberProperty Find(string name) { return m_items.Find(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)); }
       public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
    }
 
