@@ -94,7 +94,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
          DbConnectionStringBuilder b = Parse(m_connectionString);
          string dataSource = Value(b, "Data Source", "DataSource", "Location");
          m_folder = AdomdClient.Database.Folder(dataSource);
-         if (m_folder == null || !System.IO.Directory.Exists(m_folder))
+         if (m_folder == null)
             throw new AdomdConnectionException("A connection cannot be made. Ensure that the server '" + dataSource + "' is running.");
          string catalog = Value(b, "Initial Catalog", "Catalog", "Database");
          if (catalog != null && catalog.Trim().Length == 0) catalog = null;

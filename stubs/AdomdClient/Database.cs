@@ -37,7 +37,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
       internal CubeCollection m_cubes = new CubeCollection();
 
       /// <summary>The folder of databases named by a Data Source: this machine means the Databases
-      /// folder beside this assembly; anything else must be an existing folder.</summary>
+      /// folder beside this assembly; anything else must be an existing folder. Null when there is none.</summary>
       internal static string Folder(string dataSource)
       {
          string ds = (dataSource ?? "").Trim();
@@ -46,10 +46,10 @@ namespace Microsoft.AnalysisServices.AdomdClient
          {
             // Beside this assembly where it was loaded from (CodeBase, not a shadow copy), else beside the application.
             string folder = Path.Combine(Path.GetDirectoryName(new Uri(typeof(Database).Assembly.CodeBase).LocalPath), "Databases");
-            return Directory.Exists(folder) ? folder : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Databases");
+            if (!Directory.Exists(folder)) folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Databases");
+            return Directory.Exists(folder) ? folder : null;
          }
-         if (Directory.Exists(ds)) return Path.GetFullPath(ds);
-         return null;
+         return Directory.Exists(ds) ? Path.GetFullPath(ds) : null;
       }
 
       internal static List<string> List(string folder)

@@ -63,7 +63,7 @@ namespace Microsoft.AnalysisServices
          DbConnectionStringBuilder b = Adomd.AdomdConnection.Parse(connectionString);
          string dataSource = Adomd.AdomdConnection.Value(b, "Data Source", "DataSource", "Location");
          string folder = Adomd.Database.Folder(dataSource);
-         if (folder == null || !System.IO.Directory.Exists(folder))
+         if (folder == null)
             throw new AmoException("A connection cannot be made. Ensure that the server '" + dataSource + "' is running.");
          m_info = new ConnectionInfo { m_catalog = Adomd.AdomdConnection.Value(b, "Initial Catalog", "Catalog", "Database") };
          m_databases = new DatabaseCollection();
