@@ -702,11 +702,6 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
                {
                   case "SELF": take = d == target; break;
                   case "AFTER": take = d > target; break;
-                  case "BEFORE": take = d < target; break;
-                  case "BEFORE_AND_AFTER": take = d != target; break;
-                  case "SELF_AND_AFTER": take = d >= target; break;
-                  case "SELF_AND_BEFORE": take = d <= target; break;
-                  case "SELF_BEFORE_AFTER": take = true; break;
                   case "LEAVES": take = d == target || d < target && leaf; break;
                   default: throw new MdxError("Unknown Descendants flag " + f);
                }
