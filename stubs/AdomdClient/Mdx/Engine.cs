@@ -369,8 +369,11 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
          }
          if (n is TupleNode)
          {
+            List<object> items = ((TupleNode) n).Items.Select(item => Eval(item, ctx)).ToList();
+            // Sets in a tuple (the grid's group-detail exclusions) give their crossjoin.
+            if (items.Any(x => x is MdxSet && ((MdxSet) x).Tuples.Count != 1)) return CrossJoin(items.Select(ToSet).ToList());
             List<Member> t = new List<Member>();
-            foreach (Node item in ((TupleNode) n).Items) t.AddRange(ToTuple(Eval(item, ctx)));
+            foreach (object x in items) t.AddRange(ToTuple(x));
             return t.ToArray();
          }
          if (n is UnNode)
