@@ -58,11 +58,8 @@ namespace Microsoft.AnalysisServices.AdomdClient
          for (int i = 0; i < sets.Count; i++)
          {
             if (!defs[i].NonEmpty) { kept.Add(sets[i]); continue; }
-            List<MdxSet> others = sets.Where((s, j) => j != i).ToList();
-            MdxSet cross = new MdxSet(new Member[][] { new Member[0] });
-            foreach (MdxSet o in others)
-               cross = new MdxSet(cross.Tuples.SelectMany(a => o.Tuples.Select(b => a.Concat(b).ToArray())));
-            kept.Add(new MdxSet(sets[i].Tuples.Where(t => cross.Tuples.Any(o => engine.CellValue(engine.With(engine.With(slicer, t), o)) != null))));
+            MdxSet cross = engine.CrossJoin(sets.Where((s, j) => j != i).ToList());
+            kept.Add(new MdxSet(sets[i].Tuples.Where(t => !engine.IsEmptyTuple(t, cross, slicer))));
          }
 
          for (int i = 0; i < kept.Count; i++)

@@ -48,7 +48,7 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
             m_setDefs[Names.Quote(s.m_name)] = Parser.ParseExpression(s.m_expression);
          foreach (CalcDef d in ScriptDefinitions(cube))
          {
-            if (d.Kind == "MEMBER") Register(ScriptMember(cube, d));
+            if (d.Kind == "MEMBER") Register(ScriptMember(d));
             else Define(d);
          }
       }
@@ -100,7 +100,7 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
          m_base = m_hiers.Select(h => h.m_default).ToArray();
       }
 
-      private Member ScriptMember(CubeDef cube, CalcDef d)
+      private Member ScriptMember(CalcDef d)
       {
          Member m = CreateCalc(d);
          Member shared;
@@ -585,7 +585,7 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
          return i >= 0 && i < level.Count ? level[i] : null;
       }
 
-      private MdxSet CrossJoin(List<MdxSet> sets)
+      internal MdxSet CrossJoin(List<MdxSet> sets)
       {
          MdxSet r = new MdxSet();
          r.Tuples.Add(new Member[0]);
@@ -677,7 +677,7 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
          return r;
       }
 
-      private bool IsEmptyTuple(Member[] t, MdxSet other, Member[] ctx)
+      internal bool IsEmptyTuple(Member[] t, MdxSet other, Member[] ctx)
       {
          foreach (Member[] o in other.Tuples)
             if (CellValue(With(With(ctx, t), o)) != null) return false;
