@@ -116,12 +116,10 @@ namespace Microsoft.AnalysisServices
          // The data source view: a table per dimension with a column per attribute (level or member property).
          DataSet schema = new DataSet(db.m_name);
          foreach (Adomd.CubeDef c in db.m_cubes)
-         {
-            m_cubes.Add(new Cube(this, c));
             foreach (Adomd.Dimension d in c.Dimensions.Skip(1))
                if (!schema.Tables.Contains(d.Name)) schema.Tables.Add(CubeDimension.Table(d));
-         }
          m_views.Add(new DataSourceView { m_name = db.m_name, m_schema = schema });
+         foreach (Adomd.CubeDef c in db.m_cubes) m_cubes.Add(new Cube(this, c));
       }
 
       public string Name { get { return m_db.m_name; } }
@@ -238,7 +236,7 @@ namespace Microsoft.AnalysisServices
       {
          m_database = database;
          m_dimension = new Dimension { m_name = d.Name, m_dataSource = new DataSource { m_name = database.m_db.m_name } };
-         DataTable table = Table(d);
+         DataTable table = database.DataSourceViews[0].Schema.Tables[d.Name];
          foreach (DataColumn c in table.Columns)
          {
             DimensionAttribute a = new DimensionAttribute { m_name = c.ColumnName, m_usage = c.Ordinal == table.Columns.Count - 1 - (int) c.ExtendedProperties["properties"] ? AttributeUsage.Key : AttributeUsage.Regular };
