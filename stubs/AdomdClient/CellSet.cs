@@ -22,7 +22,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public OlapInfo OlapInfo { get { return m_info; } }
       public Cell this[int index] { get { return m_cells[index]; } }
       public Cell this[int index1, int index2] { get { return m_cells[index1, index2]; } }
-      public Cell this[ICollection indexes] { get { return m_cells[indexes]; } }
 
       private static readonly string[] s_defaultCellProps = { "VALUE", "FORMATTED_VALUE" };
 
@@ -59,11 +58,8 @@ namespace Microsoft.AnalysisServices.AdomdClient
          for (int i = 0; i < sets.Count; i++)
          {
             if (!defs[i].NonEmpty) { kept.Add(sets[i]); continue; }
-            List<MdxSet> others = sets.Where((s, j) => j != i).ToList();
-            MdxSet cross = new MdxSet(new Member[][] { new Member[0] });
-            foreach (MdxSet o in others)
-               cross = new MdxSet(cross.Tuples.SelectMany(a => o.Tuples.Select(b => a.Concat(b).ToArray())));
-            kept.Add(new MdxSet(sets[i].Tuples.Where(t => cross.Tuples.Any(o => engine.CellValue(engine.With(engine.With(slicer, t), o)) != null))));
+            MdxSet cross = engine.CrossJoin(sets.Where((s, j) => j != i).ToList());
+            kept.Add(new MdxSet(sets[i].Tuples.Where(t => !engine.IsEmptyTuple(t, cross, slicer))));
          }
 
          for (int i = 0; i < kept.Count; i++)
@@ -212,7 +208,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
             return m_items[index];
          }
       }
-      public Axis this[string name] { get { return m_items.First(a => a.Name == name); } }
       internal void Add(Axis a) { m_items.Add(a); }
       public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
    }
@@ -249,14 +244,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public int Count { get { return m_cells.Count; } }
       public Cell this[int index] { get { return m_cells[index]; } }
       public Cell this[int index1, int index2] { get { return m_cells[index1 + index2 * m_width]; } }
-      public Cell this[ICollection indexes]
-      {
-         get
-         {
-            int[] ix = indexes.Cast<int>().ToArray();
-            return ix.Length == 1 ? this[ix[0]] : this[ix[0], ix[1]];
-         }
-      }
       public IEnumerator GetEnumerator() { return m_cells.GetEnumerator(); }
    }
 
@@ -277,7 +264,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       internal List<CellProperty> m_items = new List<CellProperty>();
       public int Count { get { return m_items.Count; } }
       public CellProperty this[int index] { get { return m_items[index]; } }
-      public CellProperty this[string name] { get { CellProperty p = Find(name); if (p == null) throw new ArgumentException("No cell property " + name); return p; } }
       public CellProperty Find(string name) { return m_items.FirstOrDefault(p => string.Equals(p.m_name, name, StringComparison.OrdinalIgnoreCase)); }
       public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
    }

@@ -40,7 +40,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       public static readonly Guid Catalogs = new Guid("c8b52211-5cf3-11ce-ade5-00aa0044773d");
       public static readonly Guid Cubes = new Guid("c8b522d8-5cf3-11ce-ade5-00aa0044773d");
       public static readonly Guid Dimensions = new Guid("c8b522d9-5cf3-11ce-ade5-00aa0044773d");
-      public static readonly Guid Hierarchies = new Guid("c8b522da-5cf3-11ce-ade5-00aa0044773d");
       public static readonly Guid Levels = new Guid("c8b522db-5cf3-11ce-ade5-00aa0044773d");
       public static readonly Guid Measures = new Guid("c8b522dc-5cf3-11ce-ade5-00aa0044773d");
       public static readonly Guid MemberProperties = new Guid("c8b522dd-5cf3-11ce-ade5-00aa0044773d");
@@ -58,6 +57,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
       private CultureInfo m_culture = CultureInfo.CurrentCulture;
       internal AdomdTransaction m_transaction;
 
+
       public AdomdConnection() { }
       public AdomdConnection(string connectionString) { m_connectionString = connectionString ?? ""; }
 
@@ -73,7 +73,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
 
       public ConnectionState State { get { return m_state; } }
       public string Database { get { return m_database == null ? null : m_database.m_name; } }
-      public string ServerVersion { get { return "9.00"; } }
 
       internal static DbConnectionStringBuilder Parse(string connectionString)
       {
@@ -95,7 +94,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
          DbConnectionStringBuilder b = Parse(m_connectionString);
          string dataSource = Value(b, "Data Source", "DataSource", "Location");
          m_folder = AdomdClient.Database.Folder(dataSource);
-         if (m_folder == null || !System.IO.Directory.Exists(m_folder))
+         if (m_folder == null)
             throw new AdomdConnectionException("A connection cannot be made. Ensure that the server '" + dataSource + "' is running.");
          string catalog = Value(b, "Initial Catalog", "Catalog", "Database");
          if (catalog != null && catalog.Trim().Length == 0) catalog = null;
@@ -116,13 +115,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
       }
 
       public void Dispose() { Close(); }
-
-      public void ChangeDatabase(string database)
-      {
-         Database db = AdomdClient.Database.Find(m_folder, database);
-         if (db == null) throw new AdomdErrorResponseException("The database '" + database + "' does not exist.");
-         m_database = db;
-      }
 
       public void RefreshMetadata() { Check(); }
 
@@ -262,8 +254,8 @@ namespace Microsoft.AnalysisServices.AdomdClient
          return t;
       }
 
-      /// <summary>MDSCHEMA_MEMBERS with the TREE_OP restriction (1 children, 2 siblings, 4 parent,
-      /// 8 self, 16 descendants, 32 ancestors); the level's member properties follow the standard columns.</summary>
+      /// <summary>MDSCHEMA_MEMBERS with the TREE_OP restriction (1 children, 8 self); the level's
+      /// member properties follow the standard columns.</summary>
       private DataTable Members(IEnumerable<CubeDef> cubes, object[] r, Func<int, string> rs, Func<string, string, bool> ok, string catalog)
       {
          DataTable t = Table("MDSCHEMA_MEMBERS", "CATALOG_NAME", "SCHEMA_NAME", "CUBE_NAME", "DIMENSION_UNIQUE_NAME", "HIERARCHY_UNIQUE_NAME", "LEVEL_UNIQUE_NAME", "LEVEL_NUMBER", "MEMBER_ORDINAL", "MEMBER_NAME", "MEMBER_UNIQUE_NAME", "MEMBER_TYPE", "MEMBER_GUID", "MEMBER_CAPTION", "CHILDREN_CARDINALITY", "PARENT_LEVEL", "PARENT_UNIQUE_NAME", "PARENT_COUNT", "DESCRIPTION", "EXPRESSION", "MEMBER_KEY", "IS_PLACEHOLDERMEMBER", "IS_DATAMEMBER", "SCOPE");
@@ -279,11 +271,7 @@ namespace Microsoft.AnalysisServices.AdomdClient
                if (self != null)
                {
                   if (treeOp == 0 || (treeOp & 8) != 0) found.Add(self);
-                  if ((treeOp & 32) != 0) for (Member p = self.m_parent; p != null; p = p.m_parent) found.Add(p);
-                  if ((treeOp & 4) != 0 && self.m_parent != null) found.Add(self.m_parent);
-                  if ((treeOp & 2) != 0) found.AddRange((self.m_parent != null ? self.m_parent.m_children : self.m_level.m_members).Where(m => m != self));
                   if ((treeOp & 1) != 0) found.AddRange(self.m_children);
-                  if ((treeOp & 16) != 0) found.AddRange(members.Where(m => m != self && m.IsUnder(self)));
                }
                members = found;
             }
@@ -310,14 +298,11 @@ namespace Microsoft.AnalysisServices.AdomdClient
       private string m_text;
 
       public AdomdCommand() { }
-      public AdomdCommand(string commandText) { m_text = commandText; }
       public AdomdCommand(string commandText, AdomdConnection connection) { m_text = commandText; m_connection = connection; }
 
       public AdomdConnection Connection { get { return m_connection; } set { m_connection = value; } }
       public string CommandText { get { return m_text; } set { m_text = value; } }
-      public int CommandTimeout { get; set; }
       public void Dispose() { }
-      public void Cancel() { }
 
       /// <summary>Runs the command: a SELECT gives a CellSet; UPDATE CUBE writes back and gives null.</summary>
       public object Execute()
@@ -355,17 +340,15 @@ namespace Microsoft.AnalysisServices.AdomdClient
          return cs;
       }
 
-      public int ExecuteNonQuery() { Execute(); return 1; }
    }
 
-   public sealed class AdomdTransaction : IDisposable
+   public sealed class AdomdTransaction
    {
       private AdomdConnection m_connection;
       internal Dictionary<CubeDef, List<FactRow>> m_pending = new Dictionary<CubeDef, List<FactRow>>();
 
       internal AdomdTransaction(AdomdConnection connection) { m_connection = connection; }
 
-      public AdomdConnection Connection { get { return m_connection; } }
 
       internal void Add(CubeDef cube, List<FactRow> rows)
       {
@@ -383,7 +366,6 @@ namespace Microsoft.AnalysisServices.AdomdClient
 
       public void Rollback() { End(); }
 
-      public void Dispose() { if (m_connection.m_transaction == this) Rollback(); }
 
       private void End()
       {
