@@ -290,7 +290,7 @@ namespace CYNEZA.DocModel
 					// is read and before painting.
 					if (Document.Section.NeedMeasure)
 					{
-						Document.Section.Measure (graphics);
+						Document.Measure (graphics);
 					}
 
 					// The paper size is converted to device units for this Graphics, so the scroll

@@ -595,10 +595,20 @@ namespace CYNEZA.DocModel
 			RaiseNeedRedraw();
 		}
 
+		/// <summary>
+		/// Freezes the texts of each section with that section current and the pages of the
+		/// sections before it counted, so the page functions keep the section and page they read.
+		/// </summary>
 		public void ConvertToSnapshot()
 		{
+			Measure(true);
+			int current = m_sectionNumber;
 			for (int i = 0; i < m_sections.Count; i++)
+			{
+				m_sectionNumber = i + 1;
 				m_sections.GetByIndex(i).ConvertToSnapshot();
+			}
+			m_sectionNumber = current;
 		}
 
 		public void ConvertToTemplate()
@@ -616,13 +626,42 @@ namespace CYNEZA.DocModel
 		/// </summary>
 		public void Measure()
 		{
+			Measure(false);
+		}
+
+		private void Measure(bool onlyUnmeasured)
+		{
 			using (Bitmap bmp = new Bitmap(1, 1))
 			using (Graphics graphics = Graphics.FromImage(bmp))
+				MeasureSections(m_sections.Count, new ScaledGraphics(graphics, 1, 0, 0), onlyUnmeasured);
+		}
+
+		/// <summary>
+		/// Measures the first count sections (or those of them that need it), each made current
+		/// while it is measured so that the page functions of its texts read that section; the
+		/// current section is put back after.
+		/// </summary>
+		private void MeasureSections(int count, ScaledGraphics g, bool onlyUnmeasured)
+		{
+			int current = m_sectionNumber;
+			for (int i = 0; i < count; i++)
 			{
-				ScaledGraphics g = new ScaledGraphics(graphics, 1, 0, 0);
-				for (int i = 0; i < m_sections.Count; i++)
-					m_sections.GetByIndex(i).Measure(g);
+				if (onlyUnmeasured && !m_sections.GetByIndex(i).NeedMeasure)
+					continue;
+				m_sectionNumber = i + 1;
+				m_sections.GetByIndex(i).Measure(g);
 			}
+			m_sectionNumber = current;
+		}
+
+		/// <summary>
+		/// Measures the current section on the graphics of its view, after the sections before it
+		/// that need it, since its page numbers count their pages.
+		/// </summary>
+		public void Measure(ScaledGraphics g)
+		{
+			MeasureSections(m_sectionNumber - 1, g, true);
+			Section.Measure(g);
 		}
 
 		/// <summary>
@@ -1015,6 +1054,8 @@ namespace CYNEZA.DocModel
 						{
 							Section section = new Section(this);
 							m_sections.Add(section, section);
+							// Current while it loads, as the page functions of its texts read it.
+							m_sectionNumber = m_sections.Count;
 							section.Load(sectionElement, m_version, allowMessageBox);
 						}
 					}
