@@ -56,7 +56,7 @@ namespace CYNEZA.Tests.DocModel
             if (c != '\0') text.OnKeyPress(new KeyPressEventArgs(c));
         }
 
-        private static void Type(DocFormattedText text, DocView viewer, string s)
+        internal static void Type(DocFormattedText text, DocView viewer, string s)
         {
             foreach (char c in s)
                 Key(text, viewer, c == '\r' ? Keys.Return : Keys.A, c);

@@ -751,10 +751,16 @@ namespace CYNEZA.DocModel
 
 		/// <summary>
 		/// Units of the graphics per millimetre. A printer's Display unit is 1/100 inch, a
-		/// screen's or a bitmap's a pixel.
+		/// screen's or a bitmap's a pixel. Without a graphics (a mouse position) it is the
+		/// screen's pixels.
 		/// </summary>
 		private float UnitsPerMillimetre(Graphics g, bool horizontal)
 		{
+			if (g == null)
+			{
+				using (Graphics screen = Graphics.FromHwnd(IntPtr.Zero))
+					return (horizontal ? screen.DpiX : screen.DpiY) / 25.4f;
+			}
 			switch (g.PageUnit)
 			{
 				case GraphicsUnit.Millimeter: return 1f;
@@ -781,12 +787,12 @@ namespace CYNEZA.DocModel
 
 		public float DToGX(ScaledGraphics e, float x)
 		{
-			return x * UnitsPerMillimetre(e.Graphics, true);
+			return x * UnitsPerMillimetre(e == null ? null : e.Graphics, true);
 		}
 
 		public float DToGY(ScaledGraphics e, float y)
 		{
-			return y * UnitsPerMillimetre(e.Graphics, false);
+			return y * UnitsPerMillimetre(e == null ? null : e.Graphics, false);
 		}
 
 		public RectangleF DToG(ScaledGraphics e, RectangleF r)
