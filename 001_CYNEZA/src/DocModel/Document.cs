@@ -1052,6 +1052,9 @@ namespace CYNEZA.DocModel
 				m_sections.Clear();
 				m_sectionNumber = 0;
 				m_queryCount = 0;
+				// The errors of the document loaded before are not this one's (an undo keeps them).
+				if (!isUndo)
+					m_errorCollection.Clear();
 				foreach (XmlElement element in root.ChildNodes)
 				{
 					if (element.Name == "sections")
