@@ -1790,8 +1790,7 @@ namespace CYNEZA.DocModel
 
 		/// <summary>
 		/// Takes an undo snapshot, then marks the column or row hidden in the stored format info,
-		/// which is keyed "C" or "R" plus the ordinal. The row branch indexes ColumnAttributes by
-		/// the row ordinal.
+		/// which is keyed "C" or "R" plus the ordinal.
 		/// </summary>
 		private void Hide_Click(object sender, EventArgs e)
 		{
@@ -1821,7 +1820,7 @@ namespace CYNEZA.DocModel
 				}
 				else
 				{
-					docTable.ColumnAttributes[docTable.SelectedCell.RowOrdinal].AutoSize = DocTable.RowColumnSize.Hidden;
+					docTable.RowAttributes[docTable.SelectedCell.RowOrdinal].AutoSize = DocTable.RowColumnSize.Hidden;
 					
 					string key = "R" + docTable.SelectedCell.RowOrdinal.ToString();
 					DocTable.RowColumnFormatInfo rci;
