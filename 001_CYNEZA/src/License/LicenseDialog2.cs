@@ -385,7 +385,7 @@ namespace CYNEZA.License
 						// A key valid for all products is tried before the single-product key. It
 						// is stored under the shared subkey, and LicensedProduct then reports that
 						// combined name instead of productCode.
-						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\iT-Workplace Limited\Elralia for Office 2007", true);
+						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\seldaTix Limited\Elralia for Office 2007", true);
 						// The name and key are saved exactly as typed. The caller reads them back
 						// through CustomerName and LicenseKey.
 						Key.SetValue("CustomerName", m_customerName.Text);
@@ -397,7 +397,7 @@ namespace CYNEZA.License
 					}
 					else if( Key.ValidateKey(m_customerName.Text, m_licenseKey.Text, (int)Key.ProductCode.garderixWord) )
 					{
-						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\iT-Workplace Limited\Elralia for Word 2007", true);
+						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\seldaTix Limited\Elralia for Word 2007", true);
 						Key.SetValue("CustomerName", m_customerName.Text);
 						Key.SetValue("LicenseKey", m_licenseKey.Text);
 		
@@ -413,7 +413,7 @@ namespace CYNEZA.License
 				{
 					if(Key.ValidateKey(m_customerName.Text, m_licenseKey.Text, (int)Key.ProductCode.garderixAll))
 					{
-						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\iT-Workplace Limited\Elralia for Office 2007", true);
+						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\seldaTix Limited\Elralia for Office 2007", true);
 						Key.SetValue("CustomerName", m_customerName.Text);
 						Key.SetValue("LicenseKey", m_licenseKey.Text);
 						m_licensedProduct = "Elralia for Office 2007";
@@ -423,7 +423,7 @@ namespace CYNEZA.License
 					}
 					else if( Key.ValidateKey(m_customerName.Text, m_licenseKey.Text, (int)Key.ProductCode.i4xlExcel) )
 					{
-						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\iT-Workplace Limited\Elralia for Excel 2007", true);
+						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\seldaTix Limited\Elralia for Excel 2007", true);
 						Key.SetValue("CustomerName", m_customerName.Text);
 						Key.SetValue("LicenseKey", m_licenseKey.Text);
 		
@@ -439,7 +439,7 @@ namespace CYNEZA.License
 				{
 					if( Key.ValidateKey(m_customerName.Text, m_licenseKey.Text, (int)Key.ProductCode.iOlapControls) )
 					{
-						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\iT-Workplace Limited\Elralia Olap Controls", true);
+						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\seldaTix Limited\Elralia Olap Controls", true);
 						Key.SetValue("CustomerName", m_customerName.Text);
 						Key.SetValue("LicenseKey", m_licenseKey.Text);
 		
@@ -456,7 +456,7 @@ namespace CYNEZA.License
 					// Desktop Client
 					if( Key.ValidateKey(m_customerName.Text, m_licenseKey.Text, (int)Key.ProductCode.iDesktopClient) )
 					{
-						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\iT-Workplace Limited\Elralia Desktop Client", true);
+						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\seldaTix Limited\Elralia Desktop Client", true);
 						Key.SetValue("CustomerName", m_customerName.Text);
 						Key.SetValue("LicenseKey", m_licenseKey.Text);
 						
@@ -472,7 +472,7 @@ namespace CYNEZA.License
 				{
 					if( Key.ValidateKey(m_customerName.Text, m_licenseKey.Text, (int)Key.ProductCode.iQuery) )
 					{
-						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\iT-Workplace Limited\Elralia Query", true);
+						RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\seldaTix Limited\Elralia Query", true);
 						Key.SetValue("CustomerName", m_customerName.Text);
 						Key.SetValue("LicenseKey", m_licenseKey.Text);
 		
