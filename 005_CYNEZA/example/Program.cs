@@ -6,7 +6,8 @@ namespace CYNEZA.IQ.ASPivot.Example
 	/// <summary>
 	/// A report server's part for the data extension: loads it by the type string of its entry in
 	/// the server configuration, hands it that entry's Configuration, opens a connection to the
-	/// sample cube, runs an MDX statement and prints the field names and rows of the reader.
+	/// sample cube, runs an MDX statement with the report's parameters and prints the field names
+	/// and rows of the reader.
 	/// </summary>
 	static class Program
 	{
@@ -27,6 +28,14 @@ namespace CYNEZA.IQ.ASPivot.Example
 			command.CommandText = args.Length > 1 ? args[1]
 				: "SELECT {[Measures].[Sales Amount], [Measures].[Order Quantity]} ON COLUMNS, "
 				+ "[Product].[Product].[Category].Members ON ROWS FROM [Sales]";
+			// The report's parameters, given as name=value after the statement, are added after the text.
+			for (int i = 2; i < args.Length; i++)
+			{
+				IDataParameter parameter = command.CreateParameter();
+				parameter.ParameterName = args[i].Substring(0, args[i].IndexOf('='));
+				parameter.Value = args[i].Substring(args[i].IndexOf('=') + 1);
+				command.Parameters.Add(parameter);
+			}
 			IDataReader reader = command.ExecuteReader(CommandBehavior.SingleResult);
 
 			string[] names = new string[reader.FieldCount];

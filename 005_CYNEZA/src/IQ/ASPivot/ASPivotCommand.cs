@@ -258,7 +258,7 @@ namespace CYNEZA.IQ.ASPivot
 						SortedList macroParameters = new SortedList();
 						foreach (IDataParameter p in m_parameters)
 						{
-							if (!macroParameters.ContainsKey(p.ParameterName))
+							if (!macroParameters.ContainsKey("@" + p.ParameterName))
 							{
 								macroParameters.Add("@" + p.ParameterName, p.Value);
 							}

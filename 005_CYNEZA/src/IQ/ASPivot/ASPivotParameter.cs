@@ -125,8 +125,8 @@ namespace CYNEZA.IQ.ASPivot
 		{
 			for (int i = 0; i < this.Count; i++)
 			{
-				// Names are compared exactly, so the match is case-sensitive. When several
-				// parameters share a name, the first one wins.
+				// Names are compared exactly, so the match is case-sensitive. Add keeps each name
+				// once.
 				if (((IDataParameter)this[i]).ParameterName == name)
 					return i;
 			}
@@ -135,7 +135,9 @@ namespace CYNEZA.IQ.ASPivot
 
 		/// <summary>
 		/// Both Add overloads reject unnamed parameters so that lookup by name always has something
-		/// to compare. A value that is not an IDataParameter fails on the cast.
+		/// to compare. A value that is not an IDataParameter fails on the cast. A parameter whose
+		/// name is already held takes that entry's place, so the report's value replaces the
+		/// default the command text gave.
 		/// </summary>
 		public override int Add(object value)
 		{
@@ -144,15 +146,18 @@ namespace CYNEZA.IQ.ASPivot
 			if (dataParameter.ParameterName == null)
 				throw new ArgumentException("parameter must be named");
 
+			int index = IndexOfName(dataParameter.ParameterName);
+			if (index >= 0)
+			{
+				this[index] = dataParameter;
+				return index;
+			}
 			return base.Add(dataParameter);
 		}
 
 		int IDataParameterCollection.Add(IDataParameter parameter)
 		{
-			if (parameter.ParameterName == null)
-				throw new ArgumentException("parameter must be named");
-
-			return base.Add(parameter);
+			return Add((object)parameter);
 		}
 
 		public bool Contains(string item)
