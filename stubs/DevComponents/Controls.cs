@@ -134,6 +134,19 @@ namespace DevComponents.DotNetBar.Controls
     /// <summary>A ComboBox that draws its own items when it is set to owner drawing.</summary>
     public class ComboBoxEx : ComboBox
     {
+        // An entry chosen with the keys is a choice of the user as one chosen with the mouse;
+        // Mono raises SelectionChangeCommitted only for the mouse.
+        protected override bool ProcessKeyMessage(ref Message m)
+        {
+            int index = SelectedIndex;
+            bool processed = base.ProcessKeyMessage(ref m);
+            if (SelectedIndex != index)
+            {
+                OnSelectionChangeCommitted(EventArgs.Empty);
+            }
+            return processed;
+        }
+
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
             e.DrawBackground();

@@ -324,7 +324,8 @@ namespace DevComponents.DotNetBar
         public bool AlwaysShowCaption { get; set; }
     }
 
-    /// <summary>A drop-down list; Click is raised when the selection changes.</summary>
+    /// <summary>A drop-down list; Click is raised when the user picks an entry, not when the program
+    /// sets the selection.</summary>
     public class ComboBoxItem : BaseItem
     {
         private ComboBoxEx m_comboBox;
@@ -344,7 +345,7 @@ namespace DevComponents.DotNetBar
         {
             m_comboBox = new ComboBoxEx();
             m_comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-            m_comboBox.SelectedIndexChanged += delegate(object sender, EventArgs e) { base.OnClick(e); };
+            m_comboBox.SelectionChangeCommitted += delegate(object sender, EventArgs e) { base.OnClick(e); };
             return new ToolStripControlHost(m_comboBox);
         }
 
@@ -408,7 +409,9 @@ namespace DevComponents.DotNetBar
         public int ItemHeight
         {
             get { return m_comboBox.ItemHeight; }
-            set { m_comboBox.ItemHeight = value; }
+            // As on Windows, the height counts only for a list drawn by its owner (Mono cuts the
+            // text of a shorter entry of a plain list away).
+            set { if (m_comboBox.DrawMode != DrawMode.Normal) m_comboBox.ItemHeight = value; }
         }
 
         /// <summary>Lists the installed font families, one ComboItem each.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for DevComponents DotNetBar (commercial, not served): the ribbon. RibbonControl shows a
 // quick access toolbar and a row of tabs; choosing a tab shows its RibbonPanel, whose RibbonBars show
-// their items on a ToolStrip with the bar's title and dialog launcher below.
+// their items on a ToolStrip with the bar's title and dialog launcher below. A panel narrower than its
+// bars scrolls them with arrow buttons at its edges.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -14,9 +15,86 @@ namespace DevComponents.DotNetBar
     {
     }
 
+    /// <summary>The bars of a tab, docked left to right. When they are wider than the panel, arrow
+    /// buttons at its edges scroll them: the bars are docked on a display rectangle as wide as they
+    /// are, moved left by the scroll offset.</summary>
     public class RibbonPanel : Panel
     {
+        private Button m_scrollLeft = new Button();
+        private Button m_scrollRight = new Button();
+        private int m_offset;
+
+        public RibbonPanel()
+        {
+            m_scrollLeft.Text = "\u2039";
+            m_scrollRight.Text = "\u203A";
+            // Added first, the arrows stay in front of the bars added after them.
+            foreach (Button arrow in new Button[] { m_scrollLeft, m_scrollRight })
+            {
+                arrow.FlatStyle = FlatStyle.Flat;
+                arrow.Visible = false;
+                Controls.Add(arrow);
+            }
+            m_scrollLeft.Click += delegate(object sender, EventArgs e) { ScrollBars(-ScrollStep); };
+            m_scrollRight.Click += delegate(object sender, EventArgs e) { ScrollBars(ScrollStep); };
+        }
+
         public eDotNetBarStyle ColorSchemeStyle { get; set; }
+
+        private int ScrollStep
+        {
+            get { return Math.Max(base.DisplayRectangle.Width / 2, 1); }
+        }
+
+        /// <summary>The width the bars docked at the left need side by side.</summary>
+        private int BarsWidth
+        {
+            get
+            {
+                int width = 0;
+                foreach (Control c in Controls)
+                {
+                    if (c.Dock == DockStyle.Left && c.Visible)
+                    {
+                        width += c.Width;
+                    }
+                }
+                return width;
+            }
+        }
+
+        private void ScrollBars(int distance)
+        {
+            m_offset += distance;
+            PerformLayout();
+        }
+
+        public override Rectangle DisplayRectangle
+        {
+            get
+            {
+                Rectangle shown = base.DisplayRectangle;
+                return new Rectangle(shown.X - m_offset, shown.Y, Math.Max(shown.Width, BarsWidth), shown.Height);
+            }
+        }
+
+        protected override void OnLayout(LayoutEventArgs e)
+        {
+            int overflow = BarsWidth - base.DisplayRectangle.Width;
+            m_offset = Math.Max(0, Math.Min(m_offset, overflow));
+            base.OnLayout(e);
+            m_scrollLeft.Bounds = new Rectangle(0, 0, 14, ClientSize.Height);
+            m_scrollRight.Bounds = new Rectangle(ClientSize.Width - 14, 0, 14, ClientSize.Height);
+            m_scrollLeft.Visible = m_offset > 0;
+            m_scrollRight.Visible = m_offset < overflow;
+        }
+
+        // The bars count as shown only while the panel is: lay them out again when it shows.
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            PerformLayout();
+        }
     }
 
     /// <summary>A tab of the ribbon; choosing it shows its Panel.</summary>
