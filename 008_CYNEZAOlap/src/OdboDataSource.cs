@@ -763,6 +763,8 @@ namespace CYNEZA.Olap
             {
                 // With several rows, the last row's default member is the one kept.
                 tree.DefaultMemberUniqueName = (string)myRecordset.Fields[10].Value;
+                // Index 8 holds the dimension type, as the Adomd path reads it from the dimension.
+                tree.DimensionType = (Microsoft.AnalysisServices.AdomdClient.DimensionTypeEnum)Convert.ToInt32(myRecordset.Fields[8].Value);
                 // Column 24 exists only with some providers. Otherwise the drop-down default is
                 // kept.
                 if (myRecordset.Fields.Count > 24)

@@ -2345,11 +2345,56 @@ namespace CYNEZA.Olap.UI
         /// Starts the matrix for a new cell set (the grid calls Clear first): one empty slot per
         /// column and row position. Cells are made on demand by GetCell; SetDisplayPosition makes
         /// the visible ones at once, and measuring them widens columns and rows, which the grid
-        /// then lays the axes out for.
+        /// then lays the axes out for. GetCell reads an ADOMD.NET cell set, so the cells of an
+        /// ODBO cell set are all made and measured here.
         /// </summary>
         internal void Populate( Graphics g )
         {
+            Investigator investigator = this.m_gridControl.Investigator;
             this.m_cellMatrix = new MatrixCell[ this.m_gridControl.ColumnCount, this.m_gridControl.RowCount ];
+            // The filter decides as the axis controls do for their members: it is a leaf when
+            // every slicer member is one plain member without children, and calculated when a
+            // slicer member is a calculated member of its hierarchy.
+            this.m_isLeafFilter = true;
+            this.m_isCalculatedMemberFilter = false;
+            for ( int d = 0; d < investigator.SlicerAxis.DimensionCount; d++ )
+            {
+                SelectionTree st = investigator.SlicerAxis.GetDimensionByIndex( d );
+                SelectionList list = investigator.SlicerAxis.SelectedTuple.GetList( d );
+                for ( int k = 0; k < list.Count; k++ )
+                {
+                    SelectionListItem item = list.GetByIndex( k );
+                    if ( st.CalculatedNodes.Keys.Contains( item.UniqueName ) || st.ServerCalculatedNodes.Keys.Contains( item.UniqueName ) )
+                    {
+                        this.m_isCalculatedMemberFilter = true;
+                    }
+                    if ( list.Count > 1 || item.IsLevel || item.SelectionState != SelectionState.Selected || investigator.OlapDataSource.GetChildCount( investigator.Cube, item.UniqueName ) > 0 )
+                    {
+                        this.m_isLeafFilter = false;
+                    }
+                }
+            }
+            if ( investigator.GetType() == typeof( OdboInvestigator ) )
+            {
+                ADOMD.CellsetClass cellSet = ( (OdboInvestigator)investigator ).CellSet;
+                for ( int i = 0; i < this.m_gridControl.ColumnCount; i++ )
+                {
+                    for ( int j = 0; j < this.m_gridControl.RowCount; j++ )
+                    {
+                        MatrixCell mc = this.m_cellMatrix[ i, j ] = new MatrixCell( this, new CYNEZAAdomdWrap.Cell( cellSet, i, j ), i, j );
+                        Size pixels = mc.Measure( g );
+                        if ( pixels.Width > this.m_gridControl.GetColumnWidth( i ) )
+                        {
+                            this.m_gridControl.SetColumnWidth( i, pixels.Width );
+                        }
+                        if ( pixels.Height > this.m_gridControl.GetRowHeight( j ) )
+                        {
+                            this.m_gridControl.SetRowHeight( j, pixels.Height );
+                        }
+                        mc.DrawRect = new Rectangle( i * this.m_gridControl.ColumnWidth, j * this.m_gridControl.RowHeight, pixels.Width, pixels.Height );
+                    }
+                }
+            }
             this.SetDisplayPosition();
             this.Invalidate();
         }
