@@ -46,14 +46,24 @@ namespace CYNEZA.Olap
 			return list;
 		}
 
+		/// <summary>
+		/// A hierarchy added to the axis keeps its current selection (the members chosen in its
+		/// tree, or carried from the axis it leaves); with none it starts on its default member.
+		/// </summary>
+		private static SelectionList CurrentList(SelectionTree tree)
+		{
+			SelectionList list = tree.GetSelections(false);
+			return list.Count > 0 ? list : DefaultList(tree);
+		}
+
 		public void AddDimension(SelectionTree tree)
 		{
-			m_lists.Add(DefaultList(tree));
+			m_lists.Add(CurrentList(tree));
 		}
 
 		public void AddDimension(SelectionTree tree, int insertOrdinal)
 		{
-			m_lists.Insert(insertOrdinal, DefaultList(tree));
+			m_lists.Insert(insertOrdinal, CurrentList(tree));
 		}
 
 		public void RemoveDimension(int index)
