@@ -1894,7 +1894,7 @@ namespace CYNEZA.Olap
 						selectionAxis4.InvokeChange(new DimensionAddedArgs(dimension8));
 						break;
 					
-					case DataSetAction.Substitute:
+					case DataSetAction.SubstituteText:
 						string substHierarchyUniqueName = (string)data;
 		
 						SelectionAxis selectionAxis5 = null;
@@ -2128,7 +2128,7 @@ namespace CYNEZA.Olap
 					return true;
 				case DataSetAction.Swap:
 					return true;
-				case DataSetAction.Substitute:
+				case DataSetAction.SubstituteText:
 					return true;
 				default:
 					return false;
@@ -2191,7 +2191,7 @@ namespace CYNEZA.Olap
 					return true;
 				case DataSetAction.Swap:
 					return true;
-				case DataSetAction.Substitute:
+				case DataSetAction.SubstituteText:
 					return true;
 				default:
 					return false;

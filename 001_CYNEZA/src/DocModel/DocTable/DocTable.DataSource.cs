@@ -75,7 +75,6 @@ namespace CYNEZA.DocModel.DocTable
 		Collapse2,
 		Drill,
 		Expand,
-		Substitute,
 		Swap,
 		SwapOnColumns,
 		SwapOnRows,
