@@ -180,7 +180,8 @@ namespace CYNEZA.DocModel
 		}
 
 		/// <summary>
-		/// Setting it true tells the listeners (Modified) that the document changed.
+		/// Setting it true tells the listeners (Modified) that the document changed, and the
+		/// viewer (NeedRedraw) that it must repaint to show the change.
 		/// </summary>
 		public bool IsModified
 		{
@@ -190,6 +191,8 @@ namespace CYNEZA.DocModel
 				m_isModified = value;
 				if (value && Modified != null)
 					Modified(this, new EventArgs());
+				if (value)
+					RaiseNeedRedraw();
 			}
 		}
 
