@@ -319,8 +319,15 @@ namespace CYNEZA.Olap.Mdx2
 		[DllImport("user32", CharSet=CharSet.Auto)]
 		private static extern int SendMessage(HandleRef hWnd, int msg, int wParam, ref CHARFORMAT2 lParam);
 
-		[DllImport("user32", CharSet=CharSet.Auto)]
-		internal static extern short GetKeyState(int nVirtKey);
+		/// <summary>
+		/// The key state as user32's GetKeyState gives it (high-order bits set while the key is
+		/// down), answered from Control.ModifierKeys, which Windows Forms keeps on every platform.
+		/// </summary>
+		internal static short GetKeyState(int nVirtKey)
+		{
+			Keys key = nVirtKey == VK_CONTROL ? Keys.Control : nVirtKey == VK_SHIFT ? Keys.Shift : Keys.None;
+			return (short)(key != Keys.None && (Control.ModifierKeys & key) == key ? -128 : 0);
+		}
 
         /// <summary>
         /// EM_GETSCROLLPOS fills the POINT at the stack address passed in. This needs an unsafe
