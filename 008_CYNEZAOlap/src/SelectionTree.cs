@@ -800,7 +800,7 @@ namespace CYNEZA.Olap
 		{
 			get
 			{
-				if (m_listOptions == null)
+				if ((object)m_listOptions == null)
 					m_listOptions = new SelectionList();
 				return m_listOptions;
 			}
