@@ -164,8 +164,8 @@ namespace CYNEZA.Olap.UI
 
 		/// <summary>
 		/// Writes the edited formula into the selected member and checks it against the cube. A
-		/// valid formula re-runs the query; an invalid one puts the old formula back on the member
-		/// and leaves the edit open for correction.
+		/// valid formula re-runs the query; an invalid one puts the old formula and error flag back on
+		/// the member and leaves the edit open for correction.
 		/// </summary>
 		internal void AcceptEdit()
 		{
@@ -173,6 +173,7 @@ namespace CYNEZA.Olap.UI
 				return;
 			ICalculatedMemberUI member = (ICalculatedMemberUI)m_selectedMember;
 			string oldFormula = member.Formula;
+			bool oldErrorFlag = member.ErrorFlag;
 			string formula = m_mdxEditControl.MdxExpression;
 			if (formula != oldFormula)
 			{
@@ -180,6 +181,7 @@ namespace CYNEZA.Olap.UI
 				if (!m_investigator.ValidateCalculatedMember(member))
 				{
 					member.Formula = oldFormula;
+					member.ErrorFlag = oldErrorFlag;
 					return;
 				}
 			}
