@@ -656,20 +656,20 @@ namespace CYNEZA.Olap
 				}
 
 				// Value filters, range filters and sorting are stored on the opposite axis and
-				// applied to this one. A column axis reads its own settings from ColumnAxis and a
-				// row axis reads RowAxis, so each axis' filter settings end up shaping that same
-				// axis' member set.
+				// applied to this one. A column axis reads its settings from RowAxis and a row
+				// axis reads ColumnAxis, so sorting or filtering by a column's measure shapes the
+				// rows.
 				if (m_axis != AxisOrientation.Slicer)
 				{
 					SelectionAxis otherAxis;
 					if (m_axis == AxisOrientation.Column)
 					{
-						otherAxis = m_investigator.ColumnAxis;
+						otherAxis = m_investigator.RowAxis;
 					}
 					else
 					{
 
-						otherAxis = m_investigator.RowAxis;
+						otherAxis = m_investigator.ColumnAxis;
 					}
 
 					// The filter chains up to three comparisons against FilterMember. The second
@@ -765,7 +765,7 @@ namespace CYNEZA.Olap
 					m_investigator.UsePaging = false;
 
 					//we need to determine if we need to do a commonary on the other axis
-					if (m_axis == AxisOrientation.Column && m_investigator.ColumnAxis.DimensionCount > 0)
+					if (m_axis == AxisOrientation.Row && m_investigator.ColumnAxis.DimensionCount > 0)
 					{
 						bool tempNonEmpty = m_investigator.ColumnAxis.NonEmpty;
 						// The nested axis is built without NON EMPTY and without DIMENSION
@@ -795,11 +795,11 @@ namespace CYNEZA.Olap
 				}
 
 
-				// The column axis takes its offset and size from the row page fields, and the row
+				// The row axis takes its offset and size from the row page fields, and the column
 				// axis takes them from the column page fields.
 				if (m_investigator.UsePaging && m_axis != AxisOrientation.Slicer)
 				{
-					if (m_axis == AxisOrientation.Column)
+					if (m_axis == AxisOrientation.Row)
 					{
 						//need a dummy field to determine if there are more pages available
 
@@ -821,11 +821,11 @@ namespace CYNEZA.Olap
 					}
 				}
 
-				// Without paging, NON EMPTY is prefixed directly. Each qualifying condition adds
-				// its own prefix, so both being true gives "NON EMPTY NON EMPTY".
+				// Without paging, NON EMPTY is prefixed directly, when the other axis has
+				// hierarchies.
 				if (m_nonEmpty && !m_investigator.UsePaging)
 				{
-					if (m_axis == AxisOrientation.Column && m_investigator.ColumnAxis.DimensionCount > 0)
+					if (m_axis == AxisOrientation.Row && m_investigator.ColumnAxis.DimensionCount > 0)
 					{
 						mdxStr = "NON EMPTY " + mdxStr;
 					}
