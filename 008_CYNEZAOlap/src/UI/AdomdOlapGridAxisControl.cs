@@ -120,7 +120,7 @@ namespace CYNEZA.Olap.UI
                         if (m_gridControl.SpreadsheetMode)
                         {
                             int ordinal = p;
-                            if (m_orientation == AxisOrientation.Column)
+                            if (m_orientation == AxisOrientation.Row)
                                 ordinal = ordinal + m_gridControl.Investigator.PageNumberRow * m_gridControl.Investigator.PageSizeRow;
                             else
                                 ordinal = ordinal + m_gridControl.Investigator.PageNumberColumn * m_gridControl.Investigator.PageSizeColumn;
@@ -278,7 +278,7 @@ namespace CYNEZA.Olap.UI
                         if (m_gridControl.SpreadsheetMode)
                         {
                             int rowNum = p;
-                            if (m_orientation == AxisOrientation.Column)
+                            if (m_orientation == AxisOrientation.Row)
                                 rowNum = rowNum + m_gridControl.Investigator.PageNumberRow * m_gridControl.Investigator.PageSizeRow;
                             else
                                 rowNum = rowNum + m_gridControl.Investigator.PageNumberColumn * m_gridControl.Investigator.PageSizeColumn;
