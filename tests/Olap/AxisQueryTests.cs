@@ -1,0 +1,152 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using CYNEZA.Olap;
+using CYNEZA.Olap.InvestigatorInternals;
+using Xunit;
+
+namespace CYNEZA.Tests.Olap
+{
+	/// <summary>
+	/// What the main window's handlers set on the Investigator (axis sort, filters, Non Empty,
+	/// paging, the calculation bar, the member lists of the MDX editor), on the sample cube Sales.
+	/// </summary>
+	[Collection("Investigator licence")]
+	public class AxisQueryTests : IClassFixture<LicensedFixture>
+	{
+		private const string Products = "[Product].[Product]";
+		private const string SalesAmount = "[Measures].[Sales Amount]";
+
+		/// <summary>
+		/// Sets an internal member the way the window's handlers do.
+		/// </summary>
+		private static void Set(object target, string name, object value)
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+			PropertyInfo property = target.GetType().GetProperty(name, flags);
+			if (property != null)
+				property.SetValue(target, value);
+			else
+				target.GetType().GetField(name, flags).SetValue(target, value);
+		}
+
+		private static string[] Labels(Investigator inv, int column)
+		{
+			string[] labels = new string[inv.RowCount - inv.ColumnLabelCount];
+			for (int i = 0; i < labels.Length; i++)
+				labels[i] = (string)inv.GetData(column, inv.ColumnLabelCount + i).Data;
+			return labels;
+		}
+
+		private static void SetRows(Investigator inv, int index, string hierarchy, string member, SelectionState state)
+		{
+			SelectionList list = new SelectionList();
+			list.Add(new SelectionListItem(hierarchy, member, member, state));
+			inv.RowAxis.SelectedTuple.SetList(list, index);
+		}
+
+		[Fact]
+		public void RowsAreOrderedAndFilteredByTheColumnMeasure()
+		{
+			// The sort and filter buttons with the Sales Amount column selected store them on the column axis.
+			Investigator inv = InvestigatorQueryTests.OpenQuery(Products, "[Product].[Product].[All Products]");
+			Set(inv.ColumnAxis, "Sort", true);
+			Set(inv.ColumnAxis, "SortAscending", true);
+			Set(inv.ColumnAxis, "SortMember", SalesAmount);
+			Set(inv.ColumnAxis, "FilterMember", SalesAmount);
+			Set(inv.ColumnAxis, "ValueFilterType", ValueFilterTypeEnum.GT);
+			Set(inv.ColumnAxis, "ValueFilterValue", 900.0);
+			Set(inv.ColumnAxis, "ValueFilter", true);
+			inv.Execute();
+
+			Assert.Equal(new[] { "Clothing", "Bikes" }, Labels(inv, 0));
+		}
+
+		[Fact]
+		public void NonEmptyDropsTheEmptyRow()
+		{
+			Investigator inv = InvestigatorQueryTests.OpenQuery(Products, "[Product].[Product].[All Products]");
+			SetRows(inv, 0, Products, "[Product].[Product].[Category].&[CL]", SelectionState.Children);
+			inv.RowAxis.NonEmpty = true;
+
+			inv.UsePaging = true;
+			inv.Execute();
+			Assert.Equal(new[] { "Jerseys" }, Labels(inv, 0));
+
+			inv.UsePaging = false;
+			inv.Execute();
+			Assert.Equal(new[] { "Jerseys" }, Labels(inv, 0));
+		}
+
+		[Fact]
+		public void PageTwoHoldsTheRemainingRows()
+		{
+			// Product leaves by months: 6 x 9 rows, 50 a page (and one more to tell that another page follows).
+			Investigator inv = InvestigatorQueryTests.OpenQuery(Products, "[Product].[Product].[All Products]");
+			SetRows(inv, 0, Products, "[Product].[Product].[All Products]", SelectionState.Leaves);
+			inv.RowAxis.AddDimension(inv.GetDimension("[Date].[Calendar]"));
+			SetRows(inv, 1, "[Date].[Calendar]", "[Date].[Calendar].[All Dates]", SelectionState.Leaves);
+			inv.UsePaging = true;
+			inv.PageSizeRow = 50;
+			inv.Execute();
+			Assert.Equal(51, inv.RowCount - inv.ColumnLabelCount);
+
+			inv.PageNumberRow = 1;
+			inv.Execute();
+			string[] products = Labels(inv, 0);
+			Assert.Equal(4, products.Length);
+			Assert.All(products, p => Assert.Equal("Men's Shorts", p));
+		}
+
+		[Fact]
+		public void MemberListForAHierarchyNotOnAnAxis()
+		{
+			// The MDX editor's insert member: the picker's options, then the selection as MDX.
+			Investigator inv = InvestigatorQueryTests.OpenQuery(Products, "[Product].[Product].[All Products]");
+			SelectionTree tree = inv.GetDimension("[Geography].[Geography]");
+			Assert.Null(tree.Axis);
+			tree.SingleSelect = true;
+			tree.Distinct = false;
+			tree.Hierarchize = false;
+			tree.ClearSelections();
+			tree.Select(tree.FindNode("[Geography].[Geography].[Country].&[DE]"), SelectionState.Selected);
+
+			Assert.Equal("[Geography].[Geography].[Country].&[DE]", tree.GetSelectionMDX(false, false, false));
+		}
+
+		[Fact]
+		public void RejectedCalculationEditLeavesTheMemberComputed()
+		{
+			Investigator inv = InvestigatorQueryTests.OpenQuery(Products, "[Product].[Product].[All Products]");
+			CalculatedMember doubled = new CalculatedMember(inv.MeasuresDimension, null, "Doubled");
+			doubled.Formula = SalesAmount + " * 2";
+			inv.MeasuresDimension.AddCalculatedNode(doubled);
+			doubled.Show();
+
+			// The calculation bar with the member selected; typing opens the edit, Return accepts it.
+			Type type = typeof(Investigator).Assembly.GetType("CYNEZA.Olap.UI.CalculationControl");
+			Control bar = (Control)Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null }, null);
+			Set(bar, "Investigator", inv);
+			Set(bar, "m_selectedMember", doubled);
+			object editor = type.GetProperty("MdxEditControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bar);
+			editor.GetType().GetProperty("Text", BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly).SetValue(editor, "[Measures].[No Such Measure] +");
+			// The user answers the validation message (Mono's MessageBox is a form).
+			Timer answer = new Timer { Interval = 200 };
+			answer.Tick += (sender, e) =>
+			{
+				Form[] forms = new Form[Application.OpenForms.Count];
+				((System.Collections.ICollection)Application.OpenForms).CopyTo(forms, 0);
+				foreach (Form f in forms)
+					if (f.GetType().DeclaringType == typeof(MessageBox))
+						f.Close();
+			};
+			answer.Start();
+			type.GetMethod("AcceptEdit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, null);
+			answer.Dispose();
+
+			Assert.Equal(SalesAmount + " * 2", doubled.Formula);
+			inv.Execute();
+			Assert.Equal(2 * 61800.0, Convert.ToDouble(inv.GetData(inv.RowLabelCount + 1, inv.ColumnLabelCount).Data));
+		}
+	}
+}
