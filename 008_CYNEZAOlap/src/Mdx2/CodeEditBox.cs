@@ -1489,7 +1489,8 @@ namespace CYNEZA.Olap.Mdx2
 					this.m_cancelChar = false;
 					return;
 				}	
-				else if ((int)m.WParam == (int)Keys.Space && 
+				// X11 gives Ctrl+Space as the character NUL, Windows as a space.
+				else if (((int)m.WParam == (int)Keys.Space || (int)m.WParam == 0) && 
 					(GetKeyState(VK_CONTROL) & KS_KEYDOWN) != 0)
 				{
 					this.CompleteWord();
