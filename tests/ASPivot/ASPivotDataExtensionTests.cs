@@ -28,14 +28,11 @@ namespace CYNEZA.Tests.ASPivot
 			return db;
 		}
 
-		[Fact]
-		public void UnlicensedMdxWithHeaderParameterReadsRowsWithLicenseCells()
+		/// <summary>
+		/// Runs the command and gives each row's member caption; unlicensed, every cell reads #LICENSE!.
+		/// </summary>
+		private static List<string> RowCaptions(IDbCommand command)
 		{
-			IDbConnection db = Open();
-			IDbCommand command = db.CreateCommand();
-			command.CommandText = "/*\r\nParameter:@Category:[Product].[Product].[Category].&[BK]\r\n*/\r\n"
-				+ "SELECT {[Measures].[Sales Amount]} ON COLUMNS, {@Category.Children} ON ROWS FROM [Sales]";
-
 			List<string> captions = new List<string>();
 			using (IDataReader reader = command.ExecuteReader(CommandBehavior.SingleResult))
 			{
@@ -46,9 +43,40 @@ namespace CYNEZA.Tests.ASPivot
 					Assert.Equal("#LICENSE!", reader.GetValue(reader.FieldCount - 1));
 				}
 			}
+			return captions;
+		}
+
+		[Fact]
+		public void UnlicensedMdxWithHeaderParameterReadsRowsWithLicenseCells()
+		{
+			IDbConnection db = Open();
+			IDbCommand command = db.CreateCommand();
+			command.CommandText = "/*\r\nParameter:@Category:[Product].[Product].[Category].&[BK]\r\n*/\r\n"
+				+ "SELECT {[Measures].[Sales Amount]} ON COLUMNS, {@Category.Children} ON ROWS FROM [Sales]";
+
+			List<string> captions = RowCaptions(command);
 			db.Close();
 
 			Assert.Equal(new[] { "Road Bikes", "Mountain Bikes" }, captions);
+		}
+
+		/// <summary>
+		/// The report's parameter, added after the command text as a report server adds it, takes
+		/// the place of the header's default.
+		/// </summary>
+		[Fact]
+		public void PassedParameterValueSelectsTheRowsNotTheHeaderDefault()
+		{
+			IDbCommand command = Open().CreateCommand();
+			command.CommandText = "/*\r\nParameter:@Category=[Product].[Product].[Category].&[AC]\r\n*/\r\n"
+				+ "SELECT {[Measures].[Sales Amount]} ON COLUMNS, {@Category.Children} ON ROWS FROM [Sales]";
+			IDataParameter parameter = command.CreateParameter();
+			parameter.ParameterName = "Category";
+			parameter.Value = "[Product].[Product].[Category].&[CL]";
+			command.Parameters.Add(parameter);
+
+			// Clothing's subcategories, not Accessories' (Helmets, Bottles).
+			Assert.Equal(new[] { "Jerseys", "Shorts" }, RowCaptions(command));
 		}
 
 		[Fact]
