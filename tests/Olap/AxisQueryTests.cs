@@ -40,9 +40,7 @@ namespace CYNEZA.Tests.Olap
 
 		private static void SetRows(Investigator inv, int index, string hierarchy, string member, SelectionState state)
 		{
-			SelectionList list = new SelectionList();
-			list.Add(new SelectionListItem(hierarchy, member, member, state));
-			inv.RowAxis.SelectedTuple.SetList(list, index);
+			inv.RowAxis.SelectedTuple.SetList(InvestigatorQueryTests.List(hierarchy, member, state), index);
 		}
 
 		[Fact]

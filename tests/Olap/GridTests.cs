@@ -56,13 +56,6 @@ namespace CYNEZA.Tests.Olap
 			return ((Array)Get(Get(grid, "CellMatrixControl"), "m_cellMatrix")).GetValue(column, row);
 		}
 
-		private static SelectionList List(string hierarchy, string member, SelectionState state)
-		{
-			SelectionList list = new SelectionList();
-			list.Add(new SelectionListItem(hierarchy, member, member, state));
-			return list;
-		}
-
 		/// <summary>
 		/// Sales Amount of Road-150 in January 2023 in Paris: a leaf on every axis and in the slicer.
 		/// </summary>
@@ -72,11 +65,11 @@ namespace CYNEZA.Tests.Olap
 			inv.Cube = "Sales";
 			inv.MeasuresDimension.FindNode("[Measures].[Sales Amount]").Show();
 			inv.RowAxis.AddDimension(inv.GetDimension("[Product].[Product]"));
-			inv.RowAxis.SelectedTuple.SetList(List("[Product].[Product]", "[Product].[Product].[Subcategory].&[BK1]", SelectionState.Children), 0);
+			inv.RowAxis.SelectedTuple.SetList(InvestigatorQueryTests.List("[Product].[Product]", "[Product].[Product].[Subcategory].&[BK1]", SelectionState.Children), 0);
 			inv.SlicerAxis.AddDimension(inv.GetDimension("[Date].[Calendar]"));
-			inv.SlicerAxis.SelectedTuple.SetList(List("[Date].[Calendar]", "[Date].[Calendar].[Month].&[202301]", SelectionState.Selected), 0);
+			inv.SlicerAxis.SelectedTuple.SetList(InvestigatorQueryTests.List("[Date].[Calendar]", "[Date].[Calendar].[Month].&[202301]", SelectionState.Selected), 0);
 			inv.SlicerAxis.AddDimension(inv.GetDimension("[Geography].[Geography]"));
-			inv.SlicerAxis.SelectedTuple.SetList(List("[Geography].[Geography]", "[Geography].[Geography].[City].&[PAR]", SelectionState.Selected), 1);
+			inv.SlicerAxis.SelectedTuple.SetList(InvestigatorQueryTests.List("[Geography].[Geography]", "[Geography].[Geography].[City].&[PAR]", SelectionState.Selected), 1);
 			return inv;
 		}
 
@@ -134,7 +127,7 @@ namespace CYNEZA.Tests.Olap
 			inv.Cube = "Sales";
 			inv.ColumnAxis.AddDimension(inv.MeasuresDimension);
 			inv.RowAxis.AddDimension(inv.GetDimension("[Product].[Product]"));
-			inv.RowAxis.SelectedTuple.SetList(List("[Product].[Product]", "[Product].[Product].[All Products]", SelectionState.Children), 0);
+			inv.RowAxis.SelectedTuple.SetList(InvestigatorQueryTests.List("[Product].[Product]", "[Product].[Product].[All Products]", SelectionState.Children), 0);
 			Control grid = Grid(inv);
 			inv.Execute();
 

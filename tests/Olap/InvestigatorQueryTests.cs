@@ -56,7 +56,7 @@ namespace CYNEZA.Tests.Olap
 			return inv;
 		}
 
-		private static SelectionList List(string hierarchy, string member, SelectionState state)
+		internal static SelectionList List(string hierarchy, string member, SelectionState state)
 		{
 			SelectionList list = new SelectionList();
 			list.Distinct = true;
