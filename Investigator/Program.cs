@@ -13,7 +13,7 @@ namespace CYNEZA.Olap.Start
 		static void Main(string[] args)
 		{
 			Application.EnableVisualStyles();
-			Investigator.RegistryKeyLocation = "Software\\seldaTix Limited\\Elralia Query\\Investigator";
+			Investigator.RegistryKeyLocation = "Software\\iT-Workplace Limited\\Elralia Query\\Investigator";
 			if (args.Length > 0)
 				new QueryDocument(args[0]).ShowQueryDialog();
 			else
