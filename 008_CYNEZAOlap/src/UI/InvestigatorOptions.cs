@@ -1591,6 +1591,10 @@ namespace CYNEZA.Olap.UI
 
 			m_key.SetValue("LogOptions", m_logOptions.ToString());
 
+			m_key.SetValue("QatLayout", m_qatLayout);
+			m_key.SetValue("WindowWidth", m_windowWidth.ToString());
+			m_key.SetValue("WindowHeight", m_windowHeight.ToString());
+
 			// An empty or null path is not written, and any previously stored path remains and is
 			// reloaded next time.
 			if(m_functionSpecificationsPath != null && m_functionSpecificationsPath.Length > 0)
