@@ -31,7 +31,7 @@ namespace CYNEZA.Tests.DocModel
         }
 
         [Fact]
-        public void MouseUpOnRichTextPlacesTheCaret()
+        public void MouseDragOnRichTextSelectsTheDraggedText()
         {
             Section section = DocEditingTests.NewSection(new Document());
             DocFormattedText text = new DocFormattedText(section);
@@ -39,12 +39,11 @@ namespace CYNEZA.Tests.DocModel
             text.Selected = true;
             text.InputFocus = true;
             section.Document.Measure();
-            DocEditingTests.Type(text, new DocView(), "hello world");
+            DocEditingTests.Type(text, new DocView(), "hello wonderful world");
             section.Document.Measure();
 
-            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, 20, 5, 0);
-            text.OnMouseDown(click);
-            text.OnMouseUp(click);
+            text.OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 120, 5, 0));
+            text.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, 400, 5, 0));
             using (Bitmap page = new Bitmap(800, 1100))
             using (Graphics g = Graphics.FromImage(page))
             {
@@ -52,7 +51,7 @@ namespace CYNEZA.Tests.DocModel
                 section.Document.Paint(new ScaledGraphics(g, 1, 0, 0), ref display);
             }
 
-            Assert.NotNull(text.CopyText());
+            Assert.Equal("wonderful world", text.CopyText());
         }
     }
 }
