@@ -1463,6 +1463,8 @@ namespace CYNEZA.DocModel
 		/// </summary>
 		public ContextMenuStrip BuildContextMenu()
 		{
+			// The reused items leave the previous strip first: under Mono an item still listed there paints blank in the new one.
+			if (ContextMenuStrip != null) ContextMenuStrip.Items.Clear();
 			ContextMenuStrip menu = new ContextMenuStrip();
 
 			for (int i = 0; i < m_selections.Count; i++)
