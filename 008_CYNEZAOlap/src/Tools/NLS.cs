@@ -15,7 +15,7 @@ namespace CYNEZA.Olap.Tools
 	public class NLS
 	{
 		// Ids known by name (AdomdAxisLabelCell, MatrixCell). Their numbers are not in the code; these
-		// are free ids of this table, and no row is given where no English stands in the code.
+		// are free ids of this table.
 		public const int txtCmDrillDown = 601;
 		public const int txtCmDrillUp = 602;
 		public const int txtCmIsolate = 603;

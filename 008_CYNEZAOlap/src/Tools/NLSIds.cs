@@ -1,8 +1,7 @@
 namespace CYNEZA.Olap.Tools
 {
 	// Named ids of the Investigator's string table (NLS), one holder per group of callers. The
-	// numbers are not in the code: each name has a free id of its own, and the table has a row for it
-	// only where the English stands in the code (the designer text of the same control).
+	// numbers are not in the code: each name has a free id of its own.
 
 	/// <summary>Ids of the connection dialog (ConnectionDialog).</summary>
 	public class NLSStrings
