@@ -728,6 +728,13 @@ namespace CYNEZA.Olap
 					list.Add(NodeItem(node));
 				}
 			}
+			// A single-select tree with nothing chosen stands on its default member, as its
+			// callers read it (the tree control compares a click with the first selection).
+			if (m_singleSelect && list.Count == 0)
+			{
+				list.Add(new SelectionListItem(m_hierarchyUniqueName, m_hierarchyUniqueName + ".DefaultMember", m_hierarchyCaption, SelectionState.Selected));
+				list.GetByIndex(0).Default = true;
+			}
 			return list;
 		}
 
@@ -828,7 +835,8 @@ namespace CYNEZA.Olap
 		{
 			bool parmMdx = m_investigator.ParmMdxIndicator;
 			m_investigator.ParmMdxIndicator = parameterised;
-			string mdx = GetSelections(expandAbove).GetMdx(this, listOnly);
+			// A tree on no axis is no hierarchy of the query: its list is written on its own.
+			string mdx = GetSelections(expandAbove).GetMdx(m_axis != null || parameterised ? this : null, listOnly);
 			m_investigator.ParmMdxIndicator = parmMdx;
 			return mdx;
 		}

@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using CYNEZA.Olap;
 using CYNEZA.Olap.InvestigatorInternals;
+using CYNEZA.Olap.UI;
 using Xunit;
 
 namespace CYNEZA.Tests.Olap
@@ -107,9 +108,40 @@ namespace CYNEZA.Tests.Olap
 			tree.Distinct = false;
 			tree.Hierarchize = false;
 			tree.ClearSelections();
-			tree.Select(tree.FindNode("[Geography].[Geography].[Country].&[DE]"), SelectionState.Selected);
+			// A plain click on Germany in the dialog's member tree.
+			using (OlapTreeControl control = new OlapTreeControl { Size = new System.Drawing.Size(300, 300) })
+			{
+				control.SelectionTree = tree;
+				control.CreateControl();
+				control.Nodes[0].Nodes[0].Expand();
+				System.Drawing.Rectangle germany = control.Nodes[0].Nodes[0].Nodes[1].Bounds;
+				foreach (string handler in new[] { "OnMouseDown", "OnClick" })
+					typeof(OlapTreeControl).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, germany.X + 2, germany.Y + 2, 0) });
+			}
 
 			Assert.Equal("[Geography].[Geography].[Country].&[DE]", tree.GetSelectionMDX(false, false, false));
+		}
+
+		[Fact]
+		public void InsertedMembersOfAHierarchyNotOnAnAxisAreSummed()
+		{
+			// Insert member in the calculation editor: two Products (on no axis) picked, their MDX summed per country.
+			Investigator inv = InvestigatorQueryTests.OpenQuery("[Geography].[Geography]", "[Geography].[Geography].[All Geographies]");
+			SelectionTree tree = inv.GetDimension(Products);
+			tree.SingleSelect = false;
+			tree.Distinct = true;
+			tree.Hierarchize = true;
+			tree.ClearSelections();
+			tree.Select(tree.FindNode("[Product].[Product].[Subcategory].&[BK1]"), SelectionState.Selected);
+			tree.Select(tree.FindNode("[Product].[Product].[Subcategory].&[AC1]"), SelectionState.Selected);
+			CalculatedMember two = new CalculatedMember(inv.MeasuresDimension, null, "Two");
+			two.Formula = "Sum(" + tree.GetSelectionMDX(false, false, false) + ", " + SalesAmount + ")";
+			inv.MeasuresDimension.AddCalculatedNode(two);
+			two.Show();
+			inv.Execute();
+
+			for (int row = 0; row < 3; row++)
+				Assert.Equal(new[] { 14680.0, 19480.0, 1200.0 }[row], Convert.ToDouble(inv.GetData(inv.RowLabelCount + 1, inv.ColumnLabelCount + row).Data));
 		}
 
 		[Fact]

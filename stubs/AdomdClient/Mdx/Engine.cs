@@ -798,12 +798,13 @@ namespace Microsoft.AnalysisServices.AdomdClient.Mdx
          return cur;
       }
 
-      /// <summary>Sum and Aggregate of a set: the sum of its non-empty cells; Count: its size.</summary>
+      /// <summary>Sum and Aggregate of a set: the sum of the expression (by default the cell) over its
+      /// tuples, empty values left out; Count: its size.</summary>
       private object Aggregate(string fn, CallNode c, Member[] ctx)
       {
          MdxSet s = ToSet(Eval(c.Args[0], ctx));
          if (fn == "COUNT") return (double) s.Tuples.Count;
-         List<object> values = s.Tuples.Select(t => CellValue(With(ctx, t))).Where(v => v != null).ToList();
+         List<object> values = s.Tuples.Select(t => With(ctx, t)).Select(w => c.Args.Count > 1 ? Scalar(Eval(c.Args[1], w), w) : CellValue(w)).Where(v => v != null).ToList();
          return values.Count == 0 ? null : (object) values.Sum(v => Num(v));
       }
 
