@@ -120,6 +120,10 @@ namespace CYNEZA.Tests.Olap
 			doubled.Formula = SalesAmount + " * 2";
 			inv.MeasuresDimension.AddCalculatedNode(doubled);
 			doubled.Show();
+			// With Auto Execute on, the main window executes on each change of the investigator; a
+			// query that fails there only clears the grid.
+			inv.AllowMessageBox = false;
+			inv.Change += delegate { if (inv.NeedExecute) try { inv.Execute(); } catch (Exception) { } };
 
 			// The calculation bar with the member selected; typing opens the edit, Return accepts it.
 			Type type = typeof(Investigator).Assembly.GetType("CYNEZA.Olap.UI.CalculationControl");
@@ -143,7 +147,6 @@ namespace CYNEZA.Tests.Olap
 			answer.Dispose();
 
 			Assert.Equal(SalesAmount + " * 2", doubled.Formula);
-			inv.Execute();
 			Assert.Equal(2 * 61800.0, Convert.ToDouble(inv.GetData(inv.RowLabelCount + 1, inv.ColumnLabelCount).Data));
 		}
 	}

@@ -180,8 +180,8 @@ namespace CYNEZA.Olap.UI
 				member.Formula = formula;
 				if (!m_investigator.ValidateCalculatedMember(member))
 				{
-					member.Formula = oldFormula;
 					member.ErrorFlag = oldErrorFlag;
+					member.Formula = oldFormula;
 					return;
 				}
 			}
