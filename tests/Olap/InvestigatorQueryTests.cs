@@ -1,8 +1,12 @@
 using System;
 using System.Reflection;
+using System.Windows.Forms;
 using System.Xml;
+using CYNEZA.DocModel;
 using CYNEZA.DocModel.DocTable;
 using CYNEZA.Olap;
+using CYNEZA.Olap.FunctionUI;
+using CYNEZA.Olap.UI;
 using Xunit;
 
 namespace CYNEZA.Tests.Olap
@@ -148,6 +152,31 @@ namespace CYNEZA.Tests.Olap
 			loaded.Load(saved, null, "1,0,0,4", false);
 
 			Assert.Equal(inv.Mdx, loaded.Mdx);
+		}
+
+		[Fact]
+		public void BuiltMemberPropertyShowsTheValue()
+		{
+			// The report's insert field dialog on a text: MemberProperty, picked down its lists.
+			QueryDocument document = new QueryDocument(OpenQuery(Products, "[Product].[Product].[All Products]"));
+			DocText text = new DocText(document.Section);
+			document.Section.InsertElement(text, null, false);
+			MemberPropertyFunctionBuilder builder = new MemberPropertyFunctionBuilder(text);
+			const BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
+			Func<string, object> combo = name => typeof(MemberPropertyFunctionBuilder).GetField(name, field).GetValue(builder);
+			((ComboBox)combo("m_comboDataSource")).SelectedIndex = 0;
+			((ComboBox)combo("m_comboCube")).SelectedItem = "Sales";
+			ComboBox dimensions = (ComboBox)combo("m_comboDimension");
+			foreach (SelectionTree tree in dimensions.Items)
+				if (tree.HierarchyUniqueName == Geography)
+					dimensions.SelectedItem = tree;
+			OlapTreeCombo member = (OlapTreeCombo)combo("m_comboMember");
+			member.SetSelections(List(Geography, "[Geography].[Geography].[City].&[PAR]", SelectionState.Selected));
+			member.OnTreeClick(member, EventArgs.Empty);
+			((ComboBox)combo("m_comboProperty")).SelectedItem = "Population";
+
+			text.Text = builder.FunctionDefinition;
+			Assert.Equal("2100000", text.FormattedText);
 		}
 	}
 }

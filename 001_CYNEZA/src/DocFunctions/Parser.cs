@@ -120,7 +120,7 @@ namespace CYNEZA.DocFunctions
 					parameters = ParseParameters(functionParameters);
 					if (parameters.Length!=5)
 					{
-						throw new ParsingException("Incorrect number of parameters passed to the MemberProperty function. The function requires 4 parameters.");
+						throw new ParsingException("Incorrect number of parameters passed to the MemberProperty function. The function requires 5 parameters.");
 					}
 					// The casts are unchecked, so a wrong type throws InvalidCastException rather
 					// than ParsingException.

@@ -75,7 +75,7 @@ namespace CYNEZA.Olap.FunctionUI
 
 		/// <summary>
 		/// Read only when InError is false. Each SelectedItem used here must be set, or ToString
-		/// throws. Output shape: fn{MemberProperty("DS", "Cube", "&lt;member MDX&gt;", "Prop")}.
+		/// throws. Output shape: fn{MemberProperty("DS", "Cube", "&lt;member MDX&gt;", "Prop", false)}.
 		/// </summary>
 		public string FunctionDefinition
 		{
@@ -97,7 +97,7 @@ namespace CYNEZA.Olap.FunctionUI
 				def = def + ", \"" + m_comboMember.SelectionTree.GetSelectionMDX(false, false, false) + "\"";
 				m_comboMember.SelectionTree.AddCalculatedMembers = add;
 
-				def = def + ", \"" + m_comboProperty.SelectedItem.ToString() + "\"";
+				def = def + ", \"" + m_comboProperty.SelectedItem.ToString() + "\", false";
 
 				def += ")}";
 				return def;
