@@ -370,7 +370,7 @@ namespace CYNEZA.Olap
       {
         case "cellvalue":
         {
-          if (parms.Length < 6) 
+          if (parms.Length < 5) 
           {
             return "CellValue: Insufficient Parameters";
           }

@@ -1,3 +1,4 @@
+using CYNEZA.DocModel;
 using CYNEZA.DocModel.DocTable;
 using CYNEZA.Olap;
 using Xunit;
@@ -42,7 +43,7 @@ namespace CYNEZA.Tests.Olap
         }
 
         [Fact]
-        public void DataSourceCountsChildrenAndListsCubes()
+        public void DataSourceCountsChildrenListsCubesAndGivesACellValue()
         {
             OdboDataSource source = new OdboDataSource(OdboConnection);
 
@@ -50,6 +51,10 @@ namespace CYNEZA.Tests.Olap
             // Bikes has two subcategories; a leaf product has none.
             Assert.Equal(2, source.GetChildCount("Sales", "[Product].[Product].[Category].&[BK]"));
             Assert.Equal(0, source.GetChildCount("Sales", "[Product].[Product].[Product].&[BK-R]"));
+            // A document text's CellValue without a slicer: the Sales Amount of Bikes.
+            Document document = new Document();
+            document.DataSources.Add("DS", source);
+            Assert.Equal("61,800", document.Parser.ParseDocText("fn{CellValue(\"#,##0\", false, \"DS\", \"Sales\", \"[Measures].[Sales Amount]\", \"[Product].[Product].[Category].&[BK]\")}"));
         }
     }
 }
