@@ -121,6 +121,26 @@ namespace CYNEZA.Tests.Olap
 		}
 
 		[Fact]
+		public void HierarchyOnItsDefaultMemberMakesNoLeafFilter()
+		{
+			// Geography taken off every axis, then added to the slicer with nothing chosen: either way
+			// the cells stand on All Geographies, which has children.
+			Investigator inv = LeafQuery("Provider=MSOLAP.3;Data Source=localhost;Initial Catalog=Sample");
+			SelectionTree geography = inv.GetDimension("[Geography].[Geography]");
+			inv.SlicerAxis.RemoveDimension(geography);
+			Control grid = Grid(inv);
+			inv.Execute();
+			Assert.False((bool)Get(Get(grid, "CellMatrixControl"), "IsLeafFilter"));
+
+			geography.ClearSelections();
+			inv.SlicerAxis.AddDimension(geography);
+			Assert.Equal("[Geography].[Geography].DefaultMember", inv.SlicerAxis.SelectedTuple.GetList(1).GetByIndex(0).UniqueName);
+			inv.Execute();
+			Assert.False((bool)Get(Get(grid, "CellMatrixControl"), "IsLeafFilter"));
+			Assert.True((bool)Get(Cell(grid, 0, 0), "IsProtected"));
+		}
+
+		[Fact]
 		public void OdboGridCellsHoldTheCellSetValues()
 		{
 			Investigator inv = new OdboInvestigator("Provider=MSOLAP.2;Data Source=localhost;Initial Catalog=Sample;Integrated Security=SSPI");

@@ -2353,8 +2353,9 @@ namespace CYNEZA.Olap.UI
             Investigator investigator = this.m_gridControl.Investigator;
             this.m_cellMatrix = new MatrixCell[ this.m_gridControl.ColumnCount, this.m_gridControl.RowCount ];
             // The filter decides as the axis controls do for their members: it is a leaf when
-            // every slicer member is one plain member without children, and calculated when a
-            // slicer member is a calculated member of its hierarchy.
+            // every slicer member is one plain member without children (a hierarchy left on its
+            // default member, in the slicer or on no axis, counts by that default member), and
+            // calculated when a slicer member is a calculated member of its hierarchy.
             this.m_isLeafFilter = true;
             this.m_isCalculatedMemberFilter = false;
             for ( int d = 0; d < investigator.SlicerAxis.DimensionCount; d++ )
@@ -2368,10 +2369,19 @@ namespace CYNEZA.Olap.UI
                     {
                         this.m_isCalculatedMemberFilter = true;
                     }
-                    if ( list.Count > 1 || item.IsLevel || item.SelectionState != SelectionState.Selected || investigator.OlapDataSource.GetChildCount( investigator.Cube, item.UniqueName ) > 0 )
+                    string member = item.UniqueName == st.HierarchyUniqueName + ".DefaultMember" ? st.DefaultMemberUniqueName : item.UniqueName;
+                    if ( list.Count > 1 || item.IsLevel || item.SelectionState != SelectionState.Selected || investigator.OlapDataSource.GetChildCount( investigator.Cube, member ) > 0 )
                     {
                         this.m_isLeafFilter = false;
                     }
+                }
+            }
+            for ( int d = 0; d < investigator.DimensionCount; d++ )
+            {
+                SelectionTree st = investigator.GetDimension( d );
+                if ( !st.IsAttributeHierarchy && st.Axis == null && investigator.OlapDataSource.GetChildCount( investigator.Cube, st.DefaultMemberUniqueName ) > 0 )
+                {
+                    this.m_isLeafFilter = false;
                 }
             }
             if ( investigator.GetType() == typeof( OdboInvestigator ) )
