@@ -173,6 +173,14 @@ namespace CYNEZA.Olap
 			set { m_dimensionCaption = value; }
 		}
 
+		/// <summary>
+		/// The caption: lists such as the MemberProperty builder's dimension list show the tree itself.
+		/// </summary>
+		public override string ToString()
+		{
+			return Caption;
+		}
+
 		public string Description
 		{
 			get { return m_description; }
