@@ -1227,7 +1227,7 @@ namespace CYNEZA.Olap
 					{
 						Logger.LogError(ex, CYNEZALogLevel.Fatal);
 						m_errorRecursion = false;
-						MessageBox.Show(CYNEZA.DocModel.NLS.GetString(485), CYNEZA.DocModel.NLS.GetString(53), MessageBoxButtons.OK, MessageBoxIcon.Error);
+						MessageBox.Show(CYNEZA.Olap.Tools.NLS.GetString(485), CYNEZA.Olap.Tools.NLS.GetString(53), MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 					else
 					{
