@@ -2168,6 +2168,25 @@ namespace CYNEZA.Olap.UI
             this.m_currentSelection = null;
         }
 
+        /// <summary>
+        /// Measures the cell and widens its column and row to fit it: column width and row height
+        /// only ever grow to fit a cell and never shrink here. The cell's rectangle is
+        /// provisional; SetDisplayPosition assigns the final one for visible cells.
+        /// </summary>
+        private void Fit(MatrixCell mc, Graphics g, int i, int j)
+        {
+            Size pixels = mc.Measure(g);
+            if (pixels.Width > this.m_gridControl.GetColumnWidth(i))
+            {
+                this.m_gridControl.SetColumnWidth(i, pixels.Width);
+            }
+            if (pixels.Height > this.m_gridControl.GetRowHeight(j))
+            {
+                this.m_gridControl.SetRowHeight(j, pixels.Height);
+            }
+            mc.DrawRect = new Rectangle(i * this.m_gridControl.ColumnWidth, j * this.m_gridControl.RowHeight, pixels.Width, pixels.Height);
+        }
+
         private MatrixCell GetCell(int i, int j)
         {
             if (this.m_cellMatrix[i, j] != null)
@@ -2183,24 +2202,11 @@ namespace CYNEZA.Olap.UI
             Bitmap bmp = new Bitmap(1, 1);
             Graphics g = Graphics.FromImage(bmp);
 
-            // The measurement uses a throwaway 1x1 bitmap. Column width and row height only ever
-            // grow to fit a cell and never shrink here.
-            Size pixels = mc.Measure(g);
-            if (pixels.Width > this.m_gridControl.GetColumnWidth(i))
-            {
-                this.m_gridControl.SetColumnWidth(i, pixels.Width);
-            }
-            if (pixels.Height > this.m_gridControl.GetRowHeight(j))
-            {
-                this.m_gridControl.SetRowHeight(j, pixels.Height);
-            }
+            // The measurement uses a throwaway 1x1 bitmap.
+            this.Fit(mc, g, i, j);
 
             bmp.Dispose();
             g.Dispose();
-            
-            // This is a provisional rectangle. SetDisplayPosition assigns the final one for
-            // visible cells.
-            mc.DrawRect = new Rectangle(i * this.m_gridControl.ColumnWidth, j * this.m_gridControl.RowHeight, pixels.Width, pixels.Height);
 
             int propCount = cellSet[i, j].CellProperties.Count;
             if (propCount > 0)
@@ -2391,17 +2397,7 @@ namespace CYNEZA.Olap.UI
                 {
                     for ( int j = 0; j < this.m_gridControl.RowCount; j++ )
                     {
-                        MatrixCell mc = this.m_cellMatrix[ i, j ] = new MatrixCell( this, new CYNEZAAdomdWrap.Cell( cellSet, i, j ), i, j );
-                        Size pixels = mc.Measure( g );
-                        if ( pixels.Width > this.m_gridControl.GetColumnWidth( i ) )
-                        {
-                            this.m_gridControl.SetColumnWidth( i, pixels.Width );
-                        }
-                        if ( pixels.Height > this.m_gridControl.GetRowHeight( j ) )
-                        {
-                            this.m_gridControl.SetRowHeight( j, pixels.Height );
-                        }
-                        mc.DrawRect = new Rectangle( i * this.m_gridControl.ColumnWidth, j * this.m_gridControl.RowHeight, pixels.Width, pixels.Height );
+                        this.Fit( this.m_cellMatrix[ i, j ] = new MatrixCell( this, new CYNEZAAdomdWrap.Cell( cellSet, i, j ), i, j ), g, i, j );
                     }
                 }
             }
