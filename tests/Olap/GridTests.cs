@@ -173,5 +173,31 @@ namespace CYNEZA.Tests.Olap
 			Assert.Equal(1, list.Count);
 			Assert.Equal("[Measures].[Order Quantity]", list.GetByIndex(0).UniqueName);
 		}
+
+		[Fact]
+		public void AddAttributeItemsShowEachRowsCaptionUniqueNameAndLevel()
+		{
+			Investigator inv = InvestigatorQueryTests.OpenQuery("[Product].[Product]", "[Product].[Product].[All Products]");
+			inv.ColumnAxis.AddDimension(inv.MeasuresDimension);
+			Control grid = Grid(inv);
+			inv.Execute();
+
+			// A right click on the first row label anchors it and opens its menu, whose Add Attribute
+			// items carry these three captions.
+			Control rows = (Control)Get(grid, "RowAxisControl");
+			Rectangle rect = (Rectangle)Get(((Array)Get(rows, "m_axisLabels")).GetValue(0, 0), "DrawRect");
+			MouseEventArgs click = new MouseEventArgs(MouseButtons.Right, 1, rect.X + 20, rect.Y + rect.Height / 2, 0);
+			Call(rows, "OnMouseDown", click);
+			Call(rows, "OnMouseUp", click);
+			foreach (int id in new int[] { CYNEZA.Olap.Tools.NLS.txtMenumMin, CYNEZA.Olap.Tools.NLS.txtMenuMax, CYNEZA.Olap.Tools.NLS.txtMenumDistinctCount })
+				Call(rows, "OnAddAttribute", new ToolStripMenuItem(CYNEZA.Olap.Tools.NLS.GetString(id)), EventArgs.Empty);
+			inv.Execute();
+
+			Func<int, int, object> data = (column, row) => inv.GetData(inv.RowLabelCount + column, inv.ColumnLabelCount + row).Data;
+			Assert.Equal("Bikes", data(1, 0));
+			Assert.Equal("Accessories", data(1, 1));
+			Assert.Equal("[Product].[Product].[Category].&[AC]", data(2, 1));
+			Assert.Equal(1, Convert.ToInt32(data(3, 1)));
+		}
 	}
 }

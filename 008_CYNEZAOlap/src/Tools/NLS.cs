@@ -15,7 +15,8 @@ namespace CYNEZA.Olap.Tools
 	public class NLS
 	{
 		// Ids known by name (AdomdAxisLabelCell, MatrixCell). Their numbers are not in the code; these
-		// are free ids of this table.
+		// are free ids of this table, but for the Add Attribute items, which OnAddAttribute tells apart
+		// by the texts of 185, 381 and 522.
 		public const int txtCmDrillDown = 601;
 		public const int txtCmDrillUp = 602;
 		public const int txtCmIsolate = 603;
@@ -36,9 +37,9 @@ namespace CYNEZA.Olap.Tools
 		public const int txtCmRenameColumn = 618;
 		public const int txtCmRenameRow = 619;
 		public const int txtCmAttribute = 620;
-		public const int txtMenumMin = 621;
-		public const int txtMenuMax = 622;
-		public const int txtMenumDistinctCount = 623;
+		public const int txtMenumMin = 185;
+		public const int txtMenuMax = 381;
+		public const int txtMenumDistinctCount = 522;
 		public const int txtOlapProtectSSDataCell = 624;
 		public const int txtOlapUnprotectSSDataCell = 625;
 		public const int txtCreateServerCalculation = 626;
