@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using HtmlTextWriter = System.Web.UI.HtmlTextWriter;
 using System.Windows.Forms;
@@ -167,6 +168,61 @@ namespace CYNEZA.Tests.DocModel
 
             Assert.Equal(DialogResult.OK, result);
             Assert.Contains("mergeColumnCells=\"False\"", Xml(table));
+        }
+
+        // A right click as the view takes it: OnMouseDown selects the cell under the point and builds the menu.
+        private class ClickView : DocView
+        {
+            public void RightClick(RectangleF r)
+            {
+                OnMouseDown(new MouseEventArgs(MouseButtons.Right, 1, (int)(r.X + r.Width / 2), (int)(r.Y + r.Height / 2), 0));
+            }
+        }
+
+        private static int RowOf(DocTable table, string caption)
+        {
+            for (int j = 0; j < table.Cells.GetLength(1); j++)
+                if (table.Cells[0, j].FormattedText == caption) return j;
+            return -1;
+        }
+
+        [Fact]
+        public void HideRowHidesTheClickedRowInATableWithAChart()
+        {
+            Document document = new Document();
+            Section section = NewSection(document);
+            UserDataSet data = new UserDataSet(1, 3, 1, 1);
+            data.GetData(1, 0).Data = "Q1";
+            string[] regions = { "North", "South", "West" };
+            for (int r = 0; r < 3; r++)
+            {
+                data.GetData(0, r + 1).Data = regions[r];
+                data.UpdateCell(1, r + 1, 100.0 * (r + 1));
+            }
+            DocTable table = new DocTable(section);
+            table.DataSet = data;
+            table.DisplayStyle = DocTableDisplayStyle.ChartAndTable;
+            section.InsertElement(table, null, false);
+            using (Form form = new Form())
+            {
+                ClickView view = new ClickView();
+                view.AllowNavigation = true;
+                view.Dock = DockStyle.Fill;
+                view.Document = document;
+                form.Size = new Size(800, 800);
+                form.Controls.Add(view);
+                form.Show();
+                Application.DoEvents();
+
+                view.RightClick(table.Cells[0, RowOf(table, "West")].Location);
+                ToolStripItem hide = null;
+                foreach (ToolStripItem item in view.ContextMenuStrip.Items)
+                    if (item.Text == CYNEZA.DocModel.NLS.GetString(14)) hide = item;
+                hide.PerformClick();
+            }
+
+            Assert.Equal(RowColumnSize.Hidden, table.RowAttributes[RowOf(table, "West")].AutoSize);
+            Assert.NotEqual(RowColumnSize.Hidden, table.RowAttributes[RowOf(table, "South")].AutoSize);
         }
     }
 }

@@ -1800,11 +1800,21 @@ namespace CYNEZA.DocModel
 			{
 				SetUndo();
 				DocTable.DocTable docTable = (DocTable.DocTable)SelectedElement;
+				// The cell's position in the table, as the properties dialogs and the paint loop
+				// use it: a chart row or header copies come before the data rows.
+				int column = 0, row = 0;
+				for (int i = 0; i < docTable.Cells.GetLength(0); i++)
+					for (int j = 0; j < docTable.Cells.GetLength(1); j++)
+						if (docTable.Cells[i, j] == docTable.SelectedCell)
+						{
+							column = i;
+							row = j;
+						}
 				if (docTable.SelectedCell.FieldType == DocTable.DocFieldType.ColumnLabel)
 				{
-					docTable.ColumnAttributes[docTable.SelectedCell.ColumnOrdinal].AutoSize = DocTable.RowColumnSize.Hidden;
+					docTable.ColumnAttributes[column].AutoSize = DocTable.RowColumnSize.Hidden;
 					
-					string key = "C" + docTable.SelectedCell.ColumnOrdinal.ToString();
+					string key = "C" + column.ToString();
 					DocTable.RowColumnFormatInfo rci;
 
 					if (docTable.RowColumnProperties.ContainsKey(key))
@@ -1822,9 +1832,9 @@ namespace CYNEZA.DocModel
 				}
 				else
 				{
-					docTable.RowAttributes[docTable.SelectedCell.RowOrdinal].AutoSize = DocTable.RowColumnSize.Hidden;
+					docTable.RowAttributes[row].AutoSize = DocTable.RowColumnSize.Hidden;
 					
-					string key = "R" + docTable.SelectedCell.RowOrdinal.ToString();
+					string key = "R" + row.ToString();
 					DocTable.RowColumnFormatInfo rci;
 
 					if (docTable.RowColumnProperties.ContainsKey(key))
