@@ -5,6 +5,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace DevComponents.DotNetBar
@@ -80,7 +81,7 @@ namespace DevComponents.DotNetBar
         public virtual string Text
         {
             get { return m_item.Text; }
-            set { m_item.Text = value; }
+            set { m_item.Text = TextMarkup.Plain(value); }
         }
 
         public object Tag { get; set; }
@@ -266,6 +267,23 @@ namespace DevComponents.DotNetBar
                     target.Add(item.ToolStripItem);
                 }
             }
+        }
+    }
+
+    /// <summary>Text as the text markup of these controls shows it: tags are not shown, &lt;br/&gt; breaks the
+    /// line, &amp;nbsp; is a space, and the line breaks of the text itself are not shown.</summary>
+    internal static class TextMarkup
+    {
+        internal static string Plain(string text)
+        {
+            const string tag = @"</?[A-Za-z][^<>]*>";
+            if (text == null || (!Regex.IsMatch(text, tag) && text.IndexOf("&nbsp;") < 0))
+            {
+                return text;
+            }
+            text = Regex.Replace(text, @"[\r\n]+", "");
+            text = Regex.Replace(text, @"<br\s*/?>", "\n", RegexOptions.IgnoreCase);
+            return Regex.Replace(text, tag, "").Replace("&nbsp;", " ");
         }
     }
 }

@@ -91,6 +91,13 @@ namespace DevComponents.DotNetBar
 
     public class LabelX : Label
     {
+        /// <summary>The text as shown, without its markup.</summary>
+        public override string Text
+        {
+            get { return base.Text; }
+            set { base.Text = TextMarkup.Plain(value); }
+        }
+
         public int PaddingLeft
         {
             get { return Padding.Left; }
