@@ -43,7 +43,7 @@ namespace CYNEZA.DocFunctions
 					parameters= ParseParameters(functionParameters);
 					if (parameters.Length<6) 
 					{
-						throw new ParsingException("Incorrect number of parameters passed to the CellValue function. The function requires at least 5 parameters");
+						throw new ParsingException("Incorrect number of parameters passed to the CellValue function. The function requires at least 6 parameters");
 					}
 					// Unquoted numbers come back as double and true/false as bool. Quote an
 					// argument to keep it a string.
