@@ -137,9 +137,9 @@ namespace CYNEZA.Common.Utils
                         System.Net.Mail.MailMessage message = new System.Net.Mail.MailMessage();
 
                         message.To.Add(new System.Net.Mail.MailAddress(System.Configuration.ConfigurationManager.AppSettings["ErrorEmailAddress"].ToString()));
-                        // This line reads the current request, so in a desktop run it throws and
-                        // the failure falls into the catch below.
-                        message.Subject = "Elralia Error from " + System.Web.HttpContext.Current.Request.ServerVariables["SERVER_NAME"].ToString();
+                        // This line reads the current request when there is one; a desktop run
+                        // uses the machine name instead.
+                        message.Subject = "Elralia Error from " + (System.Web.HttpContext.Current != null ? System.Web.HttpContext.Current.Request.ServerVariables["SERVER_NAME"].ToString() : Environment.MachineName);
                         message.From = new System.Net.Mail.MailAddress("ElraliaError@support.example");
                         message.Body = msg;
 
@@ -151,7 +151,8 @@ namespace CYNEZA.Common.Utils
                 catch(Exception l_ex)
                 {
                     // No email server
-                    System.Web.HttpContext.Current.Response.Write("<!-- Error sending email:" + l_ex.ToString().Replace("\r", "") + "-->");
+                    if (System.Web.HttpContext.Current != null)
+                        System.Web.HttpContext.Current.Response.Write("<!-- Error sending email:" + l_ex.ToString().Replace("\r", "") + "-->");
                 }
                 // ShowOnly is the only level that skips the event log; it writes to the
                 // "Elralia" source with event ID 500.
