@@ -80,8 +80,9 @@ namespace CYNEZA.Common.Utils
 				}
 				catch
 				{
-					// On failure the popped entry is lost and m_isUndoRedo stays true, so later
-					// SetUndo calls are ignored.
+					// On failure the popped entry goes back on the undo stack and recording resumes.
+					this.m_isUndoRedo = false;
+					this.m_undostack.Push(undoInfo);
 					return false;
 				}
 			}
@@ -105,6 +106,8 @@ namespace CYNEZA.Common.Utils
 				}
 				catch
 				{
+					this.m_isUndoRedo = false;
+					this.m_redostack.Push(undoInfo);
 					return false;
 				}
 			}
