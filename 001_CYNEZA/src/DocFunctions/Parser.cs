@@ -84,7 +84,7 @@ namespace CYNEZA.DocFunctions
 					{
 						throw new ParsingException("Incorrect number of parameters passed to the CreateDate function. The function requires either 0 or 1 parameter.");
 					}
-					else if (parameters.Length==0)
+					else if (parameters.Length==0 || functionParameters.Trim().Length==0)
 					{
 						function = new CreateDate(m_document.Section.Document);
 					}
@@ -157,7 +157,7 @@ namespace CYNEZA.DocFunctions
 					{
 						throw new ParsingException("Incorrect number of parameters passed to the Now function. The function requires either 0 or 1 parameter.");
 					}
-					else if (parameters.Length==0)
+					else if (parameters.Length==0 || functionParameters.Trim().Length==0)
 					{
 						function = new Now();
 					}
