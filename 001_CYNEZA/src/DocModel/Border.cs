@@ -60,10 +60,10 @@ namespace CYNEZA.DocModel
 
 			if (Style != BorderStyle.None )
 			{
-				// The width has no unit appended.
-				rslt += "; " + borderPart + "-width: " + this.Width;
-				// The colour is written through Color.ToString().
-				rslt += "; " + borderPart + "-color: "  + this.Color;
+				// The width is written in pixels.
+				rslt += "; " + borderPart + "-width: " + this.Width + "px";
+				// The colour is written through ColorTranslator.ToHtml().
+				rslt += "; " + borderPart + "-color: "  + ColorTranslator.ToHtml(this.Color);
 			}
 			return rslt ;
 		}
