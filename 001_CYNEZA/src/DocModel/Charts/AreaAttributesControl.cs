@@ -228,6 +228,7 @@ namespace CYNEZA.DocModel.Charts
             this.m_cbStacked.Name = "m_cbStacked";
             this.m_cbStacked.TabIndex = 0;
             this.m_cbStacked.Text = "Stacked";
+            this.m_cbStacked.CheckedChanged += new System.EventHandler(this.m_cbStacked_CheckedChanged);
             // 
             // AreaAttributesControl
             // 
@@ -266,7 +267,13 @@ namespace CYNEZA.DocModel.Charts
 				m_spinEndOpacity.Enabled = true;
 			}
 
+			m_modified = true;
 			m_panelBackground.Refresh();
+		}
+
+		private void m_cbStacked_CheckedChanged(object sender, System.EventArgs e)
+		{
+			m_modified = true;
 		}
 
 		private void m_panelBackground_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
