@@ -615,6 +615,7 @@ namespace CYNEZA.DocModel.Charts
 				m_spinEndOpacity.Enabled = true;
 			}
 
+			m_modified = true;
 			m_panelBackground.Refresh();
 		}
 
