@@ -559,10 +559,14 @@ namespace CYNEZA.DocModel.Charts
                 {
                     for(i = 0; i < (int)m_spinLines.Value; i++)
                     {
-                        // Elements are laid out group by group, so ChartElements must hold at
-                        // least groups × bars-per-group entries. With 2 groups of 3 bars, group 0
+                        // Elements are laid out group by group, and indices past ElementCount are
+                        // skipped. With 2 groups of 3 bars, group 0
                         // uses indices 0–2 and group 1 uses 3–5.
                         int index = j * (int)m_spinLines.Value + i;
+                        if (index >= style.ElementCount)
+                        {
+                            break;
+                        }
                         // The first bar of each group starts a new column and the rest stack on
                         // top of it.
                         if (i == 0)
