@@ -326,7 +326,9 @@ namespace CYNEZA.DocModel.Charts {
 			} else if(m_cbLine.Checked == true) {
 				m_lineAttributes.Apply();
 			} else if(m_cbNone.Checked == true) {
-				((ChartElement)(m_lbElements.SelectedItem)).PlotType = PlotType.None;
+				if(m_lbElements.SelectedItem != null) {
+					((ChartElement)(m_lbElements.SelectedItem)).PlotType = PlotType.None;
+				}
 			} else if(m_cbPie.Checked == true) {
 				m_pieAttributes.Apply();
 			}
