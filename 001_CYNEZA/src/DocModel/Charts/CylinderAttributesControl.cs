@@ -303,6 +303,7 @@ namespace CYNEZA.DocModel.Charts
 			this.m_cbStacked.Name = "m_cbStacked";
 			this.m_cbStacked.TabIndex = 0;
 			this.m_cbStacked.Text = "Stacked";
+			this.m_cbStacked.CheckedChanged += new System.EventHandler(this.m_cbStacked_CheckedChanged);
 			// 
 			// CylinderAttributesControl
 			// 
@@ -394,6 +395,11 @@ namespace CYNEZA.DocModel.Charts
 		private void m_spinBarOffset_ValueChanged(object sender, System.EventArgs e)
 		{
 			m_panelBackground.Refresh();
+			m_modified = true;
+		}
+
+		private void m_cbStacked_CheckedChanged(object sender, System.EventArgs e)
+		{
 			m_modified = true;
 		}
 
