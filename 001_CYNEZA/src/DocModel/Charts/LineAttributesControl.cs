@@ -105,8 +105,7 @@ namespace CYNEZA.DocModel.Charts {
                 m_comboMarker.SelectedItem = m_chartElement.PlotShape;
                 m_spinMarkerSize.Value = m_chartElement.MarkerSize;
 				m_cbZeroStart.Checked = m_chartElement.ZeroStart;
-                // The Stacked checkbox has no changed handler, so toggling only it does not set
-                // Modified.
+                // Loading the controls above raises their changed handlers, which set Modified.
                 m_modified = false;
             }
         }
@@ -300,6 +299,7 @@ namespace CYNEZA.DocModel.Charts {
             this.m_cbStacked.Name = "m_cbStacked";
             this.m_cbStacked.TabIndex = 0;
             this.m_cbStacked.Text = "Stacked";
+            this.m_cbStacked.CheckedChanged += new System.EventHandler(this.m_cbStacked_CheckedChanged);
             // 
             // label6
             // 
@@ -468,6 +468,11 @@ namespace CYNEZA.DocModel.Charts {
         }
 
         private void m_spinMarkerSize_ValueChanged(object sender, System.EventArgs e) {
+            m_panelBackground.Refresh();
+            m_modified = true;
+        }
+
+        private void m_cbStacked_CheckedChanged(object sender, System.EventArgs e) {
             m_panelBackground.Refresh();
             m_modified = true;
         }
