@@ -71,6 +71,7 @@ namespace CYNEZA.DocModel.Charts
 
 				m_comboLegendStyle.SelectedItem = m_chartElement.PieAttributes.LegendStyle;
 
+				m_attributesPanel.Controls.Clear();
 				int loc = 0;
 				// Slice editors are stacked vertically, each placed at the summed height of the
 				// ones before it.
@@ -210,6 +211,7 @@ namespace CYNEZA.DocModel.Charts
 			this.m_spinDiameter.Name = "m_spinDiameter";
 			this.m_spinDiameter.Size = new System.Drawing.Size(64, 20);
 			this.m_spinDiameter.TabIndex = 8;
+			this.m_spinDiameter.ValueChanged += new System.EventHandler(this.m_spinDiameter_ValueChanged);
 			this.m_spinDiameter.Value = new decimal(new System.Int32[] {
 																		   20,
 																		   0,
@@ -346,7 +348,8 @@ namespace CYNEZA.DocModel.Charts
 			m_chartElement.PieAttributes.BorderWidth = (int)m_spinBorderWidth.Value;
 			m_chartElement.PieAttributes.BorderColor = m_borderColor;
 			m_chartElement.PieAttributes.PieDiameter = (int)m_spinDiameter.Value;
-			m_chartElement.PieAttributes.LegendStyle = (PieLegendStyle) m_comboLegendStyle.SelectedItem;
+			if (m_comboLegendStyle.SelectedItem != null)
+				m_chartElement.PieAttributes.LegendStyle = (PieLegendStyle) m_comboLegendStyle.SelectedItem;
 
 			// Every control in the panel is assumed to be a PieElementControl; any other control
 			// would make the cast throw.
@@ -371,6 +374,11 @@ namespace CYNEZA.DocModel.Charts
 		}
 
 		private void m_spinBorderWidth_ValueChanged(object sender, EventArgs e)
+		{
+			m_modified = true;
+		}
+
+		private void m_spinDiameter_ValueChanged(object sender, EventArgs e)
 		{
 			m_modified = true;
 		}
