@@ -32,7 +32,7 @@ namespace CYNEZA.DocModel.Controls
         {
             get
             {
-                if (m_styles != null)
+                if (m_styles != null && SelectedIndex >= 0)
                     return m_styles.GetByIndex(SelectedIndex);
                 else
                     return null;
@@ -45,7 +45,7 @@ namespace CYNEZA.DocModel.Controls
                 if ( m_styles != null && Items.Count != m_styles.Count )
                     RePopulate();
 
-                if (m_styles != null && !value.Equals(m_styles.GetByIndex(SelectedIndex)))
+                if (m_styles != null && (SelectedIndex < 0 || !value.Equals(m_styles.GetByIndex(SelectedIndex))))
                     SelectedIndex = m_styles.IndexOfKey(value.Name);
             }
         }
