@@ -1042,7 +1042,7 @@ namespace CYNEZA.DocModel
 						// Note that the width and style may not be consistent. Solids are okay but get a little obscured at pixel spacing. Dashed/dotted
 						// are run per-pixel in both dimensions. That's a bit of a pain, but supports line widths > 1 and allows styles like spacing of
 						// 3, 4 or 5 pixels. The more complex patterns of dash dot dotted:  :-.-:-.-:-.  are unavailable at this time.
-						Pen penBorderTop = new Pen(Style.BorderTop.Color, 1);
+						Pen penBorderTop = new Pen(Style.BorderBottom.Color, 1);
 						for (int j = 0; j < Style.BorderBottom.Width; j++)
 						{
 							int iLeftInset = 0, iRightInset = 0;
@@ -1148,9 +1148,9 @@ namespace CYNEZA.DocModel
 
 					if (drawBorderRight)
 					{
-						Pen penBorderRight = new Pen(Style.BorderRight.Color, Style.BorderRight.Width);
+						Pen penBorderRight = new Pen(Style.BorderRight.Color, 1);
 
-						for (int j = 0; j < Style.BorderLeft.Width; j++)
+						for (int j = 0; j < Style.BorderRight.Width; j++)
 						{
 							int iTopInset = 0, iBottomInset = 0;
 
