@@ -50,9 +50,8 @@ namespace CYNEZA.DocModel
 
 		public int IndexOf(object key)
 		{
-			// BinarySearch is only meaningful if keys were added in sorted order; otherwise the
-			// result is unreliable, and a miss gives a negative number.
-			return m_keys.BinarySearch(key);
+			// Linear search, so keys may be in any order; a miss gives a negative number.
+			return m_keys.IndexOf(key);
 		}
 		public DocElement GetByIndex(int index)
 		{
