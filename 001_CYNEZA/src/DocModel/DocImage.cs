@@ -269,9 +269,12 @@ namespace CYNEZA.DocModel
 			if (m_image != null)
 			{
 				// A new thumbnail is created on every paint, at the pixel size worked out above.
-				e.DrawImage(
-					m_image.GetThumbnailImage(thumbnailWidth, thumbnailHeight, myCallback, IntPtr.Zero),
-					new PointF(this.Section.Document.DToGX(e, drawRect.X + this.Style.LeftMargin), this.Section.Document.DToGY(e, drawRect.Y + this.Style.TopMargin)));
+				using (Image thumbnail = m_image.GetThumbnailImage(thumbnailWidth, thumbnailHeight, myCallback, IntPtr.Zero))
+				{
+					e.DrawImage(
+						thumbnail,
+						new PointF(this.Section.Document.DToGX(e, drawRect.X + this.Style.LeftMargin), this.Section.Document.DToGY(e, drawRect.Y + this.Style.TopMargin)));
+				}
 			}
 			
 			base.PaintCallback(e, drawRect, lowIncrementRow, highIncrementRow, ref displayRectangle);
