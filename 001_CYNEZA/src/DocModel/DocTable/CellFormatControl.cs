@@ -39,6 +39,7 @@ namespace CYNEZA.DocModel.DocTable
             m_cbFormat.Items.Add(TrafficLightStyle.DocumentStyle);
             m_cbFormat.Items.Add(TrafficLightStyle.RAG);
             m_cbFormat.Items.Add(TrafficLightStyle.GAR);
+            m_cbFormat.Items.Add(TrafficLightStyle.Tone);
 
             // This raises SelectedIndexChanged while m_formatInfo is still null, so case 0 creates
             // a default CellFormatInfo through the property setter.
