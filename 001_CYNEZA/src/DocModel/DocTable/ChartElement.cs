@@ -871,7 +871,7 @@ namespace CYNEZA.DocModel.DocTable
 			if(m_plotShape != PlotShape.Circle) myData.SetAttribute("plotShape", this.PlotShape.ToString());
 			if(m_plotType != PlotType.Bar) myData.SetAttribute("plotType", this.PlotType.ToString());
 			myData.SetAttribute("stacked", Stacked.ToString());
-			if(m_borderWidth != 0) myData.SetAttribute("borderWidth", BorderWidth.ToString());
+			if(m_borderWidth != 1) myData.SetAttribute("borderWidth", BorderWidth.ToString());
 			if(m_barGradient != BarGradient.TopLeftToBottomRight) myData.SetAttribute("barGradient", m_barGradient.ToString());
 			if(m_pieAttributes != null)
 				m_pieAttributes.Save(myData);
