@@ -266,8 +266,8 @@ namespace CYNEZA.DocModel.DocTable
 
 			// Rows that contribute no value leave max at Double.MinValue and min at
 			// Double.MaxValue. Their difference overflows to negative infinity rather than
-			// equalling MinValue, so this guard does not catch that case.
-			if (range == Double.MinValue)
+			// equalling MinValue, so this guard also checks for an infinite span.
+			if (range == Double.MinValue || Double.IsInfinity(range))
 			{
 				return;
 			}
@@ -477,10 +477,9 @@ namespace CYNEZA.DocModel.DocTable
 							lastStack = 0;
 						}
 
-						// The element counter only advances for rows that are plotted. This lets
-						// the value row fall behind j when totals are skipped, while the point is
-						// still stored at column j.
-						pointValue = GetData(col, element).GetDoubleValue();
+						// The value is read from row j, the same row whose point is stored at
+						// column j.
+						pointValue = GetData(col, j).GetDoubleValue();
 
 						if (Double.IsNaN(pointValue))
 						{
@@ -489,7 +488,7 @@ namespace CYNEZA.DocModel.DocTable
 
 						if (j == elementCount - 1 && m_data.Count > elementCount)
 						{
-							for(; element < m_data.Count; element++)
+							for(element = j + 1; element < m_data.Count; element++)
 							{
 								double dd = GetData(col, element).GetDoubleValue();
 
@@ -657,7 +656,7 @@ namespace CYNEZA.DocModel.DocTable
 		{
 			int pieCount = 0;
 
-			for(int element = 0; element < this.m_data.Count; element++)
+			for(int element = 0; element < this.m_data.Count && element < m_chartStyle.ChartElements.Length; element++)
 			{
 				if (m_chartStyle.ChartElements[element].PlotType == PlotType.Pie)
 				{
@@ -678,7 +677,7 @@ namespace CYNEZA.DocModel.DocTable
 		/// </summary>
 		private bool NeedAxis()
 		{
-			for(int i = 0; i < m_data.Count; i++)
+			for(int i = 0; i < m_data.Count && i < m_chartStyle.ChartElements.Length; i++)
 			{
 				if (m_chartStyle.ChartElements[i].PlotType == PlotType.None || m_chartStyle.ChartElements[i].PlotType == PlotType.Bar || m_chartStyle.ChartElements[i].PlotType == PlotType.Cylinder || m_chartStyle.ChartElements[i].PlotType == PlotType.Line)
 				{
@@ -794,7 +793,10 @@ namespace CYNEZA.DocModel.DocTable
 				this.DrawAxes(cg, chartRect);
 			}
 
-			this.DrawLines(cg, chartRect);
+			if (m_data.Count > 0)
+			{
+				this.DrawLines(cg, chartRect);
+			}
 
 			// The image format comes from ChartImageFormat and is not case-sensitive. An unset or
 			// unknown value falls back to JPEG.
