@@ -561,11 +561,15 @@ namespace CYNEZA.DocModel.DocTable
 				// example 1500000 with DataScale 1000 and format "N0" gives "1,500".
 				if(FormatString != "")
 					m_parsedText = ((double)m_data / DataScale).ToString(FormatString);
+				else
+					m_parsedText = ((double)m_data / DataScale).ToString();
 			}
 			else if(m_data.GetType() == typeof(Decimal))
 			{
 				if(FormatString != "")
 					m_parsedText = ((decimal)(m_data) / DataScale).ToString(FormatString);
+				else
+					m_parsedText = ((decimal)(m_data) / DataScale).ToString();
 			}
 			else if(m_data.GetType() == typeof(String))
 			{
@@ -608,7 +612,8 @@ namespace CYNEZA.DocModel.DocTable
 						//	indicates that field is really numeric - ignore formatnumber
 						m_parsedText = ((double)(number / DataScale)).ToString(FormatString);	
 					}
-					m_parsedText=(String)m_data;						
+					else
+						m_parsedText=(String)m_data;						
 				}
 			}
 			else
@@ -637,6 +642,8 @@ namespace CYNEZA.DocModel.DocTable
 					m_data = Double.Parse(text);
 				else if(m_data.GetType() == typeof(Decimal))
 					m_data = Decimal.Parse(text);
+				else if(m_data.GetType() == typeof(Int32))
+					m_data = Int32.Parse(text);
 				else if(m_data.GetType() == typeof(DBNull))
 					m_data = Decimal.Parse(text);
 
@@ -1180,7 +1187,10 @@ namespace CYNEZA.DocModel.DocTable
 
                 string[] kpi = FormattedText.Split(':');
                 KPIImageList kpilist = KPIImages;
-                writer.Write("<div style=\"text-align: center\"><img alt=\"\" src=\"" + kpilist.GetImagePath(kpi[1], int.Parse(kpi[2])) + "\" /></div>");
+                Int32 colour = 0;
+                if (kpi.Length <= 2 || !Int32.TryParse(kpi[2], out colour))
+                    colour = 0;
+                writer.Write("<div style=\"text-align: center\"><img alt=\"\" src=\"" + kpilist.GetImagePath(kpi[1], colour) + "\" /></div>");
             }
             else if (formattedText.StartsWith("iVBORw0"))
             {
@@ -1226,7 +1236,7 @@ namespace CYNEZA.DocModel.DocTable
 						int nl=0;
 						// Multiline text keeps only its leading spaces, as &nbsp;; text made only
 						// of spaces becomes a single &nbsp;.
-						while(formattedText[nl] == ' ') 
+						while(nl < formattedText.Length && formattedText[nl] == ' ') 
 							++nl;
 
 						if(nl > 0)
