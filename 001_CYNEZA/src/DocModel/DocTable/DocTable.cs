@@ -26,6 +26,7 @@ namespace CYNEZA.DocModel.DocTable
 		public DocTable(Section section, int columnCount, int rowCount) : base(section)
 		{
 			this.StyleName = "Table";
+			this.m_chartStyle = new ChartStyle();
 		}
 		#endregion
 
@@ -1112,10 +1113,10 @@ namespace CYNEZA.DocModel.DocTable
 				{
 					int ordinal=i+1;
 					// find the next label increment
-					while (m_rowAttributes[ordinal].Label)
+					while (ordinal<m_rowAttributes.Length && m_rowAttributes[ordinal].Label)
 						ordinal++;
 					// check for a level change (ie. next label's level is numerically lower
-					if (m_cells[m_rowLabelOrdinal+m_dsRowLabelCount-1,i].Level<m_cells[m_rowLabelOrdinal+m_dsRowLabelCount-1,ordinal].Level)
+					if (ordinal<m_rowAttributes.Length && m_cells[m_rowLabelOrdinal+m_dsRowLabelCount-1,i].Level<m_cells[m_rowLabelOrdinal+m_dsRowLabelCount-1,ordinal].Level)
 					{
 						// calculate the distance from the current position to the end of the current block
 						float heightDelta=newHeight+(m_rowAttributes[i].Size+m_rowAttributes[i].SpaceBefore);
@@ -4415,9 +4416,10 @@ namespace CYNEZA.DocModel.DocTable
 										if (m_memberProperties.ContainsKey(key))
 										{
 											RowColumnFormatInfo rInfo=(RowColumnFormatInfo)m_memberProperties[key];
-											// This assumes any member with a stored format has a
-											// CellFormatInfo.
-											comment = rInfo.CellFormatInfo.Comment;
+											// A member format without a CellFormatInfo gives no
+											// comment.
+											if (rInfo.CellFormatInfo!=null)
+												comment = rInfo.CellFormatInfo.Comment;
 										}
 									}
 								}
@@ -4473,7 +4475,8 @@ namespace CYNEZA.DocModel.DocTable
 										if (m_memberProperties.ContainsKey(key))
 										{
 											RowColumnFormatInfo rInfo=(RowColumnFormatInfo)m_memberProperties[key];
-											comment = rInfo.CellFormatInfo.Comment;
+											if (rInfo.CellFormatInfo!=null)
+												comment = rInfo.CellFormatInfo.Comment;
 										}
 									}
 								}
@@ -4525,7 +4528,8 @@ namespace CYNEZA.DocModel.DocTable
 									if (m_memberProperties.ContainsKey(key))
 									{
 										RowColumnFormatInfo rInfo=(RowColumnFormatInfo)m_memberProperties[key];
-										comment = rInfo.CellFormatInfo.Comment;
+										if (rInfo.CellFormatInfo!=null)
+											comment = rInfo.CellFormatInfo.Comment;
 										if (comment!=null && comment.Length>0)
 										{
 											for (int k=0;k<m_dsRowLabelCount;k++)
@@ -5402,9 +5406,7 @@ namespace CYNEZA.DocModel.DocTable
 					}
 					else if (this.m_columnAttributes[i].Size<=0)
 					{
-						// All row and column formats are cleared here, so the key lookup just
-						// after can never match.
-						this.m_rowColumnProperties.Clear();
+						// A saved column format, if any, takes the same size.
 						string key="C"+i.ToString();
 						if (m_rowColumnProperties.ContainsKey(key))
 						{
