@@ -877,6 +877,7 @@ namespace CYNEZA.DocModel.DocTable
 			GetSelectedCellOrdinals(ref columnOrdinal, ref rowOrdinal);
 
 			m_cells[columnOrdinal, rowOrdinal] = newElement;
+			m_selectedCell = newElement;
 		}
 
 		public void DeleteColumn()
@@ -917,10 +918,10 @@ namespace CYNEZA.DocModel.DocTable
 
 			m_columnCount--;
 
-			ReconcileColumnWidths(-1);
-
 			m_cells = cells;
 			m_columnAttributes = attributes;
+
+			ReconcileColumnWidths(-1);
 
 			this.Section.NeedMeasure = NeedMeasure = true;
 		}
