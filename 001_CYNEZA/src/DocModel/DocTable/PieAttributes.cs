@@ -149,9 +149,8 @@ namespace CYNEZA.DocModel.DocTable
 			{
 				element.SetAttribute("diameter", m_pieDiameter.ToString());
 			}
-			// This compares against 100 while the field defaults to 75. As a result, 75 is always
-			// written, and a saved 100 reloads as 75.
-			if (m_aspect != 100)
+			// This compares against the field default of 75, so only other values are written.
+			if (m_aspect != 75)
 			{
 				element.SetAttribute("aspect", m_aspect.ToString());
 			}
