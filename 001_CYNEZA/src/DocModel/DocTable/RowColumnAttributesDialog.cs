@@ -148,7 +148,9 @@ namespace CYNEZA.DocModel.DocTable
 			} 
 			set
 			{
-				this.m_percent = true; 
+				this.m_percent = value; 
+				if (!value)
+					return;
 				this.m_autoSize.Items.Clear();
 				// The branch follows m_rows, so Rows must be set first. The list shrinks to
 				// LargestCell, plus Percent for columns, and the titles are fixed English text.
@@ -190,8 +192,8 @@ namespace CYNEZA.DocModel.DocTable
 		public float ColumnSize
 		{
 			// Parsed with the current culture. An empty box, or one holding only a separator,
-			// makes float.Parse throw FormatException instead of giving zero.
-			get{ return float.Parse(this.m_size.Text); }
+			// gives zero.
+			get{ float size; return float.TryParse(this.m_size.Text, out size) ? size : 0; }
 			set{ this.m_size.Text = value.ToString(); }
 		}
 
