@@ -382,7 +382,7 @@ namespace CYNEZA.DocModel.DocTable
         }
 
         /// <summary>
-        /// Rewrites the text through int.Parse so the box always holds a plain integer. For
+        /// Rewrites the text through int.TryParse so the box always holds a plain integer. For
         /// example, "007" becomes "7", and an emptied box becomes "0" with the caret after the
         /// digit.
         /// </summary>
@@ -393,7 +393,11 @@ namespace CYNEZA.DocModel.DocTable
             int oldlen = tb.Text.Length;
             if (tb.Text != null && tb.Text.Length > 0)
             {
-                tb.Text = int.Parse(tb.Text).ToString();
+                int value;
+                if (int.TryParse(tb.Text, out value))
+                    tb.Text = value.ToString();
+                else
+                    tb.Text = "0";
             }
             else
             {
