@@ -42,15 +42,15 @@ namespace CYNEZA.DocModel.DocTable
 				{
 					m_cells[colOrd,rowOrd] = new DataField();
 					// This is the upper left area, formed by the intersection of the row and column labels
-					if ( colOrd < m_columnLabelCount && rowOrd < m_rowLabelCount)
+					if ( colOrd < m_rowLabelCount && rowOrd < m_columnLabelCount)
 					{
 						m_cells[colOrd,rowOrd].FieldType = DataField.DataFieldType.DeadCell;
 					}
-					else if (rowOrd < m_rowLabelCount)
+					else if (rowOrd < m_columnLabelCount)
 					{
 						m_cells[colOrd,rowOrd].FieldType = DataField.DataFieldType.ColumnLabel;
 					}
-					else if (colOrd < m_columnLabelCount)
+					else if (colOrd < m_rowLabelCount)
 					{
 						m_cells[colOrd,rowOrd].FieldType = DataField.DataFieldType.RowLabel;
 					}
@@ -379,9 +379,10 @@ namespace CYNEZA.DocModel.DocTable
 				for ( int rowInd = 0; rowInd < this.RowCount; rowInd++ )
 				{
 					m_cells[colInd,rowInd] = new DataField();
-					// Caption, Data, Level and the property entries are copied one field at a
-					// time. FieldType is not copied, so it keeps the DataField default.
+					// Caption, Data, Level, FieldType and the property entries are copied one
+					// field at a time.
 					DataField dataField = fromDataset.GetData(colInd,rowInd);
+					m_cells[colInd,rowInd].FieldType = dataField.FieldType;
 					m_cells[colInd,rowInd].Caption = dataField.Caption;
 					m_cells[colInd,rowInd].Data = dataField.Data;
 					m_cells[colInd,rowInd].Level = dataField.Level;
