@@ -185,23 +185,35 @@ namespace CYNEZA.DocModel
 			// Remove carriage return characters because if included they will cause
 			// /r/r at the end of the string - don't know why...
 			text=text.Replace("\r", "");
-			// Empty text takes the pasted string as it is. A selection start of 0 or past the end
-			// appends to the existing text instead of inserting at the caret.
+			// Empty text takes the pasted string as it is. A selection covering all of the text is
+			// replaced, and a selection start past the end appends to the existing text.
 			if (m_text == null || m_text.Length==0)
 			{
 				// If there is no existing text then we can just paste it.
 				m_text=text;
 				m_selectionStart=m_text.Length;
 			}
-			else if (m_selectionStart == 0 || m_selectionStart >Text.Length)
+			else if (m_selectionStart == 0 && m_selectionEnd >= m_text.Length)
 			{
 				// If the text is selected from the beginning to the end
 				// then we can also just paste it.
+				m_text = text;
+				m_cursorPos = m_selectionEnd = m_selectionStart = m_text.Length;
+			}
+			else if (m_selectionStart >Text.Length)
+			{
 				m_text = m_text + text;
 				m_selectionStart = m_text.Length;
 			}
 			else
 			{
+				// A selected part of the text is replaced: it is removed and the caret put at its
+				// start.
+				if (m_selectionStart < m_selectionEnd && m_selectionEnd <= m_text.Length)
+				{
+					m_text = m_text.Remove(m_selectionStart, m_selectionEnd - m_selectionStart);
+					m_cursorPos = m_selectionEnd = m_selectionStart;
+				}
 				// If we have a caret then paste into initial text then
 				// use a substring from the caret to the end to get
 				// remaining text.
@@ -261,7 +273,7 @@ namespace CYNEZA.DocModel
 		{
 			set
 			{
-				if (this.Section.Document.AllowDocumentEdits)
+				if (this.Section.Document.AllowDocumentEdits || AllowDataEntry != AllowDataEntry.None)
 				{
 					base.Selected = value;
 					if (value == true)
@@ -1004,9 +1016,8 @@ namespace CYNEZA.DocModel
 			get
 			{
 				string text=FormattedText;
-				// A selection starting at 0 returns nothing here, so text selected from the very
-				// first character is not returned.
-				if (m_selectionStart < 1 || m_selectionEnd < 1 ||
+				// A selection outside the text returns nothing here.
+				if (m_selectionStart < 0 || m_selectionEnd < 0 ||
 					m_selectionStart>text.Length || m_selectionEnd > text.Length)
 				{
 					return("");
@@ -1021,16 +1032,16 @@ namespace CYNEZA.DocModel
         public string CopyText()
         {
             // This is basically to ensure that carriage return chars are added correctly.
-            string text = FormattedText.Replace("\n","\r\n");
+            string text = FormattedText;
             //We only want to copy the text if there is a selected set of text, or effectively
             //we only want to copy text if the user has highlighted a portion of the string
-            if (m_selectionStart == m_selectionEnd || m_selectionStart < 1 || m_selectionEnd < 1 ||
+            if (m_selectionStart == m_selectionEnd || m_selectionStart < 0 || m_selectionEnd < 0 ||
                  m_selectionStart > text.Length || m_selectionEnd > text.Length)
             {
-                return (text);
+                return (text.Replace("\n","\r\n"));
             }
 
-            return (text.Substring(m_selectionStart, m_selectionEnd - m_selectionStart));
+            return (text.Substring(m_selectionStart, m_selectionEnd - m_selectionStart).Replace("\n","\r\n"));
         }
 
         /// <summary>
@@ -1267,6 +1278,7 @@ namespace CYNEZA.DocModel
 							m_selectionEnd=m_cursorPos;
 							DeleteSelectedText();
 							m_selectionStart = m_selectionEnd = m_cursorPos;
+							SetModified();
 						}
 						m_doubleClick=false;
 						m_keyDownEventHandled = true;
@@ -1371,10 +1383,10 @@ namespace CYNEZA.DocModel
 			// the selection onward.
 			if (m_selectionEnd < m_text.Length)
 			{
-				// Handle deletion of a word case. If the end of the selection
+				// Handle deletion of a word case. If the end of a selection of more than one char
 				// is before a space char then move it right accross so that all
 				// chars including the space are deleted.
-				if (m_selectionEnd < m_text.Length-1 && m_text[m_selectionEnd] == ' ')
+				if (m_selectionEnd - m_selectionStart > 1 && m_selectionEnd < m_text.Length-1 && m_text[m_selectionEnd] == ' ')
 				{
 					m_selectionEnd++;
 				}
