@@ -499,8 +499,8 @@ namespace CYNEZA.DocModel
 		}
 
 		/// <summary>
-		/// Returns false only if the user cancels the dialog. A failed file write is shown to the
-		/// user but still returns true and clears IsModified.
+		/// Returns false if the user cancels the dialog. A failed file write is shown to the
+		/// user, returns false and leaves IsModified set.
 		/// </summary>
 		public bool Save()
 		{
@@ -559,6 +559,8 @@ namespace CYNEZA.DocModel
 			{
 				Logger.LogError(exc, CYNEZALogLevel.LogSilent);
 				MessageBox.Show(NLS.GetString(17, exc.Message), NLS.GetString(18), MessageBoxButtons.OK, MessageBoxIcon.Error);
+				Cursor.Current = Cursors.Default;
+				return false;
 			}
 
 			Document.IsModified = false;
@@ -1301,7 +1303,7 @@ namespace CYNEZA.DocModel
 					}
 					else if (formats[0] == "System.Xml.XmlDocument")
 					{
-						XmlDocument xmlDocument = (XmlDocument)pasteItem;
+						XmlDocument xmlDocument = (XmlDocument)dataObject.GetData(formats[0]);
 						if (xmlDocument.DocumentElement != null)
 						{
 							// Only these four root names are restored. Any other root leaves
@@ -1450,6 +1452,7 @@ namespace CYNEZA.DocModel
 			}
 			else
 			{
+				m_selections.Clear();
 				XmlDocument xmlDocument = (XmlDocument)m_undoRedoManager.Redo();
 				m_document.Load(xmlDocument, true, true);
 			}
@@ -1518,10 +1521,9 @@ namespace CYNEZA.DocModel
 										count++;
 									}
 
-									// The last run is added without a ContainsKey check, so a
-									// group that appears in two separate runs with the last one at
-									// the end throws a duplicate key error.
-									if (allDims.Length > 0)
+									// The last run is added only when its group is not already
+									// counted, so only the first run of a repeated group is kept.
+									if (allDims.Length > 0 && !groupCount.ContainsKey(firstOfGroup))
 										groupCount.Add(firstOfGroup, count);
 
 									// Second pass: a group with a count of 1 becomes a top-level
@@ -1589,7 +1591,7 @@ namespace CYNEZA.DocModel
 										count++;
 									}
 
-									if (allDims.Length > 0)
+									if (allDims.Length > 0 && !groupCount.ContainsKey(firstOfGroup))
 										groupCount.Add(firstOfGroup, count);
 
 									parentItem = null;
