@@ -102,10 +102,10 @@ namespace CYNEZA.DocModel
 		/// </summary>
 		public void Populate()
 		{
-			// Section nodes are children of the document node, never of the tree's root
-			// collection, so this loop finds none and the Measured handlers attached in Populate
-			// stay attached after the rebuild.
-			foreach(TreeNode node in this.Nodes) 
+			// Section nodes are children of the document node, so the Measured handlers attached
+			// in Populate are removed from the sections under the previous document node.
+			if (m_docNode != null)
+			foreach(TreeNode node in m_docNode.Nodes) 
 			{
 				if ( node.GetType() == typeof (SectionNode))
 				{
@@ -166,6 +166,8 @@ namespace CYNEZA.DocModel
 		#region Document Editing
 		protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
 		{
+			if ( e.Label == null )
+				return;
 			if ( e.Node.GetType() == typeof(DocumentNode) )
 			{
 				DocumentNode docNode = (DocumentNode)e.Node;
@@ -262,10 +264,12 @@ namespace CYNEZA.DocModel
 			// Removing sections can repeat a name.
 			section.Name = NLS.GetString(87) + " " + this.m_document.SectionCount.ToString() ;
 			section._Initialize();
-			// No page nodes are added here. Like an empty section after AddPages, it has no
-			// children until Populate runs again, and OnSectionMeasured is not attached to this
+			// Page nodes are added as in Populate, and OnSectionMeasured is attached to this
 			// section.
-			m_docNode.Nodes.Add(new SectionNode(section.Name, 1, 1, section));
+			section.Measured += new System.EventHandler(this.OnSectionMeasured);
+			SectionNode sectionNode = new SectionNode(section.Name, 1, 1, section);
+			m_docNode.Nodes.Add(sectionNode);
+			this.AddPages(sectionNode);
 
 		}
 		
