@@ -218,6 +218,9 @@ namespace CYNEZA.DocModel
       // SetFont then does nothing until both combos have a value.
       m_fontCombo.SelectedIndex = this.m_fontCombo.ComboBoxEx.FindStringExact(m_style.FontDescriptor.Family);
       m_fontSizeCombo.SelectedIndex = this.m_fontSizeCombo.ComboBoxEx.FindStringExact(m_style.FontDescriptor.SizeInPoints.ToString());
+      m_btnBold.Checked = m_font.Bold;
+      m_btnItalic.Checked = m_font.Italic;
+      m_btnUnderline.Checked = m_font.Underline;
       SetColorImages();
 
       // This reverses the mapping in m_cbBorderStyle_SelectedIndexChanged. Double selects index 5,
@@ -250,25 +253,30 @@ namespace CYNEZA.DocModel
             this.m_cbBorderStyle.SelectedIndex = 0;
             break;
         }
-
-        this.m_btnJustifyLeft.Checked = false;
-        this.m_btnJustifyCenter.Checked = false;
-        this.m_btnJustifyRight.Checked = false;
-        // Exactly one justify button ends up checked. Any alignment other than Left or Center
-        // shows as Right.
-        if (m_style.Align == HorizontalAlign.Left)
-        {
-          this.m_btnJustifyLeft.Checked = true;
-        }
-        else if (m_style.Align == HorizontalAlign.Center)
-        {
-          this.m_btnJustifyCenter.Checked = true;
-        }
-        else
-        {
-          this.m_btnJustifyRight.Checked = true;
-        }
       }
+
+      this.m_btnJustifyLeft.Checked = false;
+      this.m_btnJustifyCenter.Checked = false;
+      this.m_btnJustifyRight.Checked = false;
+      // Exactly one justify button ends up checked. Any alignment other than Left or Center
+      // shows as Right.
+      if (m_style.Align == HorizontalAlign.Left)
+      {
+        this.m_btnJustifyLeft.Checked = true;
+      }
+      else if (m_style.Align == HorizontalAlign.Center)
+      {
+        this.m_btnJustifyCenter.Checked = true;
+      }
+      else
+      {
+        this.m_btnJustifyRight.Checked = true;
+      }
+
+      m_topBorder.Checked = false;
+      m_bottomBorder.Checked = false;
+      m_leftBorder.Checked = false;
+      m_rightBorder.Checked = false;
 
       // Block borders are a second, outer set of edges. The same four toggle buttons edit
       // whichever set m_cbBlock selects, so their checked state is loaded from the block set here.
@@ -316,6 +324,7 @@ namespace CYNEZA.DocModel
       }
       else
       {
+        this.m_cbBlock.Checked = false;
         this.m_cbBlock.Hide();
         m_borderWidth = m_style.BorderTop.Width;
         if (m_style.BorderTop.Style != BorderStyle.None)
@@ -336,7 +345,9 @@ namespace CYNEZA.DocModel
         }
         if (this.m_topBorder.Checked && this.m_bottomBorder.Checked && this.m_leftBorder.Checked && this.m_rightBorder.Checked)
         {
+          this.m_setStyle = true;
           this.m_allBorders.Checked = true;
+          this.m_setStyle = false;
         }
       }
     }
@@ -1886,7 +1897,7 @@ namespace CYNEZA.DocModel
     private void m_cbBlock_CheckedChanged(object sender, EventArgs e)
     {
       // Switching between inner and block editing reloads the working border colour from the
-      // style's top block border.
+      // style's top border of the selected set.
       SetBlockBorders(m_cbBlock.Checked);
     }
 
@@ -1894,7 +1905,22 @@ namespace CYNEZA.DocModel
     {
       // Updating the picker's SelectedColor may also raise SelectedColorChanged, which refreshes
       // the icons and the preview.
-      this.m_btnBorderColor.SelectedColor = m_borderColor = m_style.BlockBorderTop.Color;
+      if (setBlock)
+      {
+        this.m_btnBorderColor.SelectedColor = m_borderColor = m_style.BlockBorderTop.Color;
+        m_topBorder.Checked = m_topBorderStyleBlock != BorderStyle.None;
+        m_bottomBorder.Checked = m_bottomBorderStyleBlock != BorderStyle.None;
+        m_leftBorder.Checked = m_leftBorderStyleBlock != BorderStyle.None;
+        m_rightBorder.Checked = m_rightBorderStyleBlock != BorderStyle.None;
+      }
+      else
+      {
+        this.m_btnBorderColor.SelectedColor = m_borderColor = m_style.BorderTop.Color;
+        m_topBorder.Checked = m_topBorderStyle != BorderStyle.None;
+        m_bottomBorder.Checked = m_bottomBorderStyle != BorderStyle.None;
+        m_leftBorder.Checked = m_leftBorderStyle != BorderStyle.None;
+        m_rightBorder.Checked = m_rightBorderStyle != BorderStyle.None;
+      }
     }
 
 
