@@ -77,7 +77,7 @@ namespace CYNEZA.DocModel
                 }
                 catch
                 {
-                    System.Drawing.FontFamily tryfamily = null;
+                    System.Drawing.FontFamily tryfamily = System.Drawing.FontFamily.GenericSansSerif;
                     foreach (System.Drawing.FontFamily ffamily in System.Drawing.FontFamily.Families)
                     {
                         if (ffamily.Name == "Harlow Solid Italic")
@@ -119,7 +119,7 @@ namespace CYNEZA.DocModel
                         else
                             m_strikeout = false;
                     }
-                    m_font = new System.Drawing.Font(m_family, m_size, style, GraphicsUnit.Point);
+                    m_font = new System.Drawing.Font(tryfamily, m_size, style, GraphicsUnit.Point);
                 }
 
                 // Add is reached only after a ContainsKey miss on this path. An exception from the
