@@ -25,7 +25,7 @@ namespace CYNEZA.DocModel
 
 		public override string Caption
 		{
-			get { return m_dataset.Caption;}
+			get { return m_dataset != null ? m_dataset.Caption : string.Empty;}
 		}
 
 		public override string Summary
