@@ -20,6 +20,11 @@ namespace CYNEZA.DocModel
 
 		public static string Translate(string enUS)
 		{
+			if (m_stringTable2 == null)
+			{
+				Culture = CultureInfo.CurrentCulture;
+			}
+
 			// Any culture starting with "en" returns the input unchanged, so the table is never
 			// consulted for English.
 			if (Culture.Name.StartsWith("en"))
@@ -27,7 +32,7 @@ namespace CYNEZA.DocModel
 				return enUS;
 			}
 
-			if (m_stringTable2.ContainsKey(enUS))
+			if (m_stringTable2 != null && m_stringTable2.ContainsKey(enUS))
 			{
 				// Table cells hold literal \n and \r sequences; these become real line breaks
 				// here.
