@@ -79,9 +79,9 @@ namespace CYNEZA.DocModel
 
         public int IndexOf( object key )
         {
-            // BinarySearch returns a negative number when the key is not found. GetByIndex returns
+            // IndexOf returns -1 when the key is not found. GetByIndex returns
             // null for any negative index.
-            return m_keys.BinarySearch(key);
+            return m_keys.IndexOf(key);
         }
 
         public PageInfo GetByIndex(int index)
