@@ -55,9 +55,9 @@ namespace CYNEZA.DocModel
 
 		public int IndexOf(object key)
 		{
-			// BinarySearch gives a meaningful index only when m_keys is sorted. If the key is
+			// A linear search works for keys in any order. If the key is
 			// absent, it returns a negative number.
-			return m_keys.BinarySearch(key);
+			return m_keys.IndexOf(key);
 		}
 
 		public PaintInfo GetByIndex(int index)
