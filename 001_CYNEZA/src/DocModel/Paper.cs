@@ -161,20 +161,23 @@ namespace CYNEZA.DocModel
 
 		public PaperSizes PaperSize
 		{
-			// Uses the size's millimetre values without converting to the current unit, and swaps
+			// Converts the size's millimetre values to the current unit, and swaps
 			// width and height when landscape is set.
 			set
 			{
 				m_paperName = value.ToString();
 				PaperSize size = new PaperSize(value);
+				float conversion = 1;
+				if (this.m_uom != UnitOfMeasure.Millimeter)
+					conversion = Document.ConvertUnitOfMeasure(UnitOfMeasure.Millimeter, this.m_uom);
 				if (m_landscape)
-					m_width = size.Height;
+					m_width = size.Height * conversion;
 				else
-					m_width = size.Width;
+					m_width = size.Width * conversion;
 				if (m_landscape)
-					m_height = size.Width;
+					m_height = size.Width * conversion;
 				else
-					m_height = size.Height;
+					m_height = size.Height * conversion;
 			}
 		}
 
