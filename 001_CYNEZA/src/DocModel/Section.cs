@@ -337,7 +337,7 @@ namespace CYNEZA.DocModel
 					top = e.TrueBounds.HardMarginTop * 0.254f;
 
 					// reduce the top margin to compensate for the left margin being clipped
-					m_bounds.Y += left;
+					m_bounds.Y -= left;
 
 					// reduce the left margin to compensate for the top margin being clipped.
 					if (m_bounds.X < top)
@@ -1310,7 +1310,7 @@ namespace CYNEZA.DocModel
 			// --- update the header row heights
 			if (this.m_firstPageHeader != null)
 			{
-				if (this.m_firstPageHeader.GetType() == typeof(CYNEZA.DocModel.DocTable.LayoutTable))
+				if (this.m_firstPageHeader.GetType() == typeof(CYNEZA.DocModel.DocTable.LayoutTable) || this.m_firstPageHeader.GetType() == typeof(CYNEZA.DocModel.DocTable.HFLayoutTable))
 				{
 					CYNEZA.DocModel.DocTable.LayoutTable t = (CYNEZA.DocModel.DocTable.LayoutTable)this.m_firstPageHeader;
 					t.ConvertToSnapshot();
@@ -1324,7 +1324,7 @@ namespace CYNEZA.DocModel
 
 			if (this.m_oddPageHeader != null)
 			{
-				if (this.m_oddPageHeader.GetType() == typeof(CYNEZA.DocModel.DocTable.LayoutTable))
+				if (this.m_oddPageHeader.GetType() == typeof(CYNEZA.DocModel.DocTable.LayoutTable) || this.m_oddPageHeader.GetType() == typeof(CYNEZA.DocModel.DocTable.HFLayoutTable))
 				{
 					CYNEZA.DocModel.DocTable.LayoutTable t = (CYNEZA.DocModel.DocTable.LayoutTable)this.m_oddPageHeader;
 					t.ConvertToSnapshot();
@@ -1338,7 +1338,7 @@ namespace CYNEZA.DocModel
 
 			if (this.m_evenPageHeader != null)
 			{
-				if (this.m_evenPageHeader.GetType() == typeof(CYNEZA.DocModel.DocTable.LayoutTable))
+				if (this.m_evenPageHeader.GetType() == typeof(CYNEZA.DocModel.DocTable.LayoutTable) || this.m_evenPageHeader.GetType() == typeof(CYNEZA.DocModel.DocTable.HFLayoutTable))
 				{
 					CYNEZA.DocModel.DocTable.LayoutTable t = (CYNEZA.DocModel.DocTable.LayoutTable)this.m_evenPageHeader;
 					t.ConvertToSnapshot();
@@ -1353,7 +1353,7 @@ namespace CYNEZA.DocModel
 			// ---  update the footer row heights
 			if (this.m_firstPageFooter != null)
 			{
-				if (this.m_firstPageFooter.GetType() == typeof(CYNEZA.DocModel.DocTable.LayoutTable))
+				if (this.m_firstPageFooter.GetType() == typeof(CYNEZA.DocModel.DocTable.LayoutTable) || this.m_firstPageFooter.GetType() == typeof(CYNEZA.DocModel.DocTable.HFLayoutTable))
 				{
 					CYNEZA.DocModel.DocTable.LayoutTable t = (CYNEZA.DocModel.DocTable.LayoutTable)this.m_firstPageFooter;
 					t.ConvertToSnapshot();
@@ -1367,7 +1367,7 @@ namespace CYNEZA.DocModel
 
 			if (this.m_oddPageFooter != null)
 			{
-				if (this.m_oddPageFooter.GetType() == typeof(CYNEZA.DocModel.DocTable.LayoutTable))
+				if (this.m_oddPageFooter.GetType() == typeof(CYNEZA.DocModel.DocTable.LayoutTable) || this.m_oddPageFooter.GetType() == typeof(CYNEZA.DocModel.DocTable.HFLayoutTable))
 				{
 					CYNEZA.DocModel.DocTable.LayoutTable t = (CYNEZA.DocModel.DocTable.LayoutTable) this.m_oddPageFooter;
 					t.ConvertToSnapshot();
@@ -1381,7 +1381,7 @@ namespace CYNEZA.DocModel
 
 			if (this.m_evenPageFooter != null)
 			{
-				if (this.m_evenPageFooter.GetType() == typeof(CYNEZA.DocModel.DocTable.LayoutTable))
+				if (this.m_evenPageFooter.GetType() == typeof(CYNEZA.DocModel.DocTable.LayoutTable) || this.m_evenPageFooter.GetType() == typeof(CYNEZA.DocModel.DocTable.HFLayoutTable))
 				{
 					CYNEZA.DocModel.DocTable.LayoutTable t = (CYNEZA.DocModel.DocTable.LayoutTable)this.m_evenPageFooter;
 					t.ConvertToSnapshot();
@@ -1455,10 +1455,10 @@ namespace CYNEZA.DocModel
 			// nothing is drawn to it.
 			Bitmap bmp = new Bitmap(1, 1);
 			ScaledGraphics g = new ScaledGraphics(Graphics.FromImage(bmp), 1, 0, 0);
-			bmp.Dispose();
 
 			if(m_needMeasure)
 				Measure(g);
+			bmp.Dispose();
 
 			if (!this.Document.Printing)
 			{
