@@ -112,6 +112,13 @@ namespace CYNEZA.DocModel
 			m_rotateText = prototype.RotateText;
 			m_hangingIndent = prototype.HangingIndent;
 
+			m_uom = prototype.UnitOfMeasure;
+			m_foregroundColorError = prototype.ForegroundColorError;
+			m_priority = prototype.Priority;
+			m_bulletStyle = prototype.BulletStyle;
+			m_revertsTo = prototype.RevertsTo;
+			m_styleUsage = prototype.StyleUsage;
+
 			m_parentStyle = prototype;
 			m_parentName = prototype.ParentName;
 		}
@@ -1474,6 +1481,8 @@ namespace CYNEZA.DocModel
 				Style style = newMap.GetByIndex(i);
 				if (style.ParentName != null)
 				style.ParentStyle = newMap.GetByIndex(newMap.IndexOfKey(style.ParentName));
+				else
+					style.m_parentStyle = null;
 			}
 			return newMap;
 		}
@@ -1945,13 +1954,13 @@ namespace CYNEZA.DocModel
 			}
 			if (m_vAlign != VerticalAlign.Middle) html += "; vertical-align: " + m_vAlign.ToString();
 			if (LeftMargin == RightMargin && RightMargin == TopMargin && TopMargin == BottomMargin)
-				html += "; padding: " + Math.Round((LeftMargin * scaleToFit) / 10, 3) + "cm";
+				html += "; padding: " + Math.Round((LeftMargin * scaleToFit) / 10, 3).ToString(System.Globalization.CultureInfo.InvariantCulture) + "cm";
 			else
 			{
-				html += "; padding-left: " + Math.Round((LeftMargin * scaleToFit) / 10, 3) + "cm";
-				html += "; padding-right: " + Math.Round((RightMargin * scaleToFit) / 10, 3) + "cm";
-				html += "; padding-top: " + Math.Round((TopMargin * scaleToFit) / 10, 3) + "cm";
-				html += "; padding-bottom: " + Math.Round((BottomMargin * scaleToFit) / 10, 3) + "cm";
+				html += "; padding-left: " + Math.Round((LeftMargin * scaleToFit) / 10, 3).ToString(System.Globalization.CultureInfo.InvariantCulture) + "cm";
+				html += "; padding-right: " + Math.Round((RightMargin * scaleToFit) / 10, 3).ToString(System.Globalization.CultureInfo.InvariantCulture) + "cm";
+				html += "; padding-top: " + Math.Round((TopMargin * scaleToFit) / 10, 3).ToString(System.Globalization.CultureInfo.InvariantCulture) + "cm";
+				html += "; padding-bottom: " + Math.Round((BottomMargin * scaleToFit) / 10, 3).ToString(System.Globalization.CultureInfo.InvariantCulture) + "cm";
 			}
 			html += "\"";
 			return html;
@@ -2046,7 +2055,7 @@ namespace CYNEZA.DocModel
 		/// </summary>
 		public static System.Drawing.Image GetGalleryImage(Style s)
 		{
-			Image img = new Bitmap(64, 48);
+			System.Drawing.Image img = new Bitmap(64, 48);
 			Graphics g = Graphics.FromImage(img);
 			Brush b = new SolidBrush(Color.White);
 			g.FillRectangle(b, new Rectangle(0, 0, 64, 48));
