@@ -429,9 +429,9 @@ namespace CYNEZA.DocModel.Text
 			int index = 0;
 
 			// Escaped entities are upper-cased so later tag parsing never sees a bare '<' from
-			// text. Only &nbsp; keeps its ';' here, so ReadWord's "&LT;" and "&GT;" replacements
-			// cannot match these forms. Carriage returns are removed so only '\n' marks a break.
-			text = text.Replace("&nbsp;","&NBSP;").Replace("&lt;","&LT").Replace("&gt;","&GT").Replace("\r","");
+			// text. Each keeps its ';' here, so ReadWord's "&NBSP;", "&LT;" and "&GT;" replacements
+			// match these forms. Carriage returns are removed so only '\n' marks a break.
+			text = text.Replace("&nbsp;","&NBSP;").Replace("&lt;","&LT;").Replace("&gt;","&GT;").Replace("\r","");
 			// These flags record whether a DIV, SPAN or P is open. A closing block tag skips
 			// following whitespace only when no other block is open, so spaces between inline runs
 			// survive.
@@ -446,8 +446,8 @@ namespace CYNEZA.DocModel.Text
 					int tl = -1;
 					SortedList attributes = ParseTag(ref text, ref index, ref tagName, ref tl);
 					// Inline tags derive a style from the current one and closing tags return to
-					// its parent, giving a style stack through ParentStyle. The EM, U, STRONG and
-					// list cases read current.Style and need a word before them.
+					// its parent, giving a style stack through ParentStyle. The closing list cases
+					// read current.Style and need a word before them; the others use s until a word exists.
 					switch(tagName.ToUpper())
 					{
 						case "BR":
@@ -484,13 +484,13 @@ namespace CYNEZA.DocModel.Text
 							// The italic and underline checks read the last word's style, but the
 							// bold check reads the pending style s. This changes how nested tags
 							// behave.
-							if(current.Style.FontDescriptor.Italic == false)
+							if((current != null ? current.Style : s).FontDescriptor.Italic == false)
 							{
 								s = Section.Document.Styles.GetStyle(s, "+italic");
 							}
 							break;
 						case "/EM":
-							s = current.Style.ParentStyle;
+							s = (current != null ? current.Style : s).ParentStyle;
 							if(s == null)
 							{
 								s = Style;
@@ -552,13 +552,13 @@ namespace CYNEZA.DocModel.Text
 							if(!spanParagraph && !dovParagraph) EatWhiteSpace(ref text, ref index);
 							break;
 						case "U":
-							if(current.Style.FontDescriptor.Underline == false)
+							if((current != null ? current.Style : s).FontDescriptor.Underline == false)
 							{
 								s = Section.Document.Styles.GetStyle(s, "+underline");
 							}
 							break;
 						case "/U":
-							s = current.Style.ParentStyle;
+							s = (current != null ? current.Style : s).ParentStyle;
 							if(s == null)
 							{
 								s = Style;
@@ -592,7 +592,7 @@ namespace CYNEZA.DocModel.Text
 							}
 							break;
 						case "/STRONG":
-							s = current.Style.ParentStyle;
+							s = (current != null ? current.Style : s).ParentStyle;
 							if(s == null)
 							{
 								s = Style;
@@ -624,7 +624,7 @@ namespace CYNEZA.DocModel.Text
 							break;
 						case "/SPAN":
 							spanParagraph = false;
-							s = current.Style.ParentStyle;
+							s = (current != null ? current.Style : s).ParentStyle;
 							if(s == null) s = Style;
 							if(!dovParagraph && !paragraph) EatWhiteSpace(ref text, ref index);
 							break;
@@ -644,10 +644,17 @@ namespace CYNEZA.DocModel.Text
 						current.Style = s;
 					}
 				}
-				else if(IsWordCharacter(text[index]) == false)
+				else if(IsWordCharacter(text[index]) == false && text[index] != '&')
 				{
-					current = new Word(text[index].ToString(), current);
-					current.Style = s;
+					if(w == null)
+					{
+						w = current = new Word(text[index].ToString(), s);
+					}
+					else
+					{
+						current = new Word(text[index].ToString(), current);
+						current.Style = s;
+					}
 					index++;
 				}
 				else if(text[index] == '\n' || text[index] == '\r' || text[index] == '\t')
@@ -789,7 +796,7 @@ namespace CYNEZA.DocModel.Text
 					// Tabs are written as three escaped spaces, which ReadWord turns back into
 					// "\t" on the next Tokenize.
 					if(w.Text == "\t") ret += "&NBSP;&NBSP;&NBSP;";
-					else ret += w.Text;
+					else ret += w.Text.Replace("<","&lt;").Replace(">","&gt;");
 				}
 				if(endWord != null && w.Equals(endWord))
 				{
@@ -944,7 +951,7 @@ namespace CYNEZA.DocModel.Text
 			// A word ends at whitespace, '<' or common punctuation. Those characters then become
 			// their own one-character words.
 			while(index < text.Length && (text[index] != ' ' && text[index] != '<' && text[index] != '\n' && 
-				text[index] != '\r' && text[index] != '\t' && text[index] != '.' && text[index] != ';' &&
+				text[index] != '\r' && text[index] != '\t' && text[index] != '.' && (text[index] != ';' || s.LastIndexOf('&') > s.LastIndexOf(';')) &&
 				text[index] != ':' && text[index] != '"' && text[index] != '\''))
 			{
 				s += text[index++];
@@ -1117,7 +1124,7 @@ namespace CYNEZA.DocModel.Text
 				w.Line = m_lines.Count - 1;
 				// The 1-unit overlap matches the Width-1 advance below, so a word that exactly
 				// fills the space still fits.
-				if(xOffset + w.Dimensions.Width - 1 > dB.Width - Section.Document.DToGX(e, w.Style.RightMargin))
+				if(xOffset + w.Dimensions.Width - 1 > dB.Width - Section.Document.DToGX(e, w.Style.RightMargin) && w.Equals(l.StartWord) == false)
 				{
 					// Roll this word to the next line...
 					l.EndWord = w.Predecessor;
@@ -1473,7 +1480,8 @@ namespace CYNEZA.DocModel.Text
 								Word w = new Word(new string(new char[]{e.KeyChar}));
 								w.Successor = m_cursorPos.Word;
 								w.Predecessor = m_cursorPos.Word.Predecessor;
-								w.Predecessor.Successor = w;
+								if(w.Predecessor != null) w.Predecessor.Successor = w;
+								else m_words = w;
 								m_cursorPos.Word.Predecessor = w;
 								m_cursorPos.Word = w;
 								if(w.Predecessor != null)
@@ -1489,6 +1497,8 @@ namespace CYNEZA.DocModel.Text
 							else
 							{
 								m_cursorPos.Word.Successor.Text = e.KeyChar.ToString() + m_cursorPos.Word.Successor.Text;
+								m_cursorPos.Word = m_cursorPos.Word.Successor;
+								m_cursorPos.Character = 0;
 							}
 						}
 						else
@@ -1781,7 +1791,7 @@ namespace CYNEZA.DocModel.Text
 						m_cursorPos.Word = p;
 						m_cursorPos.Character = m_cursorPos.Word.Text.Length - 1;
 					}
-					else
+					else if(s != null)
 					{
 						m_cursorPos.Word = m_words = s;
 						m_cursorPos.Word.Predecessor = null;
@@ -1887,7 +1897,7 @@ namespace CYNEZA.DocModel.Text
 				if(m_selectionStart.Word != null)
 				{
 					if(m_selectionStart.Word.Text != " " && m_selectionStart.Word.Text != "\n" && m_selectionStart.Word.Text != "\t" &&
-						m_selectionEnd.Word.Text != " " && m_selectionEnd.Word.Text != "\n" && m_selectionEnd.Word.Text != "\t" )
+						m_selectionEnd.Word != null && m_selectionEnd.Word.Text != " " && m_selectionEnd.Word.Text != "\n" && m_selectionEnd.Word.Text != "\t" )
 					{
 						m_selectionStart.Word.Text += m_selectionEnd.Word.Text;
 						Word w = m_selectionEnd.Word;
@@ -1905,13 +1915,15 @@ namespace CYNEZA.DocModel.Text
 				}
 				else
 				{
+					if(m_words == null) m_words = new Word("", Style);
 					m_cursorPos.Word = m_words;
 					m_cursorPos.Character = -1;
 				}
 			}
-			// This last assignment overrides the caret set in the branches above and puts it on
-			// the start word, which can be null when the selection began at the head.
-			m_measureStart = m_cursorPos.Word = m_selectionStart.Word;
+			// The caret goes on the start word when one remains, and remeasuring starts from
+			// the caret.
+			if(m_selectionStart.Word != null) m_cursorPos.Word = m_selectionStart.Word;
+			m_measureStart = m_cursorPos.Word;
 			m_selectionStart = m_selectionEnd = null;
 			NeedMeasure = true;
 		}
@@ -2748,6 +2760,8 @@ namespace CYNEZA.DocModel.Text
 		public override void Redo()
 		{
 			m_words = (Word)m_undoManager.Redo();
+			m_cursorPos.Word = m_words;
+			m_cursorPos.Character = -1;
 			NeedMeasure = true;
 		}
 		private void UndoAll()
