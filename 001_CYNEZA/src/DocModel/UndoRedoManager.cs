@@ -32,7 +32,7 @@ namespace CYNEZA.DocModel
 		{
 			get
 			{
-				if (m_undoCounter >= 0)
+				if (m_undoCounter > 0)
 					return true;
 				else
 					return false;
