@@ -132,15 +132,16 @@ namespace Install
         {
             // Keeps the part of the install directory before the first occurrence of the searched
             // folder name: "C:\Program Files\<name>\App\" gives "C:\Program Files\". If the name
-            // is absent, IndexOf returns -1 and Substring throws.
-            string installPath = InstallDirectory.Substring(0, InstallDirectory.IndexOf("seldaTix Limited"));
+            // is absent, installPath is null and this first candidate is skipped.
+            int vendorIndex = InstallDirectory.IndexOf("seldaTix Limited");
+            string installPath = vendorIndex >= 0 ? InstallDirectory.Substring(0, vendorIndex) : null;
 
             bool found = false;
 
             string veryLocalPath = installPath + @"Microsoft Visual Studio 8\Common7\IDE\PrivateAssemblies\";
             // A folder counts as the designer folder only when both config files are present,
             // because both are edited later.
-            if (System.IO.File.Exists(veryLocalPath + "RSReportDesigner.config") && System.IO.File.Exists(veryLocalPath + "RSPreviewPolicy.config"))
+            if (installPath != null && System.IO.File.Exists(veryLocalPath + "RSReportDesigner.config") && System.IO.File.Exists(veryLocalPath + "RSPreviewPolicy.config"))
             {
                 found = true;
                 InstallRsAddin(veryLocalPath);
