@@ -60,9 +60,9 @@ namespace Install
         {
             base.OnClosing(e);
 
-            // The result is set here from the path alone and replaces whatever either button set,
-            // so the caller gets OK exactly when the text names an existing directory.
-            if (Directory.Exists(m_tbPath.Text))
+            // The result is set here from the chosen button and the path,
+            // so the caller gets OK only when Continue was chosen and the text names an existing directory.
+            if (DialogResult == DialogResult.OK && Directory.Exists(m_tbPath.Text))
             {
                 DialogResult = DialogResult.OK;
             }
