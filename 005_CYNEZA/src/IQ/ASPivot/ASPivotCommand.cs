@@ -276,7 +276,7 @@ namespace CYNEZA.IQ.ASPivot
 				ClearNullParameters();
 				foreach (IDataParameter p in m_parameters)
 				{
-					if (ParseParameterDefault(p.ParameterName).StartsWith("\""))
+					if ((ParseParameterDefault(p.ParameterName) ?? "").StartsWith("\""))
 					{
 						m_comm.CommandText = m_comm.CommandText.Replace("@" + p.ParameterName, "\"" + ((string)p.Value).Replace("\"", "\"\"") + "\"");
 					}
