@@ -361,7 +361,7 @@ namespace CYNEZA.IQ.ASPivot
 								m_cols[fieldCounter] = false;		
 							}
 						}
-						else if (m_posCounter[axisNumber] < m_axisPositionCount[axisNumber]-2)
+						else if (m_posCounter[axisNumber] < m_axisPositionCount[axisNumber]-1)
 						{
 							// Middle
 							if (lastMemberInPosition.ChildCount > 0
@@ -451,7 +451,7 @@ namespace CYNEZA.IQ.ASPivot
 	
 		object IDataReaderFieldProperties.GetPropertyValue(int fieldIndex, int propertyIndex)
 		{
-			return m_tableHeaders[fieldIndex - m_axisOutputFieldCount[1], propertyIndex];
+			return m_tableHeaders[fieldIndex - (m_axisCount > 1 ? m_axisOutputFieldCount[1] : 0), propertyIndex];
         }
 
 		void IDisposable.Dispose()
