@@ -10,13 +10,13 @@ namespace CYNEZA.IQ.ASPivot
 			this.m_document = document;
 			this.m_licensed = licensed;
 			// Measuring needs a Graphics object, so a 1x1 bitmap is created for it. The bitmap is
-			// disposed before Measure runs, while the Graphics made from it is still used.
+			// disposed after Measure runs.
 			if (m_document.Section.NeedMeasure)
 			{
 				System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(1,1);
 				DocModel.ScaledGraphics g = new DocModel.ScaledGraphics(System.Drawing.Graphics.FromImage(bmp), 1, 0, 0);
-				bmp.Dispose();
 				m_document.Section.Measure(g);
+				bmp.Dispose();
 			}
 		}
 
@@ -154,11 +154,11 @@ namespace CYNEZA.IQ.ASPivot
 						// Sizes are divided by 25.4 to convert millimetres to inches. For example,
 						// 25.4 gives "1in".
 						float spaceheight = (float)(m_document.Table.RowAttributes[m_currentRow].SpaceBefore / 25.4);
-						return spaceheight.ToString()+"in";
+						return spaceheight.ToString(System.Globalization.CultureInfo.InvariantCulture)+"in";
 					}
 
 					float height =(float)((m_document.Table.RowAttributes[m_currentRow].Size) / 25.4);
-					return height.ToString()+"in";
+					return height.ToString(System.Globalization.CultureInfo.InvariantCulture)+"in";
 				}
 				case 2: 
 				{
@@ -185,7 +185,7 @@ namespace CYNEZA.IQ.ASPivot
 					if (m_spaceRow)
 						return "1pt";
 					else
-						return m_document.Table.Cells[fieldIndex, m_currentRow].Style.FontDescriptor.SizeInPoints.ToString()+"pt";
+						return m_document.Table.Cells[fieldIndex, m_currentRow].Style.FontDescriptor.SizeInPoints.ToString(System.Globalization.CultureInfo.InvariantCulture)+"pt";
 				}
 				case 7: 
 				{
