@@ -253,7 +253,7 @@ namespace CYNEZA.IQ.ReportingServices
                         ((CYNEZA.Olap.Investigator)m_queryDocument.Table.DataSet).ReportingServicesOptions.IncludeHierarchyNamesInFieldNames= includeHierarchyNameInFieldNames;
                         ((CYNEZA.Olap.Investigator)m_queryDocument.Table.DataSet).ReportingServicesOptions.IndentCaptions = indentCaptions;
                         ((CYNEZA.Olap.Investigator)m_queryDocument.Table.DataSet).ReportingServicesOptions.IncludeIsTotalFlags = includeIsTotalFlags;
-                        // On OK the command text becomes the plain MDX, without the QUERYDOCUMENT
+                        // On OK the command text becomes the saved document under the QUERYDOCUMENT
                         // header. On cancel the cached document is dropped, so the next open
                         // parses the command text again.
                         if ( m_queryDocument.ShowQueryDialog() == DialogResult.OK )
@@ -261,7 +261,8 @@ namespace CYNEZA.IQ.ReportingServices
                             XmlDocument doc = new XmlDocument();
                             m_queryDocument.Save(doc);
 							   
-                            this.m_command.CommandText	= m_querydesigner.Query = m_queryDocument.ParmMdx;										
+                            this.m_command.CommandText	= m_querydesigner.Query =
+                                "/*\n QUERYDOCUMENT:" + doc.OuterXml.ToString().Replace("*/",@"\*\/") + "\n */";
                         }
                         else
                             m_queryDocument = null;
