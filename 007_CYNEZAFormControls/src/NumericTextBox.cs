@@ -23,7 +23,7 @@ namespace CYNEZA.FormControls
             string validChars = "-0123456789";
             // 190, 188 and 189 are the period, comma and minus keys of the main keyboard; 96 to
             // 105 are the keypad digits.
-            if (validChars.Contains(((char)e.KeyValue).ToString()) || e.KeyValue == 190 || e.KeyValue == 188 || e.KeyValue == 189 || (e.KeyValue >= 96 && e.KeyValue <= 105))
+            if (!e.Shift && (validChars.Contains(((char)e.KeyValue).ToString()) || e.KeyValue == 190 || e.KeyValue == 188 || e.KeyValue == 189 || (e.KeyValue >= 96 && e.KeyValue <= 105)))
             {
                 string keyChar = ((char)e.KeyValue).ToString();
                 if (e.KeyValue == 190)
@@ -96,7 +96,7 @@ namespace CYNEZA.FormControls
         }
 
         /// <summary>
-        /// With 2 decimals and a period separator this gives "#.00"; with 0 or fewer decimals it
+        /// With 2 decimals this gives "#.00"; with 0 or fewer decimals it
         /// gives "#", so zero formats as an empty string.
         /// </summary>
         public string Format
@@ -106,7 +106,7 @@ namespace CYNEZA.FormControls
                 string sRet = "#";
                 if (m_decimals > 0)
                 {
-                    sRet += System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator;
+                    sRet += ".";
                     int i;
                     for (i = 0; i < m_decimals; i++)
                     {
