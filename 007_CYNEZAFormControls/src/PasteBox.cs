@@ -12,7 +12,7 @@ namespace CYNEZA.FormControls
 
         /// <summary>
         /// Ctrl+C, Ctrl+V and Ctrl+X are handled here so they reach the box before form shortcuts;
-        /// the base call still runs after each.
+        /// the base call still runs after copy and cut.
         /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
@@ -23,7 +23,7 @@ namespace CYNEZA.FormControls
                     break;
                 case Keys.Control | Keys.V:
                     this.Paste();
-                    break;
+                    return true;
                 case Keys.Control | Keys.X:
                     this.Cut();
                     break;
