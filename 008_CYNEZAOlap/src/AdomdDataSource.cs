@@ -272,28 +272,30 @@ namespace CYNEZA.Olap
 
 			conn.ConnectionString = this.m_connectionString;
 
-			object o = (object)this.m_connection;
+			object o = (object)conn;
 
 			try
 			{	
 				if ((bool)dl.PromptEdit(ref o))
 				{
-					this.m_connectionString = this.m_connection.ConnectionString;
+					this.m_connectionString = conn.ConnectionString;
 					return DialogResult.OK;
 				}
 				else
 				{
 					// This block will reset the connection string...
 					// Principal use case: client subsequently attempts to save doc whilst server remains unavailable.
-					this.m_connection.ConnectionString = this.m_connectionString;
+					conn.ConnectionString = this.m_connectionString;
 					return DialogResult.Cancel;
 				}
 			}
 			catch (Exception ex)
 			{
 				MessageBox.Show("Elralia was unable to open the default Olap provider, please select a valid provider.\nThe message was - " + ex.Message, "Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-				dl.PromptNew();
-				this.m_connectionString = this.m_connection.ConnectionString;
+				object newConn = dl.PromptNew();
+				if (newConn == null)
+					return DialogResult.Cancel;
+				this.m_connectionString = ((ADODB.Connection)newConn).ConnectionString;
 				return DialogResult.OK;
 			}
 		}
@@ -524,7 +526,7 @@ namespace CYNEZA.Olap
 
 		public override string GetDefaultHierarchy(string cube, string dimensionUniqueName)
 		{
-			return (m_connection.Cubes[cube].Dimensions[dimensionUniqueName].Properties["DEFAULT_HIERARCHY"].Value.ToString());
+			return (m_connection.Cubes[cube].Dimensions[dimensionUniqueName.Replace("[", "").Replace("]", "")].Properties["DEFAULT_HIERARCHY"].Value.ToString());
 		}
 
 		public DataTable GetMeasureGroupDimensions(string cube)
