@@ -600,9 +600,9 @@ namespace CYNEZA.Olap
                     this.m_sortOptionsDialog.SupportsPostHierarchize = false;
                 }
 
-                // Snapshot that Cancel puts back. It is taken each time the setter runs, including
-                // from the multi-select handler.
-                if (value.ParameterDefinition != null)
+                // Snapshot that Cancel puts back. It is taken only while the constructor runs the
+                // setter, not from the multi-select handler.
+                if (m_init && value.ParameterDefinition != null)
                 {
                     this.m_parameterDefinition = ParameterDefinition.Copy(value.ParameterDefinition);
                 }
@@ -741,12 +741,12 @@ namespace CYNEZA.Olap
             base.OnShown(e);
 
             // Pulls the dialog up when less than 30 pixels of the primary monitor's height lie
-            // below its bottom. Example: height 1080 and Bottom 1060 give a gap of 20, so Y drops
+            // below its bottom. Example: height 1080 and Bottom 1100 give a gap of -20, so Y drops
             // by 20 and the bottom meets 1080.
             if (System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Height - this.Bottom <30)
             {
                 System.Drawing.Point newMenuPosition = new Point(this.Location.X, this.Location.Y - 
-                    (System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Height - this.Bottom));
+                    Math.Abs(System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Height - this.Bottom));
                 // A position above the top edge is clamped to 4 pixels.
                 if (newMenuPosition.Y < 0)
                     newMenuPosition.Y = 4;
