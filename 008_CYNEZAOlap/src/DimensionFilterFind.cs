@@ -1066,7 +1066,7 @@ namespace CYNEZA.Olap
 					// The lower bound compares the full value, but the upper bound compares only a
 					// prefix as long as string2. So "A:C" includes "Cat", because Left("Cat", 1) =
 					// "C".
-					return  "(" + searchIn + " >= \"" + string1.Replace("\"","") + "\" AND Left(" + searchIn + ", " + string2.Length.ToString() + ") <= \"" + string2.Replace("\"","") + "\")";
+					return  "(" + searchIn + " >= \"" + (string1 ?? "").Replace("\"","") + "\" AND Left(" + searchIn + ", " + string2.Length.ToString() + ") <= \"" + string2.Replace("\"","") + "\")";
 
 			}
 
@@ -1078,6 +1078,10 @@ namespace CYNEZA.Olap
 
 			if (m_dimension.SingleSelect)
 			{
+				if (m_lvSearchResults.SelectedItems.Count == 0)
+				{
+					return;
+				}
 				m_lvSelectedMembers.Items.Clear();
 				// In single-select mode the selected list is replaced by the first selected search
 				// result, even from Select All. At least one result must be selected.
@@ -1113,6 +1117,10 @@ namespace CYNEZA.Olap
 		{
 			if (m_dimension.SingleSelect)
 			{
+				if (m_lvSearchResults.SelectedItems.Count == 0)
+				{
+					return;
+				}
 				m_lvSelectedMembers.Items.Clear();
 				// Same single-select rule as Select All: the list is replaced by the first
 				// selected result, and one must be selected.
