@@ -94,7 +94,7 @@ namespace CYNEZA.Olap.FunctionUI
       SelectionTree tree = (SelectionTree)m_comboDimension.SelectedItem;
       // Only a tree with no axis yet is placed on the slicer axis. A tree already on another axis
       // keeps it.
-      if(tree.Axis == null)
+      if(tree != null && tree.Axis == null)
       {
         tree.Axis = m_investgator.SlicerAxis;
       }
