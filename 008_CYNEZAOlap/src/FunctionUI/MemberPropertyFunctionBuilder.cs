@@ -117,6 +117,7 @@ namespace CYNEZA.Olap.FunctionUI
 		private void m_comboDataSource_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			m_comboCube.Items.Clear();
+			m_investigator = null;
 			m_inError = true;
 			m_message = "You must select a cube.";
 			if(m_comboDataSource.SelectedIndex >= 0) 
@@ -141,7 +142,7 @@ namespace CYNEZA.Olap.FunctionUI
 			{
 				m_comboDimension.Enabled = true;
 				// The investigator is created once, from the data source selected at that moment,
-				// and reused for every later cube change.
+				// and reused for every later cube change until the data source changes.
 				if(m_investigator == null)
 				{
 					OlapDataSource ds = (OlapDataSource)m_comboDataSource.SelectedItem;	
