@@ -133,6 +133,7 @@ namespace CYNEZA.Olap.FunctionUI
 					this.m_showDefaultMemberCheckBox.Enabled = false;
 				}
 			
+			this.m_showDefaultMemberCheckBox.Enabled = m_dimensions != null;
 			if(m_dimensions.Length == 0)
 			{
 				MessageBox.Show("Unable to load dimensions from the specified dataset.", "Error", 
