@@ -2822,9 +2822,8 @@ namespace CYNEZA.Olap
 			str			+= "Dimensions:\n";
 			for (int i=0 ; i < m_dimensions.Count ; i++)
 			{
-				// Every hierarchy must have an axis here, because Axis.Axis is read without a null
-				// check.
-				str		+= "    HierarchyUniqueName=" + GetDimension(i).HierarchyUniqueName + " Axis=" + GetDimension(i).Axis.Axis.ToString() + "\n";
+				// A hierarchy not placed on an axis is shown as Axis=null.
+				str		+= "    HierarchyUniqueName=" + GetDimension(i).HierarchyUniqueName + " Axis=" + (GetDimension(i).Axis == null ? "null" : GetDimension(i).Axis.Axis.ToString()) + "\n";
 			}
 			str			+= "ColumnAxis: DimensionCount=" + ColumnAxis.DimensionCount.ToString() + "\n";
 			for (int i=0 ; i < ColumnAxis.DimensionCount ; i++)
