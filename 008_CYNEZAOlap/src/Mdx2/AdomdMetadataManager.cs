@@ -58,7 +58,7 @@ namespace CYNEZA.Olap.Mdx2
                             n = new MetadataElement(members.Tables[0].Rows[0].ItemArray.GetValue(8).ToString(), members.Tables[0].Rows[0].ItemArray.GetValue(11).ToString(), ReturnType.Member);
                                 // Found members are cached so later requests for the same name
                                 // skip the schema query.
-                                m_members.Add(n.UniqueName.ToUpper(), n);
+                                m_members[n.UniqueName.ToUpper()] = n;
                         }
                         else
                         {
@@ -77,7 +77,7 @@ namespace CYNEZA.Olap.Mdx2
                                                     members.Tables[0].Rows[0].ItemArray.GetValue(12).ToString(),
                                                     ReturnType.Member);
 
-                        m_members.Add(n.UniqueName.ToUpper(), n);
+                        m_members[n.UniqueName.ToUpper()] = n;
                         }
                         else
                         {
@@ -161,9 +161,12 @@ namespace CYNEZA.Olap.Mdx2
                             foreach (LevelProperty p in l.LevelProperties)
                             {
                                 string property = l.UniqueName + ".[" + p.Name + "]";
-                                // Property keys are added without a presence check, so a repeated
-                                // property name throws and aborts the load.
-                                m_map.Add(property.ToUpper(), new MetadataElement(property, "", ReturnType.Property));
+                                // Property keys are checked for presence, as a level may be reached
+                                // through more than one path.
+                                if (!m_map.ContainsKey(property.ToUpper()))
+                                {
+                                    m_map.Add(property.ToUpper(), new MetadataElement(property, "", ReturnType.Property));
+                                }
                             }
                         }
                     }
