@@ -70,8 +70,8 @@ namespace CYNEZA.Olap.Mdx2
 		}
 
 		/// <summary>
-		/// Unlike the overload above, this one checks only From before adding to both lists, so a
-		/// duplicate To with a new From throws from SortedList.Add.
+		/// Like the overload above, this one checks From and To separately before adding to each
+		/// lookup list.
 		/// </summary>
 		internal void AddAlias(string from, string to, AliasType type, ReturnType returnType, string caption)
 		{
@@ -80,6 +80,9 @@ namespace CYNEZA.Olap.Mdx2
 			if (!m_fromList.ContainsKey(from))
 			{
 				m_fromList.Add(alias.From, alias);
+			}
+			if (!m_toList.ContainsKey(to))
+			{
 				m_toList.Add(alias.To, alias);
 			}
 		}
@@ -425,9 +428,9 @@ namespace CYNEZA.Olap.Mdx2
 				for (int i = 0; i < cellset.Axes[1].Positions.Count; i++)
 				{
 					string rLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Row, columnDims + i);
-					// A row header gets a tuple alias only when it spans more than one member,
-					// while the column side above needs only one member.
-					if (cellset.Axes[1].Positions[0].Members.Count > 1)
+					// A row header gets a tuple alias when it has at least one member, as on the
+					// column side above.
+					if (cellset.Axes[1].Positions[0].Members.Count > 0)
 					{
 						string mdx = "(";
 						for (int k = 0; k < cellset.Axes[1].Positions[0].Members.Count; k++)
