@@ -15,6 +15,8 @@ namespace CYNEZA.Olap.Mdx2
 				return null;
 			while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				childIndex++;
+			if (childIndex > parent.Children.Count-1)
+				return null;
 			// The first token that is not whitespace must be a keyword. Only WITH and SELECT are
 			// accepted, in any letter case, and any other keyword is marked as unexpected.
 			if (parent.Children[childIndex].Type != MdxToken.TokenType.Keyword)
