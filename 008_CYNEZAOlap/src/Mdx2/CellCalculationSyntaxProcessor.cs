@@ -29,6 +29,7 @@ namespace CYNEZA.Olap.Mdx2
             while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Unparsed)
                 childIndex++;
 
+            if (childIndex > parent.Children.Count - 1) return null;
             string currentTokenName = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
             // Tokens before FOR are not validated; their earlier error state is cleared so stale
             // marks disappear while the user types. If FOR never appears, the method returns null
@@ -85,6 +86,7 @@ namespace CYNEZA.Olap.Mdx2
 
             // An opening quote with no matching closing quote is reported on the token that
             // follows the expression.
+            if (childIndex > parent.Children.Count - 1) return null;
             if (oldIndexQuote)
             {
                 if (parent.Children[childIndex].Type != MdxToken.TokenType.SingleQuote)
@@ -181,11 +183,11 @@ namespace CYNEZA.Olap.Mdx2
                 while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Unparsed)
                     childIndex++;
             }
-            else if ((parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString) && (currentTokenName == "SELECT"))
+            else if ((parent.Children[childIndex].Type == MdxToken.TokenType.Keyword) && (currentTokenName == "SELECT"))
             {
 
-                // SELECT comes in as an unquoted string here, so it is retyped to a keyword before
-                // the select processor takes over.
+                // SELECT comes in as a keyword, since MdxParser retypes the words of its keyword
+                // list before the syntax processors run; the select processor takes over.
                 parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
                 childIndex++;
                 if (childIndex > parent.Children.Count - 1) return null;
@@ -209,6 +211,7 @@ namespace CYNEZA.Olap.Mdx2
                 // Errors recorded by the helper are not returned, so parsing goes on from wherever
                 // it left childIndex. That index may equal Count.
                 ValidateFormatString(ref expression, ref parent, ref childIndex);
+                if (childIndex > parent.Children.Count - 1) return null;
             
                 currentTokenName = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                 if ((parent.Children[childIndex].Type == MdxToken.TokenType.Separator) && (currentTokenName == ","))
@@ -219,7 +222,7 @@ namespace CYNEZA.Olap.Mdx2
                     while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Unparsed)
                         childIndex++;
                 }
-                else if ((parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString) && (currentTokenName == "SELECT"))
+                else if ((parent.Children[childIndex].Type == MdxToken.TokenType.Keyword) && (currentTokenName == "SELECT"))
                 {
 
                     parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
@@ -230,7 +233,7 @@ namespace CYNEZA.Olap.Mdx2
 
                     return new SelectSyntaxProcessor(m_parser);
                 }
-                else if ((parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString) && (currentTokenName == "CELL"))
+                else if ((parent.Children[childIndex].Type == MdxToken.TokenType.Keyword) && (currentTokenName == "CELL"))
                 {
 
                     parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
@@ -285,6 +288,7 @@ namespace CYNEZA.Olap.Mdx2
             else if ((parent.Children[childIndex].Type == MdxToken.TokenType.Keyword) && (currentTokenName == "SOLVE_ORDER"))
             {
                 ValidateSolveOrder(ref expression, ref parent, ref childIndex);
+                if (childIndex > parent.Children.Count - 1) return null;
             
                 currentTokenName = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                 if ((parent.Children[childIndex].Type == MdxToken.TokenType.Separator) && (currentTokenName == ","))
@@ -298,6 +302,7 @@ namespace CYNEZA.Olap.Mdx2
                 else if ((parent.Children[childIndex].Type == MdxToken.TokenType.Keyword) && (currentTokenName == "SELECT"))
                 {
 
+                    parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
                     childIndex++;
                     if (childIndex > parent.Children.Count - 1) return null;
                     while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Unparsed)
@@ -352,6 +357,7 @@ namespace CYNEZA.Olap.Mdx2
             }
             else if ((parent.Children[childIndex].Type == MdxToken.TokenType.Keyword) && (currentTokenName == "SELECT"))
             {
+                parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
                 childIndex++;
                 if (childIndex > parent.Children.Count - 1) return null;
                 while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Unparsed)
@@ -396,6 +402,7 @@ namespace CYNEZA.Olap.Mdx2
                     childIndex++;
             }
             
+            if (childIndex > parent.Children.Count - 1) return;
             // Tokens between the quotes are not inspected. An unclosed quote consumes every
             // remaining token without flagging anything.
             if (parent.Children[childIndex].Type != MdxToken.TokenType.SingleQuote)
@@ -450,6 +457,7 @@ namespace CYNEZA.Olap.Mdx2
                     childIndex++;
             }
             
+            if (childIndex > parent.Children.Count - 1) return;
             if (parent.Children[childIndex].ReturnType != ReturnType.Number)
             {
                 parent.Children[childIndex].ErrorFlag = MdxToken.ErrorType.Error;
