@@ -22,6 +22,10 @@ namespace CYNEZA.Olap.Mdx2
                 return null;
             }
             while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace) childIndex++;
+            if (childIndex > parent.Children.Count - 1)
+            {
+                return null;
+            }
 
             // CELL is compared case-insensitively through ToUpper. Clearing ErrorFlag and Message
             // removes any error an earlier pass left on the token.
@@ -37,9 +41,13 @@ namespace CYNEZA.Olap.Mdx2
                     return null;
                 }
                 while (childIndex < parent.Children.Count && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace) childIndex++;
+                if (childIndex > parent.Children.Count - 1)
+                {
+                    return null;
+                }
 
-                // The comparison is exact, so only upper-case PROPERTIES is accepted here.
-                if (MdxToken.TokenValue(parent.Children[childIndex], ref expression) == "PROPERTIES")
+                // PROPERTIES is compared case-insensitively through ToUpper.
+                if (MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper() == "PROPERTIES")
                 {
                     parent.Children[childIndex].ErrorFlag = MdxToken.ErrorType.None;
                     parent.Children[childIndex].Message = "";
