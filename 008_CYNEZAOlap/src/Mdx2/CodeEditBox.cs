@@ -26,7 +26,7 @@ namespace CYNEZA.Olap.Mdx2
 		/// These constants use WM_USER, which is declared further down. C# const fields resolve
 		/// regardless of declaration order.
 		/// </summary>
-		private const int EM_SETEVENTMASK=(WM_USER + 49);
+		private const int EM_SETEVENTMASK=(WM_USER + 69);
 		private const int EM_SETCHARFORMAT=(WM_USER + 68);
 		private const int EM_GETCHARFORMAT=(WM_USER + 58);
 		private const int SCF_SELECTION	    = 1;
@@ -385,11 +385,17 @@ namespace CYNEZA.Olap.Mdx2
             try
             {
                 BeginUpdate();
-                if (this.m_parser != null && !this.m_suppressParse)
+                try
                 {
-                    m_parser.Parse(this.Text);
+                    if (this.m_parser != null && !this.m_suppressParse)
+                    {
+                        m_parser.Parse(this.Text);
+                    }
                 }
-                EndUpdate();
+                finally
+                {
+                    EndUpdate();
+                }
                 Refresh();
                 base.OnTextChanged(e);
                 // Undo and Redo set m_IsUndo, and underline formatting sets m_suppressUndo, so
@@ -776,6 +782,7 @@ namespace CYNEZA.Olap.Mdx2
 			this.Text = info.Text;
 			this.SelectionStart = info.CursorLocation;
 			this.SetScrollPos(info.ScrollPos);
+			this.m_LastInfo = info;
 
 			m_IsUndo = false;
 		}
@@ -1048,7 +1055,7 @@ namespace CYNEZA.Olap.Mdx2
 						this.SelectionStart = tokens[tokens.Count-1].TokenStart;
 						this.SelectionLength = tokens[tokens.Count-1].TokenLength + 1;
 						this.SelectedText = tree.GetSelectionMDX(false, false, false);
-						this.SelectionStart = this.SelectionStart + tree.GetSelectionMDX(false, false, false).Length;
+						this.SelectionStart = this.SelectionStart + this.SelectionLength;
 						this.SelectionLength = 0;
 					}
 
@@ -1104,7 +1111,7 @@ namespace CYNEZA.Olap.Mdx2
             if (r.Right > s.Bounds.Right)
                 r.X = r.X - (r.Right - s.Bounds.Right);
             if (r.Bottom > s.Bounds.Bottom)
-                r.Y = p.Y - 2 - r.Height;
+                r.Y = this.PointToScreen(p).Y - 2 - r.Height;
             if (!moveHorizontly)
                 r.X = this.m_metadataCompleteForm.Left;
 
@@ -1304,7 +1311,7 @@ namespace CYNEZA.Olap.Mdx2
 				r.X = r.X - (r.Right - s.Bounds.Right);
 
 			if (r.Bottom > s.Bounds.Bottom)
-				r.Y = p.Y - 2 - r.Height;
+				r.Y = this.PointToScreen(p).Y - 2 - r.Height;
 
 			if (!moveHorizontly)
 				r.X = this.m_AutoCompleteForm.Left;
