@@ -211,15 +211,19 @@ namespace CYNEZA.Olap.Mdx2{
 				m_validateInfo.m_startValidate = DateTime.Now;
 				// Validation runs on a new thread for every call, so ValidateComplete is raised on
 				// that worker thread rather than the UI thread.
-				Thread thread = new Thread(new ThreadStart(this.DoValidate));
+				// The state is copied before the thread starts, so a later call to Parse, which
+				// replaces m_validateInfo, does not swap the state this thread works on.
+				ValidateInfo validateInfo = m_validateInfo;
+				Thread thread = new Thread(new ThreadStart(delegate() { DoValidate(validateInfo); }));
 				thread.Start();
 			}
 		}
 
 		private void DoValidate() {
-			// A local copy is taken so that a later call to Parse, which replaces m_validateInfo,
-			// does not swap the state this thread is working on.
-			ValidateInfo validateInfo = m_validateInfo;
+			DoValidate(m_validateInfo);
+		}
+
+		private void DoValidate(ValidateInfo validateInfo) {
 			try {
 				Parse(validateInfo, validateInfo.m_tokens);
 				Validate(validateInfo, validateInfo.m_tokens);
@@ -835,10 +839,10 @@ namespace CYNEZA.Olap.Mdx2{
 					// moves comments into their own MdxToken list, out of the way
 					validateInfo.m_comments.Add(((MdxToken)parent.Children[jj]));
 					((MdxToken)parent.Children[jj]).Parent = null;
-					// CollapseChildren runs right after each removal, but the loop index still
-					// advances, so the child that moves into this slot is not examined on this
-					// pass.
+					// CollapseChildren runs right after each removal, and the loop index is stepped
+					// back, so the child that moves into this slot is examined next.
 					parent.CollapseChildren();
+					jj--;
 				}
 			}
 		}
