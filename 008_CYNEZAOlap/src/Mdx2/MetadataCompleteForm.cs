@@ -93,6 +93,7 @@ namespace CYNEZA.Olap.Mdx2
             // This is recorded before the cube lookup. If the lookup throws, later showings for
             // the same cube skip Populate, because the names already match.
             m_cube = m_parser.Investigator.Cube;
+            m_tvMeta.Nodes.Clear();
 			// Only an exact AdomdInvestigator or OdboInvestigator type is handled. A derived type
 			// matches neither branch, and no nodes are added.
 			if(m_parser.Investigator.GetType() == typeof(AdomdInvestigator))
