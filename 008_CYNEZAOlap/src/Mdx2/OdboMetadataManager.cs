@@ -66,9 +66,10 @@ namespace CYNEZA.Olap.Mdx2
                 // Field 9 is taken as the unique name and field 12 as the caption; only the first
                 // row is used.
                 retval = new MetadataManager.MetadataElement(((string)(((Recordset)(recordset1)).Fields[9].Value)), ((string)(((Recordset)(recordset1)).Fields[12].Value)), ReturnType.Member);
-                // Keyed by the server's unique name, which can differ from the requested one, so a
-                // later lookup by the requested name may query again.
-                m_members.Add(retval.UniqueName.ToUpper(), retval);
+                // Keyed by the server's unique name and by the requested one, since the two can
+                // differ.
+                m_members[retval.UniqueName.ToUpper()] = retval;
+                m_members[uniqueName] = retval;
                 recordset1.Close();
                 recordset1 = null;
 
@@ -88,12 +89,14 @@ namespace CYNEZA.Olap.Mdx2
 
         /// <summary>
         /// Rebuilds the static lists from scratch; dynamically found members and recorded failures
-        /// are kept.
+        /// are cleared too, since they belong to the previous cube.
         /// </summary>
         protected override void Initialize()
         {
             m_map.Clear();
             m_calculatedmembers.Clear();
+            m_members.Clear();
+            m_errors.Clear();
             // With no cube or no dimensions the lists stay empty rather than failing.
             if (m_investigator == null || m_investigator.Cube == null || m_investigator.Cube.Length == 0 || m_investigator.DimensionCount == 0) { return; }
 
