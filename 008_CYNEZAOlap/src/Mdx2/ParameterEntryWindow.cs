@@ -403,12 +403,17 @@ namespace CYNEZA.Olap.Mdx2
         }
         /// <summary>
         /// Rebuilds the description, prototype, parameter and entry panels for the current
-        /// prototype and ordinal, then resizes the form. When Prototypes is null, nothing changes.
+        /// prototype and ordinal, then resizes the form. When Prototypes is null, only the entry
+        /// list changes, to a single blank "NONE" row.
         /// </summary>
         private void SetPrototypeIndex()
         {
             if (m_functionSpecification.Prototypes == null)
+            {
+                m_lvEntry.Items.Clear();
+                m_lvEntry.Items.Add( new MenuItem(" ", "NONE"));
                 return;
+            }
 
             // The description falls back from the prototype, to the function, to the function's
             // name.
@@ -440,6 +445,8 @@ namespace CYNEZA.Olap.Mdx2
             // F(Set, <b>&lt;Number&gt;</b>)" renders as Set = F(Set, <Number>) with the second
             // argument bold.
             string label = "";
+            if (m_functionSpecification.Prototypes.Length > 0)
+            {
             label += m_functionSpecification.Prototypes[m_prototypeIndex].ReturnType + " = " + m_functionSpecification.Name + "(";
 
             for( int i = 0; i < m_functionSpecification.Prototypes[m_prototypeIndex].Parameters.Length; ++i)
@@ -471,6 +478,7 @@ namespace CYNEZA.Olap.Mdx2
                 }
             }
             label += ")";
+            }
             m_prototypes.Text = label;
 
             size = m_prototypes.GetPreferredSize(new Size(panel3.Width, 0));
