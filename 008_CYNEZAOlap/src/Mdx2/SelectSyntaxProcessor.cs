@@ -10,14 +10,14 @@ namespace CYNEZA.Olap.Mdx2
 {
     /// <summary>
     /// Checks the axis list: an optional NON EMPTY, a set or member, ON, then an axis named COLUMNS
-    /// or 0 followed by ROWS or 1, or ROWS or 1 followed by COLUMNS or 0.
+    /// or 0 optionally followed by ROWS or 1, or ROWS or 1 followed by COLUMNS or 0.
     /// </summary>
     class SelectSyntaxProcessor : SyntaxProcessor
     {
         internal SelectSyntaxProcessor(MdxParser parser) : base(parser){}
 
         /// <summary>
-        /// Returns the processor for the next clause once both axes pass, or null when a token was
+        /// Returns the processor for the next clause once the axes pass, or null when a token was
         /// flagged or the tokens ran out. On success childIndex is left just past the FROM keyword,
         /// so the next processor resumes there.
         /// </summary>
@@ -29,12 +29,16 @@ namespace CYNEZA.Olap.Mdx2
             // Comments may sit between any two tokens, so every advance is followed by this skip.
             while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                 childIndex++;
+            if (childIndex > parent.Children.Count - 1)
+                return null;
             {
                 string val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                 if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && val == "NON") // There can be an optional 'NON EMPTY' before the axes.
                 {
                     parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
                     childIndex++;
+                    if (childIndex > parent.Children.Count - 1)
+                        return null;
                     // NON must be followed directly by EMPTY; a lone NON is flagged.
                     val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                     if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && val == "EMPTY")
@@ -64,6 +68,8 @@ namespace CYNEZA.Olap.Mdx2
                     return null;
                 while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                     childIndex++;
+                if (childIndex > parent.Children.Count - 1)
+                    return null;
                 val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                 if (parent.Children[childIndex].Type != MdxToken.TokenType.Keyword || val != "ON")
                 {
@@ -78,6 +84,8 @@ namespace CYNEZA.Olap.Mdx2
                     return null;
                 while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                     childIndex++;
+                if (childIndex > parent.Children.Count - 1)
+                    return null;
                 val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                 // With COLUMNS or 0 as the first axis, the second one must be ROWS or 1.
                 if ((val == "COLUMNS" && parent.Children[childIndex].Type == MdxToken.TokenType.Keyword) || (val == "0" && parent.Children[childIndex].Type == MdxToken.TokenType.Number))
@@ -87,11 +95,18 @@ namespace CYNEZA.Olap.Mdx2
                     {
                         return null;
                     }
+                    int prev = childIndex - 1;
+                    while (prev > 0 && parent.Children[prev].Type == MdxToken.TokenType.Comment)
+                        prev--;
+                    if (parent.Children[prev].Type == MdxToken.TokenType.Keyword && MdxToken.TokenValue(parent.Children[prev], ref expression).ToUpper() == "FROM")
+                        return new FromSyntaxProcessor(m_parser);
                     val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                     if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && val == "NON") // There can be an optional 'NON EMPTY' before the axes.
                     {
                         parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
                         childIndex++;
+                        if (childIndex > parent.Children.Count - 1)
+                            return null;
                         val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                         if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && val == "EMPTY")
                         {
@@ -118,6 +133,8 @@ namespace CYNEZA.Olap.Mdx2
                         return null;
                     while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                         childIndex++;
+                    if (childIndex > parent.Children.Count - 1)
+                        return null;
                     val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                     // DIMENSION and PROPERTIES arrive as Function tokens. They are reclassified as
                     // keywords and any error already on them is cleared. Setting Type to Keyword
@@ -132,6 +149,8 @@ namespace CYNEZA.Olap.Mdx2
                             return null;
                         while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                             childIndex++;
+                        if (childIndex > parent.Children.Count - 1)
+                            return null;
                         val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                         if (parent.Children[childIndex].Type == MdxToken.TokenType.Function && val == "PROPERTIES")
                         {
@@ -143,12 +162,16 @@ namespace CYNEZA.Olap.Mdx2
                                 return null;
                             while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                                 childIndex++;
+                            if (childIndex > parent.Children.Count - 1)
+                                return null;
                             // All the work is in the condition. Each call consumes one property
                             // and reports whether a separator followed, so the loop ends on the
                             // token after the last property, which must be ON.
                             do
                             {
                             } while (ValidateProperty(ref expression, ref parent, ref childIndex));
+                            if (childIndex > parent.Children.Count - 1)
+                                return null;
                         }
                     }
                     val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
@@ -165,6 +188,8 @@ namespace CYNEZA.Olap.Mdx2
                         return null;
                     while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                         childIndex++;
+                    if (childIndex > parent.Children.Count - 1)
+                        return null;
                     val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                     if ((val == "ROWS" && parent.Children[childIndex].Type == MdxToken.TokenType.Keyword) || (val == "1" && parent.Children[childIndex].Type == MdxToken.TokenType.Number))
                     {
@@ -182,14 +207,34 @@ namespace CYNEZA.Olap.Mdx2
                         return null;
                     }
                 }
-                else if (((val == "ROWS" && parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString) || 
+                else if (((val == "ROWS" && parent.Children[childIndex].Type == MdxToken.TokenType.Keyword) || 
                          (val == "1" && parent.Children[childIndex].Type == MdxToken.TokenType.Number)))
                 {
-                    // Reverse order: ROWS or 1 first, then COLUMNS or 0. Here ROWS is matched only
-                    // as an UnquotedString token.
+                    // Reverse order: ROWS or 1 first, then COLUMNS or 0. Here ROWS is matched as a
+                    // Keyword token, as in the first branch.
                     if (!ValidateAxis(ref expression, ref parent, ref childIndex, false))
                     {
                         return null;
+                    }
+                    val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
+                    if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && val == "NON") // There can be an optional 'NON EMPTY' before the axes.
+                    {
+                        parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
+                        childIndex++;
+                        if (childIndex > parent.Children.Count - 1)
+                            return null;
+                        val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
+                        if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && val == "EMPTY")
+                        {
+                            parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
+                            childIndex++;
+                        }
+                        else
+                        {
+                            parent.Children[childIndex].ErrorFlag = MdxToken.ErrorType.Error;
+                            parent.Children[childIndex].Message = "Unexpected Token.";
+                            return null;
+                        }
                     }
 
                     if ((parent.Children[childIndex].ReturnType != ReturnType.Set) && (parent.Children[childIndex].ReturnType != ReturnType.Member))
@@ -204,6 +249,8 @@ namespace CYNEZA.Olap.Mdx2
                         return null;
                     while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                         childIndex++;
+                    if (childIndex > parent.Children.Count - 1)
+                        return null;
                     val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                     if (parent.Children[childIndex].Type == MdxToken.TokenType.Function && val == "DIMENSION")
                     {
@@ -215,6 +262,8 @@ namespace CYNEZA.Olap.Mdx2
                             return null;
                         while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                             childIndex++;
+                        if (childIndex > parent.Children.Count - 1)
+                            return null;
                         val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                         if (parent.Children[childIndex].Type == MdxToken.TokenType.Function && val == "PROPERTIES")
                         {
@@ -226,9 +275,13 @@ namespace CYNEZA.Olap.Mdx2
                                 return null;
                             while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                                 childIndex++;
+                            if (childIndex > parent.Children.Count - 1)
+                                return null;
                             do
                             {
                             } while (ValidateProperty(ref expression, ref parent, ref childIndex));
+                            if (childIndex > parent.Children.Count - 1)
+                                return null;
                         }
                     }
                     val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
@@ -245,6 +298,8 @@ namespace CYNEZA.Olap.Mdx2
                         return null;
                     while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                         childIndex++;
+                    if (childIndex > parent.Children.Count - 1)
+                        return null;
                     val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
                     if ((val == "COLUMNS" && parent.Children[childIndex].Type == MdxToken.TokenType.Keyword) || (val == "0" && parent.Children[childIndex].Type == MdxToken.TokenType.Number))
                     {
@@ -292,6 +347,8 @@ namespace CYNEZA.Olap.Mdx2
             while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                 childIndex++;
             
+            if (childIndex > parent.Children.Count - 1)
+                return false;
             // Any separator token continues the list; its text is not compared with a comma.
             if (parent.Children[childIndex].Type == MdxToken.TokenType.Separator)
             {
@@ -300,6 +357,8 @@ namespace CYNEZA.Olap.Mdx2
                     return false;
                 while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                     childIndex++;
+                if (childIndex > parent.Children.Count - 1)
+                    return false;
                 return true;
             }
             return false;
@@ -320,6 +379,8 @@ namespace CYNEZA.Olap.Mdx2
                 return false;
             while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                 childIndex++;
+            if (childIndex > parent.Children.Count - 1)
+                return false;
             string val = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
 
             if (parent.Children[childIndex].Type == MdxToken.TokenType.Separator
@@ -331,6 +392,8 @@ namespace CYNEZA.Olap.Mdx2
                     return false;
                 while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                     childIndex++;
+                if (childIndex > parent.Children.Count - 1)
+                    return false;
                 return true;
             }
             else if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword
@@ -342,6 +405,8 @@ namespace CYNEZA.Olap.Mdx2
                     return false;
                 while (childIndex <= parent.Children.Count - 1 && parent.Children[childIndex].Type == MdxToken.TokenType.Comment)
                     childIndex++;
+                if (childIndex > parent.Children.Count - 1)
+                    return false;
                 return true;
             }
             
