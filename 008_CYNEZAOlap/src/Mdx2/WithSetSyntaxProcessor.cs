@@ -24,6 +24,8 @@ namespace CYNEZA.Olap.Mdx2
 				return null;
 			while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				childIndex++;
+			if (childIndex > parent.Children.Count-1)
+				return null;
 			// The set name must be a single MdxExpression token. Its flag and message are reset
 			// first, so an error left on it by an earlier pass does not remain.
 			if (parent.Children[childIndex].Type == MdxToken.TokenType.MdxExpression)
@@ -46,6 +48,8 @@ namespace CYNEZA.Olap.Mdx2
 				return null;
 			while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				childIndex++;
+			if (childIndex > parent.Children.Count-1)
+				return null;
 			// ToUpper makes the keyword match case-insensitive, so "as" and "As" are both
 			// accepted.
 			string tokenValue = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
@@ -64,6 +68,8 @@ namespace CYNEZA.Olap.Mdx2
 				return null;
 			while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				childIndex++;
+			if (childIndex > parent.Children.Count-1)
+				return null;
 			// Records whether an opening quote was seen, so that a closing quote can be demanded.
 			// The unquoted form is also accepted.
 			bool isQuotedSet = false;
@@ -75,6 +81,8 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 					childIndex++;
+				if (childIndex > parent.Children.Count-1)
+					return null;
 			}
 			// The check uses the token's ReturnType rather than its token type. Any token that
 			// evaluates to a set passes, such as a braced list or a set function.
@@ -85,6 +93,8 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 					childIndex++;
+				if (childIndex > parent.Children.Count-1)
+					return null;
 			}
 			else
 			{
@@ -106,6 +116,8 @@ namespace CYNEZA.Olap.Mdx2
 				return null;
 			while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				childIndex++;
+			if (childIndex > parent.Children.Count-1)
+				return null;
 			// The token after the set decides how parsing continues. A comma means properties
 			// follow. MEMBER, SET or CELL CALCULATION start another definition, and SELECT starts
 			// the main query.
@@ -117,6 +129,8 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 					childIndex++;
+				if (childIndex > parent.Children.Count-1)
+					return null;
 			}
 			else if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "MEMBER")
 			{
@@ -128,7 +142,7 @@ namespace CYNEZA.Olap.Mdx2
 					childIndex++;
 				return new WithMemberSyntaxProcessor(m_parser);
 			}
-			else if (parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString && tokenValue == "SET")
+			else if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "SET")
 			{
 				parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
 				childIndex++;
@@ -138,7 +152,7 @@ namespace CYNEZA.Olap.Mdx2
 					childIndex++;
 				return new WithSetSyntaxProcessor(m_parser);
 			}
-			else if (parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString && tokenValue == "CELL")
+			else if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "CELL")
 			{
 				parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
 				childIndex++;
@@ -146,6 +160,8 @@ namespace CYNEZA.Olap.Mdx2
 					return null;
 				while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 					childIndex++;
+				if (childIndex > parent.Children.Count-1)
+					return null;
 				tokenValue = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
 				if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "CALCULATION")
 				{
@@ -161,7 +177,7 @@ namespace CYNEZA.Olap.Mdx2
 				parent.Children[childIndex].Message = "Unexpected Token.";
 				return null;
 			}
-			else if (parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString && tokenValue == "SELECT")
+			else if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "SELECT")
 			{
 				parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
 				childIndex++;
@@ -186,6 +202,8 @@ namespace CYNEZA.Olap.Mdx2
 				// On return, childIndex points past the closing quote of the format text, or past
 				// the end of the tokens.
 				ValidateFormatString(ref expression, ref parent, ref childIndex);
+				if (childIndex > parent.Children.Count-1)
+					return null;
 				tokenValue = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
 				if (parent.Children[childIndex].Type == MdxToken.TokenType.Separator && tokenValue == ",")
 				{
@@ -194,6 +212,8 @@ namespace CYNEZA.Olap.Mdx2
 						return null;
 					while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 						childIndex++;
+					if (childIndex > parent.Children.Count-1)
+						return null;
 				}
 				else if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "SELECT")
 				{
@@ -205,7 +225,7 @@ namespace CYNEZA.Olap.Mdx2
 						childIndex++;
 					return new SelectSyntaxProcessor(m_parser);
 				}
-				else if (parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString && tokenValue == "MEMBER")
+				else if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "MEMBER")
 				{
 					parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
 					childIndex++;
@@ -215,7 +235,7 @@ namespace CYNEZA.Olap.Mdx2
 						childIndex++;
 					return new WithMemberSyntaxProcessor(m_parser);
 				}
-				else if (parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString && tokenValue == "SET")
+				else if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "SET")
 				{
 					parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
 					childIndex++;
@@ -225,7 +245,7 @@ namespace CYNEZA.Olap.Mdx2
 						childIndex++;
 					return new WithSetSyntaxProcessor(m_parser);
 				}
-				else if (parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString && tokenValue == "CELL")
+				else if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "CELL")
 				{
 					parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
 					childIndex++;
@@ -233,6 +253,8 @@ namespace CYNEZA.Olap.Mdx2
 						return null;
 					while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 						childIndex++;
+					if (childIndex > parent.Children.Count-1)
+						return null;
 					tokenValue = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
 					if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "CALCULATION")
 					{
@@ -273,6 +295,8 @@ namespace CYNEZA.Olap.Mdx2
 			{
 				parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
 				ValidateSolveOrder(ref expression, ref parent, ref childIndex);
+				if (childIndex > parent.Children.Count-1)
+					return null;
 				tokenValue = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
 				if (parent.Children[childIndex].Type == MdxToken.TokenType.Separator && tokenValue == ",")
 				{
@@ -281,8 +305,10 @@ namespace CYNEZA.Olap.Mdx2
 						return null;
 					while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 						childIndex++;
+					if (childIndex > parent.Children.Count-1)
+						return null;
 				}
-				else if (parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString && tokenValue == "SELECT")
+				else if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "SELECT")
 				{
 					parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
 					childIndex++;
@@ -292,7 +318,7 @@ namespace CYNEZA.Olap.Mdx2
 						childIndex++;
 					return new SelectSyntaxProcessor(m_parser);
 				}
-				else if (parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString && tokenValue == "MEMBER")
+				else if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "MEMBER")
 				{
 					parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
 					childIndex++;
@@ -302,7 +328,7 @@ namespace CYNEZA.Olap.Mdx2
 						childIndex++;
 					return new WithMemberSyntaxProcessor(m_parser);
 				}
-				else if (parent.Children[childIndex].Type == MdxToken.TokenType.UnquotedString && tokenValue == "CELL")
+				else if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "CELL")
 				{
 					parent.Children[childIndex].Type = MdxToken.TokenType.Keyword;
 					childIndex++;
@@ -310,6 +336,8 @@ namespace CYNEZA.Olap.Mdx2
 						return null;
 					while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 						childIndex++;
+					if (childIndex > parent.Children.Count-1)
+						return null;
 					tokenValue = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
 					if (parent.Children[childIndex].Type == MdxToken.TokenType.Keyword && tokenValue == "CALCULATION")
 					{
@@ -396,6 +424,8 @@ namespace CYNEZA.Olap.Mdx2
 				return;
 			while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				childIndex++;
+			if (childIndex > parent.Children.Count-1)
+				return;
 			string tokenValue = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
 			if (parent.Children[childIndex].Type == MdxToken.TokenType.CompOp && tokenValue == "=")
 			{
@@ -413,6 +443,8 @@ namespace CYNEZA.Olap.Mdx2
 				return;
 			while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				childIndex++;
+			if (childIndex > parent.Children.Count-1)
+				return;
 			if (parent.Children[childIndex].Type == MdxToken.TokenType.SingleQuote)
 			{
 				childIndex++;
@@ -442,6 +474,8 @@ namespace CYNEZA.Olap.Mdx2
 				return;
 			while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				childIndex++;
+			if (childIndex > parent.Children.Count-1)
+				return;
 			string tokenValue = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
 			if (parent.Children[childIndex].Type == MdxToken.TokenType.CompOp && tokenValue == "=")
 			{
@@ -459,6 +493,8 @@ namespace CYNEZA.Olap.Mdx2
 				return;
 			while (childIndex <= parent.Children.Count-1 && parent.Children[childIndex].Type == MdxToken.TokenType.Whitespace)
 				childIndex++;
+			if (childIndex > parent.Children.Count-1)
+				return;
 			if (parent.Children[childIndex].ReturnType != ReturnType.Number)
 			{
 				parent.Children[childIndex].ErrorFlag = MdxToken.ErrorType.Error;
