@@ -25,6 +25,9 @@ namespace CYNEZA.Olap
 
 		public MdxException( string ID, string[] substitutes)
 		{
+			// Store the ID
+			m_ID = ID;
+
 			// Load the error message
 			ResourceManager rm = new ResourceManager("CYNEZA.Olap.Resource", this.GetType().Assembly);
 			m_message = rm.GetString(ID);
@@ -47,10 +50,10 @@ namespace CYNEZA.Olap
             }
         }
         /// <summary>
-        /// This hides Exception.Message rather than overriding it. Code reading Message through an
-        /// Exception reference gets the base text.
+        /// This overrides Exception.Message, so code reading Message through an
+        /// Exception reference gets the loaded error message.
         /// </summary>
-        public string Message
+        public override string Message
         {
             get
             {
