@@ -222,8 +222,10 @@ namespace Microsoft.AnalysisServices
    {
       internal string m_name;
       internal DataSource m_dataSource;
+      internal DataSourceView m_dataSourceView;
       public string Name { get { return m_name; } }
       public DataSource DataSource { get { return m_dataSource; } }
+      public DataSourceView DataSourceView { get { return m_dataSourceView; } }
    }
 
    public sealed class CubeDimension
@@ -235,7 +237,7 @@ namespace Microsoft.AnalysisServices
       internal CubeDimension(Database database, Adomd.Dimension d)
       {
          m_database = database;
-         m_dimension = new Dimension { m_name = d.Name, m_dataSource = new DataSource { m_name = database.m_db.m_name } };
+         m_dimension = new Dimension { m_name = d.Name, m_dataSource = new DataSource { m_name = database.m_db.m_name }, m_dataSourceView = database.DataSourceViews[0] };
          DataTable table = database.DataSourceViews[0].Schema.Tables[d.Name];
          foreach (DataColumn c in table.Columns)
          {

@@ -184,10 +184,10 @@ namespace CYNEZA.Olap.Modelling
         {
             string[] sTables = tableRef.Split('.');
 
-            // The data source view is found by the name of the dimension's data source. An unknown
+            // The data source view is the dimension's own. An unknown
             // table or column name yields null from the DataTable and DataColumn indexers, which
             // fails when the column is used.
-            return m_dimension.ParentDatabase.DataSourceViews[m_dimension.Dimension.DataSource.Name].Schema.Tables[sTables[0]].Columns[sTables[1]];
+            return m_dimension.Dimension.DataSourceView.Schema.Tables[sTables[0]].Columns[sTables[1]];
         }
         #endregion
 
