@@ -36,6 +36,7 @@ namespace Microsoft.AnalysisServices
       public T GetByName(string name) { return this[name]; }
       public bool Contains(string name) { return Find(name) != null; }
       public virtual T Add(T item) { m_items.Add(item); return item; }
+      public void RemoveAt(int index) { m_items.RemoveAt(index); }
       public IEnumerator<T> GetEnumerator() { return m_items.GetEnumerator(); }
       IEnumerator IEnumerable.GetEnumerator() { return m_items.GetEnumerator(); }
    }

@@ -21,6 +21,10 @@ namespace CYNEZA.Olap.Modelling
 		/// server in one piece.
 		/// </summary>
 		private string m_mdxScript = "";
+		/// <summary>
+		/// Set when the last attempt to write the script to the server failed.
+		/// </summary>
+		private bool m_commitFailed = false;
 
 		public MdxScriptManager(AdomdInvestigator investigator)
 		{
@@ -262,10 +266,11 @@ namespace CYNEZA.Olap.Modelling
 				end++;
 			//skip the opening '"'
 			string name = "";
-			// This skips the opening quote. The value then runs up to the next '"'.
+			// This skips the opening quote. The value then runs up to the next matching quote.
+			char quote = end < expression.Length ? expression[end] : '"';
 			end++;
 			// Look for a '"'
-			for (; expression[end] != '"'; end++)
+			for (; end < expression.Length && expression[end] != quote; end++)
 				name += expression[end];
 			// Look for a comma or a semicolin
 			for (; end < expression.Length && (expression[end] != ','&&expression[end]!=';'); end++)
@@ -522,6 +527,11 @@ namespace CYNEZA.Olap.Modelling
 				theScript += "," + "\n" + "VISIBLE = " +
 					cm.Visible.ToString();
 			}
+			// Solve order
+			if (cm.SolveOrder >= 0)
+			{
+				theScript += ", SOLVE_ORDER = " + cm.SolveOrder.ToString();
+			}
 			// Suffix the expression with ';'
 			theScript += ";";
 			return theScript;
@@ -594,6 +604,12 @@ namespace CYNEZA.Olap.Modelling
 						cube = c;
 						break;
 					}
+					// A perspective name resolves to its parent cube, as in ReadScript.
+					foreach (Perspective p in c.Perspectives)
+						if (p.Name.ToLower() == m_investigator.Cube.ToLower())
+							cube = c;
+					if (cube != null)
+						break;
 				}
 
 				// See if we're looking at a local or database mdx script
@@ -622,7 +638,9 @@ namespace CYNEZA.Olap.Modelling
 					cube.MdxScripts[0].Commands.Add(new Command());
 				}
 
-				// The whole script replaces command 0, whatever commands the cube held before.
+				// The whole script replaces command 0. The other commands are already joined into it, so they are removed.
+				while (cube.DefaultMdxScript.Commands.Count > 1)
+					cube.DefaultMdxScript.Commands.RemoveAt(1);
 				cube.DefaultMdxScript.Commands[0].Text = m_mdxScript;
 				cube.DefaultMdxScript.Update();
 
@@ -633,6 +651,7 @@ namespace CYNEZA.Olap.Modelling
 			}
 			catch (Exception ex)
 			{
+				m_commitFailed = true;
 				Logger.LogError(ex, CYNEZALogLevel.Error);
 			}
 		}
@@ -670,6 +689,9 @@ namespace CYNEZA.Olap.Modelling
 			// The default is CancelThis, so nothing is committed unless a dialog returns a save
 			// choice.
 			Action save = Action.CancelThis;
+			bool updated = false;
+			// The script before this save's splices, put back when the commit fails.
+			string script = m_mdxScript;
 			// Loop over the script
 			for (int i=0; i<m_investigator.DimensionCount; i++)
 			{
@@ -688,7 +710,10 @@ namespace CYNEZA.Olap.Modelling
 					if (cm.IsModified)
 					{
 						if (save == Action.SaveAll || save == Action.SaveThis)
+						{
 							UpdateScript(cm);
+							updated = true;
+						}
 					}
 				}
 			}
@@ -710,12 +735,23 @@ namespace CYNEZA.Olap.Modelling
 				// The last answer still applies here. After SaveThis, later cells are written even
 				// if they were not asked about.
 				if (save == Action.SaveAll || save == Action.SaveThis)
+				{
 					UpdateScript(cc);
+					updated = true;
+				}
 			}
 
-			// The script is committed only when the last answer given was a save choice.
-			if (save == Action.SaveThis || save == Action.SaveAll)
+			// The script is committed when any answer given was a save choice.
+			m_commitFailed = false;
+			if (updated)
 				CommitScript();
+			// A failed commit keeps the modified flags and the script as it was, so the edits
+			// (renamed ones too, still found by their old names) can be saved again.
+			if (m_commitFailed)
+			{
+				m_mdxScript = script;
+				return save;
+			}
 
 			m_investigator.InvokeScriptSaved();
 
