@@ -319,7 +319,7 @@ namespace CYNEZA.Olap.Modelling.Spreading
                   {
                      if (m_colCount > 1)
                         m_numberBox2.NumberValue = m_data[m_colCount - 1, m_rowCount - 1] - m_data[m_colCount - 2, m_rowCount - 1];
-                     else
+                     else if (m_rowCount > 1)
                         m_numberBox2.NumberValue = m_data[m_colCount - 1, m_rowCount - 1] - m_data[m_colCount - 1, m_rowCount - 2];
                   }
                   m_technique = 0;
