@@ -73,6 +73,7 @@ namespace CYNEZA.Olap.Modelling.Spreading
 
         private void Calculate()
         {
+            m_valid = false;
             if ( m_sourceArray.Text.Length == 0 || m_sourceData == null ||
                 m_sourceData.Length == 0 || double.IsNaN(m_numberBox2.NumberValue ) )
 	        {
