@@ -134,7 +134,6 @@ namespace CYNEZA.Olap.Modelling.Spreading
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
 		{
 			base.OnClosing(e);
-			DisconnectCurrent();
 		}
 
 		private void m_spreadCombo_SelectedIndexChanged(object sender, EventArgs e)
@@ -174,6 +173,10 @@ namespace CYNEZA.Olap.Modelling.Spreading
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				DisconnectCurrent();
+			}
 			if (disposing && (components != null))
 			{
 				components.Dispose();
