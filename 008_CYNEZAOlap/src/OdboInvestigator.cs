@@ -320,11 +320,14 @@ namespace CYNEZA.Olap
                         szUpdateCommand += " BY " + WeightExpression;
                     break;
             }
-            // The update runs inside its own transaction. A failure is only logged, so the caller
-            // is not told the write did not happen.
+            // The update runs inside its own transaction. A failure is logged and the transaction
+            // rolled back, so the next update can open its own; as in AdomdInvestigator the
+            // exception is not passed on (the grid and document callers do not catch it).
+            bool inTrans = false;
             try
             {
                 m_dataSource.Connection.BeginTrans();
+                inTrans = true;
                 object affected = null;
                 int flags = 0;
                 m_dataSource.Connection.Execute(szUpdateCommand, out affected, flags);
@@ -333,6 +336,8 @@ namespace CYNEZA.Olap
             catch(Exception ex)
             {
                 Logger.LogError(ex, CYNEZALogLevel.Debug);
+                if (inTrans)
+                    m_dataSource.Connection.RollbackTrans();
             }
         }
         
@@ -785,7 +790,7 @@ namespace CYNEZA.Olap
                             if (st.Axis.Axis == AxisOrientation.Slicer)
                                 m_slicerAxis.AddDimension(st);
                             else if (st.Axis.Axis == AxisOrientation.Column)
-                                m_slicerAxis.AddDimension(st);
+                                m_columnAxis.AddDimension(st);
                         }
                         break;
                     case "dimensions":

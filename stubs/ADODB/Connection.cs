@@ -72,6 +72,13 @@ namespace ADODB
          m_transaction = null;
       }
 
+      public void RollbackTrans()
+      {
+         if (m_transaction == null) throw new InvalidOperationException("No transaction is open.");
+         m_transaction.Rollback();
+         m_transaction = null;
+      }
+
       /// <summary>Runs a statement on the provider (UPDATE CUBE, inside the open transaction if any).
       /// The result is a closed recordset: cellsets are read through the ADOMD stand-in.</summary>
       public Recordset Execute(string CommandText, out object RecordsAffected, int Options)
