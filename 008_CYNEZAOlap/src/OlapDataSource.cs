@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.Windows.Forms;
 
@@ -70,16 +71,16 @@ namespace CYNEZA.Olap
           System.Windows.Forms.MessageBoxButtons.OK,
           System.Windows.Forms.MessageBoxIcon.Warning);
 
-        link.PromptNew();
+        Object newConn= link.PromptNew();
 
-        connectString= conn.ConnectionString;
+        connectString= (newConn == null) ? "" : ((ADODB.Connection)newConn).ConnectionString;
       }
 
-      // Unlike SourceFromConnectionString, this test is case-sensitive and has no version
-      // handling, so any string containing "MSOLAP" goes to ADOMD.
+      // Unlike SourceFromConnectionString, this test is case-sensitive; any string containing
+      // "MSOLAP" is passed to SourceFromConnectionString for version handling.
       if (connectString.IndexOf("MSOLAP")>=0)
       {
-        return new AdomdDataSource(connectString);
+        return SourceFromConnectionString(connectString);
       }
       else if (connectString == "")
       {
@@ -104,11 +105,11 @@ namespace CYNEZA.Olap
         else if (connectionString.ToLower().IndexOf("msolap.") >= 0)
         {
           // A "driver=odbo" entry forces the OLE DB route. It is stripped before the string
-          // reaches OdboDataSource, and the returned string is lower-cased as a whole.
+          // reaches OdboDataSource, and the rest of the string keeps its original case.
           if (connectionString.ToLower().Contains("driver=odbo"))
           {
             return new OdboDataSource(
-              connectionString.ToLower().Replace("driver=odbo;", "").Replace("driver=odbo", ""));
+              Regex.Replace(connectionString, "driver=odbo;?", "", RegexOptions.IgnoreCase));
           }
           else
           {
