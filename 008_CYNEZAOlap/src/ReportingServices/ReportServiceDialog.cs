@@ -71,6 +71,7 @@ namespace CYNEZA.Olap.ReportingServices {
           // The list is saved before the new item is selected, so the options include the typed
           // address.
           Write();
+          m_listView.SelectedItems.Clear();
           item.Selected = true;
         }
       }
