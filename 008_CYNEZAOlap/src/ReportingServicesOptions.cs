@@ -73,9 +73,9 @@ namespace CYNEZA.Olap
 				parent.SetAttribute("indentCaptions", m_indentCaptions.ToString());
 			if(m_includeIsTotalFlags == true)
 				parent.SetAttribute("includeIsTotalFlags", m_includeIsTotalFlags.ToString());
-			// pivotResults is written only when includeIsTotalFlags is true, so a false
-			// pivotResults can be lost when the element is loaded again.
-			if(m_includeIsTotalFlags == true)
+			// pivotResults is written when includeIsTotalFlags is true or when it differs
+			// from its default.
+			if(m_includeIsTotalFlags == true || m_pivotResults == false)
 				parent.SetAttribute("pivotResults", m_pivotResults.ToString());
 		}
 
