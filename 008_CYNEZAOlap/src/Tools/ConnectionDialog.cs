@@ -39,6 +39,7 @@ namespace CYNEZA.Olap.Tools
 		private DevComponents.DotNetBar.ButtonX m_btnRemove;
 		private DevComponents.DotNetBar.ButtonX m_btnOK;
 		private DevComponents.DotNetBar.ButtonX m_btnRS;
+		private bool m_localSourcesLoaded = false;
 
 		public ConnectionDialog()
 		{
@@ -185,6 +186,7 @@ namespace CYNEZA.Olap.Tools
 
         private void PopulateLocalSources()
         {
+            this.m_localSourcesLoaded = true;
             for (int i = 0; i < InvestigatorOptions.GetInstance().ConnectionStrings.Count; i++)
             {
                 ConnectionStringHelper helper = new ConnectionStringHelper((string)
@@ -579,12 +581,15 @@ namespace CYNEZA.Olap.Tools
         }
 
         /// <summary>
-        /// The saved list is rebuilt from the local rows (ImageIndex 0) present at close, and
+        /// When local rows were loaded, the saved list is rebuilt from the local rows (ImageIndex 0) present at close, and
         /// anything not in the list is dropped. This runs on OK, Cancel and the window close button
         /// alike, so edits and removals persist either way.
         /// </summary>
         private void ConnectionDialog_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
+            if (!this.m_localSourcesLoaded)
+                return;
+
             try
             {
                 InvestigatorOptions.GetInstance().ConnectionStrings.Clear();
