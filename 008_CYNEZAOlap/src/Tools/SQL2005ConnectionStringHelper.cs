@@ -47,10 +47,20 @@ namespace CYNEZA.Olap.Tools
 		]
 		public int AutoSynchPeriod
 		{
-			// Here -1 means the key is absent, and a negative value written back is stored as
-			// text, not removed.
+			// Here -1 means the key is absent, and a negative value written back removes the
+			// key.
 			get { return m_keys.Contains("auto synch period")? int.Parse(GetValue("auto synch period")): -1; }
-			set { SetValue("auto synch period", value.ToString());}
+			set 
+			{
+				if (value < 0)
+				{
+					this.Remove("auto synch period");
+				}
+				else
+				{
+					SetValue("auto synch period", value.ToString());
+				}
+			}
 		}
 
 		/// <summary>
@@ -124,8 +134,8 @@ namespace CYNEZA.Olap.Tools
 		]
 		public SecurityProvider IntegratedSecurity
 		{
-			// The stored text must match an enum name exactly in case, or Enum.Parse throws.
-			get {	return m_keys.Contains("integrated security")? (SecurityProvider) Enum.Parse(typeof(SecurityProvider), GetValue("integrated security")) : SecurityProvider.NotSpecified; }
+			// The stored text must match an enum name, in any letter case, or Enum.Parse throws.
+			get {	return m_keys.Contains("integrated security")? (SecurityProvider) Enum.Parse(typeof(SecurityProvider), GetValue("integrated security"), true) : SecurityProvider.NotSpecified; }
 			set 
 			{
 				// Choosing SSPI removes the user id and password keys, so stored credentials do
