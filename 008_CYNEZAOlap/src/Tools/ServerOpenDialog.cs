@@ -105,12 +105,13 @@ namespace CYNEZA.Olap.Tools
 				m_document = value;
 				if(m_document != null)
 				{
-					switch(m_document.Name)
+					switch(m_document.DocumentElement != null ? m_document.DocumentElement.Name : null)
 					{
 						case "CYNEZA.Olap.QueryDocument":
 							m_fileType=".igq";
 							break;
 						case "CYNEZA.Olap.AdomdInvestigator":
+						case "ElraliaQuery":
 							m_fileType=".igx";
 							break;
 						default:
