@@ -251,6 +251,8 @@ namespace CYNEZA.Olap.UI.AdvancedSelection
 		{
 			get
 			{
+				if (m_controls[m_index] == null)
+					return null;
 				if (m_controls[m_index].GetType() == typeof(PeriodsToDateControl))
 					return ((PeriodsToDateControl)m_controls[m_index]).Set;
 				else if (m_controls[m_index].GetType() == typeof(AncestorsControl))
