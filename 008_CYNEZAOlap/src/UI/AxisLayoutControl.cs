@@ -327,7 +327,7 @@ namespace CYNEZA.Olap.UI
 				SelectionList measureSelections;
 
 				// The measure dimension already sits on another axis, so ask before moving it. The
-				// selections below are updated whatever the answer.
+				// selections below are updated only when the user agrees.
 				if ((currentMeasure.MeasureDimension.Axis != null) && (!object.ReferenceEquals(currentMeasure.MeasureDimension.Axis, m_axis)) )
 				{
 					msg = CYNEZA.Olap.Tools.NLS.GetString(58);
@@ -339,6 +339,10 @@ namespace CYNEZA.Olap.UI
 					if (MessageBox.Show(msg, CYNEZA.Olap.Tools.NLS.GetString(60), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) == DialogResult.Yes)
 					{
 						m_axis.AddDimension(currentMeasure.MeasureDimension);
+					}
+					else
+					{
+						return;
 					}
 					
 					measureSelections=currentMeasure.MeasureDimension.GetSelections(false);
