@@ -269,9 +269,9 @@ namespace CYNEZA.Olap.UI
 					// it in that axis's selected tuple.
 					st.SetSelections(st.Axis.SelectedTuple.GetList(st.Axis.IndexOfDimension(st)));
 				}
-				if(st.Axis == null || st.Axis.Axis != AxisOrientation.Slicer)
+				if(st.Axis == null || st.Axis != m_axis)
 				{
-					// Can't add the Slicer to itself
+					// Can't add a dimension to the axis it is already on
 					m_axis.AddDimension(st);
 				}
 			}
