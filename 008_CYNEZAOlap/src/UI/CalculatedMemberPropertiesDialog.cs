@@ -98,7 +98,7 @@ namespace CYNEZA.Olap.UI
 			// The member is written and a change raised only if a field differs, so closing
 			// without edits raises nothing. An empty solve order counts as 0 here and below.
 			if ((c.Caption != m_caption.Text) || 
-				(c.SolveOrder != (m_solveOrder.Text.Length > 0 ? int.Parse(m_solveOrder.Text) : 0)) || 
+				(c.SolveOrder != ParseSolveOrder()) || 
 				(c.Format != m_formatString.Text) ||
 				(c.NonEmptyBehavior != m_tbNonEmptyBehavior.Text))
 			{
@@ -106,7 +106,7 @@ namespace CYNEZA.Olap.UI
 				c.Caption = m_caption.Text;
 				if (m_solveOrder.Text.Length > 0 )
 				{
-					c.SolveOrder = int.Parse(m_solveOrder.Text);
+					c.SolveOrder = ParseSolveOrder();
 				}
 				else
 				{
@@ -117,6 +117,16 @@ namespace CYNEZA.Olap.UI
 				// This runs once per save, after all four values are written.
 				c.SelectionTree.Investigator.InvokeChange(EventArgs.Empty);
 			}
+		}
+
+		private int ParseSolveOrder()
+		{
+			if (m_solveOrder.Text.Length == 0)
+			{
+				return 0;
+			}
+			int value;
+			return int.TryParse(m_solveOrder.Text, out value) ? value : m_calculatedMember.SolveOrder;
 		}
 
 		private void CalculatedMemberPropertiesDialog_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
