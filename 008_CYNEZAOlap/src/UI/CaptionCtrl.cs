@@ -429,17 +429,16 @@ namespace CYNEZA.Olap.UI
                 SizeF size = e.Graphics.MeasureString(
                     text,
                     this.Font,
-                    this.Bottom - this.selectionCtrl.Bottom,
+                    this.selectionCtrl.Top,
                     stringFormat);
 
                 rectF = new RectangleF(
-                    new PointF(0,Bottom),
+                    new PointF(0,0),
                     new SizeF(
                         (float) size.Width,
                         (float) this.Height));
             }
 
-			stringFormat.Dispose();
 
             // In both orientations the icon is placed at cornerSquare / 6 from the top left, so a
             // corner of 10 puts it at (1,1).
@@ -485,6 +484,8 @@ namespace CYNEZA.Olap.UI
                     stringFormat);
                 
             }
+
+            stringFormat.Dispose();
         }
 
        
