@@ -100,6 +100,7 @@ namespace CYNEZA.Olap.UI
             m_textEntryBox.LostFocus += new EventHandler( m_textEntryBox_LostFocus );
             m_textEntryBox.MouseMove += new MouseEventHandler( m_textEntryBox_MouseMove );
             m_textEntryBox.MouseDown += new MouseEventHandler( m_textEntryBox_MouseDown );
+            m_textEntryBox.MouseUp += new MouseEventHandler( m_textEntryBox_MouseUp );
             m_textEntryBox.Hide();
         }
 
@@ -260,9 +261,9 @@ namespace CYNEZA.Olap.UI
                 double sum = 0D;
                 if ( m_selections.Count > 0 )
                 {
-                    // This is a "#,###.00"-style pattern built from the culture's currency
-                    // separators.
-                    string format = "#" + CYNEZA.Olap.Tools.NLS.Culture.NumberFormat.CurrencyGroupSeparator + "###" + CYNEZA.Olap.Tools.NLS.Culture.NumberFormat.CurrencyDecimalSeparator + "00";
+                    // This is a "#,###.00" pattern. The separators shown come from the culture's
+                    // number format passed to ToString.
+                    string format = "#,###.00";
                     info += CYNEZA.Olap.Tools.NLS.GetString( 89 ) + ": " + ( (MatrixSelection)m_selections[0] ).Selections.Count.ToString();
                     // Only the first selection is summed. Values that are strings, or that do not
                     // parse, are skipped. The average still divides by the full cell count.
@@ -275,8 +276,8 @@ namespace CYNEZA.Olap.UI
                             sum += cellDouble;
                         }
                     }
-                    info += "   " + CYNEZA.Olap.Tools.NLS.GetString( 90 ) + ": " + sum.ToString( format );
-                    info += "   " + CYNEZA.Olap.Tools.NLS.GetString( 91 ) + ": " + ( (Double)( sum / ( (MatrixSelection)m_selections[0] ).Selections.Count ) ).ToString( format );
+                    info += "   " + CYNEZA.Olap.Tools.NLS.GetString( 90 ) + ": " + sum.ToString( format, CYNEZA.Olap.Tools.NLS.Culture.NumberFormat );
+                    info += "   " + CYNEZA.Olap.Tools.NLS.GetString( 91 ) + ": " + ( (Double)( sum / ( (MatrixSelection)m_selections[0] ).Selections.Count ) ).ToString( format, CYNEZA.Olap.Tools.NLS.Culture.NumberFormat );
                 }
                 else
                 {
@@ -334,6 +335,11 @@ namespace CYNEZA.Olap.UI
 
         protected override bool ProcessCmdKey( ref Message msg, Keys keyData )
         {
+            // While the editor has focus, its KeyDown handler moves on arrow keys.
+            if ( this.m_textEntryBox.Focused && ( keyData == Keys.Left || keyData == Keys.Right || keyData == Keys.Up || keyData == Keys.Down ) )
+            {
+                return base.ProcessCmdKey( ref msg, keyData );
+            }
             switch ( keyData )
             {
                 // Escape is consumed here. The other keys fall through to the base handler after
@@ -426,6 +432,11 @@ namespace CYNEZA.Olap.UI
             }
         }
 
+        private void m_textEntryBox_MouseUp( object sender, MouseEventArgs e )
+        {
+            this.KillTimer();
+        }
+
         void m_textEntryBox_MouseDown( object sender, MouseEventArgs e )
         {
             // The event is rebuilt as a left press in control coordinates, so a press on the
@@ -445,6 +456,7 @@ namespace CYNEZA.Olap.UI
                 }
                 this.SelectCells();
 
+                this.KillTimer();
                 this.m_timer = new Timer();
                 this.m_timer.Tick += new EventHandler( this.m_timer_Tick );
                 this.m_timer.Start();
@@ -572,11 +584,10 @@ namespace CYNEZA.Olap.UI
                 for ( int colIndex = 0; colIndex < cols.Count; colIndex++ )
                 {
                     double newValue = (double)cols[ colIndex ];
-                    MatrixCell cell = this.m_cellMatrix[ targetCell.ColumnOrdinal + colIndex, targetCell.RowOrdinal + rowIndex ];
+                    MatrixCell cell = this.GetCell( targetCell.ColumnOrdinal + colIndex, targetCell.RowOrdinal + rowIndex );
                     if ( cell.Equals( this.m_anchorCell ) )
                     {
-                        // The box must hold the pasted value before UpdateCell runs, because
-                        // UpdateCell reads the anchor's value from the box.
+                        // The box is set to the pasted value so the open editor shows it.
                         this.m_textEntryBox.Text = newValue.ToString();
                     }
                     this.UpdateCell( cell, newValue );
@@ -613,11 +624,11 @@ namespace CYNEZA.Olap.UI
                     }
                     else
                     {
-                        if ( this.m_cellMatrix[ col, row ].IsCalculated )
+                        if ( this.GetCell( col, row ).IsCalculated )
                         {
                             containsCalculated = true;
                         }
-                        if ( this.m_cellMatrix[ col, row ].IsLeaf )
+                        if ( this.GetCell( col, row ).IsLeaf )
                         {
                             containsLeaf = true;
                         }
@@ -842,19 +853,20 @@ namespace CYNEZA.Olap.UI
             string cellValue = "";
             object v = this.m_gridControl.Investigator.CellValue( this.m_anchorCell.ColumnOrdinal, this.m_anchorCell.RowOrdinal );
             string textValue = this.m_textEntryBox.Text;
+            double newValue;
             if ( v != null )
             {
                 cellValue = v.ToString();
                 // The cell is written only when the box text differs from the server value's
                 // string. Empty text over a null value writes nothing.
-                if ( this.m_textEntryBox.Visible && cellValue != this.m_textEntryBox.Text )
+                if ( this.m_textEntryBox.Visible && cellValue != this.m_textEntryBox.Text && Double.TryParse( textValue, out newValue ) )
                 {
-                    this.UpdateCell( this.m_anchorCell, Double.Parse( textValue ) );
+                    this.UpdateCell( this.m_anchorCell, newValue );
                 }
             }
-            else if ( textValue != null && textValue.Length > 0 )
+            else if ( textValue != null && textValue.Length > 0 && Double.TryParse( textValue, out newValue ) )
             {
-                this.UpdateCell( this.m_anchorCell, Double.Parse( textValue ) );
+                this.UpdateCell( this.m_anchorCell, newValue );
             }
         }
 
@@ -867,11 +879,10 @@ namespace CYNEZA.Olap.UI
         {
             if ( cell.IsLeaf )
             {
-                // For the anchor cell the text box is the value source. PasteMatrix writes the
-                // pasted value into the box before calling here, so both paths agree.
+                // The value argument is written for the anchor cell as for any other cell.
                 if ( cell.Equals( this.m_anchorCell ) )
                 {
-                    this.m_gridControl.Investigator.UpdateCell( cell.ColumnOrdinal, cell.RowOrdinal, Double.Parse( this.m_textEntryBox.Text ) );
+                    this.m_gridControl.Investigator.UpdateCell( cell.ColumnOrdinal, cell.RowOrdinal, value );
                 }
                 else
                 {
@@ -911,11 +922,10 @@ namespace CYNEZA.Olap.UI
                         // This weight spreads the new value in proportion to the current split.
                         // With a current total of 200, a child holding 50 gets weight 50 / 200 =
                         // 0.25 of the entered value.
-                        this.m_gridControl.Investigator.WeightExpression = dimSelections.Keys[ 0 ] + ".CurrentMember / " + cell.Value.ToString();
+                        this.m_gridControl.Investigator.WeightExpression = dimSelections.Keys[ 0 ] + ".CurrentMember / " + currentValue.ToString( "R", System.Globalization.CultureInfo.InvariantCulture );
                     }
-                    // The allocated value is read from the text entry box, not from the value
-                    // argument.
-                    this.m_gridControl.Investigator.UpdateCell( cell.ColumnOrdinal, cell.RowOrdinal, Double.Parse( this.m_textEntryBox.Text ) );
+                    // The allocated value is the value argument.
+                    this.m_gridControl.Investigator.UpdateCell( cell.ColumnOrdinal, cell.RowOrdinal, value );
                     // Allocation and weight are reset right after the write so later leaf writes
                     // through the same investigator are not allocated.
                     this.m_gridControl.Investigator.WeightExpression = null;
@@ -931,6 +941,10 @@ namespace CYNEZA.Olap.UI
         /// </summary>
         private void MoveEditCell( Direction direction )
         {
+            if ( this.m_anchorCell == null )
+            {
+                return;
+            }
             if ( this.m_textEntryBox.Visible )
             {
                 // A pending edit is committed before the anchor moves, so the typed value goes to
@@ -1096,7 +1110,11 @@ namespace CYNEZA.Olap.UI
         private void EscapeEdit()
         {
             // This restores the anchor's current value and keeps the editor open.
-            this.m_textEntryBox.Text = this.m_anchorCell.Value.ToString();
+            if ( this.m_anchorCell == null )
+            {
+                return;
+            }
+            this.m_textEntryBox.Text = this.m_anchorCell.Value != null ? this.m_anchorCell.Value.ToString() : "";
             this.m_textEntryBox.SelectAll();
             this.m_textEntryBox.Focus();
         }
@@ -1888,7 +1906,7 @@ namespace CYNEZA.Olap.UI
 								mAddress += ", ";
 							}
 							sAddress += this.m_gridControl.ColumnAxisControl.GetSSAddress(selection.ColumnOrdinal, false) + this.m_gridControl.RowAxisControl.GetSSAddress(selection.RowOrdinal, false);
-							mAddress += this.GetMdxAddress(selection.ColumnOrdinal, this.m_anchorCell.RowOrdinal);
+							mAddress += this.GetMdxAddress(selection.ColumnOrdinal, selection.RowOrdinal);
 						}
 						this.m_gridControl.InvokeSelectionChanged(this, new OlapGridControl.SelectionChangedEventArgs("(" + sAddress + ")", "{" + mAddress + "}"));
 					}
@@ -2416,6 +2434,10 @@ namespace CYNEZA.Olap.UI
                     {
                         // The positions of the ADOMD cell set must match the dimensions of
                         // m_cellMatrix. After a commit, the modified flags are cleared.
+                        if ( this.m_cellMatrix[ i, j ] == null )
+                        {
+                            continue;
+                        }
                         this.m_cellMatrix[ i, j ].UpdateData( cellSet[ i, j ] );
                         if ( dataCommitted )
                         {
