@@ -797,7 +797,7 @@ namespace CYNEZA.Olap.UI
         m_mdxEditControl.MdxMode = value;
         m_hierarchySelectionControl.Enabled = !value;
         m_filterAxisControl.Enabled = !value;
-        m_dockSiteLeft.Visible = false;
+        m_dockSiteLeft.Visible = !value;
       }
     }
 
