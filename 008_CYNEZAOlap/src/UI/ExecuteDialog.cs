@@ -194,7 +194,7 @@ namespace CYNEZA.Olap.UI
 				m_executeThread.Abort();
 			m_investigator.Executing = false;
 			DialogResult = DialogResult.Cancel;
-			DoClose();
+			Close();
 		}
 	}
 }
