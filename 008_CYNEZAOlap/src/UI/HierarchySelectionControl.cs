@@ -176,6 +176,8 @@ namespace CYNEZA.Olap.UI
 
 			set
 			{
+				if (m_hierarchyTreeControl.Investigator != null)
+					m_hierarchyTreeControl.Investigator.CubeChanged -= new EventHandler(value_CubeChanged);
 				m_hierarchyTreeControl.Investigator = value;
 				if (value != null)
 				{
