@@ -170,9 +170,9 @@ namespace CYNEZA.Olap.UI
 		private void m_btnSearch_Click(object sender, EventArgs e)
 		{
 			m_lbFunctions.Items.Clear();
-			// Adjacent separators or an empty box yield empty terms, and an empty term matches
-			// every visible function. For example, "sum, avg" gives "sum", "" and "avg".
-			string[] searchStringArray = m_tbSearchText.Text.Split(new char[]{' ', ';', ',', ':'});
+			// Empty terms from adjacent separators or an empty box are dropped, since an empty term
+			// would match every visible function. For example, "sum, avg" gives "sum" and "avg".
+			string[] searchStringArray = m_tbSearchText.Text.Split(new char[]{' ', ';', ',', ':'}, StringSplitOptions.RemoveEmptyEntries);
 			PopulateFromSearch(m_calculationControl.MdxFunctions, ref searchStringArray);
 			PopulateFromSearch(m_calculationControl.VbFunctions, ref searchStringArray);
 		}
