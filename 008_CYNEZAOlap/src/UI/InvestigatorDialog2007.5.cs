@@ -98,8 +98,7 @@ namespace CYNEZA.Olap.UI
                 }
                 if (filterDialog.ShowDialog() == DialogResult.OK)
                 {
-                    // This branch takes no undo snapshot and copies no ValueFilterAggregator, so
-                    // the first aggregator keeps its earlier value.
+                    // This branch takes no undo snapshot.
                     axis.RangeFilter = filterDialog.RangeFilter;
                     axis.FilterMember = filterDialog.FilterMember;
                     axis.FilterType = filterDialog.FilterType;
@@ -107,6 +106,7 @@ namespace CYNEZA.Olap.UI
                     axis.ValueFilter = filterDialog.ValueFilter;
                     axis.ValueFilterType = filterDialog.ValueFilterType;
                     axis.ValueFilterValue = filterDialog.ValueFilterValue;
+                    axis.ValueFilterAggregator = filterDialog.ValueFilterAggregator;
                     axis.ValueFilterType2 = filterDialog.ValueFilterType2;
                     axis.ValueFilterValue2 = filterDialog.ValueFilterValue2;
                     axis.ValueFilterAggregator2 = filterDialog.ValueFilterAggregator2;
@@ -198,10 +198,12 @@ namespace CYNEZA.Olap.UI
                                     SaveFileDialog saveFileDialog = new SaveFileDialog();
                                     saveFileDialog.FilterIndex = 1;
                                     saveFileDialog.Filter = "Elralia Query (*.igx)|*.igx";
-                                    // If the user cancels the file dialog, nothing is saved but
-                                    // the dialog still closes with OK.
+                                    // If the user cancels the file dialog, nothing is saved and
+                                    // closing is cancelled.
                                     if (saveFileDialog.ShowDialog() == DialogResult.OK)
                                         SaveFile(saveFileDialog.FileName);
+                                    else
+                                        e.Cancel = true;
                                 }
                             }
                             DialogResult = DialogResult.OK;
