@@ -39,11 +39,15 @@ namespace CYNEZA.Olap.UI
 
 		private void m_buttonNew_Click(object sender, System.EventArgs e)
 		{
-			// A Cancel answer is treated like No: the query is still cleared below. Yes saves
+			// A Cancel answer leaves the query as it is. Yes saves
 			// first, asking for a path if the query has never been saved.
 			if (m_investigator != null && m_investigator.IsModified)
 			{
                 System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show(CYNEZA.Olap.Tools.NLS.GetString(411), CYNEZA.Olap.Tools.NLS.GetString(29), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+				if (result == DialogResult.Cancel)
+				{
+					return;
+				}
 				if (result == DialogResult.Yes)
 				{
 					if (m_currentFileName != null && m_currentFileName.Length > 0)
@@ -58,6 +62,10 @@ namespace CYNEZA.Olap.UI
 						if (saveFileDialog.ShowDialog() == DialogResult.OK)
 						{
 							this.SaveFile(saveFileDialog.FileName);
+						}
+						else
+						{
+							return;
 						}
 					}
 				}
@@ -76,6 +84,7 @@ namespace CYNEZA.Olap.UI
 			// CultureInfo itself, and the Text holds the upper-case two-letter code.
 			m_currentCulture.Text = Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName.ToUpper();
 			m_currentCulture.Tag = Thread.CurrentThread.CurrentCulture;
+			m_currentFileName = null;
 			this.m_homeTab.Checked = true;
 			HideCalculationArea();
 			this.UpdateMenuItems();
@@ -733,7 +742,7 @@ namespace CYNEZA.Olap.UI
 		{
 			// Steps one entry up the size list. The items must parse as numbers in the current
 			// culture. At the last entry nothing happens.
-			if (m_fontSizeCombo.SelectedIndex < m_fontSizeCombo.Items.Count - 1)
+			if (m_dockingControl.DocView.SelectedElement != null && m_fontSizeCombo.SelectedIndex < m_fontSizeCombo.Items.Count - 1)
 			{
 				float size = float.Parse(m_fontSizeCombo.Items[m_fontSizeCombo.SelectedIndex + 1].ToString());
 				m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.SizeInPoints = size;
@@ -746,7 +755,7 @@ namespace CYNEZA.Olap.UI
 		private void m_fontSmaller_Click(object sender, System.EventArgs e)
 		{
 			// Steps one entry down the size list. At the first entry nothing happens.
-			if (m_fontSizeCombo.SelectedIndex > 0)
+			if (m_dockingControl.DocView.SelectedElement != null && m_fontSizeCombo.SelectedIndex > 0)
 			{
 				float size = float.Parse(m_fontSizeCombo.Items[m_fontSizeCombo.SelectedIndex - 1].ToString());
 				m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.SizeInPoints = size;
@@ -758,7 +767,7 @@ namespace CYNEZA.Olap.UI
 
 		private void m_fontCombo_Click(object sender, System.EventArgs e)
 		{
-			if (m_dockingControl.DocView.SelectedElement.SelectedStyle != null && m_fontCombo.SelectedItem != null)
+			if (m_dockingControl.DocView.SelectedElement != null && m_dockingControl.DocView.SelectedElement.SelectedStyle != null && m_fontCombo.SelectedItem != null)
 			{
 				m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.Family = ((DevComponents.Editors.ComboItem)m_fontCombo.SelectedItem).FontName;
 				m_dockingControl.QueryDocument.IsModified = true;
@@ -769,7 +778,7 @@ namespace CYNEZA.Olap.UI
 
 		private void m_fontSizeCombo_Click(object sender, System.EventArgs e)
 		{
-			if (m_dockingControl.DocView.SelectedElement.SelectedStyle != null && m_fontSizeCombo.SelectedItem != null)
+			if (m_dockingControl.DocView.SelectedElement != null && m_dockingControl.DocView.SelectedElement.SelectedStyle != null && m_fontSizeCombo.SelectedItem != null)
 			{
 				float size = float.Parse(m_fontSizeCombo.SelectedItem.ToString());
 				m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.SizeInPoints = size;
@@ -781,6 +790,10 @@ namespace CYNEZA.Olap.UI
 
 		private void m_fontColor_SelectedColorChanged(object sender, System.EventArgs e)
 		{
+			if (m_dockingControl.DocView.SelectedElement == null)
+			{
+				return;
+			}
 			m_dockingControl.DocView.SelectedElement.SelectedStyle.ForegroundColor = m_fontColor.SelectedColor;
 			m_dockingControl.QueryDocument.IsModified = true;
 			m_dockingControl.QueryDocument.Section.NeedMeasure = true;
@@ -822,6 +835,10 @@ namespace CYNEZA.Olap.UI
 
 		private void m_indentLeft_Click(object sender, System.EventArgs e)
 		{
+			if (m_dockingControl.DocView.SelectedElement == null)
+			{
+				return;
+			}
 			float indent = m_dockingControl.DocView.SelectedElement.SelectedStyle.LeftMargin;
 			// The indent steps down by 5. A value above 0.5 and up to 5 stops at 0.5 before
 			// reaching 0, and 0.5 or below goes to 0. For example 12 becomes 7, then 2, then 0.5,
