@@ -673,7 +673,16 @@ namespace CYNEZA.Olap.UI
         CYNEZA.DocModel.DocImage image = new CYNEZA.DocModel.DocImage(docView.Document.Section);
         // The image is loaded from the chosen file. A picture is always inserted after the
         // selected element, because no before/after choice is offered here.
-        image.Image = Image.FromFile(fileDlg.FileName);
+        try
+        {
+          image.Image = Image.FromFile(fileDlg.FileName);
+        }
+        catch (Exception ex)
+        {
+          Logger.LogError(ex, CYNEZALogLevel.Error);
+          MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+          return;
+        }
         if (docView.SelectedElement != null)
         {
           docView.Document.InsertElement(image, docView.SelectedElement, false);
