@@ -338,7 +338,7 @@ namespace CYNEZA.Olap.UI
                 // This uses the same locking rule as the data scale. The document's format string
                 // follows the grid only when the two currently match. A format string the table
                 // holds on its own is never overwritten here.
-                if (m_dockingControl.GridControl.FormatString != m_dockingControl.QueryDocument.Table.FormatString)
+                if (m_dockingControl.GridControl.FormatString == m_dockingControl.QueryDocument.Table.FormatString)
                 {
                     m_dockingControl.QueryDocument.Table.FormatString = m_tbFormatString.ControlText;
                 }
@@ -360,7 +360,7 @@ namespace CYNEZA.Olap.UI
                 m_tbFormatString.TextBox.Text = m_tbFormatString.TextBox.Text.Trim();
                 if (m_tbFormatString.TextBox.Text != m_dockingControl.GridControl.FormatString)
                 {
-                    if (m_dockingControl.GridControl.FormatString != m_dockingControl.QueryDocument.Table.FormatString)
+                    if (m_dockingControl.GridControl.FormatString == m_dockingControl.QueryDocument.Table.FormatString)
                     {
                         m_dockingControl.QueryDocument.Table.FormatString = m_tbFormatString.TextBox.Text;
                     }
