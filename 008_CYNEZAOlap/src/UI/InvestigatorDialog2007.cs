@@ -374,9 +374,9 @@ namespace CYNEZA.Olap.UI
             m_calculationControl.Name = "m_calculationControl";
             m_calculationPanel.Controls.Add(m_calculationControl);
 
-            // This constructor never calls HookUpEventHandlers, so a dialog opened from a document
-            // gets no axis, tuple, selection or execution events; it only flags that the query
-            // runs once the form is first shown.
+            // Initialize has already attached the event handlers (the calculation control has no
+            // investigator yet); this constructor also flags that the loaded query runs once the
+            // form is first shown.
             m_doExecuteOnShown = true;
         }
 
