@@ -503,6 +503,7 @@ namespace CYNEZA.Olap.UI
                 Byte[] bytes = Convert.FromBase64String(m_value.ToString());
                 MemoryStream stream = new MemoryStream(bytes, 0, bytes.Length);
                 stream.Write(bytes, 0, bytes.Length);
+                stream.Position = 0;
                 img = Image.FromStream(stream, true);
             }
             return img;
@@ -728,10 +729,16 @@ namespace CYNEZA.Olap.UI
         {
             if (IsImage)
             {
-                return GetImage().Size;
+                using (Image img = GetImage())
+                {
+                    return img.Size;
+                }
             }
             
-            SizeF size = g.MeasureString(DisplayText, CellFont);
+            Font font = CellFont;
+            SizeF size = g.MeasureString(DisplayText, font);
+            if (font != m_matrixControl.CellFont)
+                font.Dispose();
             return new Size((int)(Math.Ceiling(size.Width) + m_cellMarginWidth * 2), (int)(Math.Ceiling(size.Height) + m_cellMarginHeight * 2));
         }
 
@@ -739,9 +746,15 @@ namespace CYNEZA.Olap.UI
         {
             if (IsImage)
             {
-                return GetImage().Size;
+                using (Image img = GetImage())
+                {
+                    return img.Size;
+                }
             }
-            SizeF size = g.MeasureString(DisplayText, CellFont, constraint);
+            Font font = CellFont;
+            SizeF size = g.MeasureString(DisplayText, font, constraint);
+            if (font != m_matrixControl.CellFont)
+                font.Dispose();
             return new Size((int)(Math.Ceiling(size.Width) + m_cellMarginWidth * 2), (int)(Math.Ceiling(size.Height) + m_cellMarginHeight * 2));
         }
 
@@ -769,11 +782,13 @@ namespace CYNEZA.Olap.UI
                     if (strVal.StartsWith("iVBORw0"))
                     {
                         g.DrawImage(img, DrawRect.X, DrawRect.Y + ((DrawRect.Height - img.Height) / 2), img.Width, img.Height);
+                        img.Dispose();
                         return;
                     }
                     else
                     {
                         g.DrawImage(img, DrawRect.X + ((DrawRect.Width - img.Width) / 2), DrawRect.Y + ((DrawRect.Height - img.Height) / 2), img.Width, img.Height);
+                        img.Dispose();
                         return;
                     }
                 }
@@ -802,7 +817,10 @@ namespace CYNEZA.Olap.UI
             Rectangle drawArea = new Rectangle(DrawRect.X + m_cellMarginWidth, DrawRect.Y + m_cellMarginHeight, DrawRect.Width - m_cellMarginWidth * 2, DrawRect.Height - m_cellMarginHeight * 2);
 
             Brush brush = ForegroundBrush;
-            g.DrawString(DisplayText, CellFont, brush, drawArea, format);
+            Font cellFont = CellFont;
+            g.DrawString(DisplayText, cellFont, brush, drawArea, format);
+            if (cellFont != m_matrixControl.CellFont)
+                cellFont.Dispose();
             format.Dispose();
             brush.Dispose();
 
