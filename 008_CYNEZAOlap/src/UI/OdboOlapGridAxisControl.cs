@@ -135,7 +135,7 @@ namespace CYNEZA.Olap.UI
                         for (colI = 0; colI < m_positionCount; colI++) {
                             // The innermost dimension never merges. Outer rows extend the previous
                             // cell while the unique name repeats, subject to the outer-cell check.
-                            if (i == (m_dimensionCount - 1) || colI == 0 || axis.Positions[colI].Members[i].UniqueName != lastAxisLabel.UniqueName || (colI > 0 && i > 0 && m_axisLabels[colI, i - 1].ColSpan == 1)) {
+                            if (i == (m_dimensionCount - 1) || colI == 0 || axis.Positions[colI].Members[i].UniqueName != lastAxisLabel.UniqueName || (colI > 0 && i > 0 && !object.ReferenceEquals(m_axisLabels[colI, i - 1], m_axisLabels[colI - 1, i - 1]))) {
                                 m_axisLabels[colI, i] = lastAxisLabel = new OdboAxisLabelCell(this, colI, i, axis.Positions[colI].Members[i]);
                             } else {
                                 m_axisLabels[colI, i] = lastAxisLabel;
