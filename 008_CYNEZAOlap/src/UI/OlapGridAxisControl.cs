@@ -2322,6 +2322,11 @@ namespace CYNEZA.Olap.UI
                     this.SelectionAxis.SetExclude(GetTuple(cell.PositionOrdinal, m_anchorCell.MemberOrdinal), exclusion);
                 }
             }
+            if (m_axisLabels[m_spreadsheetLabelCells.Length - 1, m_anchorCell.MemberOrdinal].UniqueName != m_anchorCell.UniqueName)
+            {
+                this.m_gridControl.Investigator.SuppressInvokeChange = false;
+                this.m_gridControl.Investigator.InvokeChange(EventArgs.Empty);
+            }
         }
         internal void OnClearTupleExclusion(object sender, System.EventArgs args)
         {
