@@ -311,7 +311,7 @@ namespace CYNEZA.Olap.UI
 											currentNode = m_membersNode;
 											done = true;
 										}
-										else if(((OlapTreeNode)currentNode).Data.UniqueName == parentUniqueName)
+										else if(currentNode is OlapTreeNode && ((OlapTreeNode)currentNode).Data.UniqueName == parentUniqueName)
 										{
 											done = true;
 										}
@@ -1005,7 +1005,8 @@ namespace CYNEZA.Olap.UI
                         // The click is compared with the first current selection. Selecting a
                         // different member clears the old one first, so at most one member stays
                         // selected.
-                        if (m_selectionTree.GetSelections(false).GetByIndex(0).UniqueName != n.UniqueName)
+                        SelectionList currentSelections = m_selectionTree.GetSelections(false);
+                        if (currentSelections.Count == 0 || currentSelections.GetByIndex(0).UniqueName != n.UniqueName)
                         {
                             m_selectionTree.ClearSelections();
 
@@ -1057,7 +1058,7 @@ namespace CYNEZA.Olap.UI
                     {
                         if (m_keyInfo.Alt)
                         {
-                            if (this.SelectedNode.GetType() == typeof(OlapTreeNode))
+                            if (this.SelectedNode.GetType() == typeof(OlapTreeNode) && !this.SelectedNode.Equals(m_allNode))
                             {
                                 SelectionTreeNode n = ((OlapTreeNode)this.SelectedNode).Data;
 
@@ -1187,7 +1188,7 @@ namespace CYNEZA.Olap.UI
                         }
                         else if (m_keyInfo.Control)
                         {
-                            if (this.SelectedNode.GetType() == typeof(OlapTreeNode))
+                            if (this.SelectedNode.GetType() == typeof(OlapTreeNode) && !this.SelectedNode.Equals(m_allNode))
                             {
                                 SelectionTreeNode n = ((OlapTreeNode)this.SelectedNode).Data;
 
@@ -1261,7 +1262,7 @@ namespace CYNEZA.Olap.UI
 
                     }
             }
-            else if (m_selectionTree.SingleSelect)
+            else if (m_selectionTree.SingleSelect && this.SelectedNode != null)
             {
 
                 if (this.SelectedNode.GetType() == typeof(OlapTreeNode))
@@ -1329,6 +1330,14 @@ namespace CYNEZA.Olap.UI
 			m_popmenu.Items[13].Visible = false;	
 			m_popmenu.Items[14].Visible = false;	
 			m_popmenu.Items[15].Visible = false;	
+
+			if (m_selectionTree.Investigator.DataSource.SourceType == DocModel.DataSourceType.cynezaXmlFile)
+			{
+				m_popmenu.Items[4].Visible = false;
+				m_popmenu.Items[5].Visible = false;
+				m_popmenu.Items[8].Visible = false;
+				m_popmenu.Items[10].Visible = false;
+			}
 
 			// With no axis, or on the slicer, single-select mode shows only "none" and "selected".
 			// The named-sets folder, identified by its caption, gets no menu.
@@ -2095,7 +2104,7 @@ namespace CYNEZA.Olap.UI
             {
                 if (m_selectionTree.SingleSelect)
                 {
-                    if (SelectedNode != null)
+                    if (SelectedNode != null && SelectedNode is OlapTreeNode)
                     {
                         if (((OlapTreeNode)SelectedNode).Data.SelectionState == SelectionState.NotSelected)
                         {
