@@ -336,17 +336,18 @@ namespace CYNEZA.Olap.UI
 			// Store everything
 			DialogResult = DialogResult.OK;
 			m_paper.Landscape = m_rbLandscape.Checked;
-			m_paper.PaperName = ((PaperSize)(m_comboPaperSize.SelectedItem)).PaperSizes.ToString();
+			if(m_comboPaperSize.SelectedItem != null)
+				m_paper.PaperName = ((PaperSize)(m_comboPaperSize.SelectedItem)).PaperSizes.ToString();
 			m_paper.LeftMargin = (float) (decimal) m_nbLeft.NumberValue;
 			m_paper.RightMargin = (float)(decimal)m_nbRight.NumberValue;
 			m_paper.TopMargin = (float)(decimal)m_nbTop.NumberValue;
 			m_paper.BottomMargin = (float)(decimal)m_nbBottom.NumberValue;
-			if(m_rbPortrait.Checked)
+			if(m_comboPaperSize.SelectedItem != null && m_rbPortrait.Checked)
 			{
 				m_paper.Width = ((PaperSize)(m_comboPaperSize.SelectedItem)).Width;
 				m_paper.Height = ((PaperSize)(m_comboPaperSize.SelectedItem)).Height;
 			}
-			else
+			else if(m_comboPaperSize.SelectedItem != null)
 			{
 				// Landscape swaps the stored width and height of the chosen size.
 				m_paper.Height = ((PaperSize)(m_comboPaperSize.SelectedItem)).Width;
