@@ -150,10 +150,10 @@ namespace CYNEZA.Olap.UI
 							cubeCaption = cubedef.Name;
 						}
 
-						// Sub-item order is caption, description, last processed, type, cube name
+						// Sub-item order is caption, type, description, last processed, cube name
 						// and catalog key. SelectedCube reads index 4 and the catalog filter reads
 						// index 5, so keep these positions.
-						System.Windows.Forms.ListViewItem item = new System.Windows.Forms.ListViewItem(new string[] {cubeCaption, cubedef.Description, cubedef.LastProcessed.ToShortDateString() + " " + cubedef.LastProcessed.ToShortTimeString(), cubeTypeLocal, cubedef.Name," "});
+						System.Windows.Forms.ListViewItem item = new System.Windows.Forms.ListViewItem(new string[] {cubeCaption, cubeTypeLocal, cubedef.Description, cubedef.LastProcessed.ToShortDateString() + " " + cubedef.LastProcessed.ToShortTimeString(), cubedef.Name," "});
 						item.ImageIndex = 0;
 						// The CubeDef is kept with the row.
 						item.Tag		= cubedef;
@@ -170,6 +170,10 @@ namespace CYNEZA.Olap.UI
 				if(m_cubes.Count > 0 && m_comboCatalog.Items.Count > 0)
 				{
 					m_comboCatalog.SelectedIndex = 0;
+				}
+				else if(m_cubes.Count > 0)
+				{
+					m_comboCatalog_SelectedIndexChanged(m_comboCatalog, EventArgs.Empty);
 				}
 
 				// Only the placeholder exists, so there is nothing to choose and the catalog row
@@ -318,10 +322,10 @@ namespace CYNEZA.Olap.UI
 
 			ListViewItem item;
 
-			string catalog = "";
+			string catalog = " ";
 
-			// Tabular sources never read the combo, so the filter compares against the empty
-			// string.
+			// Tabular sources never read the combo, so the filter compares against the " "
+			// catalog key that every row stores.
 			if(m_investigator.OlapDataSource.SourceType != DocModel.DataSourceType.Microsoft_OLAP_Tabular)
 			{
 				catalog = m_comboCatalog.SelectedItem.ToString();
