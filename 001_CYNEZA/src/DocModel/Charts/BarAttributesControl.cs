@@ -559,6 +559,7 @@ namespace CYNEZA.DocModel.Charts
 			this.m_cbStacked.Name = "m_cbStacked";
 			this.m_cbStacked.TabIndex = 0;
 			this.m_cbStacked.Text = "Stacked";
+			this.m_cbStacked.CheckedChanged += new System.EventHandler(this.m_cbStacked_CheckedChanged);
 			// 
 			// label6
 			// 
@@ -886,6 +887,11 @@ namespace CYNEZA.DocModel.Charts
 		{
 			m_modified = true;
 			m_panelBackground.Refresh();
+		}
+
+		private void m_cbStacked_CheckedChanged(object sender, System.EventArgs e)
+		{
+			m_modified = true;
 		}
 
 		private void m_btnStartColor_Click(object sender, System.EventArgs e)
