@@ -986,7 +986,8 @@ namespace CYNEZA.DocModel.DocTable
                 Image.GetThumbnailImageAbort callback = ThumbnailCallback; 
                 if (image != null)
                 {
-                    e.DrawImage(image.GetThumbnailImage((int)Section.Document.DToGX(e, drawRect.Width), (int)Section.Document.DToGX(e, drawRect.Height), callback, IntPtr.Zero), new PointF(Section.Document.DToGX(e, drawRect.X), Section.Document.DToGY(e, drawRect.Y)));
+                    using (Image thumbnail = image.GetThumbnailImage((int)Section.Document.DToGX(e, drawRect.Width), (int)Section.Document.DToGX(e, drawRect.Height), callback, IntPtr.Zero))
+                        e.DrawImage(thumbnail, new PointF(Section.Document.DToGX(e, drawRect.X), Section.Document.DToGY(e, drawRect.Y)));
                 }
             }
             else if (FormattedText.StartsWith("iVBORw0"))
@@ -1002,6 +1003,7 @@ namespace CYNEZA.DocModel.DocTable
                 {
                     float xPos = 0;
                     e.DrawImage(image, Section.Document.DToGX(e, drawRect.X) + xPos, Section.Document.DToGY(e, drawRect.Y), image.Width, image.Height);
+                    image.Dispose();
                 }
             }
             else
