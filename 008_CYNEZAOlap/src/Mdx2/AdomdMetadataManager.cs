@@ -88,8 +88,8 @@ namespace CYNEZA.Olap.Mdx2
             }
             catch
             {
-                // Any failure, including a connection error, marks the name as failed for this
-                // manager's lifetime; m_errors is not cleared on reinitialize.
+                // Any failure, including a connection error, marks the name as failed until the
+                // next reinitialize.
                 m_errors.Add(uniqueName.ToUpper());
             }
             // Returns null for a name not found; a cache hit returns earlier.
@@ -98,10 +98,12 @@ namespace CYNEZA.Olap.Mdx2
 
         protected override void Initialize()
         {
-            // Structural and calculated entries are dropped on each reload, but the member cache
-            // and the error list are kept.
+            // Structural and calculated entries, the member cache and the error list are all
+            // dropped on each reload, since they belong to the previous cube.
             m_map.Clear();
             m_calculatedmembers.Clear();
+            m_members.Clear();
+            m_errors.Clear();
             if (m_investigator == null || m_investigator.Cube == null || m_investigator.Cube.Length == 0 || m_investigator.DimensionCount == 0)
             {
                 return;
