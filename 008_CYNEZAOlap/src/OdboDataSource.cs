@@ -259,10 +259,12 @@ namespace CYNEZA.Olap
                     MessageBox.Show("Elralia was unable to open the default Olap provider, please select a valid provider." +
                         "\n" + "The message was - " + e.Message, "Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
-                    // Whatever the new-connection dialog returns, the result is still taken from
-                    // m_connection and reported as OK.
-                    dbql.PromptNew();
-                    m_connectionString = m_connection.ConnectionString;
+                    // The string is taken from the connection the new-connection dialog returns;
+                    // none (cancelled) is reported as Cancel.
+                    Object newConn = dbql.PromptNew();
+                    if (newConn == null)
+                        return DialogResult.Cancel;
+                    m_connectionString = ((ADODB.Connection)newConn).ConnectionString;
 
                     return DialogResult.OK;
                 }
