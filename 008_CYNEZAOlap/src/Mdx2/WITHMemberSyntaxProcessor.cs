@@ -275,6 +275,10 @@ namespace CYNEZA.Olap.Mdx2
 				{
 					ValidateNonEmptyBehavior(ref expression, ref parent, ref childIndex);
 				}
+				if (childIndex > parent.Children.Count - 1)
+				{
+					return null;
+				}
 
 				tokenValue = MdxToken.TokenValue(parent.Children[childIndex], ref expression).ToUpper();
 				// A comma keeps the loop going for another property. A clause keyword ends the
