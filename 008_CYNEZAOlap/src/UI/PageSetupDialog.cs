@@ -342,16 +342,18 @@ namespace CYNEZA.Olap.UI
 			m_paper.RightMargin = (float)(decimal)m_nbRight.NumberValue;
 			m_paper.TopMargin = (float)(decimal)m_nbTop.NumberValue;
 			m_paper.BottomMargin = (float)(decimal)m_nbBottom.NumberValue;
+			// PaperSize values are millimetres, so they are converted into the paper's unit.
+			float conversion = CYNEZA.DocModel.Document.ConvertUnitOfMeasure(UnitOfMeasure.Millimeter, m_paper.UnitOfMeasure);
 			if(m_comboPaperSize.SelectedItem != null && m_rbPortrait.Checked)
 			{
-				m_paper.Width = ((PaperSize)(m_comboPaperSize.SelectedItem)).Width;
-				m_paper.Height = ((PaperSize)(m_comboPaperSize.SelectedItem)).Height;
+				m_paper.Width = ((PaperSize)(m_comboPaperSize.SelectedItem)).Width * conversion;
+				m_paper.Height = ((PaperSize)(m_comboPaperSize.SelectedItem)).Height * conversion;
 			}
 			else if(m_comboPaperSize.SelectedItem != null)
 			{
 				// Landscape swaps the stored width and height of the chosen size.
-				m_paper.Height = ((PaperSize)(m_comboPaperSize.SelectedItem)).Width;
-				m_paper.Width = ((PaperSize)(m_comboPaperSize.SelectedItem)).Height;
+				m_paper.Height = ((PaperSize)(m_comboPaperSize.SelectedItem)).Width * conversion;
+				m_paper.Width = ((PaperSize)(m_comboPaperSize.SelectedItem)).Height * conversion;
 			}
 
 			Close();
