@@ -1858,13 +1858,13 @@ namespace CYNEZA.DocModel
 					css += " background-color: " + Document.HexFromColor(m_backgroundColor) + ";";
 
 				if (LeftMargin > 0)
-					css += " margin-left:" + ((Decimal)Math.Round((double)(LeftMargin / 10), 4)).ToString() + "cm;";
+					css += " margin-left:" + ((Decimal)Math.Round((double)(LeftMargin / 10), 4)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "cm;";
 				if (RightMargin > 0)
-					css += " margin-right:" + ((Decimal)Math.Round((double)(RightMargin / 10), 4)).ToString() + "cm;";
+					css += " margin-right:" + ((Decimal)Math.Round((double)(RightMargin / 10), 4)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "cm;";
 				if (TopMargin > 0)
-					css += " margin-top:" + ((Decimal)Math.Round((double)(TopMargin / 10), 4)).ToString() + "cm;";
+					css += " margin-top:" + ((Decimal)Math.Round((double)(TopMargin / 10), 4)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "cm;";
 				if (BottomMargin > 0)
-					css += " margin-bottom:" + ((Decimal)Math.Round((double)(BottomMargin / 10), 4)).ToString() + "cm;";
+					css += " margin-bottom:" + ((Decimal)Math.Round((double)(BottomMargin / 10), 4)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "cm;";
 
 				if (BorderLeft.Style != BorderStyle.None)
 				{

@@ -4922,9 +4922,9 @@ namespace CYNEZA.DocModel.DocTable
 				this.ScaleToFit=1;
 			writer.WriteLine("<div align='"+this.Style.Align.ToString()+"'>");
 			if (this.Section.Document.HTMLTableLayoutStyle==HTMLTableLayout.Fixed ||m_tableLayoutFixed)
-				writer.WriteLine("<table style='border-collapse:collapse; table-layout:fixed; width:"+Math.Round((double)(scaleToFit*Width/10.0),3).ToString()+"cm' cellpadding='0' cellspacing='0'>");
+				writer.WriteLine("<table style='border-collapse:collapse; table-layout:fixed; width:"+Math.Round((double)(scaleToFit*Width/10.0),3).ToString(System.Globalization.CultureInfo.InvariantCulture)+"cm' cellpadding='0' cellspacing='0'>");
 			else
-				writer.WriteLine("<table style='border-collapse:collapse; table-layout:auto; width:"+Math.Round((double)(scaleToFit*Width/10.0),3).ToString()+"cm' cellpadding='0' cellspacing='0'>");
+				writer.WriteLine("<table style='border-collapse:collapse; table-layout:auto; width:"+Math.Round((double)(scaleToFit*Width/10.0),3).ToString(System.Globalization.CultureInfo.InvariantCulture)+"cm' cellpadding='0' cellspacing='0'>");
 			writer.WriteLine("<tbody>");
 
 			int lowRow=0;
@@ -4934,10 +4934,10 @@ namespace CYNEZA.DocModel.DocTable
 			{
 				// handle space before
 				if (m_rowAttributes[rowOrdinal].SpaceBefore>0)
-					writer.Write("<tr style='height:"+Math.Round((double)(scaleToFit*m_rowAttributes[rowOrdinal].SpaceBefore/10.0),3).ToString()+"cm'><td><div class='cynezaHidden'>&nbsp;</div></td></tr>");
+					writer.Write("<tr style='height:"+Math.Round((double)(scaleToFit*m_rowAttributes[rowOrdinal].SpaceBefore/10.0),3).ToString(System.Globalization.CultureInfo.InvariantCulture)+"cm'><td><div class='cynezaHidden'>&nbsp;</div></td></tr>");
 
 				// start row tag
-				writer.WriteLine("<tr style='height: "+Math.Round((double)(scaleToFit*m_rowAttributes[rowOrdinal].Size/10),3).ToString()+"cm'>");
+				writer.WriteLine("<tr style='height: "+Math.Round((double)(scaleToFit*m_rowAttributes[rowOrdinal].Size/10),3).ToString(System.Globalization.CultureInfo.InvariantCulture)+"cm'>");
 				for (int columnOrdinal=0; columnOrdinal < m_columnCount; columnOrdinal++)
 				{
 					m_currentColumnOrdinal=columnOrdinal;
@@ -4974,7 +4974,7 @@ namespace CYNEZA.DocModel.DocTable
 
 						// handle space before
 						if (m_columnAttributes[columnOrdinal].SpaceBefore>0)
-							writer.Write("<td style='width:"+Math.Round((double)(scaleToFit*m_columnAttributes[columnOrdinal].SpaceBefore/10.0),3).ToString()+"cm'><div class='cynezaHidden'>&nbsp</div></td>");
+							writer.Write("<td style='width:"+Math.Round((double)(scaleToFit*m_columnAttributes[columnOrdinal].SpaceBefore/10.0),3).ToString(System.Globalization.CultureInfo.InvariantCulture)+"cm'><div class='cynezaHidden'>&nbsp</div></td>");
 						// write the opening <td tag
 						writer.Write("<td ");
 						// write the members of table (for right-click)
@@ -5066,9 +5066,9 @@ namespace CYNEZA.DocModel.DocTable
 
 						string tdStyle=m_cells[columnOrdinal,rowOrdinal].Style.GetTdStyle(this.ScaleToFit*this.Section.Document.DocumentToPixel(this.ScaleToFit),m_cells[columnOrdinal,rowOrdinal].BackgroundColor,t,contiguousTop,contiguousBottom,contiguousLeft,contiguousRight);
 						if (colspan==1)
-							tdStyle+="width:"+Math.Round((double)(scaleToFit*m_cells[columnOrdinal,rowOrdinal].Width/10.0),4).ToString()+"cm;'";
+							tdStyle+="width:"+Math.Round((double)(scaleToFit*m_cells[columnOrdinal,rowOrdinal].Width/10.0),4).ToString(System.Globalization.CultureInfo.InvariantCulture)+"cm;'";
 						else
-							tdStyle+="width: "+Math.Round((double)(scaleToFit*m_cells[columnOrdinal,rowOrdinal].Width/10.0),4).ToString()+"cm;'";
+							tdStyle+="width: "+Math.Round((double)(scaleToFit*m_cells[columnOrdinal,rowOrdinal].Width/10.0),4).ToString(System.Globalization.CultureInfo.InvariantCulture)+"cm;'";
 
 						writer.Write(tdStyle);
 
