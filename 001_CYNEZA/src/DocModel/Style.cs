@@ -1027,7 +1027,7 @@ namespace CYNEZA.DocModel
 				str += "width='" + m_width.ToString("f2") +"%' ";
 			str += "style='";
 			str += "font-family: " + m_font.Family;
-			str += "; font-size: " + m_font.SizeInPoints.ToString() + "pt";
+			str += "; font-size: " + m_font.SizeInPoints.ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt";
 			if (m_font.Bold)
 				str += "; font-weight: bold";
 			if (m_font.Italic)
@@ -1819,7 +1819,7 @@ namespace CYNEZA.DocModel
 			if (saveMode) html += "width: 100%; ";
 			if (Align != HorizontalAlign.NotSet) html += "text-align:" + Align.ToString() + "; ";
 			html += "font-family:" + m_font.Family;
-			html += "; font-size:" + (m_font.SizeInPoints * scaleToFit).ToString() + "pt";
+			html += "; font-size:" + (m_font.SizeInPoints * scaleToFit).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt";
 			if (m_font.Bold) html += "; font-weight: bold";
 			if (m_font.Italic) html += "; font-style: italic";
 			if (m_foregroundColor != Color.Transparent)
@@ -1896,7 +1896,7 @@ namespace CYNEZA.DocModel
 			css += "." + CSSClassName + " {";
 			if (msoDefs) css += "mso-style-name:\"GARDERIX " + Name + "\"; ";
 			css += " font-family:" + m_font.Family + ";";
-			css += " font-size:" + m_font.SizeInPoints.ToString() + "pt;";
+			css += " font-size:" + m_font.SizeInPoints.ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt;";
 			if (m_font.Bold) css += " font-weight: bold;";
 			if (m_font.Italic) css += " font-style: italic;";
 			if (m_foregroundColor != Color.Transparent)
@@ -2020,7 +2020,7 @@ namespace CYNEZA.DocModel
 		public string GetDiv(float scaleToFit, Color cellFore)
 		{
 			string html = "<div style=\"";
-			html += "font-size: " + Math.Round((decimal)(m_font.SizeInPoints * scaleToFit), 2).ToString() + "pt; ";
+			html += "font-size: " + Math.Round((decimal)(m_font.SizeInPoints * scaleToFit), 2).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt; ";
 			html += "color: " + Document.HexFromColor(cellFore) + "; ";
 			html += "font-family:" + m_font.Family + "; ";
 			if (m_font.Bold) html += "font-weight: bold; ";
