@@ -41,7 +41,10 @@ namespace CYNEZA.Olap.Tools
 			}
 			set
 			{
-				SetValue("auto synch period", value.ToString());
+				if(value < 0)
+					Remove("auto synch period");
+				else
+					SetValue("auto synch period", value.ToString());
 			}
 		}
 
@@ -116,7 +119,7 @@ namespace CYNEZA.Olap.Tools
 			get
 			{
 				if(m_keys.Contains("integrated security"))
-					return (SecurityProvider)Enum.Parse(typeof(SecurityProvider), GetValue("integrated security"));
+					return (SecurityProvider)Enum.Parse(typeof(SecurityProvider), GetValue("integrated security"), true);
 				else
 					return SecurityProvider.NotSpecified;
 			}
