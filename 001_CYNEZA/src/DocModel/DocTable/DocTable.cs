@@ -549,7 +549,7 @@ namespace CYNEZA.DocModel.DocTable
 		{
 			get
 			{
-				return m_dataset.Caption;
+				return m_dataset!=null ? m_dataset.Caption : string.Empty;
 			}
 		}
 
