@@ -229,11 +229,9 @@ namespace CYNEZA.DocModel.DocTable
 		{
 			get
 			{
-				// An empty box counts as zero space.
-				if(m_spaceBefore.Text=="")
-					return 0;
-				else  
-					return float.Parse(this.m_spaceBefore.Text); 
+				// An empty box, or one holding only a separator, counts as zero space.
+				float spaceBefore;
+				return float.TryParse(this.m_spaceBefore.Text, out spaceBefore) ? spaceBefore : 0;
 			}
 			set
 			{
