@@ -159,11 +159,11 @@ namespace CYNEZA.Olap.UI
                         for (int j = 0; j < m_positionCount; j++)
                         {
                             // A label merges with the one before it only when both have the same
-                            // unique name and the outer dimension's label at this position spans
-                            // more than one position. The innermost dimension always gets one
+                            // unique name and the outer dimension's label at this position is the
+                            // one at the previous position. The innermost dimension always gets one
                             // label per column. The short-circuit on j == 0 means spanCell is set
                             // before its UniqueName is read.
-                            if ((i == m_dimensionCount - 1) || (j == 0) || (axis.Positions[j].Members[i].UniqueName != spanCell.UniqueName) || ((j > 0) && (i > 0) && m_axisLabels[j, i - 1].ColSpan == 1))
+                            if ((i == m_dimensionCount - 1) || (j == 0) || (axis.Positions[j].Members[i].UniqueName != spanCell.UniqueName) || ((j > 0) && (i > 0) && !object.ReferenceEquals(m_axisLabels[j, i - 1], m_axisLabels[j - 1, i - 1])))
                             {
                                 spanCell = new AdomdAxisLabelCell(this, j, i, axis.Positions[j].Members[i]);
                                 m_axisLabels[j, i] = spanCell;
@@ -320,7 +320,7 @@ namespace CYNEZA.Olap.UI
                             // Same merge rule as the column axis, except the innermost dimension
                             // may merge here too. Each new label can widen width[d], which is
                             // shared by every row of that dimension.
-                            if ((p == 0) || (axis.Positions[p].Members[d].UniqueName != spanCell.UniqueName) || ((d > 0) && (p > 0) && m_axisLabels[p, d - 1].ColSpan == 1))
+                            if ((p == 0) || (axis.Positions[p].Members[d].UniqueName != spanCell.UniqueName) || ((d > 0) && (p > 0) && !object.ReferenceEquals(m_axisLabels[p, d - 1], m_axisLabels[p - 1, d - 1])))
                             {
                                 spanCell = new AdomdAxisLabelCell(this, p, d, axis.Positions[p].Members[d]);
                                 m_axisLabels[p, d] = spanCell;
