@@ -247,7 +247,7 @@ namespace CYNEZA.Olap.UI
                             // A new cell also starts where the outer dimension changes, so inner
                             // spans never cross an outer boundary. Unlike the column axis, the
                             // innermost dimension can merge.
-                            if (colI == 0 || axis.Positions[colI].Members[i].UniqueName != lastAxisLabel.UniqueName || (i > 0 && colI > 0 && axis.Positions[colI].Members[i - 1].UniqueName != axis.Positions[colI - 1].Members[i - 1].UniqueName)) {
+                            if (colI == 0 || axis.Positions[colI].Members[i].UniqueName != lastAxisLabel.UniqueName || (i > 0 && colI > 0 && !object.ReferenceEquals(m_axisLabels[colI, i - 1], m_axisLabels[colI - 1, i - 1]))) {
                                 m_axisLabels[colI, i] = lastAxisLabel = new OdboAxisLabelCell(this, colI, i, axis.Positions[colI].Members[i]);
                                 Size s = m_axisLabels[colI, i].Measure(g);
                                 if (s.Width > axisSizes[i]) {
