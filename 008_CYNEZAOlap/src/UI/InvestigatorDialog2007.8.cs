@@ -13,6 +13,10 @@ namespace CYNEZA.Olap.UI
   {
     private void m_indentRight_Click(object sender, EventArgs e)
     {
+      if (m_dockingControl.DocView.SelectedElement == null)
+      {
+        return;
+      }
       float margin = m_dockingControl.DocView.SelectedElement.SelectedStyle.LeftMargin;
       // The left margin steps through 0.5 and then 5, and after that grows by 5 each time. For
       // example 0 becomes 0.5, then 5, then 10, then 15. Any value from 0.5 up to just under 5
@@ -37,6 +41,10 @@ namespace CYNEZA.Olap.UI
 
     private void m_backgroundColor_SelectedColorChanged(object sender, EventArgs e)
     {
+      if (m_dockingControl.DocView.SelectedElement == null)
+      {
+        return;
+      }
       m_dockingControl.DocView.SelectedElement.SelectedStyle.BackgroundColor = m_backgroundColor.SelectedColor;
       m_dockingControl.QueryDocument.IsModified = true;
       m_dockingControl.QueryDocument.Section.NeedMeasure = true;
