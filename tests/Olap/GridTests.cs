@@ -73,24 +73,58 @@ namespace CYNEZA.Tests.Olap
 			return inv;
 		}
 
-		[Fact]
-		public void LeafCellOfALeafSlicerQueryTakesAValueThatSaveCommits()
+		/// <summary>
+		/// A copy of the sample database of its own in a new folder, so written values stay out of the other tests.
+		/// </summary>
+		private static string SampleCopy()
 		{
-			// A copy of the sample database of its own, so the written value stays out of the other tests.
 			string folder = Path.Combine(Path.GetTempPath(), "GridTests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Databases", "Sample.xml"), Path.Combine(folder, "Sample.xml"));
-			string connection = "Provider=MSOLAP.3;Data Source=" + folder + ";Initial Catalog=Sample";
+			return folder;
+		}
+
+		private static string Connection(string folder)
+		{
+			return "Provider=MSOLAP.3;Data Source=" + folder + ";Initial Catalog=Sample";
+		}
+
+		/// <summary>
+		/// The grid of the investigator, executed with data entry on, as the main window's Modeling button switches it on.
+		/// </summary>
+		private static Control EntryGrid(Investigator inv)
+		{
+			inv.SetModeling(false, false, true, false);
+			Control grid = Grid(inv);
+			Call(grid, "AttachRefreshData");
+			object attributes = Get(inv, "FormAttributes");
+			attributes.GetType().GetProperty("ModelingActive", Any).SetValue(attributes, true, null);
+			inv.Execute();
+			return grid;
+		}
+
+		/// <summary>
+		/// A left click on a cell, which opens its entry box; the box.
+		/// </summary>
+		private static TextBox ClickCell(Control grid, int column, int row)
+		{
+			object matrix = Get(grid, "CellMatrixControl");
+			Rectangle rect = (Rectangle)Get(Cell(grid, column, row), "DrawRect");
+			MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0);
+			Call(matrix, "OnMouseDown", click);
+			Call(matrix, "OnMouseUp", click);
+			return (TextBox)Get(matrix, "m_textEntryBox");
+		}
+
+		[Fact]
+		public void LeafCellOfALeafSlicerQueryTakesAValueThatSaveCommits()
+		{
+			string folder = SampleCopy();
+			string connection = Connection(folder);
 			try
 			{
 				Investigator inv = LeafQuery(connection);
-				// Modelling with data entry, switched on as the main window's Modeling button does.
-				inv.SetModeling(false, false, true, false);
-				Control grid = Grid(inv);
-				Call(grid, "AttachRefreshData");
-				object attributes = Get(inv, "FormAttributes");
-				attributes.GetType().GetProperty("ModelingActive", Any).SetValue(attributes, true, null);
-				inv.Execute();
+				Control grid = EntryGrid(inv);
 
 				object matrix = Get(grid, "CellMatrixControl");
 				object cell = Cell(grid, 0, 0);
@@ -98,11 +132,7 @@ namespace CYNEZA.Tests.Olap
 				Assert.False((bool)Get(cell, "IsProtected"));
 
 				// A click on the cell opens its entry box; the typed value goes in with Return.
-				Rectangle rect = (Rectangle)Get(cell, "DrawRect");
-				MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0);
-				Call(matrix, "OnMouseDown", click);
-				Call(matrix, "OnMouseUp", click);
-				TextBox box = (TextBox)Get(matrix, "m_textEntryBox");
+				TextBox box = ClickCell(grid, 0, 0);
 				Assert.True(box.Visible);
 				box.Text = "1000";
 				Call(matrix, "m_textEntryBox_KeyDown", box, new KeyEventArgs(Keys.Return));
@@ -113,6 +143,41 @@ namespace CYNEZA.Tests.Olap
 				Investigator again = LeafQuery(connection);
 				again.Execute();
 				Assert.Equal(1000.0, Convert.ToDouble(again.GetData(again.RowLabelCount, again.ColumnLabelCount).Data));
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
+		public void NumberPastedIntoTheOpenCellIsTheValueWritten()
+		{
+			string folder = SampleCopy();
+			try
+			{
+				Control grid = EntryGrid(LeafQuery(Connection(folder)));
+				ClickCell(grid, 0, 0);
+				Call(Get(grid, "CellMatrixControl"), "PasteData", "1500");
+				Assert.Equal(1500.0, Convert.ToDouble(Get(Cell(grid, 0, 0), "Value")));
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
+		public void LoneMinusSignInTheEntryBoxLeavesTheCellAsItWas()
+		{
+			string folder = SampleCopy();
+			try
+			{
+				Control grid = EntryGrid(LeafQuery(Connection(folder)));
+				TextBox box = ClickCell(grid, 0, 0);
+				box.Text = "-";
+				Call(Get(grid, "CellMatrixControl"), "m_textEntryBox_KeyDown", box, new KeyEventArgs(Keys.Return));
+				Assert.Equal(2400.0, Convert.ToDouble(Get(Cell(grid, 0, 0), "Value")));
 			}
 			finally
 			{
@@ -198,6 +263,74 @@ namespace CYNEZA.Tests.Olap
 			Assert.Equal("Accessories", data(1, 1));
 			Assert.Equal("[Product].[Product].[Category].&[AC]", data(2, 1));
 			Assert.Equal(1, Convert.ToInt32(data(3, 1)));
+		}
+
+		[Fact]
+		public void ExcludeGroupDetailAllOnAnInnerRowLeavesTheInvestigatorRaisingChanges()
+		{
+			Investigator inv = InvestigatorQueryTests.OpenQuery("[Product].[Product]", "[Product].[Product].[All Products]");
+			inv.ColumnAxis.AddDimension(inv.MeasuresDimension);
+			Control grid = Grid(inv);
+			inv.Execute();
+
+			// Exclude Group Detail (All) from the menu of the first row label (Bikes), which is not the last row.
+			Control rows = (Control)Get(grid, "RowAxisControl");
+			Rectangle rect = (Rectangle)Get(((Array)Get(rows, "m_axisLabels")).GetValue(0, 0), "DrawRect");
+			MouseEventArgs click = new MouseEventArgs(MouseButtons.Right, 1, rect.X + 20, rect.Y + rect.Height / 2, 0);
+			Call(rows, "OnMouseDown", click);
+			Call(rows, "OnMouseUp", click);
+			int changes = 0;
+			inv.Change += delegate { changes++; };
+			Call(rows, "OnExcludeGroupDetailAll", null, EventArgs.Empty);
+
+			Assert.False(inv.SuppressInvokeChange);
+			Assert.Equal(1, changes);
+		}
+
+		/// <summary>
+		/// Asserts that a row label of each inner hierarchy merges with the one above it only under the same outer label.
+		/// </summary>
+		private static void AssertRowLabelsMergeOnlyUnderTheSameOuterLabel(Control grid, int positions, int hierarchies)
+		{
+			Array labels = (Array)Get(Get(grid, "RowAxisControl"), "m_axisLabels");
+			for (int d = 1; d < hierarchies; d++)
+				for (int p = 1; p < positions; p++)
+					if (labels.GetValue(p, d) == labels.GetValue(p - 1, d))
+						Assert.Same(labels.GetValue(p - 1, d - 1), labels.GetValue(p, d - 1));
+		}
+
+		[Fact]
+		public void CrossjoinRowLabelsSpanOnlyWithinTheirOuterLabel()
+		{
+			// Rows: the three categories × CY 2023 × {Sales Amount, Order Quantity}, so CY 2023 repeats
+			// where one category's rows end and the next one's begin.
+			Investigator inv = InvestigatorQueryTests.OpenQuery("[Product].[Product]", "[Product].[Product].[All Products]");
+			inv.RowAxis.AddDimension(inv.GetDimension("[Date].[Calendar]"));
+			inv.RowAxis.SelectedTuple.SetList(InvestigatorQueryTests.List("[Date].[Calendar]", "[Date].[Calendar].[Year].&[2023]", SelectionState.Selected), 1);
+			inv.MeasuresDimension.FindNode("[Measures].[Order Quantity]").Show();
+			inv.RowAxis.AddDimension(inv.MeasuresDimension);
+			Control grid = Grid(inv);
+			inv.Execute();
+
+			AssertRowLabelsMergeOnlyUnderTheSameOuterLabel(grid, 6, 3);
+		}
+
+		[Fact]
+		public void OdboCrossjoinRowLabelsSpanOnlyWithinTheirOuterLabel()
+		{
+			// Rows: the three categories × CY 2023 × Sales Amount, so CY 2023 and Sales Amount repeat at each category's boundary.
+			Investigator inv = new OdboInvestigator("Provider=MSOLAP.2;Data Source=localhost;Initial Catalog=Sample;Integrated Security=SSPI");
+			inv.Cube = "Sales";
+			inv.MeasuresDimension.FindNode("[Measures].[Sales Amount]").Show();
+			inv.RowAxis.AddDimension(inv.GetDimension("[Product].[Product]"));
+			inv.RowAxis.SelectedTuple.SetList(InvestigatorQueryTests.List("[Product].[Product]", "[Product].[Product].[All Products]", SelectionState.Children), 0);
+			inv.RowAxis.AddDimension(inv.GetDimension("[Date].[Calendar]"));
+			inv.RowAxis.SelectedTuple.SetList(InvestigatorQueryTests.List("[Date].[Calendar]", "[Date].[Calendar].[Year].&[2023]", SelectionState.Selected), 1);
+			inv.RowAxis.AddDimension(inv.MeasuresDimension);
+			Control grid = Grid(inv);
+			inv.Execute();
+
+			AssertRowLabelsMergeOnlyUnderTheSameOuterLabel(grid, 3, 3);
 		}
 	}
 }
