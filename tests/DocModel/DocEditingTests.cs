@@ -170,6 +170,116 @@ namespace CYNEZA.Tests.DocModel
             Assert.Contains("mergeColumnCells=\"False\"", Xml(table));
         }
 
+        private static void Click(Form dialog, string handler)
+        {
+            dialog.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { null, EventArgs.Empty });
+        }
+
+        [Fact]
+        public void FormatStylesDialogKeepsBoldWhenItalicIsClicked()
+        {
+            Document document = new Document();
+            Style style = null;
+            for (int i = 0; i < document.Styles.Count && style == null; i++)
+                if (document.Styles.GetByIndex(i).StyleUsage != StyleUsage.Special) style = document.Styles.GetByIndex(i);
+            // A family the font box lists, so the dialog builds the style's font from its boxes and buttons.
+            style.FontDescriptor.Family = "DejaVu Sans";
+            style.FontDescriptor.Bold = true;
+
+            using (EditStyleDialog2007 dialog = new EditStyleDialog2007())
+            {
+                dialog.Document = document;
+                dialog.Styles = document.Styles;
+                dialog.Style = style;
+                Click(dialog, "m_btnItalic_Click");
+                Click(dialog, "m_btnOK_Click");
+            }
+
+            Assert.True(style.FontDescriptor.Italic);
+            Assert.True(style.FontDescriptor.Bold);
+        }
+
+        [Fact]
+        public void UserDataSetWithTwoHeaderRowsHasTwoRowsOfColumnLabels()
+        {
+            // One row label column, two column label rows, one data cell: 2 columns by 3 rows.
+            UserDataSet data = new UserDataSet(1, 1, 1, 2);
+            Assert.Equal(DataField.DataFieldType.DeadCell, data.GetData(0, 1).FieldType);
+            Assert.Equal(DataField.DataFieldType.ColumnLabel, data.GetData(1, 1).FieldType);
+            Assert.Equal(DataField.DataFieldType.RowLabel, data.GetData(0, 2).FieldType);
+            Assert.Equal(DataField.DataFieldType.DataCell, data.GetData(1, 2).FieldType);
+        }
+
+        [Fact]
+        public void UserDataSetCopyKeepsEachCellsKind()
+        {
+            UserDataSet data = new UserDataSet(1, 1, 1, 2);
+            UserDataSet copy = new UserDataSet();
+            copy.Copy(data);
+            for (int c = 0; c < data.ColumnCount; c++)
+                for (int r = 0; r < data.RowCount; r++)
+                    Assert.Equal(data.GetData(c, r).FieldType, copy.GetData(c, r).FieldType);
+        }
+
+        // A plain text whose selection a test can set, as a drag over the text sets it.
+        private class EditedText : DocText
+        {
+            public EditedText(Section section) : base(section) { }
+
+            public void SelectPart(int start, int end)
+            {
+                m_selectionStart = start;
+                m_cursorPos = m_selectionEnd = end;
+            }
+        }
+
+        // A plain text being edited: selected with the input focus, the caret at its end.
+        private static EditedText NewText(string s)
+        {
+            Section section = NewSection(new Document());
+            EditedText text = new EditedText(section);
+            text.Text = s;
+            section.InsertElement(text, null, false);
+            text.Selected = true;
+            text.InputFocus = true;
+            return text;
+        }
+
+        private static void Key(DocText text, Keys key, int times)
+        {
+            Message msg = new Message();
+            for (int i = 0; i < times; i++) text.ProcessCmdKey(ref msg, key, new DocView());
+        }
+
+        [Fact]
+        public void TextPastedAtTheStartOfPlainTextGoesBeforeIt()
+        {
+            DocText text = NewText("world");
+            Key(text, Keys.Left, 5);
+            text.PasteText("hello ");
+            Assert.Equal("hello world", text.Text);
+        }
+
+        [Fact]
+        public void TextPastedOverASelectedPartOfPlainTextReplacesThatPart()
+        {
+            EditedText text = NewText("hello world");
+            text.SelectPart(0, 5);
+            text.PasteText("hi");
+            Assert.Equal("hi world", text.Text);
+        }
+
+        [Fact]
+        public void BackspaceBeforeASpaceInPlainTextDeletesOneCharacterAndMarksTheDocumentModified()
+        {
+            DocText text = NewText("ab cd");
+            Key(text, Keys.Left, 3);
+            text.Section.Document.IsModified = false;
+            Key(text, Keys.Back, 1);
+            Assert.Equal("a cd", text.Text);
+            Assert.True(text.Section.Document.IsModified);
+        }
+
         // A right click as the view takes it: OnMouseDown selects the cell under the point and builds the menu.
         private class ClickView : DocView
         {

@@ -119,5 +119,19 @@ namespace CYNEZA.Tests.DocModel
             DocText functions = (DocText)document.Section.Body.Successor;
             Assert.Equal("Page 2 of Second", functions.FormattedText);
         }
+
+        [Fact]
+        public void PieAspectOfOneHundredSurvivesSaveAndLoad()
+        {
+            PieAttributes pie = new PieAttributes();
+            pie.Aspect = 100;
+            XmlDocument xml = new XmlDocument();
+            xml.AppendChild(xml.CreateElement("root"));
+            XmlElement saved = pie.Save(xml.DocumentElement);
+
+            PieAttributes loaded = new PieAttributes();
+            loaded.Load(saved, null);
+            Assert.Equal(100, loaded.Aspect);
+        }
     }
 }
