@@ -334,5 +334,69 @@ namespace CYNEZA.Tests.DocModel
             Assert.Equal(RowColumnSize.Hidden, table.RowAttributes[RowOf(table, "West")].AutoSize);
             Assert.NotEqual(RowColumnSize.Hidden, table.RowAttributes[RowOf(table, "South")].AutoSize);
         }
+
+        [Fact]
+        public void ChartOfSeriesAllPlottedAsNoneMeasuresWithoutHanging()
+        {
+            DocTable table = NewTable(NewSection(new Document()));
+            table.DisplayStyle = DocTableDisplayStyle.ChartAndTable;
+            table.ChartStyle.ZeroBaseLine = false;
+            foreach (ChartElement element in table.ChartStyle.ChartElements)
+                element.PlotType = PlotType.None;
+
+            System.Threading.Thread t = new System.Threading.Thread(() => table.Section.Document.Measure());
+            t.IsBackground = true;
+            t.Start();
+            Assert.True(t.Join(10000), "Measure did not return");
+        }
+
+        [Fact]
+        public void TypingIntoAnIntegerCellStoresTheTypedNumber()
+        {
+            DocTable table = NewTable(NewSection(new Document()));
+            ((UserDataSet)table.DataSet).UpdateCell(1, 1, 5);
+            table.Section.Document.Measure();
+
+            table.Cells[1, 1].Text = "7";
+
+            Assert.Equal(7, table.Cells[1, 1].Data);
+        }
+
+        private static DocFormattedText NewFormattedText()
+        {
+            Section section = NewSection(new Document());
+            DocFormattedText text = new DocFormattedText(section);
+            section.InsertElement(text, null, false);
+            text.Selected = true;
+            text.InputFocus = true;
+            section.Document.Measure();
+            return text;
+        }
+
+        [Fact]
+        public void TypingInsideRichTextAfterASpaceKeepsTheLettersInOrder()
+        {
+            DocFormattedText text = NewFormattedText();
+            DocView viewer = new DocView();
+            Type(text, viewer, "hello world");
+            for (int i = 0; i < 5; i++) Key(text, viewer, Keys.Left, '\0');
+            Type(text, viewer, "xy");
+
+            text.SelectAll();
+            Assert.Equal("hello xyworld", text.CopyText());
+        }
+
+        [Fact]
+        public void TypingOverSelectAllReplacesTheRichText()
+        {
+            DocFormattedText text = NewFormattedText();
+            DocView viewer = new DocView();
+            Type(text, viewer, "hello world");
+            text.SelectAll();
+            Type(text, viewer, "z");
+
+            text.SelectAll();
+            Assert.Equal("z", text.CopyText());
+        }
     }
 }

@@ -133,5 +133,18 @@ namespace CYNEZA.Tests.DocModel
             loaded.Load(saved, null);
             Assert.Equal(100, loaded.Aspect);
         }
+
+        [Fact]
+        public void CreateDateWithoutArgumentsExpandsToTheShortDate()
+        {
+            Document document = new Document();
+            Section section = DocEditingTests.NewSection(document);
+            DocText text = new DocText(section);
+            text.Text = "fn{CreateDate()}";
+            section.InsertElement(text, null, false);
+            document.Measure();
+
+            Assert.Equal(document.CreateDate.ToShortDateString(), text.FormattedText);
+        }
     }
 }
