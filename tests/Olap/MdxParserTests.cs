@@ -11,10 +11,11 @@ namespace CYNEZA.Tests.Olap
 	/// </summary>
 	public class MdxParserTests
 	{
-		private static MdxParser Parse(string expression)
+		private static MdxParser Parse(string expression, bool select = false)
 		{
 			MdxParser.Test = true;
 			MdxParser parser = new MdxParser(null);
+			parser.ParseSelect = select;
 			parser.Parse(expression);
 			return parser;
 		}
@@ -60,6 +61,22 @@ namespace CYNEZA.Tests.Olap
 			object result = type.GetMethod("ReplaceActive", BindingFlags.NonPublic | BindingFlags.Instance)
 				.Invoke(text, new object[] { "B1", "[M].[X]" });
 			Assert.Equal("[M].[X] + \"B1\" /* B1 */ + [M].[X] -- B1", result);
+		}
+
+		[Fact]
+		public void SelectQueriesWithASetOrACellCalculationHaveNoUnexpectedToken()
+		{
+			Assert.DoesNotContain("Unexpected Token", Parse("WITH SET [S] AS '{[Measures].[Sales Amount]}' SELECT {[S]} ON COLUMNS FROM [Sales]", true).TokenString);
+			Assert.DoesNotContain("Unexpected Token", Parse("WITH CELL CALCULATION [X] FOR '1' AS '2' SELECT {[Measures].[Sales Amount]} ON COLUMNS FROM [Sales]", true).TokenString);
+			Assert.DoesNotContain("Unexpected Token", Parse("WITH CELL CALCULATION [X] FOR '1' AS '2', FORMAT_STRING = '0' SELECT {[Measures].[Sales Amount]} ON COLUMNS FROM [Sales]", true).TokenString);
+		}
+
+		[Fact]
+		public void TwoCommentsInARowLeaveTheExpressionWhole()
+		{
+			string tokens = Parse("[Product].&[1] /*a*/ /*b*/ + [Product].&[2]").TokenString;
+			Assert.DoesNotContain(": Error :", tokens);
+			Assert.StartsWith("***TOKENS***\nTokenType: RootToken; ReturnType: Number;", tokens);
 		}
 	}
 }
