@@ -155,6 +155,29 @@ namespace CYNEZA.Tests.Olap
 		}
 
 		[Fact]
+		public void SaveThenLoadKeepsPivotResultsOff()
+		{
+			Investigator inv = OpenQuery(Products, "[Product].[Product].[All Products]");
+			inv.ReportingServicesOptions.PivotResults = false;
+			XmlDocument doc = new XmlDocument();
+			doc.AppendChild(doc.CreateElement("ElraliaQuery"));
+
+			XmlElement saved = inv.Save(doc.DocumentElement);
+			AdomdInvestigator loaded = new AdomdInvestigator();
+			loaded.Load(saved, null, "1,0,0,4", false);
+
+			Assert.False(loaded.ReportingServicesOptions.PivotResults);
+		}
+
+		[Fact]
+		public void DescriptionNamesAHierarchyOnNoAxis()
+		{
+			// Geography is on no axis of this query.
+			string description = OpenQuery(Products, "[Product].[Product].[All Products]").ToString();
+			Assert.Contains("HierarchyUniqueName=" + Geography + " Axis=null", description);
+		}
+
+		[Fact]
 		public void BuiltMemberPropertyShowsTheValue()
 		{
 			// The report's insert field dialog on a text: MemberProperty, picked down its lists.
