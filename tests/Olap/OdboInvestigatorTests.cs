@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using CYNEZA.Common.Utils;
 using CYNEZA.DocModel;
 using CYNEZA.DocModel.DocTable;
 using CYNEZA.Olap;
@@ -55,6 +58,47 @@ namespace CYNEZA.Tests.Olap
             Document document = new Document();
             document.DataSources.Add("DS", source);
             Assert.Equal("61,800", document.Parser.ParseDocText("fn{CellValue(\"#,##0\", false, \"DS\", \"Sales\", \"[Measures].[Sales Amount]\", \"[Product].[Product].[Category].&[BK]\")}"));
+        }
+
+        // Sales Amount and Order Count on columns, the children of Mountain Bikes on rows.
+        private static Investigator WriteLayout(string connection)
+        {
+            Investigator inv = new OdboInvestigator(connection);
+            inv.Cube = "Sales";
+            inv.MeasuresDimension.FindNode("[Measures].[Sales Amount]").Show();
+            inv.MeasuresDimension.FindNode("[Measures].[Order Count]").Show();
+            inv.RowAxis.AddDimension(inv.GetDimension("[Product].[Product]"));
+            inv.RowAxis.SelectedTuple.SetList(InvestigatorQueryTests.List("[Product].[Product]", "[Product].[Product].[Subcategory].&[BK1]", SelectionState.Children), 0);
+            inv.Execute();
+            return inv;
+        }
+
+        [Fact]
+        public void WriteAfterARefusedWriteIsStored()
+        {
+            // A copy of the sample database of its own, so the written value stays out of the other tests.
+            string folder = Path.Combine(Path.GetTempPath(), "OdboTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Databases", "Sample.xml"), Path.Combine(folder, "Sample.xml"));
+            string connection = "Provider=MSOLAP.2;Data Source=" + folder + ";Initial Catalog=Sample;Integrated Security=SSPI";
+            // The refused write is logged; without a support service no error report dialog waits for an answer.
+            string supportUrl = Logger.SupportUrl;
+            Logger.SupportUrl = null;
+            try
+            {
+                Investigator inv = WriteLayout(connection);
+                // Order Count is a count measure, which the engine does not write back.
+                inv.UpdateCell(inv.RowLabelCount + 1, inv.ColumnLabelCount, 5.0);
+                inv.UpdateCell(inv.RowLabelCount, inv.ColumnLabelCount, 1000.0);
+
+                Investigator again = WriteLayout(connection);
+                Assert.Equal(1000.0, Convert.ToDouble(again.GetData(again.RowLabelCount, again.ColumnLabelCount).Data), 6);
+            }
+            finally
+            {
+                Logger.SupportUrl = supportUrl;
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
