@@ -918,9 +918,9 @@ namespace CYNEZA.DocModel
 		{
 			if (SelectedElement != null)
 			{
-				bool lulu = SelectedElement.ProcessCmdKey(ref msg, keyData, this);
+				bool handled = SelectedElement.ProcessCmdKey(ref msg, keyData, this);
 
-				if (!lulu)
+				if (!handled)
 				{
 					if (m_selections.GetByIndex(0).GetType() == typeof(DocTable.LayoutTable))
 					{
@@ -947,7 +947,7 @@ namespace CYNEZA.DocModel
 
 				// Returns false when the element reports not handled, which stops base processing
 				// of that key.
-				if (lulu) return base.ProcessCmdKey(ref msg, keyData); else return lulu;
+				if (handled) return base.ProcessCmdKey(ref msg, keyData); else return handled;
 			}
 
 			return base.ProcessCmdKey(ref msg, keyData);
@@ -1138,8 +1138,8 @@ namespace CYNEZA.DocModel
 
 					if (typeof(DocText) == docElement.GetType())
 					{
-						DocText lulu = (DocText)docElement;
-						return lulu.DeleteSelectedText();
+						DocText textElement = (DocText)docElement;
+						return textElement.DeleteSelectedText();
 					}
 					else
 					{
@@ -1500,21 +1500,21 @@ namespace CYNEZA.DocModel
 									int count = 0;
 									for (int j = 0; j < allDims.Length; j++)
 									{
-										string lulu = (string)allDims[j];
-										if (lulu.IndexOf('(') >= 0)
+										string group = (string)allDims[j];
+										if (group.IndexOf('(') >= 0)
 										{
-											lulu = lulu.Substring(0, lulu.IndexOf('(')).Trim();
+											group = group.Substring(0, group.IndexOf('(')).Trim();
 										}
 
 										if (j == 0)
-											firstOfGroup = lulu;
+											firstOfGroup = group;
 
-										if (firstOfGroup != lulu)
+										if (firstOfGroup != group)
 										{
 											if (!groupCount.ContainsKey(firstOfGroup))
 												groupCount.Add(firstOfGroup, count);
 
-											firstOfGroup = lulu;
+											firstOfGroup = group;
 											count = 0;
 										}
 
@@ -1532,17 +1532,17 @@ namespace CYNEZA.DocModel
 									ToolStripMenuItem parentItem = null;
 									for (int j = 0; j < allDims.Length; j++)
 									{
-										string lulu = (string)allDims[j];
+										string caption = (string)allDims[j];
 										string group = (string)allDims[j];
 										if (group.IndexOf('(') >= 0)
 										{
 											group = group.Substring(0, group.IndexOf('(')).Trim();
 										}
 
-										int lala = (int)groupCount[group];
-										if (lala == 1)
+										int groupSize = (int)groupCount[group];
+										if (groupSize == 1)
 										{
-											ToolStripMenuItem menuItem = new ToolStripMenuItem(lulu, null, new EventHandler(AddDimension_Click));
+											ToolStripMenuItem menuItem = new ToolStripMenuItem(caption, null, new EventHandler(AddDimension_Click));
 											m_addDimension.DropDownItems.Add(menuItem);
 										}
 										else 
@@ -1553,7 +1553,7 @@ namespace CYNEZA.DocModel
 												m_addDimension.DropDownItems.Add(parentItem);
 											}
 
-											ToolStripMenuItem menuItem = new ToolStripMenuItem(lulu, null, new EventHandler(AddDimension_Click));
+											ToolStripMenuItem menuItem = new ToolStripMenuItem(caption, null, new EventHandler(AddDimension_Click));
 											parentItem.DropDownItems.Add(menuItem);
 										}
 									}
@@ -1570,21 +1570,21 @@ namespace CYNEZA.DocModel
 									count = 0;
 									for (int j = 0; j < allDims.Length; j++)
 									{
-										string lulu = (string)allDims[j];
-										if (lulu.IndexOf('(') >= 0)
+										string group = (string)allDims[j];
+										if (group.IndexOf('(') >= 0)
 										{
-											lulu = lulu.Substring(0, lulu.IndexOf('(')).Trim();
+											group = group.Substring(0, group.IndexOf('(')).Trim();
 										}
 
 										if (j == 0)
-											firstOfGroup = lulu;
+											firstOfGroup = group;
 
-										if (firstOfGroup != lulu)
+										if (firstOfGroup != group)
 										{
 											if (!groupCount.ContainsKey(firstOfGroup))
 												groupCount.Add(firstOfGroup, count);
 
-											firstOfGroup = lulu;
+											firstOfGroup = group;
 											count = 0;
 										}
 
@@ -1597,17 +1597,17 @@ namespace CYNEZA.DocModel
 									parentItem = null;
 									for (int j = 0; j < allDims.Length; j++)
 									{
-										string lulu = (string)allDims[j];
+										string caption = (string)allDims[j];
 										string group = (string)allDims[j];
 										if (group.IndexOf('(') >= 0)
 										{
 											group = group.Substring(0, group.IndexOf('(')).Trim();
 										}
 
-										int lala = (int)groupCount[group];
-										if (lala == 1)
+										int groupSize = (int)groupCount[group];
+										if (groupSize == 1)
 										{
-											ToolStripMenuItem menuItem = new ToolStripMenuItem(lulu, null, new EventHandler(RemoveDimension_Click));
+											ToolStripMenuItem menuItem = new ToolStripMenuItem(caption, null, new EventHandler(RemoveDimension_Click));
 											m_removeDimension.DropDownItems.Add(menuItem);
 										}
 										else 
@@ -1618,7 +1618,7 @@ namespace CYNEZA.DocModel
 												m_removeDimension.DropDownItems.Add(parentItem);
 											}
 
-											ToolStripMenuItem menuItem = new ToolStripMenuItem(lulu, null, new EventHandler(RemoveDimension_Click));
+											ToolStripMenuItem menuItem = new ToolStripMenuItem(caption, null, new EventHandler(RemoveDimension_Click));
 											parentItem.DropDownItems.Add(menuItem);
 										}
 									}
