@@ -49,17 +49,17 @@ namespace CYNEZA.Olap.UI
             } else {
                 axis = ((OdboInvestigator)m_gridControl.Investigator).CellSet.Axes[1];
             }
-            string foo = "";
+            string address = "";
             for (int i = 0; i < axis.Positions[ordinal].Members.Count; i++) {
-                if (foo.Length > 0) {
-                    foo += ", ";
+                if (address.Length > 0) {
+                    address += ", ";
                 }
-                foo += axis.Positions[ordinal].Members[i].UniqueName;
+                address += axis.Positions[ordinal].Members[i].UniqueName;
             }
             if (axis.Positions[ordinal].Members.Count > 1) {
-                foo = "(" + foo + ")";
+                address = "(" + address + ")";
             }
-            return foo;
+            return address;
         }
 
         /// <summary>
