@@ -53,7 +53,7 @@ namespace CYNEZA.Olap.Mdx2
 
 		/// <summary>
 		/// The first alias added for a given From or To owns that key in the lookup lists; later
-		/// duplicates stay in m_aliasList only, so DeFribulate still applies them.
+		/// duplicates stay in m_aliasList only, so ApplyAliases still applies them.
 		/// </summary>
 		internal void AddAlias(string from, string to, AliasType type, ReturnType returnType)
 		{
@@ -166,7 +166,7 @@ namespace CYNEZA.Olap.Mdx2
 		/// earlier entries win where one From occurs inside another. Null text returns an empty
 		/// string.
 		/// </summary>
-		internal string DeFribulate(string text)
+		internal string ApplyAliases(string text)
 		{
 			if (m_needGenerate) 
 			{
@@ -249,7 +249,7 @@ namespace CYNEZA.Olap.Mdx2
 		/// Turns cell labels back into MDX. m_toList is sorted by label, and walking it from the
 		/// end handles longer labels sharing a prefix (e.g. "B10" before "B1") first.
 		/// </summary>
-		internal string ReFribulate(string text)
+		internal string RemoveAliases(string text)
 		{
 			if (m_needGenerate) 
 			{

@@ -1604,7 +1604,7 @@ namespace CYNEZA.Olap.Mdx2
 
             if (m_parser.Alias == MdxParser.AliasMode.Spreadsheet)
             {
-                expression = m_parser.AliasManager.DeFribulate(expression);
+                expression = m_parser.AliasManager.ApplyAliases(expression);
             }
 
             return Investigator.FormatMdx(expression);

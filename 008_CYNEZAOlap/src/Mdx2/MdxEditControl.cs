@@ -158,17 +158,17 @@ namespace CYNEZA.Olap.Mdx2
         public MdxParser.AliasMode AliasMode
         {
             // Only a change from another mode into Mdx rewrites the text. The mode is set first
-            // and the current text is then passed through DeFribulate. Every other change,
+            // and the current text is then passed through ApplyAliases. Every other change,
             // including Mdx to Mdx, only sets the mode.
             set
             {
-                //previously un-fribulated
+                //aliases not applied before
                 if (m_codeEditBox.Parser.Alias != MdxParser.AliasMode.Mdx && value == MdxParser.AliasMode.Mdx)
                 {
-                    //needs to be fribulated now
+                    //apply them now
                     m_codeEditBox.Parser.Alias = value;
 
-                    this.Text = this.m_codeEditBox.Parser.AliasManager.DeFribulate(this.Text);
+                    this.Text = this.m_codeEditBox.Parser.AliasManager.ApplyAliases(this.Text);
                 }
                 else
                     m_codeEditBox.Parser.Alias = value;
@@ -262,17 +262,17 @@ namespace CYNEZA.Olap.Mdx2
         {
             get
             {
-                // In Mdx alias mode the box holds de-fribulated text. The getter converts it back
-                // with ReFribulate and the setter converts incoming text with DeFribulate.
+                // In Mdx alias mode the box holds the text with aliases applied. The getter converts it back
+                // with RemoveAliases and the setter converts incoming text with ApplyAliases.
                 if (this.IsDeFribulated)
-                    return this.m_codeEditBox.Parser.AliasManager.ReFribulate(this.Text);
+                    return this.m_codeEditBox.Parser.AliasManager.RemoveAliases(this.Text);
                 else
                     return this.Text;
             }
             set 
             {
                 if(this.IsDeFribulated)
-                    this.Text = this.m_codeEditBox.Parser.AliasManager.DeFribulate(value);
+                    this.Text = this.m_codeEditBox.Parser.AliasManager.ApplyAliases(value);
                 else
                     this.Text = value; 
             }
@@ -298,13 +298,13 @@ namespace CYNEZA.Olap.Mdx2
                 {
                     this.m_codeEditBox.Parser.Alias = CYNEZA.Olap.Mdx2.MdxParser.AliasMode.Spreadsheet;
 
-                    this.m_codeEditBox.Text = this.m_codeEditBox.Parser.AliasManager.DeFribulate(this.m_codeEditBox.Text);
+                    this.m_codeEditBox.Text = this.m_codeEditBox.Parser.AliasManager.ApplyAliases(this.m_codeEditBox.Text);
                 }
                 else
                 {
                     this.m_codeEditBox.Parser.Alias = CYNEZA.Olap.Mdx2.MdxParser.AliasMode.Mdx;
 
-                    this.m_codeEditBox.Text = this.m_codeEditBox.Parser.AliasManager.ReFribulate(this.m_codeEditBox.Text);
+                    this.m_codeEditBox.Text = this.m_codeEditBox.Parser.AliasManager.RemoveAliases(this.m_codeEditBox.Text);
                 }
             }
         }
