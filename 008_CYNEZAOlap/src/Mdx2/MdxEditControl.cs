@@ -264,14 +264,14 @@ namespace CYNEZA.Olap.Mdx2
             {
                 // In Mdx alias mode the box holds the text with aliases applied. The getter converts it back
                 // with RemoveAliases and the setter converts incoming text with ApplyAliases.
-                if (this.IsDeFribulated)
+                if (this.ShowsAliases)
                     return this.m_codeEditBox.Parser.AliasManager.RemoveAliases(this.Text);
                 else
                     return this.Text;
             }
             set 
             {
-                if(this.IsDeFribulated)
+                if(this.ShowsAliases)
                     this.Text = this.m_codeEditBox.Parser.AliasManager.ApplyAliases(value);
                 else
                     this.Text = value; 
@@ -283,7 +283,7 @@ namespace CYNEZA.Olap.Mdx2
         /// if true the control will return the Mdx statement without aliases
         /// </summary>
         [System.ComponentModel.Browsable(false)]
-        public bool IsDeFribulated
+        public bool ShowsAliases
         {
             get
             {

@@ -21,7 +21,7 @@ namespace CYNEZA.Olap.UI
 		private object m_selectedMember;
 		private string m_selectedAddress;
 		private bool m_hasEditFocus;
-		private bool m_isDefribulated;
+		private bool m_showsAliases;
 		/// <summary>
 		/// Set while this control itself rewrites the editor text, so that only typing opens an
 		/// edit.
@@ -119,14 +119,14 @@ namespace CYNEZA.Olap.UI
 		/// True in spreadsheet mode: the formula shows cell aliases, and grid selections are pasted
 		/// as spreadsheet addresses rather than MDX tuples.
 		/// </summary>
-		internal bool IsDefribulated
+		internal bool ShowsAliases
 		{
-			get { return m_isDefribulated; }
+			get { return m_showsAliases; }
 			set
 			{
-				m_isDefribulated = value;
+				m_showsAliases = value;
 				m_settingText = true;
-				m_mdxEditControl.IsDeFribulated = value;
+				m_mdxEditControl.ShowsAliases = value;
 				m_settingText = false;
 			}
 		}
@@ -274,7 +274,7 @@ namespace CYNEZA.Olap.UI
 				return;
 			if (m_hasEditFocus)
 			{
-				SetSelectionText(m_isDefribulated ? args.SpreadsheetAddress : args.MdxAddress);
+				SetSelectionText(m_showsAliases ? args.SpreadsheetAddress : args.MdxAddress);
 				return;
 			}
 			m_selectedAddress = args.IsCalculatedMember ? args.MdxAddress : null;

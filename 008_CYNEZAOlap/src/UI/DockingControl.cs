@@ -555,7 +555,7 @@ namespace CYNEZA.Olap.UI
       this.m_mdxEditControl.FunctionColor = System.Drawing.Color.Brown;
       this.m_mdxEditControl.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(210)))), ((int)(((byte)(218)))), ((int)(((byte)(255)))));
       this.m_mdxEditControl.Investigator = null;
-      this.m_mdxEditControl.IsDeFribulated = false;
+      this.m_mdxEditControl.ShowsAliases = false;
       this.m_mdxEditControl.KeywordColor = System.Drawing.Color.Blue;
       this.m_mdxEditControl.LineNumbers = false;
       this.m_mdxEditControl.Location = new System.Drawing.Point(1, 1);

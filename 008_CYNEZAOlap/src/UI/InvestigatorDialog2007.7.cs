@@ -33,7 +33,7 @@ namespace CYNEZA.Olap.UI
 		{
 			// Spreadsheet mode is applied to the calculation control and the docking control
 			// together, so both stay in the same mode.
-			m_calculationControl.IsDefribulated = m_spreadsheetMode.Checked;
+			m_calculationControl.ShowsAliases = m_spreadsheetMode.Checked;
 			m_dockingControl.SpreadsheetMode = m_spreadsheetMode.Checked;
 		}
 
