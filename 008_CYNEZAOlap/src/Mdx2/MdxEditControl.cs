@@ -288,7 +288,7 @@ namespace CYNEZA.Olap.Mdx2
             get
             {
                 // True exactly when the parser's alias mode is Mdx.
-                return (this.m_codeEditBox.Parser.Alias == CYNEZA.Olap.Mdx2.MdxParser.AliasMode.Mdx) ? true : false;
+                return this.m_codeEditBox.Parser.Alias == CYNEZA.Olap.Mdx2.MdxParser.AliasMode.Mdx;
             }
             set
             {
