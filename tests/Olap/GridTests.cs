@@ -254,7 +254,7 @@ namespace CYNEZA.Tests.Olap
 			MouseEventArgs click = new MouseEventArgs(MouseButtons.Right, 1, rect.X + 20, rect.Y + rect.Height / 2, 0);
 			Call(rows, "OnMouseDown", click);
 			Call(rows, "OnMouseUp", click);
-			foreach (int id in new int[] { CYNEZA.Olap.Tools.NLS.txtMenumMin, CYNEZA.Olap.Tools.NLS.txtMenuMax, CYNEZA.Olap.Tools.NLS.txtMenumDistinctCount })
+			foreach (int id in new int[] { CYNEZA.Olap.Tools.NLS.txtAttributeCaption, CYNEZA.Olap.Tools.NLS.txtAttributeUniqueName, CYNEZA.Olap.Tools.NLS.txtAttributeLevelNumber })
 				Call(rows, "OnAddAttribute", new ToolStripMenuItem(CYNEZA.Olap.Tools.NLS.GetString(id)), EventArgs.Empty);
 			inv.Execute();
 

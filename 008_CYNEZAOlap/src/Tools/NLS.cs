@@ -37,16 +37,16 @@ namespace CYNEZA.Olap.Tools
 		public const int txtCmRenameColumn = 618;
 		public const int txtCmRenameRow = 619;
 		public const int txtCmAttribute = 620;
-		public const int txtMenumMin = 185;
-		public const int txtMenuMax = 381;
-		public const int txtMenumDistinctCount = 522;
+		public const int txtAttributeCaption = 185;
+		public const int txtAttributeUniqueName = 381;
+		public const int txtAttributeLevelNumber = 522;
 		public const int txtOlapProtectSSDataCell = 624;
 		public const int txtOlapUnprotectSSDataCell = 625;
 		public const int txtCreateServerCalculation = 626;
 		public const int btnSaveToServer = 627;
 		public const int msgExpandWarning01 = 628;
 		public const int msgExpandWarning02 = 629;
-		public const int inqUltraChart = 630;
+		public const int msgExpandWarningTitle = 630;
 		public const int str_CalculationError = 631;
 
 		static private SortedDictionary<int, string> m_stringTable;

@@ -516,7 +516,7 @@ namespace CYNEZA.Olap.UI {
 						DialogResult dialog = DialogResult.Yes;
 						if (futureCells > OlapGridAxisControl.ExpandWarningThreshold) {
 							dialog = MessageBox.Show( NLS.GetString(NLS.msgExpandWarning01, futureCells.ToString()) + "\n" + NLS.GetString(NLS.msgExpandWarning02),
-								NLS.GetString(NLS.inqUltraChart), MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+								NLS.GetString(NLS.msgExpandWarningTitle), MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 						}
 						if (dialog == DialogResult.Yes)
 							m_axisControl.GridControl.Investigator.ExpandSelection(m_axisControl.Orientation, 
@@ -641,9 +641,9 @@ namespace CYNEZA.Olap.UI {
 						m_axisControl.GetSelectionTree( m_membersOrdinal ).DimensionType != DimensionTypeEnum.Measure ) {
 						cms.Items.Add( new ToolStripSeparator() );
 						int itemIndex = cms.Items.Add( new ToolStripMenuItem(NLS.GetString(NLS.txtCmAttribute)) );
-						((ToolStripMenuItem)cms.Items[itemIndex]).DropDownItems.Add( new ToolStripMenuItem(NLS.GetString(NLS.txtMenumMin), null, new EventHandler( m_axisControl.OnAddAttribute )) );
-						((ToolStripMenuItem)cms.Items[itemIndex]).DropDownItems.Add( new ToolStripMenuItem(NLS.GetString(NLS.txtMenuMax), null, new EventHandler( m_axisControl.OnAddAttribute )) );
-						((ToolStripMenuItem)cms.Items[itemIndex]).DropDownItems.Add( new ToolStripMenuItem(NLS.GetString(NLS.txtMenumDistinctCount), null, new EventHandler( m_axisControl.OnAddAttribute )) );
+						((ToolStripMenuItem)cms.Items[itemIndex]).DropDownItems.Add( new ToolStripMenuItem(NLS.GetString(NLS.txtAttributeCaption), null, new EventHandler( m_axisControl.OnAddAttribute )) );
+						((ToolStripMenuItem)cms.Items[itemIndex]).DropDownItems.Add( new ToolStripMenuItem(NLS.GetString(NLS.txtAttributeUniqueName), null, new EventHandler( m_axisControl.OnAddAttribute )) );
+						((ToolStripMenuItem)cms.Items[itemIndex]).DropDownItems.Add( new ToolStripMenuItem(NLS.GetString(NLS.txtAttributeLevelNumber), null, new EventHandler( m_axisControl.OnAddAttribute )) );
 					}
 
 					if ( m_axisControl.GridControl.Investigator.FormAttributes.Protected ) {
