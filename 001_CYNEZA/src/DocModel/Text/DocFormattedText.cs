@@ -435,7 +435,7 @@ namespace CYNEZA.DocModel.Text
 			// These flags record whether a DIV, SPAN or P is open. A closing block tag skips
 			// following whitespace only when no other block is open, so spaces between inline runs
 			// survive.
-			bool dovParagraph = false;
+			bool divOpen = false;
 			bool spanParagraph = false;
 			bool paragraph = false;
 			while(index < text.Length)
@@ -465,10 +465,10 @@ namespace CYNEZA.DocModel.Text
 							EatWhiteSpace(ref text, ref index);
 							break;
 						case "DIV":
-							dovParagraph = true;
+							divOpen = true;
 							break;
 						case "/DIV":
-							dovParagraph = false;
+							divOpen = false;
 							if(w != null)
 							{
 								current = new Word("\n",current);
@@ -549,7 +549,7 @@ namespace CYNEZA.DocModel.Text
 							// A closing paragraph emits two breaks, which leaves a blank line
 							// between paragraphs.
 							current = new Word("\n",current);
-							if(!spanParagraph && !dovParagraph) EatWhiteSpace(ref text, ref index);
+							if(!spanParagraph && !divOpen) EatWhiteSpace(ref text, ref index);
 							break;
 						case "U":
 							if((current != null ? current.Style : s).FontDescriptor.Underline == false)
@@ -626,7 +626,7 @@ namespace CYNEZA.DocModel.Text
 							spanParagraph = false;
 							s = (current != null ? current.Style : s).ParentStyle;
 							if(s == null) s = Style;
-							if(!dovParagraph && !paragraph) EatWhiteSpace(ref text, ref index);
+							if(!divOpen && !paragraph) EatWhiteSpace(ref text, ref index);
 							break;
 						default:
 							break;
