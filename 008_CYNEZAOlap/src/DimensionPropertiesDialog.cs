@@ -43,24 +43,24 @@ namespace CYNEZA.Olap
 
 				for (int l = 0; l < levels.Count; l++)
 				{
-					CYNEZA.Olap.InvestigatorInternals.SelectionLevel look = (CYNEZA.Olap.InvestigatorInternals.SelectionLevel)levels[l];
+					CYNEZA.Olap.InvestigatorInternals.SelectionLevel level = (CYNEZA.Olap.InvestigatorInternals.SelectionLevel)levels[l];
 					// LevelNumber 1 maps to image 0. Anything deeper than level 6 reuses image 5,
 					// so LevelNumber 9 also gets image 5.
-					int lNumber = (int)look.LevelNumber - 1;
+					int lNumber = (int)level.LevelNumber - 1;
 					if (lNumber > 5)
 						lNumber = 5;
-					TreeNode node = new TreeNode(look.Caption);
+					TreeNode node = new TreeNode(level.Caption);
 					node.ImageIndex = node.SelectedImageIndex = lNumber;
 					tN.Nodes.Add(node);
 					//Level properties
-					for (int p = 0; p < look.Properties.Count; p++)
+					for (int p = 0; p < level.Properties.Count; p++)
 					{
-						string key = (string)look.Properties.GetKey(p);
-						string val = (string)look.Properties.GetByIndex(p);
+						string key = (string)level.Properties.GetKey(p);
+						string val = (string)level.Properties.GetByIndex(p);
 						TreeNode pNode = new TreeNode(val);
 						// The node shows the property value but is tagged by key, e.g. level
 						// "[Geo].[City]" with key "Pop" gives "[Geo].[City].[Pop]".
-						pNode.Tag = look.UniqueName + ".[" + key + "]";
+						pNode.Tag = level.UniqueName + ".[" + key + "]";
 						pNode.ImageIndex = pNode.SelectedImageIndex = 7;
 						node.Nodes.Add(pNode);
 					}
