@@ -885,9 +885,9 @@ namespace CYNEZA.Olap.UI
                         {
                             // The threshold compares ChildCount - 1 with the option. Above it, a
                             // search dialog replaces loading every child.
-                            int m_threshhold = otn.Data.ChildCount - 1;
+                            int lastChildIndex = otn.Data.ChildCount - 1;
 
-                            if (m_threshhold > CYNEZA.Olap.UI.InvestigatorOptions.GetInstance().TreeExpandWarningThreshold)
+                            if (lastChildIndex > CYNEZA.Olap.UI.InvestigatorOptions.GetInstance().TreeExpandWarningThreshold)
                             {
                                 DimensionFilterFind dkf = new DimensionFilterFind(m_selectionTree, otn, m_membersNode);
                                 dkf.ShowDialog();
