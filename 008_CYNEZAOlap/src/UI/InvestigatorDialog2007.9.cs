@@ -219,10 +219,10 @@ namespace CYNEZA.Olap.UI
                     // The declaration is added before the root element because an XML declaration
                     // must come first in the document.
                     temp.InsertAfter(dec, temp.LastChild);
-                    XmlElement xiq = temp.CreateElement("ElraliaQuery");
-                    xiq.SetAttribute("documentVersion", m_documentVersion);
-                    temp.InsertAfter(xiq, temp.LastChild);
-                    m_investigator.Save(xiq);
+                    XmlElement root = temp.CreateElement("ElraliaQuery");
+                    root.SetAttribute("documentVersion", m_documentVersion);
+                    temp.InsertAfter(root, temp.LastChild);
+                    m_investigator.Save(root);
                 }
                 
                 m_serverOpenDialog.Mode = ServerOpenDialog.FileMode.SaveMode;
