@@ -1651,9 +1651,9 @@ namespace CYNEZA.Olap
 						string memberUniqueName = (string)data;
 		
 						SelectionAxis selectionAxis = null;
-						SelectionTree seletionDimension = null;
+						SelectionTree selectionDimension = null;
 						int ordinal = 0;
-						this.MemberInfoFromOrdinals(columnOrdinal, rowOrdinal, ref selectionAxis, ref ordinal, ref seletionDimension);
+						this.MemberInfoFromOrdinals(columnOrdinal, rowOrdinal, ref selectionAxis, ref ordinal, ref selectionDimension);
 						// First pass: across every tuple, look for the clicked member already
 						// selected with its children. That decides which way the second pass acts
 						// on all tuples.
@@ -1665,7 +1665,7 @@ namespace CYNEZA.Olap
 							for (int j = 0 ; j < list.Count ; j++)
 							{
 								SelectionListItem item = list.GetByIndex(j);
-								if (item.UniqueName == memberUniqueName || (item.UniqueName == seletionDimension.HierarchyUniqueName + ".DefaultMember" && memberUniqueName == seletionDimension.DefaultMemberUniqueName))
+								if (item.UniqueName == memberUniqueName || (item.UniqueName == selectionDimension.HierarchyUniqueName + ".DefaultMember" && memberUniqueName == selectionDimension.DefaultMemberUniqueName))
 								{
 									// Either children state means this click hides the children.
 									if (item.SelectionState == SelectionState.PlusChildren || item.SelectionState == SelectionState.Children)
@@ -1687,7 +1687,7 @@ namespace CYNEZA.Olap
 								for (int j = 0 ; j < list.Count ; j++)
 								{
 									SelectionListItem item = list.GetByIndex(j);
-									if (item.UniqueName == memberUniqueName || (item.UniqueName == seletionDimension.HierarchyUniqueName + ".DefaultMember" && memberUniqueName == seletionDimension.DefaultMemberUniqueName))
+									if (item.UniqueName == memberUniqueName || (item.UniqueName == selectionDimension.HierarchyUniqueName + ".DefaultMember" && memberUniqueName == selectionDimension.DefaultMemberUniqueName))
 									{
 										// A Children item shows only the children, so it is
 										// removed entirely. PlusChildren is reduced to the member
@@ -1713,7 +1713,7 @@ namespace CYNEZA.Olap
 								for (int j = 0 ; j < list.Count ; j++)
 								{
 									SelectionListItem item = list.GetByIndex(j);
-									if (item.UniqueName == memberUniqueName || (item.UniqueName == seletionDimension.HierarchyUniqueName + ".DefaultMember" && memberUniqueName == seletionDimension.DefaultMemberUniqueName))
+									if (item.UniqueName == memberUniqueName || (item.UniqueName == selectionDimension.HierarchyUniqueName + ".DefaultMember" && memberUniqueName == selectionDimension.DefaultMemberUniqueName))
 									{
 										// No children shown yet, so a plain Selected member is
 										// widened to include its children.
@@ -1729,9 +1729,9 @@ namespace CYNEZA.Olap
 								// appended for it.
 								if (!modified)
 								{
-									SelectionTreeNode node = seletionDimension.FindNode(memberUniqueName);
+									SelectionTreeNode node = selectionDimension.FindNode(memberUniqueName);
 									list.Add(new SelectionListItem(node.SelectionTree.HierarchyUniqueName, node.UniqueName, node.Caption, SelectionState.Children));
-									seletionDimension.SetSelections(list);
+									selectionDimension.SetSelections(list);
 								}
 							}
 
@@ -1739,41 +1739,41 @@ namespace CYNEZA.Olap
 							// ordinal.
 							tuple.SetList(list, ordinal);
 						}
-						selectionAxis.InvokeChange(new DimensionAddedArgs(seletionDimension));
+						selectionAxis.InvokeChange(new DimensionAddedArgs(selectionDimension));
 						break;
 					case DataSetAction.Collapse2:
 						string memberUniqueName1 = (string)data;
 		
 						SelectionAxis selectionAxis1 = null;
-						SelectionTree seletionDimension1 = null;
+						SelectionTree selectionDimension1 = null;
 						int ordinal1 = 0;
-						this.MemberInfoFromOrdinals(columnOrdinal, rowOrdinal, ref selectionAxis1, ref ordinal1, ref seletionDimension1);
+						this.MemberInfoFromOrdinals(columnOrdinal, rowOrdinal, ref selectionAxis1, ref ordinal1, ref selectionDimension1);
 						for (int i = 0 ; i < selectionAxis1.TupleCount ; i++)
 						{
 							SelectionTuple tuple = selectionAxis1.GetTupleByIndex(i);
 							// Collapse2 replaces the hierarchy's selection in every tuple with the
 							// member's parent alone. A top member with no parent is left as it is.
-							SelectionTreeNode node1 = seletionDimension1.FindNode(memberUniqueName1);
+							SelectionTreeNode node1 = selectionDimension1.FindNode(memberUniqueName1);
 							if (node1.Parent != null)
 							{
 								node1 = node1.Parent;
-								SelectionList seletionList = new SelectionList();
-								seletionList.Add(new SelectionListItem(node1.SelectionTree.HierarchyUniqueName, node1.UniqueName, node1.Caption, SelectionState.Selected));
-								tuple.SetList(seletionList, ordinal1);
+								SelectionList selectionList = new SelectionList();
+								selectionList.Add(new SelectionListItem(node1.SelectionTree.HierarchyUniqueName, node1.UniqueName, node1.Caption, SelectionState.Selected));
+								tuple.SetList(selectionList, ordinal1);
 							}
 						}
-						selectionAxis1.InvokeChange(new DimensionAddedArgs(seletionDimension1));
+						selectionAxis1.InvokeChange(new DimensionAddedArgs(selectionDimension1));
 						this.m_pageNumberRow = this.m_pageNumberColumn = 0;
 						break;
 					case DataSetAction.Expand:
 						string memberUniqueName2 = (string)data;
 		
 						SelectionAxis selectionAxis2 = null;
-						SelectionTree seletionDimension2 = null;
+						SelectionTree selectionDimension2 = null;
 						int ordinal2 = 0;
-						this.MemberInfoFromOrdinals(columnOrdinal, rowOrdinal, ref selectionAxis2, ref ordinal2, ref seletionDimension2);
+						this.MemberInfoFromOrdinals(columnOrdinal, rowOrdinal, ref selectionAxis2, ref ordinal2, ref selectionDimension2);
 
-						SelectionTreeNode node2 = seletionDimension2.FindNode(memberUniqueName2);
+						SelectionTreeNode node2 = selectionDimension2.FindNode(memberUniqueName2);
 
 						// Children are requested from the data source, and a member without any
 						// changes nothing.
@@ -1787,28 +1787,28 @@ namespace CYNEZA.Olap
 								// doubles as the caption.
 								if (node2 != null)
 								{
-									list.Add(new SelectionListItem(seletionDimension2.HierarchyUniqueName, memberUniqueName2, node2.Caption, SelectionState.Children));
+									list.Add(new SelectionListItem(selectionDimension2.HierarchyUniqueName, memberUniqueName2, node2.Caption, SelectionState.Children));
 								}
 								else
 								{
-									list.Add(new SelectionListItem(seletionDimension2.HierarchyUniqueName, memberUniqueName2, memberUniqueName2, SelectionState.Children));
+									list.Add(new SelectionListItem(selectionDimension2.HierarchyUniqueName, memberUniqueName2, memberUniqueName2, SelectionState.Children));
 								}
 								tuple.SetList(list, ordinal2);
 							}
-							selectionAxis2.InvokeChange(new DimensionAddedArgs(seletionDimension2));
+							selectionAxis2.InvokeChange(new DimensionAddedArgs(selectionDimension2));
 						}
 						break;
 					case DataSetAction.Calculated:
 						string propertyName = (string)data;
 						SelectionAxis selectionAxis3 = null;
-						SelectionTree seletionDimension3 = null;
+						SelectionTree selectionDimension3 = null;
 						int ordinal3 = 0;
-						this.MemberInfoFromOrdinals(columnOrdinal, rowOrdinal, ref selectionAxis3, ref ordinal3, ref seletionDimension3);
+						this.MemberInfoFromOrdinals(columnOrdinal, rowOrdinal, ref selectionAxis3, ref ordinal3, ref selectionDimension3);
 						// The new member is named "Member n", where n is one more than the current
 						// calculated-node count.
-						CYNEZA.Olap.InvestigatorInternals.CalculatedMember theMember = new CYNEZA.Olap.InvestigatorInternals.CalculatedMember(seletionDimension3, null, "Member " + (seletionDimension3.CalculatedNodeCount + 1).ToString());
+						CYNEZA.Olap.InvestigatorInternals.CalculatedMember theMember = new CYNEZA.Olap.InvestigatorInternals.CalculatedMember(selectionDimension3, null, "Member " + (selectionDimension3.CalculatedNodeCount + 1).ToString());
 						theMember.SelectionState = SelectionState.Selected;
-						seletionDimension3.AddCalculatedNode(theMember);
+						selectionDimension3.AddCalculatedNode(theMember);
 
 						for (int i = 0 ; i < selectionAxis3.TupleCount ; i++)
 						{
@@ -1898,9 +1898,9 @@ namespace CYNEZA.Olap
 						string substHierarchyUniqueName = (string)data;
 		
 						SelectionAxis selectionAxis5 = null;
-						SelectionTree seletionDimension5 = null;
+						SelectionTree selectionDimension5 = null;
 						int ordinal5 = 0;
-						this.MemberInfoFromOrdinals(columnOrdinal, rowOrdinal, ref selectionAxis5, ref ordinal5, ref seletionDimension5);
+						this.MemberInfoFromOrdinals(columnOrdinal, rowOrdinal, ref selectionAxis5, ref ordinal5, ref selectionDimension5);
 						// Substitutions are keyed by the string passed in data. An empty text
 						// removes an existing entry, and an empty text for a new key adds nothing.
 						int hpos = m_substitutions.IndexOfKey(substHierarchyUniqueName);
