@@ -1839,8 +1839,8 @@ namespace CYNEZA.Olap
 						break;
 
 					case DataSetAction.SwapOnRows:
-						string swapHierarchyUniqueName1 = (string)data;
-						SelectionTree dimension4 = GetDimensionByCaption(swapHierarchyUniqueName1);
+						string swapHierarchyCaption1 = (string)data;
+						SelectionTree dimension4 = GetDimensionByCaption(swapHierarchyCaption1);
 						
 						m_columnAxis.AddDimension(dimension4);
 
@@ -1848,8 +1848,8 @@ namespace CYNEZA.Olap
 						break;
 
 					case DataSetAction.SwapOnColumns:
-						string swapHierarchyUniqueName2 = (string)data;
-						SelectionTree dimension5 = GetDimensionByCaption(swapHierarchyUniqueName2);
+						string swapHierarchyCaption2 = (string)data;
+						SelectionTree dimension5 = GetDimensionByCaption(swapHierarchyCaption2);
 						
 						m_rowAxis.AddDimension(dimension5);
 
@@ -1857,8 +1857,8 @@ namespace CYNEZA.Olap
 						break;
 
 					case DataSetAction.SwapOnSlicer:
-						string swapHierarchyUniqueName3 = (string)data;
-						SelectionTree dimension6 = GetDimensionByCaption(swapHierarchyUniqueName3);
+						string swapHierarchyCaption3 = (string)data;
+						SelectionTree dimension6 = GetDimensionByCaption(swapHierarchyCaption3);
 						
 						m_slicerAxis.AddDimension(dimension6);
 
@@ -1866,8 +1866,8 @@ namespace CYNEZA.Olap
 						break;
 
 					case DataSetAction.Swap:
-						string swapHierarchyUniqueName4 = (string)data;
-						SelectionTree dimension7 = GetDimensionByCaption(swapHierarchyUniqueName4);
+						string swapHierarchyCaption4 = (string)data;
+						SelectionTree dimension7 = GetDimensionByCaption(swapHierarchyCaption4);
 						
 						m_slicerAxis.AddDimension(dimension7);
 
