@@ -949,16 +949,16 @@ namespace CYNEZA.Olap
             ADODB.Recordset rs = (ADODB.Recordset)ret;
             while (!rs.EOF)
             {
-                string dn = (string)rs.Fields[3].Value;
-                string dun = (string)rs.Fields[4].Value;
-                string hu = (string)rs.Fields[10].Value;
-                string hd = "";
+                string dimensionName = (string)rs.Fields[3].Value;
+                string dimensionUniqueName = (string)rs.Fields[4].Value;
+                string defaultHierarchy = (string)rs.Fields[10].Value;
+                string dimensionDescription = "";
                  
                 // The description column can be DBNull. A null is read as an empty string, never
                 // as a cast failure.
                 if(rs.Fields[11].Value.GetType() != typeof(DBNull))
-                    hd = (string)rs.Fields[11].Value;
-                LoadHierarchies(dn, dun, hd, hu);
+                    dimensionDescription = (string)rs.Fields[11].Value;
+                LoadHierarchies(dimensionName, dimensionUniqueName, dimensionDescription, defaultHierarchy);
                 rs.MoveNext();
             }
             if (this.m_rowAxis.TupleCount == 0)
@@ -1023,20 +1023,20 @@ namespace CYNEZA.Olap
                 }
                 if (h != -1)
                 {
-                    string dn = dimensionName;
+                    string hierarchyName = dimensionName;
                     if (rs.Fields[4].Value.GetType() != typeof(DBNull))
-                        dn = (string)rs.Fields[4].Value;
-                    string hun = (string)rs.Fields[5].Value;
-                    string hd = "";
+                        hierarchyName = (string)rs.Fields[4].Value;
+                    string hierarchyUniqueName = (string)rs.Fields[5].Value;
+                    string hierarchyCaption = "";
                     if (rs.Fields[7].Value.GetType() != typeof(DBNull))
-                        hd = (string)rs.Fields[7].Value;
+                        hierarchyCaption = (string)rs.Fields[7].Value;
 
                     SelectionTree st = null;
-                    st = GetDimension(hun);
+                    st = GetDimension(hierarchyUniqueName);
                     if (st == null)
                     {
-                        st = new SelectionTree(dimensionUniqueName, dimensionName, hun, dn);
-                        st.Description = hd;
+                        st = new SelectionTree(dimensionUniqueName, dimensionName, hierarchyUniqueName, hierarchyName);
+                        st.Description = hierarchyCaption;
                         st.Investigator = this;
                         st.Fill();
                         st.LoadState = SelectionTree.TreeLoadState.Open;
