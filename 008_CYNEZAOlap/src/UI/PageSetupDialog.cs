@@ -388,14 +388,14 @@ namespace CYNEZA.Olap.UI
 
 				// Centres the page in the panel. For an 84-pixel page in a 150-pixel panel the
 				// offset is 33.
-				int	ox = (m_samplePanel.Width-w)/2;
-				int	oy = (m_samplePanel.Height-h)/2;
+				int	pageX = (m_samplePanel.Width-w)/2;
+				int	pageY = (m_samplePanel.Height-h)/2;
 
 				// Draw the table
-				int	tox = (int)(w*(float)((decimal)m_nbLeft.NumberValue)/ps.Width);
-				int	tor = (int)(w*(float)((decimal)m_nbRight.NumberValue)/ps.Width);
-				int	tot = (int)(w*(float)((decimal)m_nbTop.NumberValue)/ps.Width);
-				int	tob = (int)(w*(float)((decimal)m_nbBottom.NumberValue)/ps.Width);
+				int	marginLeft = (int)(w*(float)((decimal)m_nbLeft.NumberValue)/ps.Width);
+				int	marginRight = (int)(w*(float)((decimal)m_nbRight.NumberValue)/ps.Width);
+				int	marginTop = (int)(w*(float)((decimal)m_nbTop.NumberValue)/ps.Width);
+				int	marginBottom = (int)(w*(float)((decimal)m_nbBottom.NumberValue)/ps.Width);
 
 				// For the hatching
 				Brush p_brush	= new SolidBrush(Color.FromKnownColor(KnownColor.Window));
@@ -407,26 +407,26 @@ namespace CYNEZA.Olap.UI
 
 				// The shadow is filled first, 8 pixels down and right, so the page drawn over it
 				// leaves only its right and bottom edges showing.
-				e.Graphics.FillRectangle(w_brush,8+ox, 8+oy, w, h);
-				e.Graphics.FillRectangle( p_brush, ox, oy, w, h);
-				e.Graphics.DrawRectangle( reg_pen, ox, oy, w, h);
+				e.Graphics.FillRectangle(w_brush,8+pageX, 8+pageY, w, h);
+				e.Graphics.FillRectangle( p_brush, pageX, pageY, w, h);
+				e.Graphics.DrawRectangle( reg_pen, pageX, pageY, w, h);
 
-				e.Graphics.DrawLine(hatch_pen, ox+tox, oy+tot, ox+tox, oy+h-tob);
-				e.Graphics.DrawLine(hatch_pen, ox+tox, oy+tot, ox+w-tor, oy+tot);
-				e.Graphics.DrawLine(hatch_pen, ox+w-tor, oy+tot, ox+w-tor, oy+h-tob);
-				e.Graphics.DrawLine(hatch_pen, ox+tox, oy+h-tob, ox+w-tor, oy+h-tob);
+				e.Graphics.DrawLine(hatch_pen, pageX+marginLeft, pageY+marginTop, pageX+marginLeft, pageY+h-marginBottom);
+				e.Graphics.DrawLine(hatch_pen, pageX+marginLeft, pageY+marginTop, pageX+w-marginRight, pageY+marginTop);
+				e.Graphics.DrawLine(hatch_pen, pageX+w-marginRight, pageY+marginTop, pageX+w-marginRight, pageY+h-marginBottom);
+				e.Graphics.DrawLine(hatch_pen, pageX+marginLeft, pageY+h-marginBottom, pageX+w-marginRight, pageY+h-marginBottom);
 
 				// Clip the region for the drawing of the image.
-				Region clip = new Region(new Rectangle(ox+tox, oy+tot, w-tox-tor, h-tot-tob));
+				Region clip = new Region(new Rectangle(pageX+marginLeft, pageY+marginTop, w-marginLeft-marginRight, h-marginTop-marginBottom));
 				e.Graphics.Clip = clip;
 
 				// Print the Bitmaps.
-				int y=oy+tot+2;
+				int y=pageY+marginTop+2;
 				// Three copies of the first image, 35 pixels apart, start 2 pixels inside the
 				// top-left margin corner.
 				for(int i=0; i<3; i++)
 				{
-					e.Graphics.DrawImage(m_imageList.Images[0],ox+tox+2, y);
+					e.Graphics.DrawImage(m_imageList.Images[0],pageX+marginLeft+2, y);
 					y+=35;
 				}
 
