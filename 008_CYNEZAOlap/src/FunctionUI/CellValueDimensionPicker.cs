@@ -13,7 +13,7 @@ namespace CYNEZA.Olap.FunctionUI
   /// </summary>
   public class CellValueDimensionPicker : System.Windows.Forms.UserControl
   {
-    private Investigator m_investgator;
+    private Investigator m_investigator;
     private System.EventHandler m_dimensionChanged;
     public event System.EventHandler DimensionChanged
     {
@@ -39,7 +39,7 @@ namespace CYNEZA.Olap.FunctionUI
 
     public CellValueDimensionPicker(Investigator investigator)
     {
-      m_investgator = investigator;
+      m_investigator = investigator;
 
       // This call is required by the Windows.Forms Designer.
       InitializeComponent();
@@ -96,7 +96,7 @@ namespace CYNEZA.Olap.FunctionUI
       // keeps it.
       if(tree != null && tree.Axis == null)
       {
-        tree.Axis = m_investgator.SlicerAxis;
+        tree.Axis = m_investigator.SlicerAxis;
       }
       m_comboMember.SelectionTree = tree;
       // Raised after the member tree is rebound, so handlers see the new dimension's tree.

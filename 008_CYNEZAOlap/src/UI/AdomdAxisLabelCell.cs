@@ -548,36 +548,36 @@ namespace CYNEZA.Olap.UI {
 					cms.Items.Add(new ToolStripMenuItem(NLS.GetString(NLS.txtCmIsolate), m_axisControl.MenuImages.Images["Isolate"],
 						new EventHandler(m_axisControl.OnIsolate)));
 					if (m_axisControl.GridControl.Investigator.DataSource.SourceType == DocModel.DataSourceType.Mdb) {
-						ToolStripMenuItem exludeItem = new ToolStripMenuItem(NLS.GetString(NLS.txtCmExclude), m_axisControl.MenuImages.Images["Exclude"]);
-						cms.Items.Add( exludeItem );
-						ToolStripItem item1 = exludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmExcludeGroup), null, new EventHandler(m_axisControl.OnExclude));
+						ToolStripMenuItem excludeItem = new ToolStripMenuItem(NLS.GetString(NLS.txtCmExclude), m_axisControl.MenuImages.Images["Exclude"]);
+						cms.Items.Add( excludeItem );
+						ToolStripItem item1 = excludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmExcludeGroup), null, new EventHandler(m_axisControl.OnExclude));
 						if ( LevelDepth == 0 || m_axisControl.GetSelectionTree( m_membersOrdinal ).DimensionType == DimensionTypeEnum.Measure )
 							item1.Enabled = false;
 						if (m_axisControl.Orientation == AxisOrientation.Column)
-							item1 = exludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmExcludeGroupColumn), null, new EventHandler(m_axisControl.OnExcludeSingleTuple));
+							item1 = excludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmExcludeGroupColumn), null, new EventHandler(m_axisControl.OnExcludeSingleTuple));
 						else
-							item1 = exludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmExcludeGroupRow), null, new EventHandler(m_axisControl.OnExcludeSingleTuple));
+							item1 = excludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmExcludeGroupRow), null, new EventHandler(m_axisControl.OnExcludeSingleTuple));
 						// The single-tuple exclude is only offered on the innermost hierarchy of
 						// the axis.
 						if ( MemberOrdinal != m_axisControl.SelectionAxis.DimensionCount - 1 )
 							item1.Enabled = false;
-						item1 = exludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmExcludeGroupDetail), null, new EventHandler(m_axisControl.OnExcludeGroupDetail));
+						item1 = excludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmExcludeGroupDetail), null, new EventHandler(m_axisControl.OnExcludeGroupDetail));
 						if ( m_axisControl.GetSelectionTree( m_membersOrdinal ).DimensionType == DimensionTypeEnum.Measure || m_axisControl.SelectionAxis.DimensionCount <= 1 || m_membersOrdinal == 0 || ChildCount == 0 )
 							item1.Enabled = false;
-						item1 = exludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmExcludeGroupDetailAll), null, new EventHandler(m_axisControl.OnExcludeGroupDetailAll));
+						item1 = excludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmExcludeGroupDetailAll), null, new EventHandler(m_axisControl.OnExcludeGroupDetailAll));
 						if ( m_axisControl.GetSelectionTree( m_membersOrdinal ).DimensionType == DimensionTypeEnum.Measure || m_axisControl.SelectionAxis.DimensionCount <= 1 || m_membersOrdinal == 0 || ChildCount == 0 )
 							item1.Enabled = false;
-						exludeItem.DropDownItems.Add(new ToolStripSeparator());
-						item1 = exludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmClearTupleExclusion), null, new EventHandler(m_axisControl.OnClearTupleExclusion));
+						excludeItem.DropDownItems.Add(new ToolStripSeparator());
+						item1 = excludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmClearTupleExclusion), null, new EventHandler(m_axisControl.OnClearTupleExclusion));
 						if ( m_axisControl.SelectionAxis.ContainsExclusion( 
 							m_axisControl.GetTuple( this.m_positionOrdinal, this.m_membersOrdinal ) ) )
 							item1.Enabled = true;
 						else
 							item1.Enabled = false;
 						if (m_axisControl.Orientation == AxisOrientation.Column)
-							item1 = exludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmClearExclusionsColumn), null, new EventHandler(m_axisControl.OnClearExclusions));
+							item1 = excludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmClearExclusionsColumn), null, new EventHandler(m_axisControl.OnClearExclusions));
 						else
-							item1 = exludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmClearExclusionsRow), null, new EventHandler(m_axisControl.OnClearExclusions));
+							item1 = excludeItem.DropDownItems.Add(NLS.GetString(NLS.txtCmClearExclusionsRow), null, new EventHandler(m_axisControl.OnClearExclusions));
 						if ( !m_axisControl.SelectionAxis.ContainsExclusions )
 							item1.Enabled = false;
 					}

@@ -517,7 +517,7 @@ namespace CYNEZA.Olap.UI
                 {
                     return;
                 }
-                int selectedColumns = this.m_currentSelection.HighestColumn - this.m_currentSelection.LowestColum + 1;
+                int selectedColumns = this.m_currentSelection.HighestColumn - this.m_currentSelection.LowestColumn + 1;
                 int selectedRows = this.m_currentSelection.HighestRow - this.m_currentSelection.LowestRow + 1;
                 int pasteRows = pasteMatrix.Count;
                 // The tile width comes from the first pasted row. Later rows may be shorter or
@@ -538,7 +538,7 @@ namespace CYNEZA.Olap.UI
                     {
                         for ( int row = this.m_currentSelection.LowestRow; row <= this.m_currentSelection.HighestRow; row += pasteRows )
                         {
-                            for ( int col = this.m_currentSelection.LowestColum; col <= this.m_currentSelection.HighestColumn; col += pasteColumns )
+                            for ( int col = this.m_currentSelection.LowestColumn; col <= this.m_currentSelection.HighestColumn; col += pasteColumns )
                             {
                                 MatrixCell cell = this.m_cellMatrix[ col, row ];
                                 this.PasteMatrix( cell, pasteMatrix );
@@ -1191,7 +1191,7 @@ namespace CYNEZA.Olap.UI
                 MatrixSelection selection = (MatrixSelection)this.m_selections[ 0 ];
                 for ( int row = selection.LowestRow; row <= selection.HighestRow; row++ )
                 {
-                    for ( int col = selection.LowestColum; col <= selection.HighestColumn; col++ )
+                    for ( int col = selection.LowestColumn; col <= selection.HighestColumn; col++ )
                     {
                         // The anchor being edited contributes its uncommitted box text. Null
                         // values give empty fields.
@@ -1939,7 +1939,7 @@ namespace CYNEZA.Olap.UI
                     this.m_selectionRect.Width = e.X - this.m_selectionRect.X;
                     this.m_selectionRect.Height = e.Y - this.m_selectionRect.Y;
                     Rectangle rect;
-                    rect = this.GetInvalidateRect( this.m_currentSelection.LowestColum, this.m_currentSelection.LowestRow, this.m_currentSelection.HighestColumn, this.m_currentSelection.HighestRow );
+                    rect = this.GetInvalidateRect( this.m_currentSelection.LowestColumn, this.m_currentSelection.LowestRow, this.m_currentSelection.HighestColumn, this.m_currentSelection.HighestRow );
                     this.m_currentSelection.SelectCells( CellBase.CellSelectionState.NotSelected );
                     this.m_selections.Remove( this.m_currentSelection );
                     this.m_currentSelection = null;
@@ -2025,7 +2025,7 @@ namespace CYNEZA.Olap.UI
             {
                 MatrixSelection ms = (MatrixSelection)this.m_selections[i];
                 Rectangle rect;
-                rect = this.GetInvalidateRect(ms.LowestColum, ms.LowestRow, ms.HighestColumn, ms.HighestRow);
+                rect = this.GetInvalidateRect(ms.LowestColumn, ms.LowestRow, ms.HighestColumn, ms.HighestRow);
                 ms.SelectCells(CellBase.CellSelectionState.NotSelected);
                 this.Invalidate(rect);
             }
@@ -2115,7 +2115,7 @@ namespace CYNEZA.Olap.UI
             }
             else
             {
-                this.m_currentSelection.LowestColum = lowIndexCol;
+                this.m_currentSelection.LowestColumn = lowIndexCol;
                 this.m_currentSelection.LowestRow = lowIndexRow;
                 this.m_currentSelection.HighestColumn = highIndexCol;
                 this.m_currentSelection.HighestRow = highIndexRow;
@@ -2123,9 +2123,9 @@ namespace CYNEZA.Olap.UI
             // Unresolved indices are clamped. A missing low edge becomes 0 and a missing high edge
             // becomes the last column or row. Dragging past the right edge therefore selects
             // through the last column.
-            if (this.m_currentSelection.LowestColum < 0)
+            if (this.m_currentSelection.LowestColumn < 0)
             {
-                lowIndexCol = this.m_currentSelection.LowestColum = 0;
+                lowIndexCol = this.m_currentSelection.LowestColumn = 0;
             }
             if (this.m_currentSelection.LowestRow < 0)
             {
@@ -2584,7 +2584,7 @@ namespace CYNEZA.Olap.UI
                     // Only the most recent selection is outlined. It gets a 3-px dark border and a
                     // small square handle at the bottom-right corner.
                     MatrixSelection selection = (MatrixSelection)this.m_selections[ this.m_selections.Count - 1 ];
-                    Rectangle rect = new Rectangle( this.m_cellMatrix[ selection.LowestColum, selection.LowestRow ].DrawRect.Location, new Size( this.m_cellMatrix[ selection.HighestColumn, selection.HighestRow ].DrawRect.Right - this.m_cellMatrix[ selection.LowestColum, selection.LowestRow ].DrawRect.Left - 1, this.m_cellMatrix[ selection.HighestColumn, selection.HighestRow ].DrawRect.Bottom - this.m_cellMatrix[ selection.LowestColum, selection.LowestRow ].DrawRect.Top - 1 ) );
+                    Rectangle rect = new Rectangle( this.m_cellMatrix[ selection.LowestColumn, selection.LowestRow ].DrawRect.Location, new Size( this.m_cellMatrix[ selection.HighestColumn, selection.HighestRow ].DrawRect.Right - this.m_cellMatrix[ selection.LowestColumn, selection.LowestRow ].DrawRect.Left - 1, this.m_cellMatrix[ selection.HighestColumn, selection.HighestRow ].DrawRect.Bottom - this.m_cellMatrix[ selection.LowestColumn, selection.LowestRow ].DrawRect.Top - 1 ) );
                     Brush b = new SolidBrush( Color.FromArgb( 200, 0, 0, 0 ) );
                     Pen rectPen = new Pen( b, 3 );
                     e.Graphics.DrawRectangle( rectPen, rect );

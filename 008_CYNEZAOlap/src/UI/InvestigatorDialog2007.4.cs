@@ -285,8 +285,8 @@ namespace CYNEZA.Olap.UI
 
          try
          {
-            InitalizeFunctionGroup(m_calculationControl.MdxFunctions, m_functionLibraryMdx, m_imageListMdxFunctions);
-            InitalizeFunctionGroup(m_calculationControl.VbFunctions, m_functionLibraryVb, m_imageListVbFunctions);
+            InitializeFunctionGroup(m_calculationControl.MdxFunctions, m_functionLibraryMdx, m_imageListMdxFunctions);
+            InitializeFunctionGroup(m_calculationControl.VbFunctions, m_functionLibraryVb, m_imageListVbFunctions);
 
             // A library with no usable functions for this source is hidden rather than shown
             // empty.
@@ -321,7 +321,7 @@ namespace CYNEZA.Olap.UI
       /// Collection of function spec (function defs) to add to the library,
       /// each function may have multiple definitions (one for each prototype)
       /// </param>
-      private void InitalizeFunctionGroup(SortedList<string, FunctionSpecification> functions, RibbonBar menuItem, ImageList imageList)
+      private void InitializeFunctionGroup(SortedList<string, FunctionSpecification> functions, RibbonBar menuItem, ImageList imageList)
       {
          if (functions == null)
          {

@@ -5,8 +5,7 @@ namespace CYNEZA.Olap.UI
 {
 	/// <summary>
 	/// One rectangular block of selected cells in the cell matrix. The bounds are column and row
-	/// ordinals, inclusive; the cells are kept once each, in the order added. LowestColum keeps the
-	/// spelling its callers use.
+	/// ordinals, inclusive; the cells are kept once each, in the order added.
 	/// </summary>
 	internal class MatrixSelection
 	{
@@ -24,7 +23,7 @@ namespace CYNEZA.Olap.UI
 			m_highestRow = highestRow;
 		}
 
-		internal int LowestColum
+		internal int LowestColumn
 		{
 			get { return m_lowestColumn; }
 			set { m_lowestColumn = value; }

@@ -855,7 +855,7 @@ namespace CYNEZA.Olap.UI
 				MatrixSelection selection = (MatrixSelection)item;
 				if(m_orientation == AxisOrientation.Column)
 				{
-					low = selection.LowestColum;
+					low = selection.LowestColumn;
 					high = selection.HighestColumn;
 				}
 				else

@@ -367,7 +367,7 @@ namespace CYNEZA.Olap.Modelling.Spreading
 
          // Selection bounds are inclusive, so a 1x5 selection gives 5 cells.
          m_rowCount = m_grid.ActiveSelection.HighestRow - m_grid.ActiveSelection.LowestRow + 1;
-         m_colCount = m_grid.ActiveSelection.HighestColumn - m_grid.ActiveSelection.LowestColum + 1;
+         m_colCount = m_grid.ActiveSelection.HighestColumn - m_grid.ActiveSelection.LowestColumn + 1;
          if ((m_rowCount > 1) && (m_colCount > 1))
          {
             m_sample.Text = "Region must contain only a single row or column.";

@@ -95,7 +95,7 @@ namespace CYNEZA.Olap.Modelling.Spreading
 
 	        // Selection bounds are inclusive, hence the +1: rows 3 to 7 give a count of 5.
 	        m_rowCount = m_grid.ActiveSelection.HighestRow - m_grid.ActiveSelection.LowestRow + 1;
-	        m_colCount = m_grid.ActiveSelection.HighestColumn - m_grid.ActiveSelection.LowestColum + 1;
+	        m_colCount = m_grid.ActiveSelection.HighestColumn - m_grid.ActiveSelection.LowestColumn + 1;
 
 	        if ( m_rowCount > 1 && m_colCount > 1 )
 	        {
