@@ -500,9 +500,9 @@ namespace CYNEZA.Olap.UI
 						menu.Items.Add (new ToolStripSeparator());
 					
 						ndx = menu.Items.Add(new ToolStripMenuItem(NLS.GetString(83)));
-						((ToolStripMenuItem)menu.Items[ndx]).DropDownItems.Add (new ToolStripMenuItem(NLS.GetString(185), null, new EventHandler(m_axisControl.OnAddAttribute)));
-						((ToolStripMenuItem)menu.Items[ndx]).DropDownItems.Add (new ToolStripMenuItem(NLS.GetString(381), null, new EventHandler(m_axisControl.OnAddAttribute)));
-						((ToolStripMenuItem)menu.Items[ndx]).DropDownItems.Add (new ToolStripMenuItem(NLS.GetString(522), null, new EventHandler(m_axisControl.OnAddAttribute)));						
+						((ToolStripMenuItem)menu.Items[ndx]).DropDownItems.Add (new ToolStripMenuItem(NLS.GetString(NLS.txtAttributeCaption), null, new EventHandler(m_axisControl.OnAddAttribute)));
+						((ToolStripMenuItem)menu.Items[ndx]).DropDownItems.Add (new ToolStripMenuItem(NLS.GetString(NLS.txtAttributeUniqueName), null, new EventHandler(m_axisControl.OnAddAttribute)));
+						((ToolStripMenuItem)menu.Items[ndx]).DropDownItems.Add (new ToolStripMenuItem(NLS.GetString(NLS.txtAttributeLevelNumber), null, new EventHandler(m_axisControl.OnAddAttribute)));						
 					}
 
 					// Add plugin menu items

@@ -2611,21 +2611,21 @@ namespace CYNEZA.Olap.UI
 				CalculatedMember cm = 
 					new CalculatedMember(measuresNode, null, name);
 				cm.Formula = AnchorCell.HierarchyUniqueName + ".CurrentMember.";
-				if(((System.Windows.Forms.ToolStripMenuItem)sender).Text == NLS.GetString(185))
+				if(((System.Windows.Forms.ToolStripMenuItem)sender).Text == NLS.GetString(NLS.txtAttributeCaption))
 				{
 					if(m_gridControl.Investigator.OlapDataSource.SourceType == DataSourceType.Xml)
 						cm.Formula += "Member_Caption";
 					else
 						cm.Formula += "Properties(\"MEMBER_CAPTION\")";
                 }
-				else if(((System.Windows.Forms.ToolStripMenuItem)sender).Text == NLS.GetString(381))
+				else if(((System.Windows.Forms.ToolStripMenuItem)sender).Text == NLS.GetString(NLS.txtAttributeUniqueName))
 				{
 					if(m_gridControl.Investigator.OlapDataSource.SourceType == DataSourceType.Xml)
 						cm.Formula += "UniqueName";
 					else
 						cm.Formula += "Properties(\"MEMBER_UNIQUE_NAME\")";
                 }
-				else if(((System.Windows.Forms.ToolStripMenuItem)sender).Text == NLS.GetString(522))
+				else if(((System.Windows.Forms.ToolStripMenuItem)sender).Text == NLS.GetString(NLS.txtAttributeLevelNumber))
 				{
 					if(m_gridControl.Investigator.OlapDataSource.SourceType == DataSourceType.Xml)
 						cm.Formula += "Level.Ordinal";
