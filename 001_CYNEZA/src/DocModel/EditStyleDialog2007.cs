@@ -148,7 +148,7 @@ namespace CYNEZA.DocModel
       this.groupBox2.Text = NLS.GetString(32);
       this.groupBox1.Text = NLS.GetString(33);
       labelItem1.Text = NLS.GetString(34);
-      this.labelItem2.Text = NLS.GetString(35);
+      this.labelItem2.Text = NLS.GetString(NLSID.GenericTable_StyleLabel);
       label4.Text = NLS.GetString(36);
       label2.Text = NLS.GetString(37);
       label3.Text = NLS.GetString(38);
