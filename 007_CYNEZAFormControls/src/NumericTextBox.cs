@@ -21,18 +21,16 @@ namespace CYNEZA.FormControls
         protected override void OnKeyDown(KeyEventArgs e)
         {
             string validChars = "-0123456789";
-            // 190, 188 and 189 are the period, comma and minus keys of the main keyboard; 96 to
-            // 105 are the keypad digits.
-            if (!e.Shift && (validChars.Contains(((char)e.KeyValue).ToString()) || e.KeyValue == 190 || e.KeyValue == 188 || e.KeyValue == 189 || (e.KeyValue >= 96 && e.KeyValue <= 105)))
+            if (!e.Shift && (validChars.Contains(((char)e.KeyValue).ToString()) || e.KeyValue == (int)Keys.OemPeriod || e.KeyValue == (int)Keys.Oemcomma || e.KeyValue == (int)Keys.OemMinus || (e.KeyValue >= (int)Keys.NumPad0 && e.KeyValue <= (int)Keys.NumPad9)))
             {
                 string keyChar = ((char)e.KeyValue).ToString();
-                if (e.KeyValue == 190)
+                if (e.KeyValue == (int)Keys.OemPeriod)
                     keyChar = ".";
-                else if (e.KeyValue == 188)
+                else if (e.KeyValue == (int)Keys.Oemcomma)
                     keyChar = ",";
-                else if (e.KeyValue == 189)
+                else if (e.KeyValue == (int)Keys.OemMinus)
                     keyChar = "-";
-                else if (e.KeyValue >= 96 && e.KeyValue <= 105)
+                else if (e.KeyValue >= (int)Keys.NumPad0 && e.KeyValue <= (int)Keys.NumPad9)
                     keyChar = ((char)(e.KeyValue - 48)).ToString();
 
 

@@ -49,14 +49,14 @@ namespace CYNEZA.Olap.UI
 
         private void m_tbParameterName_KeyDown(object sender, KeyEventArgs e)
         {
-            // Editing and navigation keys, and key value 189, always pass.
+            // Editing and navigation keys, and the minus key, always pass.
             if (e.KeyCode == Keys.ShiftKey ||
                 e.KeyCode == Keys.Return ||
                 e.KeyCode == Keys.Delete ||
                 e.KeyCode == Keys.Back ||
                 e.KeyCode == Keys.Right ||
                 e.KeyCode == Keys.Left ||
-                e.KeyValue == 189)
+                e.KeyValue == (int)Keys.OemMinus)
             {
                 e.SuppressKeyPress = false;
                 return;

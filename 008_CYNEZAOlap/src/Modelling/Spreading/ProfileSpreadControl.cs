@@ -242,11 +242,11 @@ namespace CYNEZA.Olap.Modelling.Spreading
         {
 	        string allowed = "-0123456789";
 	        if ( allowed.Contains(((char)e.KeyValue).ToString()) ||
-		        e.KeyValue == 186 || // ;
-		        e.KeyValue == 190 || // .
-		        e.KeyValue == 188 || // ,
-		        e.KeyValue == 189 || // -
-		        e.KeyValue == 32 ) // Space
+		        e.KeyValue == (int)Keys.OemSemicolon ||
+		        e.KeyValue == (int)Keys.OemPeriod ||
+		        e.KeyValue == (int)Keys.Oemcomma ||
+		        e.KeyValue == (int)Keys.OemMinus ||
+		        e.KeyValue == (int)Keys.Space )
 	        {
 		        string t = this.m_sourceArray.Text;
 		
