@@ -991,17 +991,17 @@ namespace CYNEZA.DocModel
 		{
 			switch (c)
 			{
-				case (char) 39: // '
-				case (char) 34: // "
-				case (char) 44: // ,
-				case (char) 33: // !
-				case (char) 46: // .
-				case (char) 58: // :
-				case (char) 59: // ;
-				case (char) 63: // ?
-				case (char) 0x20: // <space>
-				case (char) 0x0A: // LineReturn
-				case (char) 0x09: // <tab>
+				case '\'':
+				case '"':
+				case ',':
+				case '!':
+				case '.':
+				case ':':
+				case ';':
+				case '?':
+				case ' ':
+				case '\n':
+				case '\t':
 					return true;
 				default:
 					return false;

@@ -1379,7 +1379,7 @@ namespace CYNEZA.DocModel.DocTable
 
 			base.OnKeyPress (e);
 
-			if(e.KeyChar != (char)13)
+			if(e.KeyChar != '\r')
 			{
 				try
 				{
@@ -1396,7 +1396,7 @@ namespace CYNEZA.DocModel.DocTable
 				}
 
 				// set modified after checking field type
-				if(e.KeyChar != 27)
+				if(e.KeyChar != (char)Keys.Escape)
 					SetModified();
 			}
 		}

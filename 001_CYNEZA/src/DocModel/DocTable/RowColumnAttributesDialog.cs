@@ -526,7 +526,7 @@ namespace CYNEZA.DocModel.DocTable
 			seperator=System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
 			// Accepts only digits, backspace (8) and the first character of the culture's decimal
 			// separator. With a "," separator, "." is rejected. Pasted text is not filtered.
-			if ((e.KeyChar<'0' || e.KeyChar>'9')&& e.KeyChar!=8 && e.KeyChar!=seperator[0])
+			if ((e.KeyChar<'0' || e.KeyChar>'9')&& e.KeyChar!='\b' && e.KeyChar!=seperator[0])
 				e.Handled = true;
 			// Allows at most one typed separator.
 			if(m_spaceBefore.Text.IndexOf(seperator)>=0 && e.KeyChar==seperator[0])
@@ -538,7 +538,7 @@ namespace CYNEZA.DocModel.DocTable
 			string seperator;
 			seperator=System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
 			// Same key filter as the space-before box.
-			if ((e.KeyChar<'0' || e.KeyChar>'9')&& e.KeyChar!=8 && e.KeyChar!=seperator[0])
+			if ((e.KeyChar<'0' || e.KeyChar>'9')&& e.KeyChar!='\b' && e.KeyChar!=seperator[0])
 				e.Handled = true;
 			if(m_size.Text.IndexOf(seperator)>=0 && e.KeyChar==seperator[0])
 				e.Handled = true;

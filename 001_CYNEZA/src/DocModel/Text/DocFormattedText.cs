@@ -1409,14 +1409,14 @@ namespace CYNEZA.DocModel.Text
 			// Control characters 1 to 26 are skipped except Return (13). That also drops Backspace
 			// (8) and Tab (9) here, since ProcessCmdKey handles those.
 			if(e.KeyChar >= 1 && e.KeyChar <= 26 && e.KeyChar != '\r') return;
-			if(m_keyDownEventHandled || e.KeyChar == 8)
+			if(m_keyDownEventHandled || e.KeyChar == '\b')
 			{
 				m_keyDownEventHandled = false;
 				m_undoManager.SetUndo(new Word(m_words));
 				return;
 			}
 			
-			if(e.KeyChar == 27)
+			if(e.KeyChar == (char)Keys.Escape)
 			{
 				// Escape (27) restores the state from when editing began.
 				UndoAll();
