@@ -1228,7 +1228,7 @@ namespace CYNEZA.Olap.Mdx2
 
 					for (int ii=0; ii<this.m_parser.FunctionSpecifications.Count; ii++)
 					{
-							FunctionSpecification fs = (FunctionSpecification)this.m_parser.FunctionSpecifications.Values[ii];
+							FunctionSpecification fs = this.m_parser.FunctionSpecifications.Values[ii];
 						// Function names of one character are left out of completion.
 						if (fs.Name.Length > 1)
 							this.m_autocompleteWords.Add(fs.Name, "0" + fs.Name);

@@ -27,8 +27,8 @@ namespace CYNEZA.Olap.Mdx2
 
 			if (parent.Children[childIndex].Type != MdxToken.TokenType.MdxExpression)
 			{
-				((MdxToken)(parent.Children[childIndex])).ErrorFlag=MdxToken.ErrorType.Error;
-				((MdxToken)(parent.Children[childIndex])).Message="Unexpected Token.";
+				parent.Children[childIndex].ErrorFlag=MdxToken.ErrorType.Error;
+				parent.Children[childIndex].Message="Unexpected Token.";
 				return null;
 			}
 

@@ -205,7 +205,7 @@ namespace CYNEZA.Olap.Mdx2{
 				m_validateInfo.m_startValidate = DateTime.Now;
 				Validate(m_validateInfo, m_validateInfo.m_tokens);
 				for (int i = 0; i < m_validateInfo.m_comments.Count; i++) {
-					Validate(m_validateInfo, (MdxToken)m_validateInfo.m_comments[i]);
+					Validate(m_validateInfo, m_validateInfo.m_comments[i]);
 				}
 			} else {
 				m_validateInfo.m_startValidate = DateTime.Now;
@@ -228,7 +228,7 @@ namespace CYNEZA.Olap.Mdx2{
 				Parse(validateInfo, validateInfo.m_tokens);
 				Validate(validateInfo, validateInfo.m_tokens);
 				for (int i = 0; i < validateInfo.m_comments.Count; i++) {
-					Validate(validateInfo, (MdxToken)validateInfo.m_comments[i]);
+					Validate(validateInfo, validateInfo.m_comments[i]);
 				}
 			} catch (Exception ex) {
 				CYNEZA.Common.Utils.Logger.LogError(ex, CYNEZA.Common.Utils.CYNEZALogLevel.Error, "Parser");
@@ -252,7 +252,7 @@ namespace CYNEZA.Olap.Mdx2{
 				if (m_validateInfo.m_comments.Count > 0) {
 					buff = buff + "\n***COMMENTS***\n";
 					for (int i = 0; i < m_validateInfo.m_comments.Count; i++) {
-						MdxToken.PrintToken((MdxToken)m_validateInfo.m_comments[i], ref m_validateInfo.m_expression, 0, ref buff);
+						MdxToken.PrintToken(m_validateInfo.m_comments[i], ref m_validateInfo.m_expression, 0, ref buff);
 					}
 				}
 				return buff;
@@ -338,14 +338,14 @@ namespace CYNEZA.Olap.Mdx2{
 			// read the ReturnType values the children have just been given.
 			if (parent.Children != null) {
 				for (int ii = 0; ii < parent.Children.Count; ii++) {
-					string tvalue = MdxToken.TokenValue((MdxToken)parent.Children[ii], ref validateInfo.m_expression).ToUpper();
+					string tvalue = MdxToken.TokenValue(parent.Children[ii], ref validateInfo.m_expression).ToUpper();
 					if (tvalue == "MEMBER" || tvalue == "SET") {
 						m_memset = true;
 					}
-					if (((MdxToken)parent.Children[ii]).Type == MdxToken.TokenType.UnquotedString && m_keywords.Contains(tvalue)) {
-						((MdxToken)parent.Children[ii]).Type = MdxToken.TokenType.Keyword;
+					if (parent.Children[ii].Type == MdxToken.TokenType.UnquotedString && m_keywords.Contains(tvalue)) {
+						parent.Children[ii].Type = MdxToken.TokenType.Keyword;
 					}
-					Validate(validateInfo, (MdxToken)parent.Children[ii]);
+					Validate(validateInfo, parent.Children[ii]);
 				}
 			}
 			// The timeout is measured from the start of validation. Once it passes, each token
@@ -375,10 +375,10 @@ namespace CYNEZA.Olap.Mdx2{
 						// The one exception is a unary minus left as a separate token before a
 						// member, member-or-set or number, such as "- [Measures].[X]".
 						if (parent.Children.Count == 2) {
-							if (MdxToken.TokenValue(((MdxToken)parent.Children[0]), ref validateInfo.m_expression)=="-") {
-								if (((MdxToken)parent.Children[1]).ReturnType == ReturnType.Member
-									|| ((MdxToken)parent.Children[1]).ReturnType == ReturnType.MemberOrSet
-									|| ((MdxToken)parent.Children[1]).ReturnType == ReturnType.Number) {
+							if (MdxToken.TokenValue(parent.Children[0], ref validateInfo.m_expression)=="-") {
+								if (parent.Children[1].ReturnType == ReturnType.Member
+									|| parent.Children[1].ReturnType == ReturnType.MemberOrSet
+									|| parent.Children[1].ReturnType == ReturnType.Number) {
 									return;
 								}
 							}
@@ -388,14 +388,14 @@ namespace CYNEZA.Olap.Mdx2{
 						// The second child is marked as well, so the underline appears at the
 						// first unexpected token.
 						if (parent.Children.Count > 1) {
-							((MdxToken)parent.Children[1]).ErrorFlag = MdxToken.ErrorType.Error;
-							((MdxToken)parent.Children[1]).Message = NLS.GetString(450);
+							parent.Children[1].ErrorFlag = MdxToken.ErrorType.Error;
+							parent.Children[1].Message = NLS.GetString(450);
 						}
 						return;
 					}
 				}
 				if (parent.Children.Count > 0) {
-					parent.ReturnType = ((MdxToken)parent.Children[0]).ReturnType;
+					parent.ReturnType = parent.Children[0].ReturnType;
 				}
 			} else if (parent.Type == MdxToken.TokenType.CompOp) {
 				// Comparator validation
@@ -404,9 +404,9 @@ namespace CYNEZA.Olap.Mdx2{
 					parent.Message = NLS.GetString(451);
 					return;
 				}
-				if (IsCompatible(((MdxToken)parent.Children[0]).ReturnType, ((MdxToken)parent.Children[1]).ReturnType) == MdxToken.ErrorType.Error) {
+				if (IsCompatible(parent.Children[0].ReturnType, parent.Children[1].ReturnType) == MdxToken.ErrorType.Error) {
 					parent.ErrorFlag = validateInfo.m_error = MdxToken.ErrorType.Error;
-					parent.Message = NLS.GetString(452) + " <" + ((MdxToken)parent.Children[0]).ReturnType.ToString() + ">, <" + ((MdxToken)parent.Children[1]).ReturnType.ToString() + ">";
+					parent.Message = NLS.GetString(452) + " <" + parent.Children[0].ReturnType.ToString() + ">, <" + parent.Children[1].ReturnType.ToString() + ">";
 					return;
 				}
 			} else if (parent.Type == MdxToken.TokenType.MdxExpression) {
@@ -451,7 +451,7 @@ namespace CYNEZA.Olap.Mdx2{
 								// reported with that alias and is not flagged as unknown.
 								if (parent.Alias!=null) {
 									// Extracted alias
-									parent.Message = "Type:\t\t" + parent.ReturnType.ToString() + "\nUniqueName:\t" + ((MdxToken)parent).Alias;
+									parent.Message = "Type:\t\t" + parent.ReturnType.ToString() + "\nUniqueName:\t" + parent.Alias;
 									return;
 								}
 								// An unresolved name still gets a type, Member if it has a key
@@ -488,7 +488,7 @@ namespace CYNEZA.Olap.Mdx2{
 				// When both operands are quoted strings, these operators are accepted without a
 				// type check, and "+" yields a String.
 				if (mathop == "+" || mathop == "=" || mathop == "<" || mathop == "<>" || mathop == ">") {
-					if (((MdxToken)parent.Children[0]).Type == MdxToken.TokenType.QuotedString && ((MdxToken)parent.Children[1]).Type == MdxToken.TokenType.QuotedString) {
+					if (parent.Children[0].Type == MdxToken.TokenType.QuotedString && parent.Children[1].Type == MdxToken.TokenType.QuotedString) {
 						if (parent.Type==MdxToken.TokenType.MathOp) {
 							parent.ReturnType = ReturnType.String;
 						}
@@ -510,8 +510,8 @@ namespace CYNEZA.Olap.Mdx2{
 				}
 				if (mathop == "*") {
 					if (validateInfo.m_error != MdxToken.ErrorType.None 
-						&& IsCompatible(ReturnType.MemberOrSet, ((MdxToken)parent.Children[0]).ReturnType) != MdxToken.ErrorType.Error 
-						&& IsCompatible(ReturnType.MemberOrSet, ((MdxToken)parent.Children[1]).ReturnType) != MdxToken.ErrorType.Error) {
+						&& IsCompatible(ReturnType.MemberOrSet, parent.Children[0].ReturnType) != MdxToken.ErrorType.Error 
+						&& IsCompatible(ReturnType.MemberOrSet, parent.Children[1].ReturnType) != MdxToken.ErrorType.Error) {
 						parent.ReturnType = ReturnType.Set;
 						return;
 					}
@@ -533,11 +533,11 @@ namespace CYNEZA.Olap.Mdx2{
 					return;
 				}
 				string value = MdxToken.TokenValue(parent, ref validateInfo.m_expression);
-				if (!((MdxToken)parent).FunctionSpecification.DotFunction) {
+				if (!parent.FunctionSpecification.DotFunction) {
 					// A non-dot function must end with its closing character, ')' normally or '}'
 					// for the "{" set function. If it does not, the first prototype's type is
 					// still used so that outer checks can continue.
-					if (((((MdxToken)parent).FunctionSpecification.Name != "{" && (value[value.Length - 1] != ')')) || (((MdxToken)parent).FunctionSpecification.Name == "{" && (value[value.Length - 1] != '}')))) {
+					if (((parent.FunctionSpecification.Name != "{" && (value[value.Length - 1] != ')')) || (parent.FunctionSpecification.Name == "{" && (value[value.Length - 1] != '}')))) {
 						parent.ErrorFlag = validateInfo.m_error = MdxToken.ErrorType.Error;
 						parent.Message = NLS.GetString(454) + ": ')'";
 						if (parent.FunctionSpecification.Prototypes.Length>0) {
@@ -553,21 +553,21 @@ namespace CYNEZA.Olap.Mdx2{
 					bool separator = true;
 					bool misMatchedSeparator = false;
 					for (int ii = 0; ii < parent.Children.Count; ii++) {
-						if (separator && ((MdxToken)parent.Children[ii]).Type == MdxToken.TokenType.Separator ) {
+						if (separator && parent.Children[ii].Type == MdxToken.TokenType.Separator ) {
 							parent.Children[ii].ErrorFlag = validateInfo.m_error = MdxToken.ErrorType.Error;
-							((MdxToken)parent.Children[ii]).Message = NLS.GetString(454) + " <value expression>";
+							parent.Children[ii].Message = NLS.GetString(454) + " <value expression>";
 							misMatchedSeparator = true;
 							// Get out of whack to preserve the extra commas
 							separator = !separator;
-						} else if (!separator && ((MdxToken)parent.Children[ii]).Type != MdxToken.TokenType.Separator) {
-							((MdxToken)parent.Children[ii]).ErrorFlag = validateInfo.m_error = MdxToken.ErrorType.Error;
-							((MdxToken)parent.Children[ii]).Message = NLS.GetString(454) + " ','";
+						} else if (!separator && parent.Children[ii].Type != MdxToken.TokenType.Separator) {
+							parent.Children[ii].ErrorFlag = validateInfo.m_error = MdxToken.ErrorType.Error;
+							parent.Children[ii].Message = NLS.GetString(454) + " ','";
 							misMatchedSeparator = true;
 							// Get out of whack to preserve the extra commas
 							separator = !separator;
 						} 
-						if (((MdxToken)parent.Children[ii]).Type != MdxToken.TokenType.Separator) {
-							tokens.Add((MdxToken)parent.Children[ii]);
+						if (parent.Children[ii].Type != MdxToken.TokenType.Separator) {
+							tokens.Add(parent.Children[ii]);
 						}
 						// The first child of a dot function is its receiver, moved in by
 						// CollapseDotFunctions. No comma follows it, so a value is expected next
@@ -592,7 +592,7 @@ namespace CYNEZA.Olap.Mdx2{
 					// Prototypes are tried in catalogue order, and the first one that accepts
 					// every argument decides the return type.
 					for (int jj = 0; jj < parent.FunctionSpecification.Prototypes.Length; jj++) {
-						FunctionPrototype prototype = (FunctionPrototype)parent.FunctionSpecification.Prototypes[jj];
+						FunctionPrototype prototype = parent.FunctionSpecification.Prototypes[jj];
 						bool assign = true;
 						// children indexes the prototype's parameters and parameters indexes the
 						// actual arguments. A Recurrent parameter does not advance children, so it
@@ -619,14 +619,14 @@ namespace CYNEZA.Olap.Mdx2{
 								// without a type check. The token is typed Constant only when it
 								// is one of the parameter's listed values.
 								if (prototype.Parameters[children].ReturnType == ReturnType.Constant) {
-									if (((MdxToken)tokens[parameters]).Type == MdxToken.TokenType.UnquotedString || ((MdxToken)tokens[parameters]).Type == MdxToken.TokenType.Keyword) {
-										if (prototype.Parameters[children].IsValue(MdxToken.TokenValue((MdxToken)tokens[parameters], ref validateInfo.m_expression))) {
-											((MdxToken)tokens[parameters]).ReturnType = ReturnType.Constant;
+									if (tokens[parameters].Type == MdxToken.TokenType.UnquotedString || tokens[parameters].Type == MdxToken.TokenType.Keyword) {
+										if (prototype.Parameters[children].IsValue(MdxToken.TokenValue(tokens[parameters], ref validateInfo.m_expression))) {
+											tokens[parameters].ReturnType = ReturnType.Constant;
 										}
 										constantParameter = true;
 									}
 								}
-								if (!constantParameter && IsCompatible(prototype.Parameters[children].ReturnType, ((MdxToken)tokens[parameters]).ReturnType) == MdxToken.ErrorType.Error) {
+								if (!constantParameter && IsCompatible(prototype.Parameters[children].ReturnType, tokens[parameters].ReturnType) == MdxToken.ErrorType.Error) {
 									assign = false;
 									done = true;
 								}
@@ -666,7 +666,7 @@ namespace CYNEZA.Olap.Mdx2{
 							if (jj > 0) {
 								s += ", ";
 							}
-							s += ((MdxToken)tokens[jj]).ReturnType.ToString();
+							s += tokens[jj].ReturnType.ToString();
 						}
 						parent.Message = s;
 						parent.ReturnType = parent.FunctionSpecification.Prototypes[0].ReturnType;
@@ -759,23 +759,23 @@ namespace CYNEZA.Olap.Mdx2{
 
 		private void CollapseDotFunctions(MdxToken parent) {
 			for (int jj = 0; jj < parent.Children.Count; jj++) {
-				if (((MdxToken)parent.Children[jj]).Type == MdxToken.TokenType.Function
-					&& ((MdxToken)parent.Children[jj]).FunctionSpecification != null
-					&& ((MdxToken)parent.Children[jj]).FunctionSpecification.DotFunction) {
+				if (parent.Children[jj].Type == MdxToken.TokenType.Function
+					&& parent.Children[jj].FunctionSpecification != null
+					&& parent.Children[jj].FunctionSpecification.DotFunction) {
 					// A dot function takes the expression two places before it as its first child,
 					// but only when a Dot separates them. Otherwise the function is marked as an
 					// error where it stands.
 					if (jj > 1
-						&& (((MdxToken)parent.Children[jj - 2]).Type == MdxToken.TokenType.MdxExpression
-							|| (((MdxToken)parent.Children[jj - 2]).Type == MdxToken.TokenType.Function
-							&& ((MdxToken)parent.Children[jj - 2]).FunctionSpecification != null
-							&& ((MdxToken)parent.Children[jj - 2]).FunctionSpecification.DotFunction))
-						&& ((MdxToken)parent.Children[jj - 1]).Type == MdxToken.TokenType.Dot) {
-						((MdxToken)parent.Children[jj]).AddFirstChild((MdxToken)parent.Children[jj - 2]);
-						((MdxToken)parent.Children[jj - 1]).Parent = null;
+						&& (parent.Children[jj - 2].Type == MdxToken.TokenType.MdxExpression
+							|| (parent.Children[jj - 2].Type == MdxToken.TokenType.Function
+							&& parent.Children[jj - 2].FunctionSpecification != null
+							&& parent.Children[jj - 2].FunctionSpecification.DotFunction))
+						&& parent.Children[jj - 1].Type == MdxToken.TokenType.Dot) {
+						parent.Children[jj].AddFirstChild(parent.Children[jj - 2]);
+						parent.Children[jj - 1].Parent = null;
 					} else {
-						((MdxToken)parent.Children[jj]).ErrorFlag = MdxToken.ErrorType.Error;
-						((MdxToken)parent.Children[jj]).Message = NLS.GetString(454) + ": <MdxExpression>." + ((MdxToken)parent.Children[jj]).FunctionSpecification.Name;
+						parent.Children[jj].ErrorFlag = MdxToken.ErrorType.Error;
+						parent.Children[jj].Message = NLS.GetString(454) + ": <MdxExpression>." + parent.Children[jj].FunctionSpecification.Name;
 					}
 				}
 			}
@@ -784,14 +784,14 @@ namespace CYNEZA.Olap.Mdx2{
 
 		private void AggregateNameSpaces(ValidateInfo validateInfo, MdxToken parent) {
 			for (int ii = 0; ii < parent.Children.Count; ii++) {
-				if (((MdxToken)parent.Children[ii]).Type == MdxToken.TokenType.UnquotedString
-					&& m_nameSpaces.Contains(MdxToken.TokenValue(((MdxToken)parent.Children[ii]), ref validateInfo.m_expression))
+				if (parent.Children[ii].Type == MdxToken.TokenType.UnquotedString
+					&& m_nameSpaces.Contains(MdxToken.TokenValue(parent.Children[ii], ref validateInfo.m_expression))
 					&& parent.Children.Count > (ii + 2)
-					&& ((MdxToken)parent.Children[ii + 1]).Type == MdxToken.TokenType.Dot
-					&& ((MdxToken)parent.Children[ii + 2]).Type == MdxToken.TokenType.Function) {
-					((MdxToken)parent.Children[ii + 2]).TokenStart = ((MdxToken)parent.Children[ii]).TokenStart;
-					((MdxToken)parent.Children[ii]).Parent = null;
-					((MdxToken)parent.Children[ii + 1]).Parent = null;
+					&& parent.Children[ii + 1].Type == MdxToken.TokenType.Dot
+					&& parent.Children[ii + 2].Type == MdxToken.TokenType.Function) {
+					parent.Children[ii + 2].TokenStart = parent.Children[ii].TokenStart;
+					parent.Children[ii].Parent = null;
+					parent.Children[ii + 1].Parent = null;
 					parent.CollapseChildren();
 				}
 			}
@@ -804,24 +804,24 @@ namespace CYNEZA.Olap.Mdx2{
 			bool noDot = false;
 			MdxToken newMdxExpression = null;
 			for (int kk = 0; kk < parent.Children.Count; kk++) {
-				if (mdx == false && ((MdxToken)parent.Children[kk]).Type == MdxToken.TokenType.MdxExpression) {
+				if (mdx == false && parent.Children[kk].Type == MdxToken.TokenType.MdxExpression) {
 					// Begin the new composite expression
-					newMdxExpression = (MdxToken)parent.Children[kk];
+					newMdxExpression = parent.Children[kk];
 					noDot = true;
 					mdx = true;
-				} else if (mdx == true && noDot != false && ((MdxToken)parent.Children[kk]).Type == MdxToken.TokenType.Dot && kk < parent.Children.Count - 1 && ((MdxToken)parent.Children[kk + 1]).Type == MdxToken.TokenType.MdxExpression) {
+				} else if (mdx == true && noDot != false && parent.Children[kk].Type == MdxToken.TokenType.Dot && kk < parent.Children.Count - 1 && parent.Children[kk + 1].Type == MdxToken.TokenType.MdxExpression) {
 					// merge a dot separated expression into the new composite expression
-					newMdxExpression.TokenEnd = ((MdxToken)parent.Children[kk]).TokenEnd;
-					((MdxToken)parent.Children[kk]).Parent = null;
+					newMdxExpression.TokenEnd = parent.Children[kk].TokenEnd;
+					parent.Children[kk].Parent = null;
 					noDot = false;
-				} else if (mdx == true && noDot == false && ((MdxToken)parent.Children[kk]).Type == MdxToken.TokenType.MdxExpression && MdxToken.TokenValue(((MdxToken)parent.Children[kk]), ref validateInfo.m_expression).StartsWith("&")) {
+				} else if (mdx == true && noDot == false && parent.Children[kk].Type == MdxToken.TokenType.MdxExpression && MdxToken.TokenValue(parent.Children[kk], ref validateInfo.m_expression).StartsWith("&")) {
 					// merge a member key into the new composite expression
-					newMdxExpression.TokenEnd = ((MdxToken)parent.Children[kk]).TokenEnd;
-					((MdxToken)parent.Children[kk]).Parent = null;
-				} else if (mdx == true && noDot == false && ((MdxToken)parent.Children[kk]).Type == MdxToken.TokenType.MdxExpression) {
+					newMdxExpression.TokenEnd = parent.Children[kk].TokenEnd;
+					parent.Children[kk].Parent = null;
+				} else if (mdx == true && noDot == false && parent.Children[kk].Type == MdxToken.TokenType.MdxExpression) {
 					// merge a space separated expression into the new composite expression, most likely calculated members
-					newMdxExpression.TokenEnd = ((MdxToken)parent.Children[kk]).TokenEnd;
-					((MdxToken)parent.Children[kk]).Parent = null;
+					newMdxExpression.TokenEnd = parent.Children[kk].TokenEnd;
+					parent.Children[kk].Parent = null;
 					noDot = true;
 				} else {
 					// we have finished adding to the composite expression
@@ -835,10 +835,10 @@ namespace CYNEZA.Olap.Mdx2{
 
 		private void RemoveComments(ValidateInfo validateInfo, MdxToken parent) {
 			for (int jj = 0; jj < parent.Children.Count; jj++) {
-				if (((MdxToken)parent.Children[jj]).Type == MdxToken.TokenType.Comment) {
+				if (parent.Children[jj].Type == MdxToken.TokenType.Comment) {
 					// moves comments into their own MdxToken list, out of the way
-					validateInfo.m_comments.Add(((MdxToken)parent.Children[jj]));
-					((MdxToken)parent.Children[jj]).Parent = null;
+					validateInfo.m_comments.Add(parent.Children[jj]);
+					parent.Children[jj].Parent = null;
 					// CollapseChildren runs right after each removal, and the loop index is stepped
 					// back, so the child that moves into this slot is examined next.
 					parent.CollapseChildren();
@@ -857,15 +857,15 @@ namespace CYNEZA.Olap.Mdx2{
 				return false;
 			}
 			for (int ii = 1; ii < parent.Children.Count - 1; ii++) {
-				if (MdxToken.TokenValue((MdxToken)parent.Children[ii], ref validateInfo.m_expression).ToLower() == tokenValue) {
+				if (MdxToken.TokenValue(parent.Children[ii], ref validateInfo.m_expression).ToLower() == tokenValue) {
 					// Only an operator that has not yet been given operands can collapse, so an
 					// operator node built earlier is never treated as a bare operator again.
-					if ((((MdxToken)(parent.Children[ii])).Children == null) || (((MdxToken)(parent.Children[ii])).Children.Count == 0)) {
+					if ((parent.Children[ii].Children == null) || (parent.Children[ii].Children.Count == 0)) {
 						// Neither operand may be a bare word or a single quote, so uses such as
 						// "SELECT * FROM" or quoted formulas are not turned into arithmetic.
-						if (((MdxToken)parent.Children[ii - 1]).Type != MdxToken.TokenType.UnquotedString && ((MdxToken)parent.Children[ii - 1]).Type != MdxToken.TokenType.SingleQuote && ((MdxToken)parent.Children[ii + 1]).Type != MdxToken.TokenType.UnquotedString && ((MdxToken)parent.Children[ii + 1]).Type != MdxToken.TokenType.SingleQuote) {
-							((MdxToken)parent.Children[ii]).AddChild((MdxToken)parent.Children[ii - 1]);
-							((MdxToken)parent.Children[ii]).AddChild((MdxToken)parent.Children[ii + 1]);
+						if (parent.Children[ii - 1].Type != MdxToken.TokenType.UnquotedString && parent.Children[ii - 1].Type != MdxToken.TokenType.SingleQuote && parent.Children[ii + 1].Type != MdxToken.TokenType.UnquotedString && parent.Children[ii + 1].Type != MdxToken.TokenType.SingleQuote) {
+							parent.Children[ii].AddChild(parent.Children[ii - 1]);
+							parent.Children[ii].AddChild(parent.Children[ii + 1]);
 							parent.CollapseChildren();
 							return true;
 						}
@@ -899,7 +899,7 @@ namespace CYNEZA.Olap.Mdx2{
 						functionName = tokenValue.Substring(0, idxOfParen);
 					}
 					if (m_functionSpecifications.IndexOfKey(functionName.ToLower()) >= 0) {
-						parent.FunctionSpecification = (FunctionSpecification)m_functionSpecifications[functionName.ToLower()];
+						parent.FunctionSpecification = m_functionSpecifications[functionName.ToLower()];
 						tokenStart = tokenStart + idxOfParen + 1;
 						if (tokenValue.EndsWith(")") || tokenValue.EndsWith("}")) {
 							tokenEnd--;
@@ -915,7 +915,7 @@ namespace CYNEZA.Olap.Mdx2{
 					// A bare word that names a catalogue function, used without parentheses as in
 					// dot-function form, becomes a function token with no children.
 					if (m_functionSpecifications.IndexOfKey(tokenValue.ToLower()) >= 0) {
-						FunctionSpecification functionSpecification = (FunctionSpecification)m_functionSpecifications[tokenValue.ToLower()];
+						FunctionSpecification functionSpecification = m_functionSpecifications[tokenValue.ToLower()];
 						parent.FunctionSpecification = functionSpecification;
 						return;
 					} else if (tokenValue.StartsWith("@")) {
@@ -1252,7 +1252,7 @@ namespace CYNEZA.Olap.Mdx2{
 					// A function defined in more than one library shares one global entry, and
 					// prototypes not already present are added to it.
 					if (m_functionSpecifications.ContainsKey(newSpecification.Name.ToLower())) {
-						FunctionSpecification oldSpecification = (FunctionSpecification)m_functionSpecifications[newSpecification.Name.ToLower()];
+						FunctionSpecification oldSpecification = m_functionSpecifications[newSpecification.Name.ToLower()];
 						for (int i = 0; i < newSpecification.Prototypes.Length; i++) {
 							if (!oldSpecification.ContainsPrototype(newSpecification.Prototypes[i])) {
 								oldSpecification.AddPrototype(newSpecification.Prototypes[i]);
@@ -1297,7 +1297,7 @@ namespace CYNEZA.Olap.Mdx2{
 			}
 			if (parent.Children != null && parent.Children.Count > 0) {
 				for (int ii = 0; ii < parent.Children.Count; ii++) {
-					Enhance(ref chars, (MdxToken)parent.Children[ii]);
+					Enhance(ref chars, parent.Children[ii]);
 				}
 			}
 		}
@@ -1383,7 +1383,7 @@ namespace CYNEZA.Olap.Mdx2{
 			}
 			if (token.Children != null && token.Children.Count > 0) {
 				for (int ii = 0; ii < token.Children.Count; ii++) {
-					Colorize(editControl, (MdxToken)token.Children[ii]);
+					Colorize(editControl, token.Children[ii]);
 				}
 			}
 		}
@@ -1412,7 +1412,7 @@ namespace CYNEZA.Olap.Mdx2{
 			}
 			if (token.Children != null && token.Children.Count > 0) {
 				for (int ii = 0; ii < token.Children.Count; ii++) {
-					TokensAtPosition(tokenList, (MdxToken)token.Children[ii], position);
+					TokensAtPosition(tokenList, token.Children[ii], position);
 				}
 			}
 		}

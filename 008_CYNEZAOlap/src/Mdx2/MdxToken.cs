@@ -201,7 +201,7 @@ namespace CYNEZA.Olap.Mdx2
             {
                 for (int i = 0; i < token.Children.Count; i++)
                 {
-                    MdxToken.PrintToken((MdxToken)(token.Children[i]), ref expression, level + 1, ref retval);
+                    MdxToken.PrintToken(token.Children[i], ref expression, level + 1, ref retval);
                 }
             }
         }
