@@ -529,12 +529,12 @@ namespace CYNEZA.Olap.UI
                 // This tests that the selected row count is a whole multiple of the pasted row
                 // count. When it is, the block is repeated down the selection. Example: 4 selected
                 // rows and a 2-row block give copies at rows +0 and +2.
-                if ( (Double)( (Double)selectedRows / (Double)pasteRows ) - Math.Floor( (Double)( (Double)selectedRows / (Double)pasteRows ) ) == 0 )
+                if ( (Double)( (Double)selectedRows / pasteRows ) - Math.Floor( (Double)( (Double)selectedRows / pasteRows ) ) == 0 )
                 {
                     // When the columns also divide, the block is tiled in both directions. A 4x6
                     // selection with a 2x3 block gets copies at offsets (0,0), (0,3), (2,0) and
                     // (2,3).
-                    if ( (Double)( (Double)selectedColumns / (Double)pasteColumns ) - Math.Floor( (Double)( (Double)selectedColumns / (Double)pasteColumns ) ) == 0 )
+                    if ( (Double)( (Double)selectedColumns / pasteColumns ) - Math.Floor( (Double)( (Double)selectedColumns / pasteColumns ) ) == 0 )
                     {
                         for ( int row = this.m_currentSelection.LowestRow; row <= this.m_currentSelection.HighestRow; row += pasteRows )
                         {
