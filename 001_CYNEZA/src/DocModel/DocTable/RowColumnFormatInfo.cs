@@ -167,10 +167,10 @@ namespace CYNEZA.DocModel.DocTable
 					case "size":
 						// Must use the same culture as Save or values such as "2.5" can be
 						// misread.
-						m_size = (float)float.Parse(attrib.Value, ci);
+						m_size = float.Parse(attrib.Value, ci);
 						break;
 					case "spaceBefore":
-						m_spaceBefore = (float)float.Parse(attrib.Value, ci);
+						m_spaceBefore = float.Parse(attrib.Value, ci);
 						break;
 				}
 			}
