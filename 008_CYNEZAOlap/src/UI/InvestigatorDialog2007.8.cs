@@ -511,34 +511,33 @@ namespace CYNEZA.Olap.UI
       CYNEZA.DocModel.DocView docView = m_dockingControl.DocView;
       if (docView != null && docView.GetType() == typeof(CYNEZA.DocModel.DocView))
       {
-        CYNEZA.DocModel.DocView doc = (CYNEZA.DocModel.DocView)docView;
         // The view stays hidden while the section and page are moved for printing, and is shown
         // again once they are restored.
-        doc.Visible = false;
-        int pageNo = doc.Document.SectionNumber;
-        int secPageNo = doc.Document.Section.PageNo;
+        docView.Visible = false;
+        int pageNo = docView.Document.SectionNumber;
+        int secPageNo = docView.Document.Section.PageNo;
         // Printing has to start from section 1, page 1; otherwise the output would begin at
         // whatever page was on screen, for example page 2 of a reordered report.
-        doc.Document.SectionNumber = 1;
-        doc.Document.Section.PageNo = 1;
+        docView.Document.SectionNumber = 1;
+        docView.Document.Section.PageNo = 1;
 
         System.Drawing.Printing.PrintDocument pd = new System.Drawing.Printing.PrintDocument();
         if (documentName != null)
           pd.DocumentName = documentName;
         else
-          pd.DocumentName = doc.Document.Name;
-        pd.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(doc.Document.PrintPage);
+          pd.DocumentName = docView.Document.Name;
+        pd.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(docView.Document.PrintPage);
         // a document can't have different paper orientation
         bool portraitSection = false;
-        for (int i = 0; i < doc.Document.Sections.Count; i++)
+        for (int i = 0; i < docView.Document.Sections.Count; i++)
         {
-          if (doc.Document.Sections.GetByIndex(i).Paper.Landscape == false)
+          if (docView.Document.Sections.GetByIndex(i).Paper.Landscape == false)
             portraitSection = true;
         }
         // The orientation is copied from the current section only when every section is landscape.
         // With even one portrait section, the printer's default orientation is left unchanged.
         if (portraitSection == false)
-          pd.DefaultPageSettings.Landscape = doc.Document.Section.Paper.Landscape;
+          pd.DefaultPageSettings.Landscape = docView.Document.Section.Paper.Landscape;
         m_printDialog.Document = pd;
         m_printDialog.AllowSomePages = true;
         if (showDialog)
@@ -568,11 +567,11 @@ namespace CYNEZA.Olap.UI
         }
         // The saved section and page are put back before the data and the view are refreshed, so
         // the refresh draws the page the user was on.
-        doc.Document.SectionNumber = pageNo;
-        doc.Document.Section.PageNo = secPageNo;
-        doc.Visible = true;
-        doc.Document.RefreshData();
-        doc.Refresh();
+        docView.Document.SectionNumber = pageNo;
+        docView.Document.Section.PageNo = secPageNo;
+        docView.Visible = true;
+        docView.Document.RefreshData();
+        docView.Refresh();
         UpdateMenuItems();
       }
     }
