@@ -99,7 +99,7 @@ namespace CYNEZA.Olap
 			if (item != null && m_mouseOverItem == null)
 			{
 				m_mouseOverItem = item;
-				((OlapSelectionListViewItem) item).MouseOver = true;
+				item.MouseOver = true;
 				this.Invalidate(itemRect);
 			}
 			else
@@ -109,7 +109,7 @@ namespace CYNEZA.Olap
 					// Invalidate only queues a repaint, so the flag is cleared before OnDrawItem
 					// runs and the old row is drawn plain.
 					this.Invalidate(oldItemRect);
-					((OlapSelectionListViewItem) m_mouseOverItem).MouseOver = false;
+					m_mouseOverItem.MouseOver = false;
 					m_mouseOverItem = null;
 				}
 				else
@@ -117,9 +117,9 @@ namespace CYNEZA.Olap
 					if (m_mouseOverItem != null && item != null && !item.Equals(m_mouseOverItem))
 					{
 						this.Invalidate(oldItemRect);
-						((OlapSelectionListViewItem) m_mouseOverItem).MouseOver = false;
+						m_mouseOverItem.MouseOver = false;
 						m_mouseOverItem = item;
-						((OlapSelectionListViewItem) m_mouseOverItem).MouseOver = true;
+						m_mouseOverItem.MouseOver = true;
 						this.Invalidate(itemRect);
 					}
 				}
@@ -134,7 +134,7 @@ namespace CYNEZA.Olap
 			{
 				Rectangle r = new Rectangle(m_mouseOverItem.Bounds.Location, new Size(this.ClientRectangle.Width, m_mouseOverItem.Bounds.Height));
 				this.Invalidate(r);
-				((OlapSelectionListViewItem) m_mouseOverItem).MouseOver = false;
+				m_mouseOverItem.MouseOver = false;
 				m_mouseOverItem = null;
 			}
 		}
