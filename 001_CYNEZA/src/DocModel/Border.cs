@@ -29,7 +29,7 @@ namespace CYNEZA.DocModel
 		/// </summary>
 		public Border(Border prototype)
 		{
-			Style = (BorderStyle) prototype.Style;
+			Style = prototype.Style;
 			Width = prototype.Width;
 			Color = prototype.Color;
 		}

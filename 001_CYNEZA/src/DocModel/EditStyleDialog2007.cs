@@ -1437,25 +1437,25 @@ namespace CYNEZA.DocModel
           RectangleF rectBlock = new RectangleF(rect.X - 10, rect.Y - 10, rect.Width + 20, rect.Height + 20);
           if (m_topBorderStyleBlock != BorderStyle.None)
           {
-            Pen pen = new Pen(m_borderColorTopBlock, (float)m_borderWidthTopBlock);
+            Pen pen = new Pen(m_borderColorTopBlock, m_borderWidthTopBlock);
             e.Graphics.DrawLine(pen, rectBlock.X, rectBlock.Y, rectBlock.X + rectBlock.Width, rectBlock.Y);
             pen.Dispose();
           }
           if (m_bottomBorderStyleBlock != BorderStyle.None)
           {
-            Pen pen = new Pen(m_borderColorBottomBlock, (float)m_borderWidthBottomBlock);
+            Pen pen = new Pen(m_borderColorBottomBlock, m_borderWidthBottomBlock);
             e.Graphics.DrawLine(pen, rectBlock.X, rectBlock.Y + rectBlock.Height, rectBlock.X + rectBlock.Width, rectBlock.Y + rectBlock.Height);
             pen.Dispose();
           }
           if (m_leftBorderStyleBlock != BorderStyle.None)
           {
-            Pen pen = new Pen(m_borderColorLeftBlock, (float)m_borderWidthLeftBlock);
+            Pen pen = new Pen(m_borderColorLeftBlock, m_borderWidthLeftBlock);
             e.Graphics.DrawLine(pen, rectBlock.X, rectBlock.Y, rectBlock.X, rectBlock.Y + rectBlock.Height);
             pen.Dispose();
           }
           if (m_rightBorderStyleBlock != BorderStyle.None)
           {
-            Pen pen = new Pen(m_borderColorRightBlock, (float)m_borderWidthRightBlock);
+            Pen pen = new Pen(m_borderColorRightBlock, m_borderWidthRightBlock);
             e.Graphics.DrawLine(pen, rectBlock.X + rectBlock.Width, rectBlock.Y, rectBlock.X + rectBlock.Width, rectBlock.Y + rectBlock.Height);
             pen.Dispose();
           }
@@ -1486,7 +1486,7 @@ namespace CYNEZA.DocModel
       // top-left to bottom-right, and "bottom" means it lies below the line from bottom-left to
       // top-right. For example, on a 250x120 panel a click at (200,30) gives 30 < 96 and 30 > 24,
       // so both are true and the right edge (1) is selected.
-      if (e.Y < (float)e.X / (float)m_viewPanel.Width * (float)m_viewPanel.Height)
+      if (e.Y < (float)e.X / m_viewPanel.Width * m_viewPanel.Height)
       {
         top = true;
       }
@@ -1496,7 +1496,7 @@ namespace CYNEZA.DocModel
       }
 
       bool bottom;
-      if (e.Y > (1 - (float)e.X / (float)m_viewPanel.Width) * (float)m_viewPanel.Height)
+      if (e.Y > (1 - (float)e.X / m_viewPanel.Width) * m_viewPanel.Height)
       {
         bottom = true;
       }

@@ -146,7 +146,7 @@ namespace CYNEZA.DocModel
 			{
 				ids = m_document.LoadDataSource(element, version, allowMessageBox);
 				if (!this.ContainsKey(ids.Name))
-					this.Add(ids.Name, (IDataSource)ids);
+					this.Add(ids.Name, ids);
 			}
 		}
 

@@ -859,14 +859,14 @@ namespace CYNEZA.DocModel.Charts
 			// Opacity is a percentage mapped to an alpha from 0 to 255, truncated. For example, 50
 			// gives 255*50/100 = 127.5, which becomes 127, and 100 gives 255. The RGB part of the
 			// colour is kept.
-			m_startColor = Color.FromArgb((int)((decimal)255 * m_spinStartOpacity.Value / 100), m_startColor);
+			m_startColor = Color.FromArgb((int)(255 * m_spinStartOpacity.Value / 100), m_startColor);
 			m_modified = true;
 			m_panelBackground.Refresh();
 		}
 
 		private void m_spinEndOpacity_ValueChanged(object sender, System.EventArgs e)
 		{
-			m_endColor = Color.FromArgb((int)((decimal)255 * m_spinEndOpacity.Value / 100), m_endColor);
+			m_endColor = Color.FromArgb((int)(255 * m_spinEndOpacity.Value / 100), m_endColor);
 			m_modified = true;
 			m_panelBackground.Refresh();
 		}
@@ -904,7 +904,7 @@ namespace CYNEZA.DocModel.Charts
 				m_startColor = m_colorDialog.Color;
 				// The colour from the dialog arrives with full alpha, so the spinner's opacity
 				// must be reapplied before the colour is stored.
-				m_startColor = Color.FromArgb((int)((decimal)255 * m_spinStartOpacity.Value / 100), m_startColor);
+				m_startColor = Color.FromArgb((int)(255 * m_spinStartOpacity.Value / 100), m_startColor);
 				m_modified = true;
 			}
 
@@ -917,7 +917,7 @@ namespace CYNEZA.DocModel.Charts
 			if (m_colorDialog.ShowDialog() == DialogResult.OK)
 			{
 				m_endColor = m_colorDialog.Color;
-				m_endColor = Color.FromArgb((int)((decimal)255 * m_spinEndOpacity.Value) / 100, m_endColor);
+				m_endColor = Color.FromArgb((int)(255 * m_spinEndOpacity.Value) / 100, m_endColor);
 				m_modified = true;
 			}
 

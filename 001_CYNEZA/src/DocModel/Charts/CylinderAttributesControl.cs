@@ -68,11 +68,11 @@ namespace CYNEZA.DocModel.Charts
 				m_startColor = m_chartElement.StartColor;
 				m_endColor = m_chartElement.EndColor;
 				m_borderColor = m_chartElement.BorderColor;
-				m_spinBorderWidth.Value = (decimal)m_chartElement.BorderWidth;
-				m_spinStartOpacity.Value = (decimal)m_chartElement.StartOpacity;
-				m_spinEndOpacity.Value = (decimal)m_chartElement.EndOpacity;
-				m_spinBarWidth.Value = (decimal)m_chartElement.BarWidth;
-				m_spinBarOffset.Value = (decimal)m_chartElement.BarOffset;
+				m_spinBorderWidth.Value = m_chartElement.BorderWidth;
+				m_spinStartOpacity.Value = m_chartElement.StartOpacity;
+				m_spinEndOpacity.Value = m_chartElement.EndOpacity;
+				m_spinBarWidth.Value = m_chartElement.BarWidth;
+				m_spinBarOffset.Value = m_chartElement.BarOffset;
 				m_cbStacked.Checked = m_chartElement.Stacked;
 				m_modified = false;
 			}

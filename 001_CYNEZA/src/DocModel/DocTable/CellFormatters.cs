@@ -131,7 +131,7 @@ namespace CYNEZA.DocModel.DocTable
 					StyleCollection	sc	= Style.GetStandardStyles();
 					for (int i=0; i<sc.Count; i++)
 					{
-						Style	s	= (Style) sc.GetByIndex(i);
+						Style	s	= sc.GetByIndex(i);
 						currencyListBox.Items.Add(s.Name);
 					}
 

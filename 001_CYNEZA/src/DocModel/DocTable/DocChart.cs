@@ -594,7 +594,7 @@ namespace CYNEZA.DocModel.DocTable
 									// The pie number is 1-based and placed row by row in the grid.
 									// For example, with 3 columns, pie 5 goes to row 2, column 2.
 									int pc = pieCount + 1;
-									int r = (int)Math.Ceiling((double)pc / (double)ppCol);
+									int r = (int)Math.Ceiling((double)pc / ppCol);
 									int c = pc - (r - 1) * ppCol;
 
 									RectangleF pieRect = new RectangleF(this.GraphicsRect.Left + ((c - 1) * wd), this.GraphicsRect.Top + ((r - 1) * hd), wd, hd);

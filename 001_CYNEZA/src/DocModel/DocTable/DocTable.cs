@@ -1609,7 +1609,7 @@ namespace CYNEZA.DocModel.DocTable
 						{
 							// The progress message updates every 10th row; for example rows 0, 10
 							// and 20 match because round(i/10)*10 equals i only there.
-							if (Math.Round((double)i/10.0,0)*10.0==i)
+							if (Math.Round(i/10.0,0)*10.0==i)
 							{
 								this.Section.Document.ProgressManager.Message="Updating Table row "+i.ToString()+" of"+m_rowCount.ToString()+" rows.";
 							}
@@ -2482,7 +2482,7 @@ namespace CYNEZA.DocModel.DocTable
 				xmlElement.InsertAfter(rows,xmlElement.LastChild);
 				for (int i=0;i<this.m_tableStyles.Count;i++)
 				{
-					((Style)this.m_tableStyles.GetByIndex(i)).Save(rows);
+					this.m_tableStyles.GetByIndex(i).Save(rows);
 				}
 			}
 
@@ -2810,7 +2810,7 @@ namespace CYNEZA.DocModel.DocTable
 						{
 							foreach (XmlElement e in child.ChildNodes)
 							{
-								RowColumnFormatInfo obj = new RowColumnFormatInfo((string)null);
+								RowColumnFormatInfo obj = new RowColumnFormatInfo(null);
 								obj.Load(e,version,allowMessageBox);
 								m_rowColumnProperties.Add(obj.Key,obj);
 							}
@@ -2820,7 +2820,7 @@ namespace CYNEZA.DocModel.DocTable
 						{
 							foreach (XmlElement e in child.ChildNodes)
 							{
-								RowColumnFormatInfo obj = new RowColumnFormatInfo((string)null);
+								RowColumnFormatInfo obj = new RowColumnFormatInfo(null);
 								obj.Load(e,version,allowMessageBox);
 								m_memberProperties.Add(obj.Key,obj);
 							}
@@ -3771,7 +3771,7 @@ namespace CYNEZA.DocModel.DocTable
 							break;
 						if (this.Section.Document.ProgressManager!=null)
 						{
-							if (Math.Round((double)j/10.0,0)*10.0==j)
+							if (Math.Round(j/10.0,0)*10.0==j)
 							{
 								this.Section.Document.ProgressManager.Message="Collapsing Row Labels - label "+i.ToString()+" row "+j.ToString()+" of "+m_rowCount;
 							}
@@ -3948,7 +3948,7 @@ namespace CYNEZA.DocModel.DocTable
 							if (m_memberProperties.ContainsKey(key))
 							{
 								RowColumnFormatInfo rInfo=(RowColumnFormatInfo)m_memberProperties[key];
-								if ((object)rInfo.CellFormatInfo!=null)
+								if (rInfo.CellFormatInfo!=null)
 									columnRFormat=rInfo.CellFormatInfo;
 								if (rInfo.AutoSize!=RowColumnSize.NotSet && rInfo.AutoSize!=RowColumnSize.Ignore)
 								{
@@ -4535,7 +4535,7 @@ namespace CYNEZA.DocModel.DocTable
 											for (int k=0;k<m_dsRowLabelCount;k++)
 											{
 												// add this comment to the current cell (and all other cells that reference it as a member - ie the label cells on the same line)
-												DocField docField=(DocField)m_cells[k,j];
+												DocField docField=m_cells[k,j];
 												if (docField.Properties==null)
 													docField.Properties=new SortedList();
 												// The comment is stored under the label's data text
@@ -5263,7 +5263,7 @@ namespace CYNEZA.DocModel.DocTable
 			if (m_dragging)
 			{
 				// adjust the borders accordingly
-				float deltaX=(e.X-m_mouseDownLocation.X)/(((float)Section.Document.DocumentToPixel((float)1.0))*Section.Document.Viewer.ScaleFactor);
+				float deltaX=(e.X-m_mouseDownLocation.X)/(Section.Document.DocumentToPixel((float)1.0)*Section.Document.Viewer.ScaleFactor);
 				if (m_dragOperation==DragOperation.ResizeColumnL)
 				{
 					RowColumnFormatInfo rInfoC;

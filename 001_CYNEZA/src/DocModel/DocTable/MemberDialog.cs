@@ -335,7 +335,7 @@ namespace CYNEZA.DocModel.DocTable
 			}
             if (m_formatInfo == null && m_formatControl.CellFormatInfo != null)
             {
-                m_formatInfo = new RowColumnFormatInfo((string)null);
+                m_formatInfo = new RowColumnFormatInfo(null);
             }
 
             // Cell Info

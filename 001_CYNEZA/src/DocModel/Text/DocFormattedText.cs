@@ -994,8 +994,8 @@ namespace CYNEZA.DocModel.Text
 				// Descent and line spacing are the font's pixel height scaled by the family's
 				// design metrics over em height. For example, a height of 20, descent 400 and em
 				// 2048 give a descent of 20*400/2048, about 3.9.
-				w.Descent = (float)font.GetHeight() * (float)ascent/(float)emHeight;
-				w.LineSpacing =  (float)font.GetHeight() * (float)lineHeight/(float)emHeight;
+				w.Descent = (float)font.GetHeight() * (float)ascent/emHeight;
+				w.LineSpacing =  (float)font.GetHeight() * (float)lineHeight/emHeight;
 				if(w.Text.IndexOfAny(new char[]{'\n', '\r', '\t'}) < 0)
 				{
 					CharacterRange[] charRanges = {new CharacterRange(0, w.Text.Length)};
@@ -1033,7 +1033,7 @@ namespace CYNEZA.DocModel.Text
 					}
 					else
 					{
-						w.Dimensions = new RectangleF(0,0,.001f, (float)font.GetHeight() * (float)lineHeight/(float)emHeight);
+						w.Dimensions = new RectangleF(0,0,.001f, (float)font.GetHeight() * (float)lineHeight/emHeight);
 					}
 				}
 				w = w.Successor;
@@ -1264,7 +1264,7 @@ namespace CYNEZA.DocModel.Text
 						case HorizontalAlign.Justify:
 							if(l.EndWord.Text != "\n" && l.EndWord.Successor != null)
 							{
-								p.X = w.Dimensions.X + (float)wordIdx*((l.RightMargin - l.EndWord.Dimensions.X - l.EndWord.Dimensions.Width -1)/(float)wordCount);
+								p.X = w.Dimensions.X + wordIdx*((l.RightMargin - l.EndWord.Dimensions.X - l.EndWord.Dimensions.Width -1)/(float)wordCount);
 							}
 							else
 							{
@@ -2726,7 +2726,7 @@ namespace CYNEZA.DocModel.Text
 				// The start word's text is added once before the loop and again as its first pass.
 				// The end word is never added.
 				string s = m_selectionStart.Word.Text;
-				for(Word p = m_selectionStart.Word; p != null && (object)p != (object)m_selectionEnd.Word; p = p.Successor)
+				for(Word p = m_selectionStart.Word; p != null && p != m_selectionEnd.Word; p = p.Successor)
 				{
 					s += p.Text;
 				}
