@@ -272,7 +272,7 @@ namespace CYNEZA.Olap
 
 			conn.ConnectionString = this.m_connectionString;
 
-			object o = (object)conn;
+			object o = conn;
 
 			try
 			{	

@@ -245,7 +245,7 @@ namespace CYNEZA.Olap
 
             for (int i=0; i < m_hyperlinkAttributes.Count; i++)
             {
-               HyperlinkAttributes hyper = (HyperlinkAttributes) m_hyperlinkAttributes.GetByIndex(i);
+               HyperlinkAttributes hyper = m_hyperlinkAttributes.GetByIndex(i);
                // Inactive hyperlinks are not saved, so they are lost on reload.
                if (hyper.Active) hyper.Save(hyperlinkattributeNode);
             }
@@ -288,7 +288,7 @@ namespace CYNEZA.Olap
 
                for (int i = 0; i < CalculatedCells.Count; i++)
                {
-                  CellCalculation cellCalc = (CellCalculation) CalculatedCells.GetByIndex(i);
+                  CellCalculation cellCalc = CalculatedCells.GetByIndex(i);
                   cellCalc.Save(calcCellsNode);
                }
             }
@@ -386,8 +386,8 @@ namespace CYNEZA.Olap
                         // If there is a datasource collection we need to make sure that this datasource is actually
                         // the same as that in the collection, if so then rather than use the copy we'll use the one
                         // in the collection.
-                        if (dataSources != null && ((SortedList) dataSources).ContainsKey(m_dataSource.Name))
-                           m_dataSource = (AdomdDataSource) dataSources.GetByIndex(((SortedList) dataSources).IndexOfKey(m_dataSource.Name));
+                        if (dataSources != null && dataSources.ContainsKey(m_dataSource.Name))
+                           m_dataSource = (AdomdDataSource) dataSources.GetByIndex(dataSources.IndexOfKey(m_dataSource.Name));
                      }
 
 
@@ -1049,7 +1049,7 @@ namespace CYNEZA.Olap
 
             if (allowMessageBox)
             {
-               Logger.LogError((Exception) e, CYNEZALogLevel.Inform);
+               Logger.LogError(e, CYNEZALogLevel.Inform);
             }
             else
                throw e;

@@ -333,7 +333,7 @@ namespace CYNEZA.Olap
         //Saves data to XML element
         public override XmlElement Save(XmlElement parent)
         {
-            XmlElement pic = (XmlElement)parent.OwnerDocument.CreateElement(GetType().ToString());
+            XmlElement pic = parent.OwnerDocument.CreateElement(GetType().ToString());
             parent.InsertAfter(pic, parent.LastChild);
             // connectionString is written before serverId, so on reload the server's string
             // fetched for serverId replaces the stored one.

@@ -451,7 +451,7 @@ namespace CYNEZA.Olap
         {
             get
             {
-                return (IDataSource)m_dataSource;
+                return m_dataSource;
             }
             set
             {
@@ -1279,13 +1279,13 @@ namespace CYNEZA.Olap
             {
                 selectionAxis = RowAxis;
                 location = ColumnOrdinal;
-                dimension = (SelectionTree)selectionAxis.GetDimensionByIndex(ColumnOrdinal);
+                dimension = selectionAxis.GetDimensionByIndex(ColumnOrdinal);
             }
             else
             {
                 selectionAxis = ColumnAxis;
                 location = RowOrdinal;
-                dimension = (SelectionTree)selectionAxis.GetDimensionByIndex(RowOrdinal);
+                dimension = selectionAxis.GetDimensionByIndex(RowOrdinal);
             }
         }
 

@@ -447,7 +447,7 @@ namespace CYNEZA.Olap
             ConnectionDialog dlgConnection = new ConnectionDialog();
             if (dlgConnection.ShowDialog() != System.Windows.Forms.DialogResult.Cancel)
             {
-                OlapDataSource dataSource = (OlapDataSource)dlgConnection.OlapDataSource;
+                OlapDataSource dataSource = dlgConnection.OlapDataSource;
                 // When a source with the same name exists, that one is returned and the new one is
                 // dropped, so names stay unique.
                 if (!this.DataSources.ContainsKey(dataSource.Name))

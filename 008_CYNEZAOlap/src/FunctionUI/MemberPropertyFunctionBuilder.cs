@@ -128,7 +128,7 @@ namespace CYNEZA.Olap.FunctionUI
 				// The cube list is pipe separated, so "Sales|Budget" gives two items. An empty
 				// string gives one empty item.
 				cubes = temp.Split(new char[] {'|'});
-				m_comboCube.Items.AddRange((object[])cubes);
+				m_comboCube.Items.AddRange(cubes);
 			} 
 			else
 				m_comboCube.Enabled = false;

@@ -206,7 +206,7 @@ namespace CYNEZA.Olap.UI
 			{
 				for (int j=0;j<m_axis.TupleCount;j++)
 				{
-					if (tempControl[j].Tuple.Equals((SelectionTuple)m_axis.GetTupleByIndex(i)))
+					if (tempControl[j].Tuple.Equals(m_axis.GetTupleByIndex(i)))
 					{
 						m_tuplePanel.Controls.Add(tempControl[j]);
 						break;
@@ -357,7 +357,7 @@ namespace CYNEZA.Olap.UI
 																currentMeasure.MeasureUniqueName,
 																currentMeasure.Caption,
 																SelectionState.Selected,
-																(CYNEZA.Olap.AdvancedSelection.AdvancedSelectionDefinition)null));
+																null));
 
 					currentMeasure.MeasureDimension.SetSelections(measureSelections);
 					// The list goes to the slot at the measure dimension's index on this axis.
@@ -375,7 +375,7 @@ namespace CYNEZA.Olap.UI
 												  currentMeasure.MeasureUniqueName,
 												  currentMeasure.Caption,
 												  SelectionState.Selected,
-												  (CYNEZA.Olap.AdvancedSelection.AdvancedSelectionDefinition)null));
+												  null));
 
 					currentMeasure.MeasureDimension.SetSelections(lst);
 					m_axis.SelectedTuple.SetList(lst,m_axis.IndexOfDimension(currentMeasure.MeasureDimension));

@@ -411,7 +411,7 @@ namespace CYNEZA.Olap.UI
 
                 rectF = new RectangleF(new PointF(0,0),
                     new SizeF((float)size.Width, 
-                    (float) this.Height));
+                    this.Height));
             }
             else
             {
@@ -436,7 +436,7 @@ namespace CYNEZA.Olap.UI
                     new PointF(0,0),
                     new SizeF(
                         (float) size.Width,
-                        (float) this.Height));
+                        this.Height));
             }
 
 

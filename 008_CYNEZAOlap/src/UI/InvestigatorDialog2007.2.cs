@@ -328,7 +328,7 @@ namespace CYNEZA.Olap.UI
 		{
 			for (int i = 0; i < menuItem.SubItems.Count; i++)
 			{
-				CYNEZA.Olap.Plugin.Api.MenuItem item = (CYNEZA.Olap.Plugin.Api.MenuItem)menuItem.SubItems[i];
+				CYNEZA.Olap.Plugin.Api.MenuItem item = menuItem.SubItems[i];
 				DevComponents.DotNetBar.ButtonItem subButton = new DevComponents.DotNetBar.ButtonItem();
 				button.SubItems.Add(subButton);
 				subButton.Text = item.Caption;

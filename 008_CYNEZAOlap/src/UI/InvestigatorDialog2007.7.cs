@@ -475,7 +475,7 @@ namespace CYNEZA.Olap.UI
             String language = CYNEZA.Olap.Tools.NLS.Culture.TwoLetterISOLanguageName;
             // The help file is chosen by the UI language, for example "Investigator_de.chm" for
             // German.
-            System.Windows.Forms.Help.ShowHelp((System.Windows.Forms.Control)this, path + "Investigator_" + language + ".chm");
+            System.Windows.Forms.Help.ShowHelp(this, path + "Investigator_" + language + ".chm");
         }
 
 		private void m_pageLayoutPortrait_Click(object sender, System.EventArgs e)

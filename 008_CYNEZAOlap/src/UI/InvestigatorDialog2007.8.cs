@@ -596,7 +596,7 @@ namespace CYNEZA.Olap.UI
 
     private void m_btnTextArea_Click(object sender, EventArgs e)
     {
-      CYNEZA.DocModel.DocView docView = (CYNEZA.DocModel.DocView)m_dockingControl.DocView;
+      CYNEZA.DocModel.DocView docView = m_dockingControl.DocView;
       CYNEZA.DocModel.DocText text = new CYNEZA.DocModel.DocText(docView.Document.Section);
       bool insertBefore = false;
       // The question of whether to insert before or after is asked only when an element is

@@ -137,7 +137,7 @@ namespace CYNEZA.Olap.UI
 							int ndx = hierarchy.CalculatedNodes.Keys.IndexOf (m_uniqueName);
 							if (ndx >= 0)
 							{
-								SelectionTreeNode node = (SelectionTreeNode)hierarchy.CalculatedNodes.GetByIndex (ndx);
+								SelectionTreeNode node = hierarchy.CalculatedNodes.GetByIndex (ndx);
 								if (node.Parent != null)
 									return node.Parent.UniqueName;
 								else

@@ -2075,7 +2075,7 @@ namespace CYNEZA.Olap.UI
                         // A drop-indicator result of 0 passes true to MoveSelection; any other
                         // result passes false. In both cases a QueryExpanded result shows an
                         // information message.
-                        if ((int)mouseCell.SetDropIndicator(m_mouseLocation.X - m_mouseOverCell.DrawRect.X, m_mouseLocation.Y - m_mouseOverCell.DrawRect.Y) == 0)
+                        if (mouseCell.SetDropIndicator(m_mouseLocation.X - m_mouseOverCell.DrawRect.X, m_mouseLocation.Y - m_mouseOverCell.DrawRect.Y) == 0)
 						{
 							SelectionAxis.MoveResult result = axis.MoveSelection(dragMember.HierarchyUniqueName, dragMember.MemberUniqueName, mouseCell.UniqueName, true);
 							if(result == SelectionAxis.MoveResult.QueryExpanded)
@@ -2128,7 +2128,7 @@ namespace CYNEZA.Olap.UI
 				if(m_anchorCell != null && m_anchorCell.ChildCount > 0)
 				{
 					int uniqueCount = UniqueCount(m_anchorCell.MemberOrdinal);
-					int expandCount = (int)(m_positionCount/uniqueCount) * m_anchorCell.ChildCount;
+					int expandCount = (m_positionCount/uniqueCount) * m_anchorCell.ChildCount;
 					
 					DialogResult result = DialogResult.Yes;
 					if(expandCount > m_expandWarningThreshold)

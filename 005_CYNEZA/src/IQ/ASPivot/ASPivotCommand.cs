@@ -249,9 +249,9 @@ namespace CYNEZA.IQ.ASPivot
 
 					CYNEZA.Olap.QueryDocument queryDoc = new CYNEZA.Olap.QueryDocument();
 					CYNEZA.Olap.OlapDataSource dataSource = CYNEZA.Olap.OlapDataSource.SourceFromConnection(m_connection.GetASPivotConnection);
-					((SortedList)CYNEZA.DocModel.Document.ServerDataSources).Clear();
+					CYNEZA.DocModel.Document.ServerDataSources.Clear();
 					CYNEZA.DocModel.Document.ServerDataSources.Add(dataSource.Name, dataSource);
-					((CYNEZA.DocModel.Document)queryDoc).Load(xmlDoc, false, false);
+					queryDoc.Load(xmlDoc, false, false);
 
 					if (m_parameters != null && m_parameters.Count > 0)
 					{

@@ -157,7 +157,7 @@ namespace CYNEZA.IQ.ASPivot
 
 		int IDataParameterCollection.Add(IDataParameter parameter)
 		{
-			return Add((object)parameter);
+			return Add(parameter);
 		}
 
 		public bool Contains(string item)

@@ -145,7 +145,7 @@ namespace CYNEZA.IQ.ASPivot
 				{
 					if (m_spaceRow)
 						return "*******";
-					return ((DocModel.DocText)m_document.Table.Cells[fieldIndex, m_currentRow]).FormattedText;
+					return m_document.Table.Cells[fieldIndex, m_currentRow].FormattedText;
 				}
 				case 1: 
 				{
@@ -170,7 +170,7 @@ namespace CYNEZA.IQ.ASPivot
 				{
 					if (m_spaceRow)
 						return "#ffffff";
-					return DocModel.Document.HexFromColor(((DocModel.DocText)m_document.Table.Cells[fieldIndex, m_currentRow]).ForegroundColor);
+					return DocModel.Document.HexFromColor(m_document.Table.Cells[fieldIndex, m_currentRow].ForegroundColor);
 				}
 				case 4: 
 				{

@@ -402,7 +402,7 @@ namespace CYNEZA.Olap.Modelling.Spreading
                               m_sample.Text += ", ";
                            // The preview uses the display format, while PasteData writes
                            // full-precision values.
-                           m_sample.Text = m_sample.Text + ((double)m_data[i, j]).ToString(m_numberBox1.Format);
+                           m_sample.Text = m_sample.Text + m_data[i, j].ToString(m_numberBox1.Format);
                            n++;
                         }
                      }
