@@ -369,9 +369,8 @@ namespace CYNEZA.DocModel.DocTable
 									break;
 							}
 						}
-						catch(Exception e)
+						catch(Exception)
 						{
-							String Msg = e.Message;
 							m_text = m_data.ToString();
 						}
 					}
@@ -654,9 +653,8 @@ namespace CYNEZA.DocModel.DocTable
 
 				return m_data.ToString();
 			}
-			catch(Exception e)
+			catch(Exception)
 			{
-				String msg = e.Message;
 				// Any parse failure is rethrown as a message that names the rejected text and the
 				// current data type.
 				throw new Exception("The value '" + text + "' is not allowed for the specified data type of '" + m_data.GetType().ToString() + "'");
@@ -1389,9 +1387,8 @@ namespace CYNEZA.DocModel.DocTable
 					m_valueChanged = true;
 					m_inError = false;
 				}
-				catch(Exception exp)
+				catch(Exception)
 				{
-					string msg = exp.Message;
 					m_inError = true;
 				}
 
@@ -1446,9 +1443,8 @@ namespace CYNEZA.DocModel.DocTable
 						break;
 				}
 			}
-			catch(Exception e)
+			catch(Exception)
 			{
-				string msg = e.Message;
 				retVal = Double.NaN;
 			}			
 			
