@@ -1383,7 +1383,6 @@ namespace CYNEZA.Olap
 				restrictions = new object[] {null, tree.Investigator.Cube, tree.DimensionUniqueName, tree.HierarchyUniqueName, null, null, uniqueName, null, null};
 
 				DataSet ds = this.Connection.GetSchemaDataSet(AdomdSchemaGuid.Members, restrictions);
-				DataTable dt = ds.Tables[0];
 
 				string parent = null;
 				if (ds.Tables[0].Rows.Count > 0)
@@ -1416,7 +1415,6 @@ namespace CYNEZA.Olap
 				restrictions = new object[] {null, null, tree.Investigator.Cube, tree.DimensionUniqueName, tree.HierarchyUniqueName, null, null, null, uniqueName};
 
 				DataSet ds = this.Connection.GetSchemaDataSet(AdomdSchemaGuid.Members, restrictions);
-				DataTable dt = ds.Tables[0];
 
 				string parent = null;
 

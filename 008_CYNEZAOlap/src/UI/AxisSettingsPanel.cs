@@ -277,7 +277,6 @@ namespace CYNEZA.Olap.UI
 			}
 			else if(drgevent.Data.GetDataPresent(typeof(DragMeasure)))
 			{
-				SelectionTree diminsion = ((DragMeasure)drgevent.Data.GetData(typeof(DragMeasure))).MeasureDimension;
 				string measure = ((DragMeasure)drgevent.Data.GetData(typeof(DragMeasure))).MeasureUniqueName;
 				SelectionList selectionList = new SelectionList();
 				// A dropped measure becomes the only selected member of the measures dimension.

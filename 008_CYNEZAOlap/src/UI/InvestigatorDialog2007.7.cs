@@ -643,7 +643,6 @@ namespace CYNEZA.Olap.UI
 			if (m_dockingControl.DocView.SelectedElement != null)
 			{
 				this.m_fontBold.Checked = !this.m_fontBold.Checked;
-				bool isBold = m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.Bold;
 				bool isItalic  = m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.Italic;
 				bool isUnderline = m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.Underline;
 
@@ -678,7 +677,6 @@ namespace CYNEZA.Olap.UI
 			{
 				this.m_fontItalic.Checked = !this.m_fontItalic.Checked;
 				bool isBold = m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.Bold;
-				bool isItalic  = m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.Italic;
 				bool isUnderline = m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.Underline;
 
 				if (this.m_fontItalic.Checked)
@@ -712,7 +710,6 @@ namespace CYNEZA.Olap.UI
 				this.m_fontUnderline.Checked = !this.m_fontUnderline.Checked;
 				bool isBold = m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.Bold;
 				bool isItalic  = m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.Italic;
-				bool isUnderline = m_dockingControl.DocView.SelectedElement.SelectedStyle.FontDescriptor.Underline;
 
 				if (this.m_fontUnderline.Checked)
 				{
