@@ -1221,8 +1221,7 @@ namespace CYNEZA.Olap
             {
                foreach(Microsoft.AnalysisServices.AdomdClient.Hierarchy attributeHierarchy in dim.AttributeHierarchies)
                {
-                  SelectionTree tree = null;
-                  tree = GetDimension(attributeHierarchy.UniqueName);
+                  SelectionTree tree = GetDimension(attributeHierarchy.UniqueName);
                   if (tree == null)
                   {
                      tree = new SelectionTree(dim.UniqueName, dim.Caption, attributeHierarchy.UniqueName, attributeHierarchy.Caption);
@@ -1254,8 +1253,7 @@ namespace CYNEZA.Olap
 
             foreach(Microsoft.AnalysisServices.AdomdClient.Hierarchy hie in dim.Hierarchies)
             {
-               SelectionTree tree = null;
-               tree = GetDimension(hie.UniqueName);
+               SelectionTree tree = GetDimension(hie.UniqueName);
 
                if (tree == null)
                {

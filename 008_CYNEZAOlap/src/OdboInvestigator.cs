@@ -1031,8 +1031,7 @@ namespace CYNEZA.Olap
                     if (rs.Fields[7].Value.GetType() != typeof(DBNull))
                         hierarchyCaption = (string)rs.Fields[7].Value;
 
-                    SelectionTree st = null;
-                    st = GetDimension(hierarchyUniqueName);
+                    SelectionTree st = GetDimension(hierarchyUniqueName);
                     if (st == null)
                     {
                         st = new SelectionTree(dimensionUniqueName, dimensionName, hierarchyUniqueName, hierarchyName);
