@@ -9,7 +9,7 @@ namespace CYNEZA.Tests.DocModel
     {
         /// <summary>
         /// The print layout's font and format buttons change the selected element's style and mark
-        /// the document modified (InvestigatorDialog2007.7.cs, m_fontCombo_Click); the view showing
+        /// the document modified (InvestigatorDialog2007.File.cs, m_fontCombo_Click); the view showing
         /// the document must then repaint, or the change is not seen until the next click in it.
         /// </summary>
         [Fact]
