@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
+using CYNEZA.Common.Utils;
 using CYNEZA.IQ.ASPivot;
 using CYNEZA.Olap;
 using CYNEZA.Tests.Olap;
@@ -77,6 +78,28 @@ namespace CYNEZA.Tests.ASPivot
 
 			// Clothing's subcategories, not Accessories' (Helmets, Bottles).
 			Assert.Equal(new[] { "Jerseys", "Shorts" }, RowCaptions(command));
+		}
+
+		[Fact]
+		public void PassedParameterNotDeclaredInTheHeaderIsSubstituted()
+		{
+			IDbCommand command = Open().CreateCommand();
+			command.CommandText = "SELECT {[Measures].[Sales Amount]} ON COLUMNS, {@Category.Children} ON ROWS FROM [Sales]";
+			IDataParameter parameter = command.CreateParameter();
+			parameter.ParameterName = "Category";
+			parameter.Value = "[Product].[Product].[Category].&[CL]";
+			command.Parameters.Add(parameter);
+			// A failure is logged; without a support service no error report dialog waits for an answer.
+			string supportUrl = Logger.SupportUrl;
+			Logger.SupportUrl = null;
+			try
+			{
+				Assert.Equal(new[] { "Jerseys", "Shorts" }, RowCaptions(command));
+			}
+			finally
+			{
+				Logger.SupportUrl = supportUrl;
+			}
 		}
 
 		[Fact]
