@@ -332,5 +332,33 @@ namespace CYNEZA.Tests.Olap
 
 			AssertRowLabelsMergeOnlyUnderTheSameOuterLabel(grid, 3, 3);
 		}
+
+		[Fact]
+		public void SpreadingDialogShownAgainAfterClosePastesTheSeries()
+		{
+			string folder = SampleCopy();
+			try
+			{
+				Control grid = EntryGrid(LeafQuery(Connection(folder)));
+				ClickCell(grid, 0, 0);
+				// The Spread button's dialog, closed (which only hides it) and shown again.
+				object matrix = Get(grid, "CellMatrixControl");
+				Call(matrix, "ShowSpreadingDialog");
+				Form dialog = (Form)Get(matrix, "SpreadingDialog");
+				dialog.Close();
+				Call(matrix, "ShowSpreadingDialog");
+				// The straight-line control the dialog shows, a series from 500 by 10.
+				Control line = ((Control)Get(dialog, "m_controlPanel")).Controls[0];
+				((Control)Get(line, "m_numberBox1")).Text = "500";
+				((Control)Get(line, "m_numberBox2")).Text = "10";
+				Call(dialog, "m_btnPaste_Click", null, EventArgs.Empty);
+
+				Assert.Equal(500.0, Convert.ToDouble(Get(Cell(grid, 0, 0), "Value")));
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
 	}
 }
