@@ -66,12 +66,8 @@ namespace CYNEZA.Tests.DocModel
         [Fact]
         public void TypingAndDeletingChangeTheTextAndItsLines()
         {
-            Section section = NewSection(new Document());
-            DocFormattedText text = new DocFormattedText(section);
-            section.InsertElement(text, null, false);
-            text.Selected = true;
-            text.InputFocus = true;
-            section.Document.Measure();
+            DocFormattedText text = NewFormattedText();
+            Section section = text.Section;
             DocView viewer = new DocView();
 
             Type(text, viewer, "hello");

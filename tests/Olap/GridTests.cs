@@ -76,7 +76,7 @@ namespace CYNEZA.Tests.Olap
 		/// <summary>
 		/// A copy of the sample database of its own in a new folder, so written values stay out of the other tests.
 		/// </summary>
-		private static string SampleCopy()
+		internal static string SampleCopy()
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "GridTests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
@@ -239,6 +239,19 @@ namespace CYNEZA.Tests.Olap
 			Assert.Equal("[Measures].[Order Quantity]", list.GetByIndex(0).UniqueName);
 		}
 
+		/// <summary>
+		/// A right click on the first row label, which anchors it and opens its menu; the row axis control.
+		/// </summary>
+		private static Control RightClickFirstRowLabel(Control grid)
+		{
+			Control rows = (Control)Get(grid, "RowAxisControl");
+			Rectangle rect = (Rectangle)Get(((Array)Get(rows, "m_axisLabels")).GetValue(0, 0), "DrawRect");
+			MouseEventArgs click = new MouseEventArgs(MouseButtons.Right, 1, rect.X + 20, rect.Y + rect.Height / 2, 0);
+			Call(rows, "OnMouseDown", click);
+			Call(rows, "OnMouseUp", click);
+			return rows;
+		}
+
 		[Fact]
 		public void AddAttributeItemsShowEachRowsCaptionUniqueNameAndLevel()
 		{
@@ -249,11 +262,7 @@ namespace CYNEZA.Tests.Olap
 
 			// A right click on the first row label anchors it and opens its menu, whose Add Attribute
 			// items carry these three captions.
-			Control rows = (Control)Get(grid, "RowAxisControl");
-			Rectangle rect = (Rectangle)Get(((Array)Get(rows, "m_axisLabels")).GetValue(0, 0), "DrawRect");
-			MouseEventArgs click = new MouseEventArgs(MouseButtons.Right, 1, rect.X + 20, rect.Y + rect.Height / 2, 0);
-			Call(rows, "OnMouseDown", click);
-			Call(rows, "OnMouseUp", click);
+			Control rows = RightClickFirstRowLabel(grid);
 			foreach (int id in new int[] { CYNEZA.Olap.Tools.NLS.txtAttributeCaption, CYNEZA.Olap.Tools.NLS.txtAttributeUniqueName, CYNEZA.Olap.Tools.NLS.txtAttributeLevelNumber })
 				Call(rows, "OnAddAttribute", new ToolStripMenuItem(CYNEZA.Olap.Tools.NLS.GetString(id)), EventArgs.Empty);
 			inv.Execute();
@@ -274,11 +283,7 @@ namespace CYNEZA.Tests.Olap
 			inv.Execute();
 
 			// Exclude Group Detail (All) from the menu of the first row label (Bikes), which is not the last row.
-			Control rows = (Control)Get(grid, "RowAxisControl");
-			Rectangle rect = (Rectangle)Get(((Array)Get(rows, "m_axisLabels")).GetValue(0, 0), "DrawRect");
-			MouseEventArgs click = new MouseEventArgs(MouseButtons.Right, 1, rect.X + 20, rect.Y + rect.Height / 2, 0);
-			Call(rows, "OnMouseDown", click);
-			Call(rows, "OnMouseUp", click);
+			Control rows = RightClickFirstRowLabel(grid);
 			int changes = 0;
 			inv.Change += delegate { changes++; };
 			Call(rows, "OnExcludeGroupDetailAll", null, EventArgs.Empty);

@@ -76,10 +76,7 @@ namespace CYNEZA.Tests.Olap
         [Fact]
         public void WriteAfterARefusedWriteIsStored()
         {
-            // A copy of the sample database of its own, so the written value stays out of the other tests.
-            string folder = Path.Combine(Path.GetTempPath(), "OdboTests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Databases", "Sample.xml"), Path.Combine(folder, "Sample.xml"));
+            string folder = GridTests.SampleCopy();
             string connection = "Provider=MSOLAP.2;Data Source=" + folder + ";Initial Catalog=Sample;Integrated Security=SSPI";
             // The refused write is logged; without a support service no error report dialog waits for an answer.
             string supportUrl = Logger.SupportUrl;
