@@ -213,32 +213,22 @@ namespace Microsoft.AnalysisServices
       public string Text { get; set; }
    }
 
-   public sealed class DataSource
-   {
-      internal string m_name;
-      public string Name { get { return m_name; } }
-   }
-
    public sealed class Dimension
    {
       internal string m_name;
-      internal DataSource m_dataSource;
       internal DataSourceView m_dataSourceView;
       public string Name { get { return m_name; } }
-      public DataSource DataSource { get { return m_dataSource; } }
       public DataSourceView DataSourceView { get { return m_dataSourceView; } }
    }
 
    public sealed class CubeDimension
    {
-      private Database m_database;
       private Dimension m_dimension;
       private CubeAttributeCollection m_attributes = new CubeAttributeCollection();
 
       internal CubeDimension(Database database, Adomd.Dimension d)
       {
-         m_database = database;
-         m_dimension = new Dimension { m_name = d.Name, m_dataSource = new DataSource { m_name = database.m_db.m_name }, m_dataSourceView = database.DataSourceViews[0] };
+         m_dimension = new Dimension { m_name = d.Name, m_dataSourceView = database.DataSourceViews[0] };
          DataTable table = database.DataSourceViews[0].Schema.Tables[d.Name];
          foreach (DataColumn c in table.Columns)
          {
@@ -283,7 +273,6 @@ namespace Microsoft.AnalysisServices
 
       public string Name { get { return m_dimension.Name; } }
       public Dimension Dimension { get { return m_dimension; } }
-      public Database ParentDatabase { get { return m_database; } }
       public CubeAttributeCollection Attributes { get { return m_attributes; } }
    }
 
