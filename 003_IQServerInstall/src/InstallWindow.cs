@@ -22,9 +22,8 @@ namespace IQServerInstall
     public class InstallWindow : Form
     {
         /// <summary>
-        /// Any failed install step sets this flag, and nothing in this class clears it. Once it is
-        /// set, both configuration edits return at once for the rest of the window's life, for
-        /// install and uninstall alike.
+        /// Any failed step sets this flag, and each Install or Uninstall click clears it
+        /// first. Once it is set, the configuration edits left in that run return at once.
         /// </summary>
         private bool m_aborted = false;
         /// <summary>
@@ -159,6 +158,7 @@ namespace IQServerInstall
                 // keeping that name, because under any other name nothing is removed.
                 string sourcefolder = Assembly.GetExecutingAssembly().Location.Replace("IQServerInstall.exe", "");
                 string targetfolder = m_tbInstallFolder.Text + @"bin\";
+                m_aborted = false;
 
                 try
                 {
@@ -600,8 +600,9 @@ namespace IQServerInstall
                     MessageBoxIcon.Error
                     );
             }
-            // Runs in the same order as install. Both steps return at once if an earlier install
-            // in this window set the abort flag.
+            // Runs in the same order as install. A failed policy edit leaves the server
+            // configuration unchanged.
+            m_aborted = false;
             this.RSSrvPolicy(false);
             this.RSReportServer(false);
         }

@@ -73,5 +73,21 @@ namespace CYNEZA.Tests.ServerInstall
 				Assert.Equal(Policy, File.ReadAllText(m_folder + "rssrvpolicy.config"));
 			}
 		}
+
+		[Fact]
+		public void UninstallAfterAFailedStepRemovesTheEntries()
+		{
+			using (InstallWindow window = new InstallWindow())
+			{
+				window.Controls.Find("m_tbInstallFolder", true)[0].Text = m_folder;
+				Edit(window, true);
+				// A step that failed earlier in this window (its cause since put right) left the abort flag set.
+				typeof(InstallWindow).GetField("m_aborted", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, true);
+				typeof(InstallWindow).GetMethod("m_btnUninstall_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
+
+				Assert.Equal(Server, File.ReadAllText(m_folder + "rsreportserver.config"));
+				Assert.Equal(Policy, File.ReadAllText(m_folder + "rssrvpolicy.config"));
+			}
+		}
 	}
 }
