@@ -119,7 +119,7 @@ namespace CYNEZA.IQ.ReportingServices
                             //read each line of the header block
                             TextReader tr = new StringReader(m_commandText);
                             string line;
-                            while((line = tr.ReadLine().TrimStart().TrimEnd())!="*/")
+                            while((line = tr.ReadLine()) != null && (line = line.TrimStart().TrimEnd())!="*/")
                             {
                                 if(line.ToUpper().StartsWith("PARAMETER:") == true)
                                 {
@@ -165,7 +165,7 @@ namespace CYNEZA.IQ.ReportingServices
                             //read each line of the header block
                             TextReader tr = new StringReader(m_commandText);
                             string line;
-                            while((line = tr.ReadLine().TrimStart().TrimEnd())!="*/")
+                            while((line = tr.ReadLine()) != null && (line = line.TrimStart().TrimEnd())!="*/")
                             {
                                 if(line.ToUpper().StartsWith("PARAMETER:") == true)
                                 {

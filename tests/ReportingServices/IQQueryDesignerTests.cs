@@ -36,5 +36,16 @@ namespace CYNEZA.Tests.ReportingServices
 			Assert.Equal("Category", parameter.ParameterName);
 			Assert.Equal("[Product].[Product].[Category].&[BK]", parameter.Value);
 		}
+
+		[Fact]
+		public void CommentClosingOnTheLineOfItsTextLeavesTheStatementInTheEditor()
+		{
+			IQQueryDesigner designer = new IQQueryDesigner();
+			IDbCommand command = new ASPivotCommand();
+			command.CommandText = "/* Sales by category */ " + Mdx;
+			designer.Command = command;
+
+			Assert.Equal(Mdx, designer.QueryDesigner.Controls.Find("m_mdxEditControl", true)[0].Text);
+		}
 	}
 }
