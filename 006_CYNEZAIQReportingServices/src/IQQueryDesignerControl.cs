@@ -103,7 +103,7 @@ namespace CYNEZA.IQ.ReportingServices
 
                 m_commandText = value;
 
-                if(m_commandText.IndexOf("QUERYDOCUMENT:")>0)
+                if(m_commandText != null && m_commandText.IndexOf("QUERYDOCUMENT:")>0)
                 {
                     //This is a query document so make the query read-only and disable the other controls.
                     IsQueryDocument = true;

@@ -38,6 +38,16 @@ namespace CYNEZA.Tests.ReportingServices
 		}
 
 		[Fact]
+		public void NewCommandWithoutTextOpensTheDesigner()
+		{
+			IQQueryDesigner designer = new IQQueryDesigner();
+			// A new dataset's command has no text yet.
+			designer.Command = new ASPivotCommand();
+
+			Assert.Null(designer.Command.CommandText);
+		}
+
+		[Fact]
 		public void CommentClosingOnTheLineOfItsTextLeavesTheStatementInTheEditor()
 		{
 			IQQueryDesigner designer = new IQQueryDesigner();

@@ -60,7 +60,7 @@ namespace CYNEZA.IQ.ASPivot
 			set
 			{
 				m_cmdText = value;
-				if (m_cmdText.IndexOf("QUERYDOCUMENT:") > 0)
+				if (m_cmdText != null && m_cmdText.IndexOf("QUERYDOCUMENT:") > 0)
 				{
 					ClearNullParameters();
 					if (m_parameters.Count != ParameterCount && m_cmdText != null && m_cmdText != "" && m_cmdText.IndexOf('@') > 0)
@@ -71,7 +71,7 @@ namespace CYNEZA.IQ.ASPivot
 				else
 				{
 					ClearNullParameters();
-					if (m_parameters.Count != ParameterCount && m_cmdText != null && m_cmdText != "" && m_cmdText.IndexOf('@') > 0)
+					if (m_cmdText != null && m_parameters.Count != ParameterCount && m_cmdText != "" && m_cmdText.IndexOf('@') > 0)
 					{
 						CreateParameters();
 					}
