@@ -5,6 +5,7 @@ using System.Xml;
 using CYNEZA.DocModel;
 using CYNEZA.DocModel.DocTable;
 using CYNEZA.Olap;
+using CYNEZA.Olap.AdvancedSelection;
 using CYNEZA.Olap.FunctionUI;
 using CYNEZA.Olap.UI;
 using Xunit;
@@ -167,6 +168,19 @@ namespace CYNEZA.Tests.Olap
 			loaded.Load(saved, null, "1,0,0,4", false);
 
 			Assert.False(loaded.ReportingServicesOptions.PivotResults);
+		}
+
+		[Fact]
+		public void AdvancedSelectionSavedWithoutASetLoadsBack()
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.AppendChild(doc.CreateElement("item0"));
+			XmlElement saved = new AdvancedSelectionDefinition().Save(doc.DocumentElement);
+
+			AdvancedSelectionDefinition loaded = new AdvancedSelectionDefinition();
+			loaded.Load(saved, "1,0,0,4", false);
+
+			Assert.Equal("", loaded.Mdx);
 		}
 
 		[Fact]

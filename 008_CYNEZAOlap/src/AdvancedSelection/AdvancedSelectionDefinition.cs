@@ -58,8 +58,7 @@ namespace CYNEZA.Olap.AdvancedSelection
 
             if (this.Set != null)
             {
-                // With no Set the element is written empty, which Load cannot read back because it
-                // requires a first child.
+                // With no Set the element is written empty, and Load reads it back with no Set.
                 this.Set.Save(myElem);
             }
 
@@ -70,8 +69,10 @@ namespace CYNEZA.Olap.AdvancedSelection
         {
             string elemName;
             // Only the first child is read, and it must be an element named with the full type
-            // name written by the matching Set's Save; an unknown name leaves the current Set
-            // unchanged.
+            // name written by the matching Set's Save; an unknown name, or no child at all, leaves
+            // the current Set unchanged.
+            if (parent.FirstChild == null)
+                return;
             elemName = parent.FirstChild.Name;
 
             switch (elemName)
