@@ -134,6 +134,23 @@ namespace CYNEZA.Tests.DocModel
             Assert.Equal(100, loaded.Aspect);
         }
 
+        private static ChartStyle SaveAndLoad(ChartStyle style)
+        {
+            XmlDocument xml = new XmlDocument();
+            xml.AppendChild(xml.CreateElement("root"));
+            ChartStyle loaded = new ChartStyle();
+            loaded.Load(style.Save(xml.DocumentElement), "1,0,0,4");
+            return loaded;
+        }
+
+        [Fact]
+        public void ChartStyleOfMoreThanAHundredElementsSurvivesSaveAndLoad()
+        {
+            ChartStyle style = new ChartStyle();
+            style.ElementCount = 101;
+            Assert.Equal(101, SaveAndLoad(style).ChartElements.Length);
+        }
+
         [Fact]
         public void CreateDateWithoutArgumentsExpandsToTheShortDate()
         {

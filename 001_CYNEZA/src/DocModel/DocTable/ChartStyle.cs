@@ -145,13 +145,12 @@ namespace CYNEZA.DocModel.DocTable
 			get{	return m_elementCount;}
 			set
 			{
-				// Reset runs on the current array and count before the copy. The first min(old,
-				// new) entries then carry over into the new array. When the count grows, the new
-				// slots stay null.
+				// The first min(old, new) entries are copied into the new array. Reset then runs on
+				// the new array and count, so every slot, a new one included, holds a default
+				// element.
 				if (value != m_elementCount)
 				{
 					ChartElement[] elements = new ChartElement[value];
-					Reset();
 					for (int i=0; i<value; i++)
 					{
 						if (i < m_elementCount)
@@ -159,6 +158,7 @@ namespace CYNEZA.DocModel.DocTable
 					}
 					m_elements = elements;
 					m_elementCount = value;
+					Reset();
 				}
 			}
 		}
