@@ -184,6 +184,19 @@ namespace CYNEZA.Tests.Olap
 		}
 
 		[Fact]
+		public void ParallelPeriodOfOffsetZeroLoadsBackTheSameMdx()
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.AppendChild(doc.CreateElement("item0"));
+			ParallelPeriod period = new ParallelPeriod("[Date].[Calendar].[Month].&[202403]", "[Date].[Calendar].[Year]", 0, false, false);
+
+			ParallelPeriod loaded = new ParallelPeriod();
+			loaded.Load(period.Save(doc.DocumentElement), "1,0,0,4", false);
+
+			Assert.Equal(period.Mdx, loaded.Mdx);
+		}
+
+		[Fact]
 		public void DescriptionNamesAHierarchyOnNoAxis()
 		{
 			// Geography is on no axis of this query.

@@ -215,9 +215,9 @@ namespace CYNEZA.Olap.AdvancedSelection
 			XmlElement xeFunction = parent.OwnerDocument.CreateElement(this.GetType().ToString());
 			parent.InsertAfter(xeFunction, parent.LastChild);
 
-			// Offset 0 is left out and Load keeps the field default of 1, so a saved 0 reloads as
-			// 1.
-			if (m_offset != 0)
+			// Offset 1 matches the field default and is omitted, so it round trips through Load
+			// unchanged.
+			if (m_offset != 1)
 			{
 				xeFunction.SetAttribute("offset", m_offset.ToString());
 			}
