@@ -134,6 +134,25 @@ namespace CYNEZA.Tests.DocModel
             Assert.Equal(100, loaded.Aspect);
         }
 
+        [Fact]
+        public void PieTitleLegendAndBorderSurviveSaveAndLoad()
+        {
+            PieAttributes pie = new PieAttributes();
+            pie.ShowTitle = false;
+            pie.LegendStyle = PieLegendStyle.None;
+            pie.LegendFont = new FontDescriptor("Verdana", 12);
+            pie.BorderWidth = 3;
+            XmlDocument xml = new XmlDocument();
+            xml.AppendChild(xml.CreateElement("root"));
+
+            PieAttributes loaded = new PieAttributes();
+            loaded.Load(pie.Save(xml.DocumentElement), null);
+            Assert.False(loaded.ShowTitle);
+            Assert.Equal(PieLegendStyle.None, loaded.LegendStyle);
+            Assert.Equal(12, loaded.LegendFont.SizeInPoints);
+            Assert.Equal(3, loaded.BorderWidth);
+        }
+
         private static ChartStyle SaveAndLoad(ChartStyle style)
         {
             XmlDocument xml = new XmlDocument();

@@ -164,6 +164,22 @@ namespace CYNEZA.DocModel.DocTable
 				element.InsertAfter(colElement, element.LastChild);
 				Style.ColorToXML(colElement, this.BorderColor);
 			}
+			if (m_borderWidth != 1)
+			{
+				element.SetAttribute("borderWidth", m_borderWidth.ToString());
+			}
+			if (!m_showTitle)
+			{
+				element.SetAttribute("showTitle", m_showTitle.ToString());
+			}
+			if (m_legendStyle != PieLegendStyle.RadialLines)
+			{
+				element.SetAttribute("legendStyle", m_legendStyle.ToString());
+			}
+			if (m_legendFont.ToString() != new FontDescriptor("Arial", 8).ToString())
+			{
+				Style.FontToXml(element, m_legendFont);
+			}
 
 			// This throws if Elements has been set to null.
 			if (m_elements.Length > 0)
@@ -206,6 +222,15 @@ namespace CYNEZA.DocModel.DocTable
 					case "opacity":
 						m_opacity = int.Parse(attr.Value);
 						break;
+					case "borderWidth":
+						m_borderWidth = int.Parse(attr.Value);
+						break;
+					case "showTitle":
+						m_showTitle = bool.Parse(attr.Value);
+						break;
+					case "legendStyle":
+						m_legendStyle = (PieLegendStyle)Enum.Parse(typeof(PieLegendStyle), attr.Value);
+						break;
 				}
 			}
 			int i;
@@ -215,6 +240,9 @@ namespace CYNEZA.DocModel.DocTable
 				{
 					case "bordercolor":
 						m_borderColor = Style.ColorFromXML(parentNode);
+						break;
+					case "CYNEZA.DocModel.FontDescriptor":
+						m_legendFont = Style.FontFromXml(parentNode);
 						break;
 					case "elements":
 						i = 0;
