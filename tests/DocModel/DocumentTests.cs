@@ -171,6 +171,14 @@ namespace CYNEZA.Tests.DocModel
         }
 
         [Fact]
+        public void ChartAxisFontSurvivesSaveAndLoad()
+        {
+            ChartStyle style = new ChartStyle();
+            style.AxisFont = new FontDescriptor("Arial", 12);
+            Assert.Equal("Arial", SaveAndLoad(style).AxisFont.Family);
+        }
+
+        [Fact]
         public void CreateDateWithoutArgumentsExpandsToTheShortDate()
         {
             Document document = new Document();

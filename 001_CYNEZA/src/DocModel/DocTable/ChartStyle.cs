@@ -345,7 +345,7 @@ namespace CYNEZA.DocModel.DocTable
 			Style.ColorToXML(child,this.ReferenceLineColor);
 
 			// The font is written as its own element, which Load finds under the name
-			// "System.Drawing.Font".
+			// "CYNEZA.DocModel.FontDescriptor" (older files: "System.Drawing.Font").
 			Style.FontToXml(me,this.AxisFont);
 
 			me.SetAttribute("axisWidth",this.AxisWidth.ToString(ci));
@@ -416,6 +416,7 @@ namespace CYNEZA.DocModel.DocTable
 						this.m_referenceLineColor = Style.ColorFromXML(node);
 						break;
 					case "System.Drawing.Font":
+					case "CYNEZA.DocModel.FontDescriptor":
 						this.m_axisFont = Style.FontFromXml(node);
 						break;
 					case "chartElements":
