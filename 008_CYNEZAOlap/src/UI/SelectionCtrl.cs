@@ -120,9 +120,17 @@ namespace CYNEZA.Olap.UI
 			arrowFont.Dispose();
 			drawingGraphics.Dispose();
 
-			// The caret is drawn upright and then turned 90 degrees clockwise. Width and height
-			// swap, so a 20 by 16 control gives a 16 by 20 image.
-			drawingImage.RotateFlip(RotateFlipType.Rotate90FlipNone);
+			// The caret is drawn upright and then turned a quarter turn clockwise past the
+			// direction: Up gives a caret pointing right, Right one pointing down, Down one
+			// pointing left and Left one pointing up. A quarter turn swaps width and height, so a
+			// 20 by 16 control gives a 16 by 20 image.
+			switch (directionStyle)
+			{
+				case DirectionStyle.Right: drawingImage.RotateFlip(RotateFlipType.Rotate180FlipNone); break;
+				case DirectionStyle.Down: drawingImage.RotateFlip(RotateFlipType.Rotate270FlipNone); break;
+				case DirectionStyle.Left: break;
+				default: drawingImage.RotateFlip(RotateFlipType.Rotate90FlipNone); break;
+			}
 
 			return drawingImage;
 		}
