@@ -337,7 +337,7 @@ namespace CYNEZA.Olap
             parent.InsertAfter(pic, parent.LastChild);
             // connectionString is written before serverId, so on reload the server's string
             // fetched for serverId replaces the stored one.
-            pic.SetAttribute("connectionString", m_connectionString);
+            pic.SetAttribute("connectionString", new ConnectionStringHelper(m_connectionString).SaveConnectionString);
             pic.SetAttribute("name", m_name);
             // Optional attributes are written only when they differ from the defaults, and Load
             // leaves those members unchanged when an attribute is absent.

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
+using System.Xml;
 using CYNEZA.Common.Utils;
 using CYNEZA.DocModel;
 using CYNEZA.DocModel.DocTable;
@@ -58,6 +60,32 @@ namespace CYNEZA.Tests.Olap
             Document document = new Document();
             document.DataSources.Add("DS", source);
             Assert.Equal("61,800", document.Parser.ParseDocText("fn{CellValue(\"#,##0\", false, \"DS\", \"Sales\", \"[Measures].[Sales Amount]\", \"[Product].[Product].[Category].&[BK]\")}"));
+        }
+
+        // Runs the call while a timer gives the answer to each dialog it opens (Mono's MessageBox is a form too).
+        private static void Answering(Action<Form> answer, Action call)
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f.Modal) { answer(f); return; }
+            };
+            timer.Start();
+            try { call(); } finally { timer.Dispose(); }
+        }
+
+        [Fact]
+        public void SavedDataSourceLeavesOutThePasswordTheUserEntered()
+        {
+            // The stand-in's database folder names the source, so its cached log-on stays out of the other tests.
+            OdboDataSource source = new OdboDataSource("Provider=MSOLAP.2;Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Databases") + ";Initial Catalog=Sample");
+            // The user answers the log-on prompt.
+            Answering(delegate(Form f) { f.Controls[1].Text = "bob"; f.Controls[3].Text = "secret"; f.DialogResult = DialogResult.OK; },
+                delegate { Assert.Equal("Sales", source.GetInfo("cubes", null)); });
+            XmlDocument document = new XmlDocument();
+            document.AppendChild(document.CreateElement("Document"));
+            Assert.DoesNotContain("secret", source.Save(document.DocumentElement).GetAttribute("connectionString"));
         }
 
         // Sales Amount and Order Count on columns, the children of Mountain Bikes on rows.
