@@ -164,9 +164,8 @@ namespace CYNEZA.Olap
                                 //Allow the user to modify the connection string
                                 if (!IsServerDataSource)
                                 {
-                                    // A second failure is only logged and the connection left
-                                    // null, so callers receive null rather than an exception on
-                                    // this path.
+                                    // A second failure is logged, the connection left null and
+                                    // the error thrown on to the caller.
                                     try
                                     {
                                         ShowDialog();
@@ -180,11 +179,13 @@ namespace CYNEZA.Olap
                                         //The data source connection has not been changed so don't worry
                                         Logger.LogError(ex, CYNEZALogLevel.Inform);
                                         m_connection = null;
+                                        throw ex;
                                     }
                                 }
                                 else
                                 {
                                     m_connection = null;
+                                    throw e;
                                 }
                             }
                             else

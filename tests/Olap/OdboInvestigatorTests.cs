@@ -88,6 +88,18 @@ namespace CYNEZA.Tests.Olap
             Assert.DoesNotContain("secret", source.Save(document.DocumentElement).GetAttribute("connectionString"));
         }
 
+        [Fact]
+        public void ServerDataSourceThatFailsToOpenGivesTheErrorAfterRetry()
+        {
+            OdboDataSource source = new OdboDataSource("Provider=MSOLAP.2;Data Source=localhost;Initial Catalog=NoSuch;Integrated Security=SSPI");
+            source.ServerId = Guid.NewGuid();
+            source.AllowMessageBox = true;
+            Exception error = null;
+            // The user answers Retry to the failed open.
+            Answering(delegate(Form f) { f.DialogResult = DialogResult.Retry; }, delegate { error = Record.Exception(() => source.Cubes); });
+            Assert.Contains("'NoSuch'", error.Message);
+        }
+
         // Sales Amount and Order Count on columns, the children of Mountain Bikes on rows.
         private static Investigator WriteLayout(string connection)
         {
