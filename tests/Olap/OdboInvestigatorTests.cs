@@ -63,7 +63,7 @@ namespace CYNEZA.Tests.Olap
         }
 
         // Runs the call while a timer gives the answer to each dialog it opens (Mono's MessageBox is a form too).
-        private static void Answering(Action<Form> answer, Action call)
+        internal static void Answering(Action<Form> answer, Action call)
         {
             Timer timer = new Timer { Interval = 200 };
             timer.Tick += delegate

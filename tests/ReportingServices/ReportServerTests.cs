@@ -3,9 +3,15 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using CYNEZA.Common.Utils;
 using CYNEZA.Olap;
 using CYNEZA.Olap.ReportingServices;
 using CYNEZA.Olap.ReportService2005;
+using CYNEZA.Olap.Tools;
+using CYNEZA.Olap.UI;
 using Xunit;
 
 namespace CYNEZA.Tests.Olap
@@ -48,6 +54,33 @@ namespace CYNEZA.Tests.Olap
 				server.WaitForExit();
 				if (Directory.Exists(folder))
 					Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
+		public void SaveToAServerThatCannotBeReachedTellsTheUser()
+		{
+			InvestigatorOptions options = InvestigatorOptions.GetInstance();
+			string serverUrl = options.ElraliaServerUrl, supportUrl = Logger.SupportUrl;
+			// Nothing answers on port 1; without a support service no error report dialog opens.
+			options.ElraliaServerUrl = "http://localhost:1/ElraliaServer";
+			Logger.SupportUrl = null;
+			try
+			{
+				ServerOpenDialog dialog = new ServerOpenDialog();
+				dialog.Mode = ServerOpenDialog.FileMode.SaveMode;
+				dialog.Document = new XmlDocument();
+				BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+				((ServerExplorerTreeView) typeof(ServerOpenDialog).GetField("m_treeView", flags).GetValue(dialog)).Populate();
+				string shown = null;
+				OdboInvestigatorTests.Answering(delegate(Form f) { shown = f.Text; f.Close(); },
+					delegate { typeof(ServerOpenDialog).GetMethod("m_btnAction_Click", flags).Invoke(dialog, new object[] { null, EventArgs.Empty }); });
+				Assert.Equal("Error", shown);
+			}
+			finally
+			{
+				options.ElraliaServerUrl = serverUrl;
+				Logger.SupportUrl = supportUrl;
 			}
 		}
 	}

@@ -467,12 +467,13 @@ namespace CYNEZA.Olap.Tools
 			}
 			catch(SoapException se)
 			{
-				// Server faults reach the user as a message box. All other exceptions only go to
-				// the log, and the dialog stays open.
+				// Every failure reaches the user as a message box; all but server faults also go
+				// to the log. The dialog stays open.
 				MessageBox.Show(se.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			catch(Exception ex)
 			{
+				MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				Logger.LogError(ex, CYNEZALogLevel.Error);
 			}
 		}
