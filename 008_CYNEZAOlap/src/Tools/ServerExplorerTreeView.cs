@@ -375,6 +375,12 @@ namespace CYNEZA.Olap.Tools
 		
 			try
 			{
+				// Loads any pending children first, so the new node does not join the lone
+				// placeholder and stop OnBeforeExpand from loading the others.
+				if (SelectedNode != null && SelectedNode.Nodes.Count == 1 && SelectedNode.Nodes[0].Tag == null)
+				{
+					AddChildren(SelectedNode);
+				}
 				DataSet ds = VFSService.CreateFolder(parentId);
 				if (ds != null)
 				{
