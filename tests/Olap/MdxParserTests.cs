@@ -72,6 +72,19 @@ namespace CYNEZA.Tests.Olap
 		}
 
 		[Fact]
+		public void SpreadsheetModeShowsTheAliasAndGivesBackTheMdx()
+		{
+			// The calculation bar in spreadsheet mode: a cell's label stands for its MDX in the formula.
+			MdxEditControl editor = new MdxEditControl();
+			MethodInfo addAlias = Array.Find(typeof(AliasManager).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic), m => m.Name == "AddAlias" && m.GetParameters().Length == 4);
+			addAlias.Invoke(editor.AliasManager, new object[] { "[Product].&[1]", "B1", AliasType.Manual, Enum.Parse(addAlias.GetParameters()[3].ParameterType, "Member") });
+			editor.ShowsAliases = true;
+			editor.MdxExpression = "[Product].&[1] * 2";
+			Assert.Equal("B1 * 2", editor.Text);
+			Assert.Equal("[Product].&[1] * 2", editor.MdxExpression);
+		}
+
+		[Fact]
 		public void TwoCommentsInARowLeaveTheExpressionWhole()
 		{
 			string tokens = Parse("[Product].&[1] /*a*/ /*b*/ + [Product].&[2]").TokenString;

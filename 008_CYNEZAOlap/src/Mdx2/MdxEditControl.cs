@@ -262,7 +262,7 @@ namespace CYNEZA.Olap.Mdx2
         {
             get
             {
-                // In Mdx alias mode the box holds the text with aliases applied. The getter converts it back
+                // In Spreadsheet alias mode the box holds the text with aliases applied. The getter converts it back
                 // with RemoveAliases and the setter converts incoming text with ApplyAliases.
                 if (this.ShowsAliases)
                     return this.m_codeEditBox.Parser.AliasManager.RemoveAliases(this.Text);
@@ -287,8 +287,8 @@ namespace CYNEZA.Olap.Mdx2
         {
             get
             {
-                // True exactly when the parser's alias mode is Mdx.
-                return this.m_codeEditBox.Parser.Alias == CYNEZA.Olap.Mdx2.MdxParser.AliasMode.Mdx;
+                // True exactly when the parser's alias mode is Spreadsheet.
+                return this.m_codeEditBox.Parser.Alias == CYNEZA.Olap.Mdx2.MdxParser.AliasMode.Spreadsheet;
             }
             set
             {
