@@ -72,6 +72,17 @@ namespace CYNEZA.Tests.Olap
 		}
 
 		[Fact]
+		public void FormatUppercasesTheKeywordsOfNewTextOutsideTestMode()
+		{
+			// The editor's Format (F2) on text not yet parsed, with parsing in the background as in the window.
+			MdxParser.Test = false;
+			object text = typeof(MdxParser).GetMethod("Enhance", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null)
+				.Invoke(new MdxParser(null), new object[] { "select {[Product].&[1]} on columns, {[Product].&[2]} on rows from [Sales] where [Product].&[3]" });
+			MdxParser.Test = true;
+			Assert.Equal("SELECT {[Product].&[1]} ON COLUMNS, {[Product].&[2]} ON ROWS FROM [Sales] WHERE [Product].&[3]", text);
+		}
+
+		[Fact]
 		public void SpreadsheetModeShowsTheAliasAndGivesBackTheMdx()
 		{
 			// The calculation bar in spreadsheet mode: a cell's label stands for its MDX in the formula.

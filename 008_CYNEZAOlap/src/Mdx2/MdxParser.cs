@@ -1272,9 +1272,16 @@ namespace CYNEZA.Olap.Mdx2{
 		#region Enhancement
 
 		internal string Enhance(string expression) {
-			// The text is parsed again only when it differs from the last parsed expression.
+			// The text is parsed again only when it differs from the last parsed expression. That
+			// parse runs on this thread, as in test mode, because the keywords are read from its tree.
 			if (m_validateInfo.m_expression == null || expression != m_validateInfo.m_expression) {
-				Parse(expression);
+				bool test = m_test;
+				m_test = true;
+				try {
+					Parse(expression);
+				} finally {
+					m_test = test;
+				}
 			}
 			char[] characters = expression.ToCharArray();
 			if (m_validateInfo.m_tokens != null) {
