@@ -161,6 +161,8 @@ namespace CYNEZA.Olap.UI
                 {
                     m_investigator.UsePaging = true;
                 }
+                // The calculation bar takes the formula mode that the Spreadsheet Formulae box shows.
+                m_calculationControl.ShowsAliases = m_spreadsheetMode.Checked;
                 // The docking and calculation controls share one investigator, and the calculation
                 // control works against the docking control's grid.
                 m_calculationControl.Investigator = m_dockingControl.Investigator = m_investigator;
