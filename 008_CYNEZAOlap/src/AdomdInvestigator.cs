@@ -1295,9 +1295,7 @@ namespace CYNEZA.Olap
          {
             if (column >= RowLabelCount && row >= ColumnLabelCount)  // data cell
             {
-               // The column check starts at the second column member, so the outermost column
-               // member is not tested.
-               for (int i=1; i < ColumnLabelCount; i++)
+               for (int i=0; i < ColumnLabelCount; i++)
                {
                   Microsoft.AnalysisServices.AdomdClient.Member memDef = m_cellset.Axes[0].Positions[column - RowLabelCount].Members[i];
                   if (memDef.ChildCount > 0) return DocModel.DocTable.ProtectionLevel.Protected;

@@ -415,9 +415,7 @@ namespace CYNEZA.Olap
                 if (column >= this.RowLabelCount && row >= this.ColumnLabelCount)
                 {
 
-                    // The column members start at index 1, so the first column dimension's member
-                    // is never checked for children.
-                    for (int i = 1; i < this.ColumnLabelCount; i++)
+                    for (int i = 0; i < this.ColumnLabelCount; i++)
                     {
                         ADOMD.Member m = m_cellset.Axes[0].Positions[column - this.RowLabelCount].Members[i];
                         if (m.ChildCount > 0)
