@@ -206,6 +206,23 @@ namespace CYNEZA.Tests.Olap
 		}
 
 		[Fact]
+		public void DataCellUnderAnOuterColumnMemberWithChildrenTakesNoPlainWrite()
+		{
+			// Geography moved from the slicer to the outside of the columns, on France, which has children.
+			foreach (string provider in new[] { "MSOLAP.3", "MSOLAP.2" })
+			{
+				Investigator inv = LeafQuery("Provider=" + provider + ";Data Source=localhost;Initial Catalog=Sample;Integrated Security=SSPI");
+				SelectionTree geography = inv.GetDimension("[Geography].[Geography]");
+				inv.SlicerAxis.RemoveDimension(geography);
+				inv.ColumnAxis.AddDimension(geography, 0);
+				inv.ColumnAxis.SelectedTuple.SetList(InvestigatorQueryTests.List("[Geography].[Geography]", "[Geography].[Geography].[Country].&[FR]", SelectionState.Selected), 0);
+				inv.Execute();
+				Assert.Equal("France", inv.GetData(inv.RowLabelCount, 0).Data);
+				Assert.NotEqual(CYNEZA.DocModel.DocTable.ProtectionLevel.Unprotected, inv.GetProtectionLevel(inv.RowLabelCount, inv.ColumnLabelCount));
+			}
+		}
+
+		[Fact]
 		public void OdboGridCellsHoldTheCellSetValues()
 		{
 			Investigator inv = new OdboInvestigator("Provider=MSOLAP.2;Data Source=localhost;Initial Catalog=Sample;Integrated Security=SSPI");
