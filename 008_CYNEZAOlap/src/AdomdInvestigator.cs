@@ -796,13 +796,12 @@ namespace CYNEZA.Olap
       }
 
       /// <summary>
-      /// The value is written into the query text with ToString, so the result depends on the
-      /// current culture's number format. A weight expression is added only for the two weighted
-      /// allocation types.
+      /// The value is written into the query text in the invariant culture. A weight expression
+      /// is added only for the two weighted allocation types.
       /// </summary>
       public override void UpdateCell(int column, int row, object newValue)
       {
-         string update = "UPDATE CUBE [" + m_cube + "] SET (" + CellTuple(column, row) + ") = " + newValue.ToString();
+         string update = "UPDATE CUBE [" + m_cube + "] SET (" + CellTuple(column, row) + ") = " + Convert.ToString(newValue, System.Globalization.CultureInfo.InvariantCulture);
 
          switch (Allocation)
          {
@@ -821,11 +820,12 @@ namespace CYNEZA.Olap
                if (WeightExpression != null) update += " BY " + WeightExpression;
                break;
          }
+         bool began = false;
          try
          {
             // The first update opens a transaction on the connection. Later updates join it until
             // the transaction is committed or rolled back.
-            if (m_transaction == null) m_transaction = m_dataSource.Connection.BeginTransaction();
+            if (m_transaction == null) { m_transaction = m_dataSource.Connection.BeginTransaction(); began = true; }
             AdomdCommand command = m_dataSource.Connection.CreateCommand();
             command.CommandText = update;
             command.Execute();
@@ -839,7 +839,11 @@ namespace CYNEZA.Olap
             RefreshCellset(false);
          }
          catch (Exception e)
-            {Logger.LogError(e, CYNEZALogLevel.Inform);}
+         {
+            Logger.LogError(e, CYNEZALogLevel.Inform);
+            // A transaction that only this failed update opened holds nothing to commit.
+            if (began) { m_transaction.Rollback(); m_transaction = null; }
+         }
       }
 
       /// <summary>

@@ -299,7 +299,7 @@ namespace CYNEZA.Olap
         /// </summary>
         public override void UpdateCell(int column, int row, object newValue)
         {
-            string szUpdateCommand = "UPDATE CUBE [" + m_cube + "] SET (" + CellTuple(column, row) + ") = " + newValue.ToString();
+            string szUpdateCommand = "UPDATE CUBE [" + m_cube + "] SET (" + CellTuple(column, row) + ") = " + Convert.ToString(newValue, System.Globalization.CultureInfo.InvariantCulture);
 
             switch (Allocation)
             {

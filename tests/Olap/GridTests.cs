@@ -1,8 +1,10 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using CYNEZA.Common.Utils;
 using CYNEZA.Olap;
 using Xunit;
 
@@ -121,6 +123,9 @@ namespace CYNEZA.Tests.Olap
 		{
 			string folder = SampleCopy();
 			string connection = Connection(folder);
+			// A culture that writes one thousand and a half as 1000,5.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			try
 			{
 				Investigator inv = LeafQuery(connection);
@@ -134,19 +139,41 @@ namespace CYNEZA.Tests.Olap
 				// A click on the cell opens its entry box; the typed value goes in with Return.
 				TextBox box = ClickCell(grid, 0, 0);
 				Assert.True(box.Visible);
-				box.Text = "1000";
+				box.Text = "1000,5";
 				Call(matrix, "m_textEntryBox_KeyDown", box, new KeyEventArgs(Keys.Return));
 				// The Save button commits the open transaction.
 				Call(inv, "CommitUpdates");
 
-				Assert.Equal(1000.0, Convert.ToDouble(Get(Cell(grid, 0, 0), "Value")));
+				Assert.Equal(1000.5, Convert.ToDouble(Get(Cell(grid, 0, 0), "Value")));
 				Investigator again = LeafQuery(connection);
 				again.Execute();
-				Assert.Equal(1000.0, Convert.ToDouble(again.GetData(again.RowLabelCount, again.ColumnLabelCount).Data));
+				Assert.Equal(1000.5, Convert.ToDouble(again.GetData(again.RowLabelCount, again.ColumnLabelCount).Data));
 			}
 			finally
 			{
+				CultureInfo.CurrentCulture = culture;
 				Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
+		public void RefusedFirstWriteLeavesNoChangesToCommit()
+		{
+			// The refused write is logged; without a support service no error report dialog waits for an answer.
+			string supportUrl = Logger.SupportUrl;
+			Logger.SupportUrl = null;
+			try
+			{
+				Investigator inv = LeafQuery(Connection("localhost"));
+				inv.MeasuresDimension.FindNode("[Measures].[Order Count]").Show();
+				inv.Execute();
+				// Order Count, cell set column 1, is a count measure, which the engine does not write back.
+				inv.UpdateCell(1, 0, 5.0);
+				Assert.False((bool)Get(inv, "NeedCommit"));
+			}
+			finally
+			{
+				Logger.SupportUrl = supportUrl;
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
@@ -121,18 +122,22 @@ namespace CYNEZA.Tests.Olap
             // The refused write is logged; without a support service no error report dialog waits for an answer.
             string supportUrl = Logger.SupportUrl;
             Logger.SupportUrl = null;
+            // A culture that writes one thousand and a half as 1000,5.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             try
             {
                 Investigator inv = WriteLayout(connection);
                 // Order Count is a count measure, which the engine does not write back.
                 inv.UpdateCell(inv.RowLabelCount + 1, inv.ColumnLabelCount, 5.0);
-                inv.UpdateCell(inv.RowLabelCount, inv.ColumnLabelCount, 1000.0);
+                inv.UpdateCell(inv.RowLabelCount, inv.ColumnLabelCount, 1000.5);
 
                 Investigator again = WriteLayout(connection);
-                Assert.Equal(1000.0, Convert.ToDouble(again.GetData(again.RowLabelCount, again.ColumnLabelCount).Data), 6);
+                Assert.Equal(1000.5, Convert.ToDouble(again.GetData(again.RowLabelCount, again.ColumnLabelCount).Data), 6);
             }
             finally
             {
+                CultureInfo.CurrentCulture = culture;
                 Logger.SupportUrl = supportUrl;
                 Directory.Delete(folder, true);
             }
