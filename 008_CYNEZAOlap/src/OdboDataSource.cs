@@ -1056,9 +1056,8 @@ namespace CYNEZA.Olap
                 return null;
             }
 
-            // Only the first matching row is read. The cast returns null for a root member only if
-            // the provider sends null rather than DBNull there.
-            string parentUniqueName = (string)myRecordset.Fields["PARENT_UNIQUE_NAME"].Value;
+            // Only the first matching row is read. A root member's DBNull gives null.
+            string parentUniqueName = myRecordset.Fields["PARENT_UNIQUE_NAME"].Value as string;
 
             myRecordset.Close();
             myRecordset = null;

@@ -77,6 +77,16 @@ namespace CYNEZA.Tests.Olap
         }
 
         [Fact]
+        public void ParentOfAMemberIsFoundAndTheAllMemberHasNone()
+        {
+            Investigator inv = new OdboInvestigator(OdboConnection);
+            inv.Cube = "Sales";
+            SelectionTree products = inv.GetDimension("[Product].[Product]");
+            Assert.Equal("[Product].[Product].[Category].&[BK]", inv.OlapDataSource.GetParentUniqueName(products, "[Product].[Product].[Subcategory].&[BK1]"));
+            Assert.Null(inv.OlapDataSource.GetParentUniqueName(products, "[Product].[Product].[All Products]"));
+        }
+
+        [Fact]
         public void SavedDataSourceLeavesOutThePasswordTheUserEntered()
         {
             // The stand-in's database folder names the source, so its cached log-on stays out of the other tests.
