@@ -703,24 +703,22 @@ namespace CYNEZA.Olap
 						{
 
 							case OlapFilterType.BottomCount:
-								// FilterValue is a float concatenated with the current culture, so
-								// a fractional value may be written with a decimal comma.
-								mdxStr = "BottomCount(" + mdxStr + ", " + otherAxis.FilterValue + ", " + otherAxis.FilterMember + ")";
+								mdxStr = "BottomCount(" + mdxStr + ", " + otherAxis.FilterValue.ToString(CultureInfo.InvariantCulture) + ", " + otherAxis.FilterMember + ")";
 								break;
 							case OlapFilterType.BottomPercent:
-								mdxStr = "BottomPercent(" + mdxStr + ", " + otherAxis.FilterValue + ", " + otherAxis.FilterMember + ")";
+								mdxStr = "BottomPercent(" + mdxStr + ", " + otherAxis.FilterValue.ToString(CultureInfo.InvariantCulture) + ", " + otherAxis.FilterMember + ")";
 								break;
 							case OlapFilterType.BottomSum:
-								mdxStr = "BottomSum(" + mdxStr + ", " + otherAxis.FilterValue + ", " + otherAxis.FilterMember + ")";
+								mdxStr = "BottomSum(" + mdxStr + ", " + otherAxis.FilterValue.ToString(CultureInfo.InvariantCulture) + ", " + otherAxis.FilterMember + ")";
 								break;
 							case OlapFilterType.TopCount:
-								mdxStr = "TopCount(" + mdxStr + ", " + otherAxis.FilterValue + ", " + otherAxis.FilterMember + ")";
+								mdxStr = "TopCount(" + mdxStr + ", " + otherAxis.FilterValue.ToString(CultureInfo.InvariantCulture) + ", " + otherAxis.FilterMember + ")";
 								break;
 							case OlapFilterType.TopPercent:
-								mdxStr = "TopPercent(" + mdxStr + ", " + otherAxis.FilterValue + ", " + otherAxis.FilterMember + ")";
+								mdxStr = "TopPercent(" + mdxStr + ", " + otherAxis.FilterValue.ToString(CultureInfo.InvariantCulture) + ", " + otherAxis.FilterMember + ")";
 								break;
 							case OlapFilterType.TopSum:
-								mdxStr = "TopSum(" + mdxStr + ", " + otherAxis.FilterValue + ", " + otherAxis.FilterMember + ")";
+								mdxStr = "TopSum(" + mdxStr + ", " + otherAxis.FilterValue.ToString(CultureInfo.InvariantCulture) + ", " + otherAxis.FilterMember + ")";
 								break;
 						}
 					}
@@ -753,9 +751,9 @@ namespace CYNEZA.Olap
 				// set is therefore narrowed with NonEmpty(set, other) before paging.
 				if (m_nonEmpty && m_investigator.UsePaging)
 				{
-					// SuppressInvokeChange stays on while the NonEmpty and SuppressProperties
-					// setters are toggled, which keeps the NonEmpty setter from resetting page
-					// numbers. The setters still push undo entries and call InvokeChange.
+					// SuppressInvokeChange stays on while the other axis's Non Empty and
+					// SuppressProperties are toggled. Non Empty is set on its field, so building the
+					// text pushes no undo entry and raises no change.
 					m_investigator.SuppressInvokeChange = true;
 
 					//disable paging while we build the nonempty sections
@@ -771,21 +769,21 @@ namespace CYNEZA.Olap
 						// The nested axis is built without NON EMPTY and without DIMENSION
 						// PROPERTIES, because only a plain set is valid as the second argument of
 						// NonEmpty. Both values are put back afterwards.
-						m_investigator.ColumnAxis.NonEmpty = false;
+						m_investigator.ColumnAxis.m_nonEmpty = false;
 						bool supProp = m_investigator.ColumnAxis.SuppressProperties;
 						m_investigator.ColumnAxis.SuppressProperties = true;
 						mdxStr = "NonEmpty(" + mdxStr + ", " + m_investigator.ColumnAxis.Mdx + ")";
-						m_investigator.ColumnAxis.NonEmpty = tempNonEmpty;
+						m_investigator.ColumnAxis.m_nonEmpty = tempNonEmpty;
 						m_investigator.ColumnAxis.SuppressProperties = supProp;
 					}
 					if (m_axis == AxisOrientation.Column && m_investigator.RowAxis.DimensionCount > 0)
 					{
 						bool tempNonEmpty = m_investigator.RowAxis.NonEmpty;
-						m_investigator.RowAxis.NonEmpty = false;
+						m_investigator.RowAxis.m_nonEmpty = false;
 						bool supProp = m_investigator.RowAxis.SuppressProperties;
 						m_investigator.RowAxis.SuppressProperties = true;
 						mdxStr = "NonEmpty(" + mdxStr + ", " + m_investigator.RowAxis.Mdx + ")";
-						m_investigator.RowAxis.NonEmpty = tempNonEmpty;
+						m_investigator.RowAxis.m_nonEmpty = tempNonEmpty;
 						m_investigator.RowAxis.SuppressProperties = supProp;
 					}
 					// The paging flag and change suppression are restored only on the normal path;
@@ -869,8 +867,8 @@ namespace CYNEZA.Olap
 		}
 
 		/// <summary>
-		/// NaN means no value has been set and becomes the MDX literal null. Other values use the
-		/// current culture's number format.
+		/// NaN means no value has been set and becomes the MDX literal null. Other values are
+		/// written in the invariant culture.
 		/// </summary>
 		private string GetVFValue(double d)
 		{
@@ -878,7 +876,7 @@ namespace CYNEZA.Olap
 			{
 				return "null";
 			}
-			return d.ToString();
+			return d.ToString(CultureInfo.InvariantCulture);
 		}
 		#endregion
 
@@ -1245,7 +1243,7 @@ namespace CYNEZA.Olap
 		internal XmlElement Save(XmlElement parent)
 		{
 			// Filter values are written with en-US formatting so that saved files read back the
-			// same under any culture. valueFilterValue uses the current culture instead.
+			// same under any culture.
 			CultureInfo ic = new CultureInfo("en-US");
 
 			XmlElement Element = parent.OwnerDocument.CreateElement(GetType().ToString());
@@ -1316,7 +1314,25 @@ namespace CYNEZA.Olap
 				}
 				if (!double.IsNaN(m_valueFilterValue))
 				{
-					Element.SetAttribute("valueFilterValue", m_valueFilterValue.ToString());
+					Element.SetAttribute("valueFilterValue", m_valueFilterValue.ToString(ic));
+				}
+				if (m_valueFilterAggregator != ValueFilterAggregator.NONE)
+				{
+					Element.SetAttribute("valueFilterAggregator", m_valueFilterAggregator.ToString());
+					Element.SetAttribute("valueFilterType2", m_valueFilterType2.ToString());
+					if (!double.IsNaN(m_valueFilterValue2))
+					{
+						Element.SetAttribute("valueFilterValue2", m_valueFilterValue2.ToString(ic));
+					}
+				}
+				if (m_valueFilterAggregator2 != ValueFilterAggregator.NONE)
+				{
+					Element.SetAttribute("valueFilterAggregator2", m_valueFilterAggregator2.ToString());
+					Element.SetAttribute("valueFilterType3", m_valueFilterType3.ToString());
+					if (!double.IsNaN(m_valueFilterValue3))
+					{
+						Element.SetAttribute("valueFilterValue3", m_valueFilterValue3.ToString(ic));
+					}
 				}
 			}
 
@@ -1419,9 +1435,25 @@ namespace CYNEZA.Olap
 						m_valueFilterType = (ValueFilterTypeEnum)Enum.Parse(typeof(ValueFilterTypeEnum), attribute.Value);
 						break;
 					case "valueFilterValue":
-						// This value is parsed with the current culture, matching how Save writes
-						// it.
-						m_valueFilterValue = double.Parse(attribute.Value);
+						m_valueFilterValue = double.Parse(attribute.Value, ic);
+						break;
+					case "valueFilterAggregator":
+						m_valueFilterAggregator = (ValueFilterAggregator)Enum.Parse(typeof(ValueFilterAggregator), attribute.Value);
+						break;
+					case "valueFilterType2":
+						m_valueFilterType2 = (ValueFilterTypeEnum)Enum.Parse(typeof(ValueFilterTypeEnum), attribute.Value);
+						break;
+					case "valueFilterValue2":
+						m_valueFilterValue2 = double.Parse(attribute.Value, ic);
+						break;
+					case "valueFilterAggregator2":
+						m_valueFilterAggregator2 = (ValueFilterAggregator)Enum.Parse(typeof(ValueFilterAggregator), attribute.Value);
+						break;
+					case "valueFilterType3":
+						m_valueFilterType3 = (ValueFilterTypeEnum)Enum.Parse(typeof(ValueFilterTypeEnum), attribute.Value);
+						break;
+					case "valueFilterValue3":
+						m_valueFilterValue3 = double.Parse(attribute.Value, ic);
 						break;
 				}
 			}

@@ -1,6 +1,9 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
+using CYNEZA.Common.Utils;
 using CYNEZA.Olap;
 using CYNEZA.Olap.InvestigatorInternals;
 using CYNEZA.Olap.UI;
@@ -54,11 +57,50 @@ namespace CYNEZA.Tests.Olap
 			Set(inv.ColumnAxis, "SortMember", SalesAmount);
 			Set(inv.ColumnAxis, "FilterMember", SalesAmount);
 			Set(inv.ColumnAxis, "ValueFilterType", ValueFilterTypeEnum.GT);
-			Set(inv.ColumnAxis, "ValueFilterValue", 900.0);
+			Set(inv.ColumnAxis, "ValueFilterValue", 900.5);
 			Set(inv.ColumnAxis, "ValueFilter", true);
-			inv.Execute();
+			// A culture that writes nine hundred and a half as 900,5.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				inv.Execute();
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 
 			Assert.Equal(new[] { "Clothing", "Bikes" }, Labels(inv, 0));
+		}
+
+		[Fact]
+		public void ValueFilterOfTwoConditionsSavedUnderADecimalCommaLoadsBackTheSameMdx()
+		{
+			Investigator inv = InvestigatorQueryTests.OpenQuery(Products, "[Product].[Product].[All Products]");
+			Set(inv.ColumnAxis, "FilterMember", SalesAmount);
+			Set(inv.ColumnAxis, "ValueFilterValue", 900.5);
+			Set(inv.ColumnAxis, "ValueFilterAggregator", ValueFilterAggregator.OR);
+			Set(inv.ColumnAxis, "ValueFilterType2", ValueFilterTypeEnum.LT);
+			Set(inv.ColumnAxis, "ValueFilterValue2", 850.5);
+			Set(inv.ColumnAxis, "ValueFilter", true);
+			XmlDocument doc = new XmlDocument();
+			doc.AppendChild(doc.CreateElement("ElraliaQuery"));
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			XmlElement saved;
+			try
+			{
+				saved = inv.Save(doc.DocumentElement);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+
+			AdomdInvestigator loaded = new AdomdInvestigator();
+			loaded.Load(saved, null, "1,0,0,4", false);
+			Assert.Equal(inv.Mdx, loaded.Mdx);
 		}
 
 		[Fact]
@@ -67,10 +109,14 @@ namespace CYNEZA.Tests.Olap
 			Investigator inv = InvestigatorQueryTests.OpenQuery(Products, "[Product].[Product].[All Products]");
 			SetRows(inv, 0, Products, "[Product].[Product].[Category].&[CL]", SelectionState.Children);
 			inv.RowAxis.NonEmpty = true;
+			inv.ColumnAxis.NonEmpty = true;
+			UndoRedoManager.GetInstance().Clear();
 
 			inv.UsePaging = true;
 			inv.Execute();
 			Assert.Equal(new[] { "Jerseys" }, Labels(inv, 0));
+			// Building the paged query leaves nothing to undo.
+			Assert.False(UndoRedoManager.GetInstance().CanUndo);
 
 			inv.UsePaging = false;
 			inv.Execute();
