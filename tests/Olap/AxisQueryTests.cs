@@ -6,6 +6,7 @@ using System.Xml;
 using CYNEZA.Common.Utils;
 using CYNEZA.Olap;
 using CYNEZA.Olap.InvestigatorInternals;
+using CYNEZA.Olap.Mdx2;
 using CYNEZA.Olap.UI;
 using Xunit;
 
@@ -141,6 +142,10 @@ namespace CYNEZA.Tests.Olap
 			string[] products = Labels(inv, 0);
 			Assert.Equal(4, products.Length);
 			Assert.All(products, p => Assert.Equal("Men's Shorts", p));
+			// The calculation bar knows the page's first row by the grid's label: row 50 under the header row A is AZ.
+			MdxEditControl editor = new MdxEditControl();
+			editor.Investigator = inv;
+			Assert.True((bool)typeof(AliasManager).GetMethod("ContainsToKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor.AliasManager, new object[] { "AZ$" }));
 		}
 
 		[Fact]

@@ -395,8 +395,8 @@ namespace CYNEZA.Olap.Mdx2
 				
 				for (int i = 0; i < cellset.Axes[0].Positions.Count; i++)
 				{
-					// Header labels here carry no page offset, unlike the data cell labels above.
-					string cLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Column, rowDims + i);
+					// Header labels carry the page offset, as the data cell labels above do.
+					string cLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Column, rowDims + i + m_investigator.PageNumberColumn * m_investigator.PageSizeColumn);
 					// Header tuple for a whole column, labelled with a trailing "$"; its arity
 					// comes from the first position, which holds for every position on the axis.
 					if (cellset.Axes[0].Positions[0].Members.Count > 0)
@@ -427,7 +427,7 @@ namespace CYNEZA.Olap.Mdx2
 
 				for (int i = 0; i < cellset.Axes[1].Positions.Count; i++)
 				{
-					string rLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Row, columnDims + i);
+					string rLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Row, columnDims + i + m_investigator.PageNumberRow * m_investigator.PageSizeRow);
 					// A row header gets a tuple alias when it has at least one member, as on the
 					// column side above.
 					if (cellset.Axes[1].Positions[0].Members.Count > 0)
@@ -476,15 +476,15 @@ namespace CYNEZA.Olap.Mdx2
 					columnDims = cellset.Axes[0].Positions[0].Members.Count;
 				}
 				// This branch needs both axes non-empty, where the ADOMD.NET branch checks the
-				// cell count; the page offset is not applied here either.
+				// cell count.
 				if (cellset.Axes[0].Positions.Count > 0 && cellset.Axes[1].Positions.Count > 0)
 				{
 					for (int i = 0; i < cellset.Axes[0].Positions.Count; i++)
 					{
-						string sLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Column, rowDims + i );
+						string sLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Column, rowDims + i + m_investigator.PageNumberColumn * m_investigator.PageSizeColumn);
 						for (int j = 0; j < cellset.Axes[1].Positions.Count; j++)
 						{
-							string rLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Row, columnDims + j );
+							string rLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Row, columnDims + j + m_investigator.PageNumberRow * m_investigator.PageSizeRow);
 							string cell = sLabel + rLabel;
 							string mdx = "(";
 							for (int k = 0; k < cellset.Axes[0].Positions[i].Members.Count; k++)
@@ -520,7 +520,7 @@ namespace CYNEZA.Olap.Mdx2
 				
 				for (int i = 0; i < cellset.Axes[0].Positions.Count; i++)
 				{
-					string cLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Column, rowDims + i );
+					string cLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Column, rowDims + i + m_investigator.PageNumberColumn * m_investigator.PageSizeColumn);
 					string mdx;
 				
 					mdx = "(";
@@ -546,7 +546,7 @@ namespace CYNEZA.Olap.Mdx2
 
 				for (int i = 0; i < cellset.Axes[1].Positions.Count; i++)
 				{
-					string rLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Row, columnDims + i );
+					string rLabel = CYNEZA.Olap.UI.OlapGridControl.Label(AxisOrientation.Row, columnDims + i + m_investigator.PageNumberRow * m_investigator.PageSizeRow);
 					string mdx = "(";
 					for (int k = 0; k < cellset.Axes[1].Positions[0].Members.Count; k++)
 					{
