@@ -93,12 +93,26 @@ namespace CYNEZA.Tests.DocModel
         public void RendersATableToHtmlWithItsCells()
         {
             DocTable table = NewTable();
+            // The row label links to a page without a query string.
+            table.Url = "Link";
+            table.DataSet.GetData(0, 1).Properties.Add("Link", "report.aspx");
+            table.UpdateData();
             StringWriter html = new StringWriter();
-            table.Section.RenderHtml(new HtmlTextWriter(html));
+            // The link's mac is keyed by the requesting address of the page being served.
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.Hosting.SimpleWorkerRequest("/", Path.GetTempPath(), "view.aspx", "", new StringWriter()));
+            try
+            {
+                table.Section.RenderHtml(new HtmlTextWriter(html));
+            }
+            finally
+            {
+                System.Web.HttpContext.Current = null;
+            }
 
             string s = html.ToString();
             Assert.Contains(">Q1&nbsp;</div></td>", s);
-            Assert.Contains(">North&nbsp;</div></td>", s);
+            Assert.Contains("<a href='report.aspx?mac=", s);
+            Assert.Contains(">North</a>", s);
             Assert.Contains(">12.5&nbsp;</div></td>", s);
         }
 

@@ -1291,8 +1291,8 @@ namespace CYNEZA.DocModel.DocTable
                             string newLinkWithMac = hyperlink;
                             string tmpStr = "";
                             // With no query string the hash is taken over an empty string and
-                            // appended as "&mac=..." directly after the path.
-                            tmpStr = tmpStr + "&mac=" + Crypto.createHash(tmpStr);
+                            // appended as the query string "?mac=...".
+                            tmpStr = tmpStr + "?mac=" + Crypto.createHash(tmpStr);
                             newLinkWithMac = newLinkWithMac + tmpStr;
                             hyperlink = newLinkWithMac;
                         }
