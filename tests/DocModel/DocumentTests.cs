@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Globalization;
 using System.Xml;
 using CYNEZA.DocModel;
 using CYNEZA.DocModel.DocTable;
@@ -46,8 +47,19 @@ namespace CYNEZA.Tests.DocModel
         public void SavesAndLoadsTheSameContent()
         {
             Document document = MakeDocument();
+            ((DocImage)document.Sections.GetByIndex(0).Body.Successor).FixedHeight = 12.5f;
             XmlDocument xml = new XmlDocument();
-            document.Save(xml);
+            // Saved under a culture that writes twelve and a half as 12,5.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                document.Save(xml);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             Document loaded = new Document();
             loaded.Load(xml, false, false);
@@ -58,6 +70,7 @@ namespace CYNEZA.Tests.DocModel
             DocElement body = loaded.Sections.GetByIndex(0).Body;
             Assert.Equal("Sales report", ((DocText)body).Text);
             Assert.Equal(40, ((DocImage)body.Successor).Image.Width);
+            Assert.Equal(12.5f, ((DocImage)body.Successor).FixedHeight);
             DocTable table = (DocTable)loaded.Sections.GetByIndex(1).Body;
             Assert.Equal(12.5, table.DataSet.GetData(1, 1).Data);
             Assert.Equal("North", table.DataSet.GetData(0, 1).Data);

@@ -318,13 +318,13 @@ namespace CYNEZA.DocModel
 			if (m_fixedHeight != 0)
 			{
 				// Zero means "use the default size", so it is not written, and Load then keeps the
-				// existing value. The number is written with ToString() in the current culture,
-				// and Load parses it with Single.Parse in the same way.
-				element.SetAttribute("fixedHeight", m_fixedHeight.ToString());
+				// existing value. The number is written in the document's culture, and Load parses
+				// it in the same culture.
+				element.SetAttribute("fixedHeight", m_fixedHeight.ToString(Section.Document.CultureInfo));
 			}
 			if (m_fixedWidth != 0)
 			{
-				element.SetAttribute("fixedWidth", m_fixedWidth.ToString());
+				element.SetAttribute("fixedWidth", m_fixedWidth.ToString(Section.Document.CultureInfo));
 			}
 			
 			
@@ -381,10 +381,10 @@ namespace CYNEZA.DocModel
 					case("fixedHeight"):
 						// Assigning the field directly skips the setter. Negative values are not
 						// converted and SetModified is not called.
-						m_fixedHeight = Single.Parse(attribute.Value);
+						m_fixedHeight = Single.Parse(attribute.Value, Section.Document.CultureInfo);
 						break;
 					case("fixedWidth"):
-						m_fixedWidth = Single.Parse(attribute.Value);
+						m_fixedWidth = Single.Parse(attribute.Value, Section.Document.CultureInfo);
 						break;
 				}
 			}
