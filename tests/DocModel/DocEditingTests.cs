@@ -384,6 +384,23 @@ namespace CYNEZA.Tests.DocModel
         }
 
         [Fact]
+        public void CutInRichTextBeingEditedTakesTheSelectedTextAndPasteTakesPlainText()
+        {
+            DocFormattedText text = NewFormattedText();
+            DocView viewer = new DocView();
+            viewer.Document = text.Section.Document;
+            viewer.Select(text);
+            Type(text, viewer, "hello");
+            text.SelectAll();
+            Assert.Equal("hello", viewer.Cut());
+            Assert.Same(text, text.Section.Body);
+
+            text.PasteText("a < b");
+            text.SelectAll();
+            Assert.Equal("a &lt; b", text.CopyText());
+        }
+
+        [Fact]
         public void TypingInsideRichTextAfterASpaceKeepsTheLettersInOrder()
         {
             DocFormattedText text = NewFormattedText();

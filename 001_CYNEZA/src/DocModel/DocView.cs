@@ -1124,9 +1124,9 @@ namespace CYNEZA.DocModel
 		}
 
 		/// <summary>
-		/// Text elements return their deleted selected text. Other elements are serialized under a
-		/// root named by their full type name, which Paste matches, and then removed from the
-		/// section.
+		/// Text elements, and formatted text elements while they have input focus, return their
+		/// deleted selected text. Other elements are serialized under a root named by their full
+		/// type name, which Paste matches, and then removed from the section.
 		/// </summary>
 		public object Cut()
 		{
@@ -1140,6 +1140,14 @@ namespace CYNEZA.DocModel
 					{
 						DocText textElement = (DocText)docElement;
 						return textElement.DeleteSelectedText();
+					}
+					else if (typeof(DocFormattedText) == docElement.GetType() && ((DocFormattedText)docElement).InputFocus)
+					{
+						DocFormattedText formattedText = (DocFormattedText)docElement;
+						if (!formattedText.TextSelected()) return null;
+						string text = formattedText.CopyText();
+						formattedText.DeleteSelectedText();
+						return text;
 					}
 					else
 					{

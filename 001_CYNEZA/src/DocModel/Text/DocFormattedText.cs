@@ -1383,7 +1383,7 @@ namespace CYNEZA.DocModel.Text
 		/// A selection is empty when both ends are the same word and character. Null ends count as
 		/// no selection.
 		/// </summary>
-		private bool TextSelected()
+		internal bool TextSelected()
 		{
 			if(m_selectionStart != null && m_selectionEnd != null && m_selectionStart.Word != null && m_selectionEnd.Word != null)
 			{
@@ -1825,7 +1825,7 @@ namespace CYNEZA.DocModel.Text
 		/// Character is the first selected index and -1 or 0 means the whole start word. The outer
 		/// words are joined when neither end is whitespace or a break.
 		/// </summary>
-		private void DeleteSelectedText()
+		internal void DeleteSelectedText()
 		{
 			if(m_selectionStart.Word.Equals(m_selectionEnd.Word))
 			{
@@ -2655,9 +2655,9 @@ namespace CYNEZA.DocModel.Text
 		#region Copy and Paste
 		public void PasteText(string text)
 		{
-			// Pasted line breaks are turned into <BR> so Tokenize makes break words from them.
-			// Other '<' characters are read as tags.
-			text = text.Replace("\r","").Replace("\n","<BR>");
+			// Pasted text is plain text: its '<' characters are escaped, and its line breaks are
+			// turned into <BR> so Tokenize makes break words from them.
+			text = text.Replace("<","&lt;").Replace("\r","").Replace("\n","<BR>");
 			Word w, l;
 			w = l = Tokenize(text);
 			while(l != null && l.Successor != null)
