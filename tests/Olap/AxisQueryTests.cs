@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
 using CYNEZA.Common.Utils;
 using CYNEZA.Olap;
 using CYNEZA.Olap.InvestigatorInternals;
@@ -25,7 +24,7 @@ namespace CYNEZA.Tests.Olap
 		/// <summary>
 		/// Sets an internal member the way the window's handlers do.
 		/// </summary>
-		private static void Set(object target, string name, object value)
+		internal static void Set(object target, string name, object value)
 		{
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 			PropertyInfo property = target.GetType().GetProperty(name, flags);
@@ -73,35 +72,6 @@ namespace CYNEZA.Tests.Olap
 			}
 
 			Assert.Equal(new[] { "Clothing", "Bikes" }, Labels(inv, 0));
-		}
-
-		[Fact]
-		public void ValueFilterOfTwoConditionsSavedUnderADecimalCommaLoadsBackTheSameMdx()
-		{
-			Investigator inv = InvestigatorQueryTests.OpenQuery(Products, "[Product].[Product].[All Products]");
-			Set(inv.ColumnAxis, "FilterMember", SalesAmount);
-			Set(inv.ColumnAxis, "ValueFilterValue", 900.5);
-			Set(inv.ColumnAxis, "ValueFilterAggregator", ValueFilterAggregator.OR);
-			Set(inv.ColumnAxis, "ValueFilterType2", ValueFilterTypeEnum.LT);
-			Set(inv.ColumnAxis, "ValueFilterValue2", 850.5);
-			Set(inv.ColumnAxis, "ValueFilter", true);
-			XmlDocument doc = new XmlDocument();
-			doc.AppendChild(doc.CreateElement("ElraliaQuery"));
-			CultureInfo culture = CultureInfo.CurrentCulture;
-			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-			XmlElement saved;
-			try
-			{
-				saved = inv.Save(doc.DocumentElement);
-			}
-			finally
-			{
-				CultureInfo.CurrentCulture = culture;
-			}
-
-			AdomdInvestigator loaded = new AdomdInvestigator();
-			loaded.Load(saved, null, "1,0,0,4", false);
-			Assert.Equal(inv.Mdx, loaded.Mdx);
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
@@ -145,10 +146,27 @@ namespace CYNEZA.Tests.Olap
 			Investigator inv = OpenQuery(Products, "[Product].[Product].[All Products]");
 			inv.SlicerAxis.AddDimension(inv.GetDimension(Geography));
 			inv.SlicerAxis.SelectedTuple.SetList(List(Geography, "[Geography].[Geography].[Country].&[FR]", SelectionState.Selected), 0);
+			// A value filter of two conditions on the column measure, saved under a culture that writes 900.5 as 900,5.
+			AxisQueryTests.Set(inv.ColumnAxis, "FilterMember", "[Measures].[Sales Amount]");
+			AxisQueryTests.Set(inv.ColumnAxis, "ValueFilterValue", 900.5);
+			AxisQueryTests.Set(inv.ColumnAxis, "ValueFilterAggregator", ValueFilterAggregator.OR);
+			AxisQueryTests.Set(inv.ColumnAxis, "ValueFilterType2", ValueFilterTypeEnum.LT);
+			AxisQueryTests.Set(inv.ColumnAxis, "ValueFilterValue2", 850.5);
+			AxisQueryTests.Set(inv.ColumnAxis, "ValueFilter", true);
 			XmlDocument doc = new XmlDocument();
 			doc.AppendChild(doc.CreateElement("ElraliaQuery"));
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			XmlElement saved;
+			try
+			{
+				saved = inv.Save(doc.DocumentElement);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 
-			XmlElement saved = inv.Save(doc.DocumentElement);
 			AdomdInvestigator loaded = new AdomdInvestigator();
 			loaded.Load(saved, null, "1,0,0,4", false);
 
